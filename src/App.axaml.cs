@@ -1,0 +1,32 @@
+using Avalonia;
+using Avalonia.Controls.ApplicationLifetimes;
+using Avalonia.Markup.Xaml;
+using PU.Views;
+
+namespace PU
+{
+    public class App : Avalonia.Application
+    {
+        public override void Initialize()
+        {
+            AvaloniaXamlLoader.Load(this);
+            Services.WindowFitBehavior.Register();
+
+        }
+
+        public override void OnFrameworkInitializationCompleted()
+        {
+            // Other lifetimes get no window here.
+            if (ApplicationLifetime is IClassicDesktopStyleApplicationLifetime desktop)
+            {
+                
+                desktop.MainWindow = new MainWindow() ;
+                // Closing the main window ends the application even if other windows are still
+                // open.
+                desktop.ShutdownMode = ShutdownMode.OnMainWindowClose;
+            }
+
+            base.OnFrameworkInitializationCompleted();
+        }
+    }
+}

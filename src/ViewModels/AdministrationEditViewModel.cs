@@ -1,0 +1,146 @@
+using PU.Classes;
+using PU.DataTables;
+using PU.Services;
+using PU.UserAccess;
+using PU.Views.Reports;
+using ReactiveUI;
+using System;
+using System.Linq;
+using System.Reactive;
+using Avalonia;
+using Avalonia.Controls;
+using Avalonia.Platform;
+using System.ComponentModel;
+using DynamicData.Binding;
+
+namespace PU.ViewModels
+{
+    public class AdministrationEditViewModel : ViewModelBase, INotifyPropertyChanged
+    {
+        xaccessEntities xacccssDB = new xaccessEntities();
+        private IDialogService _dialogService;
+        public ReactiveCommand<Unit, Unit> Add_Btn { get; }
+        private Avalonia.Controls.Window _mainWindow;
+
+        public Users formData { get; set; }
+        public string action { get; set; }
+        public long id { get; set; }
+
+        private string _nameTextBox;
+        private string _loginTextBox;
+        private string _passwordTextBox;
+        private int _roleDDL;
+
+        public AdministrationEditViewModel(Avalonia.Controls.Window mainWindow)
+        {
+            _mainWindow = mainWindow;
+            _dialogService = new DialogService();
+            id = FormsOptions.ID;
+            action = FormsOptions.Action;
+            Add_Btn = ReactiveCommand.Create(Add_Btn_Click);
+            AdministrationEdit_Load();
+        }
+
+        private void AdministrationEdit_Load()
+        {
+            switch (action)
+            {
+                case "add":
+                    break;
+                case "edit":
+                    Users formEdit = xacccssDB.Users.Where(x => x.ID == id).FirstOrDefault();
+                    if (formEdit != null)
+                    {
+                        nameTextBox = formEdit.Name;
+                        loginTextBox = formEdit.Login;
+                        passwordTextBox = formEdit.Password;
+                        roleDDL = ((int)formEdit.RoleID - 1);
+                    }
+                    break;
+                default:
+                    break;
+            }
+        }
+
+        public void Add_Btn_Click()
+        {
+            if (string.IsNullOrEmpty(loginTextBox))
+            {
+                return;
+            }
+            switch (action)
+            {
+                case "add":
+                    if(xacccssDB.Users.Any(x => x.Login == loginTextBox))
+                    {
+                        return;
+                    }
+                    formData = new Users()
+                    {
+                        Name = nameTextBox,
+                        Login = loginTextBox,
+                        Password = passwordTextBox,
+                        RoleID = roleDDL + 1,
+                        DateCreate = DateTime.Now
+                    };                   
+                    xacccssDB.Users.Add(formData);
+                    xacccssDB.SaveChanges();
+                    _mainWindow.Close();
+                    break;
+                case "edit":
+                    Users formEdit = xacccssDB.Users.Where(x => x.ID == id).FirstOrDefault();
+                    formEdit.Name = nameTextBox;
+                    formEdit.Login = loginTextBox;
+                    formEdit.Password = passwordTextBox;
+                    formEdit.RoleID = roleDDL + 1;
+                    xacccssDB.Entry(formEdit).State = Microsoft.EntityFrameworkCore.EntityState.Modified;
+                    xacccssDB.SaveChanges();                   
+                    _mainWindow.Close();
+                    break;
+                default:
+                    break;
+            }
+        }
+
+        public string nameTextBox
+        {
+            get { return _nameTextBox; }
+            set
+            {
+                _nameTextBox = value;
+                OnPropertyChanged("nameTextBox");
+            }
+        }
+
+        public string loginTextBox
+        {
+            get { return _loginTextBox; }
+            set
+            {
+                _loginTextBox = value;
+                OnPropertyChanged("loginTextBox");
+            }
+        }
+
+        public string passwordTextBox
+        {
+            get { return _passwordTextBox; }
+            set
+            {
+                _passwordTextBox = value;
+                OnPropertyChanged("passwordTextBox");
+            }
+        }
+
+        public int roleDDL
+        {
+            get { return _roleDDL; }
+            set
+            {
+                _roleDDL = value;
+                OnPropertyChanged("roleDDL");
+            }
+        }
+
+    }
+}

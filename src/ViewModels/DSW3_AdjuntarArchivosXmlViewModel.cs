@@ -1,0 +1,22 @@
+using PU.Services;
+using PU.Models;
+using PU.Helpers;
+using PU.Views.FormsDSW3;
+
+using System.Net.NetworkInformation;
+
+using Avalonia.Controls;
+using Avalonia.Controls.Primitives;
+using Avalonia.Markup.Xaml;
+using Avalonia.Threading;
+
+using DynamicData;
+using Ionic.Zip;
+using Microsoft.EntityFrameworkCore;
+using MimeKit;
+using MailKit.Security;
+using MailKit.Net.Smtp;
+    
+namespace PU.ViewModels
+{
+}

@@ -1,0 +1,33 @@
+using System;
+using Avalonia.Controls;
+using Avalonia.Media.Imaging;
+using Avalonia.Threading;
+using DevExpress.XtraReports.UI;
+using HelpersPU;
+using MimeKit;
+using MuPDFCore;
+using MuPDFCore.MuPDFRenderer;
+using PU.DataSetsTableAdapters;
+using PU.Helpers;
+using PU.Logging;
+using PU.Views;
+using ReactiveUI;
+using static PU.Helpers.Helper;
+
+
+namespace PU.ViewModels
+{
+    public partial class ImportXMLViewModel : ViewModelBase
+    {
+
+
+        private string checkStringLength(string s, int lng)
+        {
+            // Trim before cutting so surrounding spaces don't count toward lng: "  abcdef " with
+            // lng 4 gives "abcd".
+            s = s.Trim();
+            if (s.Length > lng) { s = s.Substring(0, lng); }
+            return s;
+        }
+    }
+}

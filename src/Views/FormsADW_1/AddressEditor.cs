@@ -1,0 +1,26 @@
+using Avalonia.Controls;
+using Avalonia.Interactivity;
+using Avalonia.Markup.Xaml;
+using PU.ViewModels;
+
+namespace PU.Views.FormsADW_1
+{
+    public partial class AddressEditor : Window
+    {
+        public AddressEditor()
+        {
+            this.InitializeComponent();
+
+            // Runs after the markup loads, so the view model receives a fully built window.
+            this.DataContext = new AddressEditorViewModel(this);
+        }
+
+        public void InitializeComponent(bool loadXaml = true)
+        {
+            if (loadXaml)
+            {
+                AvaloniaXamlLoader.Load(this);
+            }
+        }
+    }
+}

@@ -1,0 +1,40 @@
+using Avalonia.Controls;
+using Avalonia.Markup.Xaml;
+
+namespace PU.Views.FormsRSW1_2014.DopFunc
+{
+    public partial class ProsmotrStaj : Window
+    {
+        internal ComboBox copyRangeDDL;
+        internal ComboBox copyRangeDDL2;
+        internal ComboBox Year;
+        internal ComboBox Quarter;
+        internal ComboBox Year2;
+        internal ComboBox Quarter2;
+        internal Button startBtn;
+
+        public ProsmotrStaj()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// Passing false skips loading the markup, so these lookups return null unless the controls
+        /// already exist.
+        /// </summary>
+        public void InitializeComponent(bool loadXaml = true)
+        {
+            if (loadXaml)
+            {
+                AvaloniaXamlLoader.Load(this);
+            }
+            copyRangeDDL = this.FindControl<ComboBox>("copyRangeDDL");
+            copyRangeDDL2 = this.FindControl<ComboBox>("copyRangeDDL2");
+            Year = this.FindControl<ComboBox>("Year");
+            Quarter = this.FindControl<ComboBox>("Quarter");
+            Year2 = this.FindControl<ComboBox>("Year2");
+            Quarter2 = this.FindControl<ComboBox>("Quarter2");
+            startBtn = this.FindControl<Button>("startBtn");
+        }
+    }
+}

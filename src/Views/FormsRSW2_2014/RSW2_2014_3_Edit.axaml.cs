@@ -1,0 +1,48 @@
+using Avalonia.Controls;
+using Avalonia.Input;
+using Avalonia.Markup.Xaml;
+using Avalonia.Media;
+using PU.Models;
+using PU.Views.Helper;
+using Avalonia.Interactivity;
+using PU.ViewModels.FormsRSW2_2014;
+
+namespace PU.Views.FormsRSW2_2014;
+
+public partial class RSW2_2014_3_Edit : Window
+{
+    /// <summary>
+    /// Chains to the longer constructor with fixed arguments, so that constructor's parameter order
+    /// decides these defaults.
+    /// </summary>
+    public RSW2_2014_3_Edit() : this("add", null, false, 2014, 2014, 1L, null)
+    {
+    }
+
+    public RSW2_2014_3_EditViewModel? vm { get; set; }
+
+    public void SnilsLostFocus(object? sender, RoutedEventArgs e)
+    {
+        // Does nothing until vm is assigned.
+        vm?.SnilsLeave();
+    }
+
+    public void SnilsKeyDown(object sender, KeyEventArgs e)
+    {
+        if (e.Key == Key.Enter)
+        {
+            // Ignored if no TextBox named LastNameBox exists.
+            this.FindControl<TextBox>("LastNameBox")?.Focus();
+        }
+    }
+
+    void InitializeComponent()
+    {
+        AvaloniaXamlLoader.Load(this);
+    }
+
+    void RSW2_2014_3_Edit_KeyDown(object s, KeyEventArgs e)
+    {
+        if (e.Key == Key.Escape) Close();
+    }
+}

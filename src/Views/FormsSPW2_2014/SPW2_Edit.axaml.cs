@@ -1,0 +1,19 @@
+using Avalonia;
+using Avalonia.Controls;
+using Avalonia.Markup.Xaml;
+using Avalonia.Interactivity;
+
+
+namespace PU.Views.FormsSPW2_2014
+{
+    public partial class SPW2_Edit : Window
+    {
+        public SPW2_Edit()
+        {
+            InitializeComponent();
+            // DataContext is read once here; later reassignments never reach the Opened handler.
+            var vm = DataContext as PU.ViewModels.SPW2_EditViewModel;
+            Opened += (s, e) => vm.OnShown();
+        }
+    }
+}

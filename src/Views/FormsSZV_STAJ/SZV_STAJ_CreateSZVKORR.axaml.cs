@@ -1,0 +1,25 @@
+using Avalonia.Controls;
+using Avalonia.Markup.Xaml;
+using PU.ViewModels;
+
+namespace PU.Views.FormsSZV_STAJ
+{
+    public partial class SZV_STAJ_CreateSZVKORR : Window
+    {
+        public SZV_STAJ_CreateSZVKORR()
+        {
+            InitializeComponent();
+
+            // Markup is loaded first; the view model then receives this window.
+            this.DataContext = new SZV_STAJ_CreateSZVKORRViewModel(this);
+        }
+
+        public void InitializeComponent(bool loadXaml = true)
+        {
+            if (loadXaml)
+            {
+                AvaloniaXamlLoader.Load(this);
+            }
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using Avalonia.Controls;
+using PU.ViewModels.Staj;
+
+namespace PU.Views.Staj {
+    public partial class StajLgot:Window {
+        public StajLgot() {
+            InitializeComponent();
+            // Set after InitializeComponent, so the view model receives an already-loaded window.
+            DataContext = new StajLgotViewModel(this);
+        }
+    }
+}

@@ -1,0 +1,31 @@
+using Avalonia;
+using Avalonia.Controls;
+using Avalonia.Markup.Xaml;
+using PU.Models;
+using PU.Models.Staj;
+using PU.ViewModels.Staj;
+using PU.Views.People;
+
+namespace PU.Views.Staj
+{
+    public partial class StajList : Window
+    {
+        public StajList()
+        {
+            InitializeComponent();
+           
+          #if DEBUG
+            this.AttachDevTools();
+          #endif
+            this.DataContext = new StajLgotViewModel(this);
+        }
+
+        public void InitializeComponent(bool loadXaml = true)
+        {
+            if (loadXaml)
+            {
+                Avalonia.Markup.Xaml.AvaloniaXamlLoader.Load(this);
+            }
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using Avalonia;
+using Avalonia.Controls;
+using Avalonia.Interactivity;
+using Avalonia.Markup.Xaml;
+using PU.ViewModels;
+using PU.ViewModels.Staj;
+using ReactiveUI;
+
+namespace PU.Views.Staj
+{
+    public partial class StajOsn : Window
+    {
+
+        public StajOsn()
+        {
+            InitializeComponent();
+
+            // Set after loading so bindings find controls; the view model gets this window.
+            DataContext = new StajOsnViewModel(this);
+        }
+
+        public void InitializeComponent(bool loadXaml = true)
+        {
+            if (loadXaml)
+                AvaloniaXamlLoader.Load(this);
+        }
+    }
+}
