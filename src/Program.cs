@@ -25,11 +25,10 @@ namespace PU
                 .UseReactiveUI()
                 .With(new FontManagerOptions
                 {
-                    FontFallbacks = new[] { new FontFallback { FontFamily = new FontFamily("avares://Avalonia.Themes.Fluent/Assets#Inter") } }
+                    FontFallbacks = new[] { new FontFallback { FontFamily = new FontFamily("avares://Avalonia.Fonts.Inter/Assets#Inter") } }
                 })
                 .With(new X11PlatformOptions
                 {
-                    UseGpu = true,
                     UseDBusMenu = true,
                     EnableMultiTouch = true,
                 })
