@@ -25,6 +25,6 @@ namespace PU.Models
         /// would not pair them.
         /// </summary>
         [System.ComponentModel.DataAnnotations.Schema.ForeignKey(nameof(UserID))]
-        public virtual Users Users { get; set; }
+        public virtual PU.UserAccess.Users Users { get; set; }
     }
 }

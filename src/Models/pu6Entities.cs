@@ -40,6 +40,15 @@ namespace PU.Models
         }
 
         /// <summary>
+        /// A context over the given file instead of the one in the settings (making a new database).
+        /// </summary>
+        public pu6Entities(string path)
+        {
+            windowsPath = path;
+            linuxPath = path.Replace(@"\", "/");
+        }
+
+        /// <summary>
         /// Rereads the settings and returns the path of the first entry marked actual, or null if
         /// none is marked. It does not touch windowsPath or linuxPath.
         /// </summary>
@@ -88,12 +97,9 @@ namespace PU.Models
         protected override void OnConfiguring(DbContextOptionsBuilder optionsBuilder)
         {
             string path = null;
-            // Outside a running Avalonia application the locator or the service can be null. The
-            // non-Linux branch is then taken.
-            var runtimePlatform = Avalonia.AvaloniaLocator.Current?.GetService<Avalonia.Platform.IRuntimePlatform>();
             // Linux prefers the forward-slash form. Each branch falls back to the other form when
             // its own is null.
-            if (runtimePlatform != null && runtimePlatform.GetRuntimeInfo().OperatingSystem == Avalonia.Platform.OperatingSystemType.Linux)
+            if (OperatingSystem.IsLinux())
                 path = (linuxPath ?? windowsPath);
             else
                 path = (windowsPath ?? linuxPath);
@@ -112,7 +118,8 @@ namespace PU.Models
                         "Выберите или создайте базу данных в «Менеджере баз данных».");
             }
 
-            db = @"Data Source=" + path;
+            // Foreign keys stay off: the forms store 0 for "none" in several key columns.
+            db = @"Data Source=" + path + ";Foreign Keys=False";
             // If options were already configured, they are kept as given, and neither this
             // connection string nor lazy loading is applied.
             if (!optionsBuilder.IsConfigured)
@@ -220,7 +227,7 @@ namespace PU.Models
         public virtual DbSet<PU.Models.TariffPlat> TariffPlat { get; set; }
         public virtual DbSet<PU.Models.TerrUsl> TerrUsl { get; set; }
         public virtual DbSet<PU.Models.TypeInfo> TypeInfo { get; set; }
-        public virtual DbSet<PU.Models.Users> Users { get; set; }
+        public virtual DbSet<PU.UserAccess.Users> Users { get; set; }
         public virtual DbSet<PU.Models.UsersActivity> UsersActivity { get; set; }
         public virtual DbSet<PU.Models.UslDosrNazn> UslDosrNazn { get; set; }
         public virtual DbSet<PU.Models.UslDosrNaznEdIzm> UslDosrNaznEdIzm { get; set; }

@@ -21,9 +21,9 @@ namespace PU.Reporting
         /// </summary>
         /// <param name="fileName">Желаемое имя файла (например "Начисления_2025.pdf")</param>
         /// <param name="pdf">Байты PDF</param>
-        /// <param name="open">Открывать ли файл сразу (по умолчанию true)</param>
+        /// <param name="openInViewer">Открывать ли файл сразу (по умолчанию true)</param>
         /// <returns>Полный путь к сохранённому файлу</returns>
-        public static string SaveAndOpen(string fileName, byte[] pdf, bool open = true)
+        public static string SaveAndOpen(string fileName, byte[] pdf, bool openInViewer = true)
         {
             // Same folder as the cleanup methods and SaveAndOpenMany. CreateDirectory does nothing
             // if the folder already exists.
@@ -36,7 +36,7 @@ namespace PU.Reporting
             // bytes go to a GUID-suffixed sibling file instead.
             full = WriteBytesSafe(full, pdf);
 
-            if (open)
+            if (openInViewer)
                 OpenWithDefaultViewer(full);
 
             return full;
@@ -47,7 +47,7 @@ namespace PU.Reporting
         /// </summary>
         public static string SaveOnly(string fileName, byte[] pdf)
         {
-            return SaveAndOpen(fileName, pdf, open: false);
+            return SaveAndOpen(fileName, pdf, openInViewer: false);
         }
 
         /// <summary>
@@ -209,13 +209,11 @@ namespace PU.Reporting
         /// </summary>
         private static void OpenWithDefaultViewer(string path)
         {
-            // The OS comes from Avalonia's runtime platform service, so this needs an initialized
-            // Avalonia application.
-            var os = AvaloniaLocator.Current.GetService<IRuntimePlatform>().GetRuntimeInfo().OperatingSystem;
+            var os = OperatingSystem.IsWindows() ? "WinNT" : OperatingSystem.IsLinux() ? "Linux" : OperatingSystem.IsMacOS() ? "OSX" : "";
 
             switch (os)
             {
-                case OperatingSystemType.WinNT:
+                case "WinNT":
                 {
                     // UseShellExecute = true lets Windows pick the program associated with the
                     // file type. Without it, Process.Start would try to run the PDF itself as an
@@ -228,7 +226,7 @@ namespace PU.Reporting
                     Process.Start(psi);
                     break;
                 }
-                case OperatingSystemType.Linux:
+                case "Linux":
                 {
                     // Okular is used only when `which okular` prints a path. Otherwise xdg-open
                     // picks the desktop's default viewer.
@@ -250,7 +248,7 @@ namespace PU.Reporting
                     Console.WriteLine(psi.FileName + " " + "\"" + safePath + "\"");
                     break;
                 }
-                case OperatingSystemType.OSX:
+                case "OSX":
                 {
                     var psi = new ProcessStartInfo
                     {

@@ -5,7 +5,6 @@ using System.Linq;
 using DevExpress.XtraPrinting;
 using DevExpress.XtraReports.UI;
 using PU.Classes;
-using PU.IServices;
 using PU.Models;
 
 namespace PU.Reporting

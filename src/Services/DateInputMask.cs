@@ -296,7 +296,7 @@ namespace PU.Services
 
             private async void Paste()
             {
-                IClipboard clipboard = AvaloniaLocator.Current.GetService<IClipboard>();
+                IClipboard clipboard = TopLevel.GetTopLevel(_textBox)?.Clipboard;
                 if (clipboard == null) return;
 
                 string digits = DateInputMask.Digits(await clipboard.GetTextAsync());

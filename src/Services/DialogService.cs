@@ -804,14 +804,14 @@ internal class DialogService : IDialogService
 
     public void ShowDialog_SZV_STAJ_CreateSZVKORR(Window owner, System.Action onClosed, long currentStaffId = 0, System.Collections.Generic.List<long>? staffList_temp = null)
     {
-        var dlg = new Views.FormsSZV_STAJ.SZV_STAJ_CreateSZVKORR();
+        var dlg = new Views.FormsSZV_STAJ.SZV_STAJ_CreateSZVKORR(currentStaffId, staffList_temp);
         dlg.Closed += (_, _) => onClosed?.Invoke();
         dlg.ShowDialog(owner);
     }
 
     public void ShowDialog_SZV_STAJ_CreateSZVSTAJD(Window owner, System.Action onClosed, long currentStaffId = 0, System.Collections.Generic.List<long>? staffList_temp = null)
     {
-        var dlg = new Views.FormsSZV_STAJ.SZV_STAJ_CreateSZVSTAJD();
+        var dlg = new Views.FormsSZV_STAJ.SZV_STAJ_CreateSZVSTAJD(currentStaffId, staffList_temp);
         dlg.Closed += (_, _) => onClosed?.Invoke();
         dlg.ShowDialog(owner);
     }
@@ -1112,7 +1112,7 @@ internal class DialogService : IDialogService
         dlg.ShowDialog(owner);
     }
 
-    public void ShowDialog_HistoryBox(Window owner, System.Action onClosed)
+    public void ShowDialog_HistoryBox(Window owner, System.Action onClosed = null)
     {
         var dlg = new Views.HistoryBox();
         dlg.Closed += (_, _) => onClosed?.Invoke();
@@ -1126,7 +1126,7 @@ internal class DialogService : IDialogService
         dlg.ShowDialog(owner);
     }
 
-    public void ShowDialog_InsurerFrm(Window owner, System.Action onClosed)
+    public void ShowDialog_InsurerFrm(Window owner, System.Action onClosed = null)
     {
         var dlg = new Views.InsurerFrm();
         dlg.Closed += (_, _) => onClosed?.Invoke();
@@ -1210,6 +1210,13 @@ internal class DialogService : IDialogService
         dlg.ShowDialog(owner);
     }
 
+    public void ShowDialog_KLADRFrm(Window owner, System.Action onClosed)
+    {
+        var dlg = new Views.Service.KLADRFrm();
+        dlg.Closed += (_, _) => onClosed?.Invoke();
+        dlg.ShowDialog(owner);
+    }
+
     public void ShowDialog_MessageBoxFrmFeedBack(Window owner, string title, string mainform, string type, System.Action onClosed, string body)
     {
         // body is the last parameter of both this method and the window's constructor. type comes
@@ -1254,7 +1261,7 @@ internal class DialogService : IDialogService
     }
 
     // Без возвращения результата
-    public void ShowDialog_MessageBox(Window owner, string title, string mainform, string type, System.Action onClosed)
+    public void ShowDialog_MessageBox(Window owner, string title, string mainform, string type = "", System.Action onClosed = null)
     {
         // This box reports no answer. Callers that need the user's choice use
         // ShowDialog_MessageBoxAsync, which reads MessageOptions.Choise on close.

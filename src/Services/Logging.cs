@@ -10,7 +10,7 @@ namespace PU.Services
 	/// <summary>
 	/// Appends error entries to an XML file in the local application data folder.
 	/// </summary>
-	internal class Logging
+	public class Logging
     {
         private readonly string pathFile;
         private readonly string _logFilePath;

@@ -2,6 +2,7 @@ using System;
 using System.Runtime.CompilerServices;
 using Avalonia;
 using Avalonia.Controls;
+using Avalonia.Platform;
 using Avalonia.Threading;
 
 namespace PU.Services;
@@ -128,10 +129,10 @@ public static class WindowFitBehavior
             // Scale comes from platform desktop scaling, then the screen's pixel density, then
             // 1.0, so the divisor below is never zero or negative. Example: a 1920 x 1040 px
             // working area at 1.5 gives 1280 x 693.33 DIP.
-            var scale = window.PlatformImpl?.DesktopScaling ?? 0.0;
+            var scale = window.DesktopScaling;
             var scaling = scale > 0
                 ? scale
-                : (screen.PixelDensity > 0 ? screen.PixelDensity : 1.0);
+                : (screen.Scaling > 0 ? screen.Scaling : 1.0);
 
             var waWidthDip  = wa.Width  / scaling;
             var waHeightDip = wa.Height / scaling;

@@ -73,11 +73,11 @@ namespace PU.ViewModels
 
                 //объединенный печатный документ
                 string path = "";
-                if (AvaloniaLocator.Current.GetService<IRuntimePlatform>().GetRuntimeInfo().OperatingSystem == OperatingSystemType.WinNT)
+                if (OperatingSystem.IsWindows())
                 {
                     path = AppDomain.CurrentDomain.BaseDirectory + "\\Temp\\Reports\\";
                 }
-                else if (AvaloniaLocator.Current.GetService<IRuntimePlatform>().GetRuntimeInfo().OperatingSystem == OperatingSystemType.Linux)
+                else if (OperatingSystem.IsLinux())
                 {
                     path = AppDomain.CurrentDomain.BaseDirectory + "/Temp/Reports/";
                 }

@@ -69,11 +69,11 @@ namespace PU.ViewModels
                 string pdfPath = "";
                 // pdfPath is set only for Windows and Linux. On any other OS it stays "", and
                 // Path.Combine gives the bare relative name "ADW2.pdf".
-                if (AvaloniaLocator.Current.GetService<IRuntimePlatform>().GetRuntimeInfo().OperatingSystem == OperatingSystemType.WinNT)
+                if (OperatingSystem.IsWindows())
                 {
                     pdfPath = $"{AppDomain.CurrentDomain.BaseDirectory}\\Temp\\Reports\\";
                 }
-                else if (AvaloniaLocator.Current.GetService<IRuntimePlatform>().GetRuntimeInfo().OperatingSystem == OperatingSystemType.Linux)
+                else if (OperatingSystem.IsLinux())
                 {
                     pdfPath = $"{AppDomain.CurrentDomain.BaseDirectory}/Temp/Reports/";
                 }

@@ -83,17 +83,17 @@ namespace PU.ViewModels
 
                 // This appends to a field that is not cleared, using the form ID taken from
                 // Transport. If no row matches, null is added.
-                ADW3_List.Add(db.FormsADW_3.FirstOrDefault(x => x.ID == Classes.Transport.ID));
+                ADW3_List.Add(db.FormsADW_3.FirstOrDefault(x => x.ID == PU.Classes.Transport.ID));
 
                 string tempPath = string.Empty;
 
                 // Both branches give the same folder. On any other system tempPath stays empty,
                 // and the file name is used on its own.
-                if (AvaloniaLocator.Current.GetService<IRuntimePlatform>().GetRuntimeInfo().OperatingSystem == OperatingSystemType.WinNT)
+                if (OperatingSystem.IsWindows())
                 {
                     tempPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Temp", "Reports");
                 }
-                else if (AvaloniaLocator.Current.GetService<IRuntimePlatform>().GetRuntimeInfo().OperatingSystem == OperatingSystemType.Linux)
+                else if (OperatingSystem.IsLinux())
                 {
                     tempPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Temp", "Reports");
                 }

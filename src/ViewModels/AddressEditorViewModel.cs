@@ -1,6 +1,5 @@
 using Avalonia.Controls;
 using Avalonia.Threading;
-using DevExpress.Utils.Extensions;
 using PU.Models;
 using PU.Services;
 using ReactiveUI;

@@ -1,8 +1,6 @@
 using PU.Classes;
-using PU.DataTables;
 using PU.Services;
 using PU.UserAccess;
-using PU.Views.Reports;
 using ReactiveUI;
 using System;
 using System.Linq;

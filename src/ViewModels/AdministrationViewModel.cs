@@ -258,11 +258,11 @@ namespace PU.ViewModels
             {
                 if (isBlackFun == true)
                 {
-                    fluentTheme.Mode = FluentThemeMode.Dark;
+                    Application.Current.RequestedThemeVariant = Avalonia.Styling.ThemeVariant.Dark;
                 }
                 else if (isBlackFun != true)
                 {
-                    fluentTheme.Mode = FluentThemeMode.Light;
+                    Application.Current.RequestedThemeVariant = Avalonia.Styling.ThemeVariant.Light;
                 }
             }
         }

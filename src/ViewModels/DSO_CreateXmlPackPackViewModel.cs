@@ -11,10 +11,8 @@ using System.Reflection;
 using System.Xml;
 using System.Text;
 using System.Xml.Linq;
-using PU.RModels;
 using PU.Models;
 using Microsoft.EntityFrameworkCore;
-using PU.DialogResults;
 using PU.Services;
 
 namespace PU.ViewModels

@@ -87,12 +87,12 @@ public class DSO_PrintViewModel : ViewModelBase
             if (DSOStaff.Count > 0)
             {
                 string path = "";
-                if (Avalonia.AvaloniaLocator.Current.GetService<IRuntimePlatform>().GetRuntimeInfo().OperatingSystem == OperatingSystemType.WinNT)
+                if (OperatingSystem.IsWindows())
                 {
                     // The output file name is fixed, so each run overwrites the previous DSO.pdf.
                     path = AppDomain.CurrentDomain.BaseDirectory + @"Temp\Reports\Report\DSO.pdf";
                 }
-                else if (Avalonia.AvaloniaLocator.Current.GetService<IRuntimePlatform>().GetRuntimeInfo().OperatingSystem == OperatingSystemType.Linux)
+                else if (OperatingSystem.IsLinux())
                 {
                     path = AppDomain.CurrentDomain.BaseDirectory + @"Temp/Reports/Report/DSO.pdf";
                 }

@@ -11,11 +11,7 @@ using Avalonia.Markup.Xaml;
 using Avalonia.Threading;
 
 using DynamicData;
-using Ionic.Zip;
 using Microsoft.EntityFrameworkCore;
-using MimeKit;
-using MailKit.Security;
-using MailKit.Net.Smtp;
     
 namespace PU.ViewModels
 {

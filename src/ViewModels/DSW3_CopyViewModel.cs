@@ -142,7 +142,7 @@ namespace PU.ViewModels
         }
         public void Add_Btn_Click()
         {
-            _dialogService.ShowDialog_DepartmentsFrm(_mainWindow, after: After_Add_Btn_Click);
+            _dialogService.ShowDialog_DepartmentsFrm(_mainWindow, onClosed: After_Add_Btn_Click);
         }
 
         public ReactiveCommand<Unit, Unit> SaveBtn { get; }
@@ -399,7 +399,7 @@ namespace PU.ViewModels
 
                 // The main window closes only after the user dismisses the message. If the save
                 // fails, the error is only logged and the window stays open with no message.
-                _dialogService.ShowDialog_MessageBox(_mainWindow, title: "Успех", text: $"Реестр ДСВ-3 успешно скопирован!", button: "Ok", after: () =>
+                _dialogService.ShowDialog_MessageBox(_mainWindow, title: "Успех", mainform: $"Реестр ДСВ-3 успешно скопирован!", type: "Ok", onClosed: () =>
                 {
                     _mainWindow.Close();
                 });

@@ -55,7 +55,7 @@ namespace PU.ViewModels
 				// before the load call, which reads it.
 				Global_Class.DSW3Data = null;
 
-				// MinValue priority defers the first-row selection until the dispatcher has
+				// SystemIdle priority defers the first-row selection until the dispatcher has
 				// handled the queued work, including the grid binding.
 				Dispatcher.UIThread.InvokeAsync(() => 
 				{
@@ -64,7 +64,7 @@ namespace PU.ViewModels
                         SelectedItems = Grid.First();
                         Index = Grid.IndexOf(SelectedItems);
                     }
-                }, DispatcherPriority.MinValue);
+                }, DispatcherPriority.SystemIdle);
             }
             catch (Exception ex)
             {

@@ -11,9 +11,6 @@ using Avalonia.Media;
 using ReactiveUI;
 using System.Reactive;
 using System.Reflection;
-using PU.Views.DSW;
-using PU.Providers;
-using PU.Classes.Paysheets;
 using Microsoft.EntityFrameworkCore;
 
 namespace PU.ViewModels

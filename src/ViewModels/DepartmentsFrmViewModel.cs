@@ -179,8 +179,31 @@ namespace PU.ViewModels
             _dialogService.ShowDialog_DepartmentsEdit(_mainWindow, CreateTree);
         }
 
+        /// <summary>
+        /// Deletes the selected department with its sub-departments; their staff lose the link.
+        /// </summary>
         public void DelBtn_Click()
         {
+            if (SelectedNodes == null) return;
+            try
+            {
+                var ids = new List<long>();
+                void Collect(Node n) { ids.Add(n.ID); foreach (var c in n.SubNodes) Collect(c); }
+                Collect(SelectedNodes);
+                using (var ctx = new pu6Entities())
+                {
+                    foreach (var s in ctx.Staff.Where(x => x.DepartmentID != null && ids.Contains(x.DepartmentID.Value)))
+                        s.DepartmentID = null;
+                    ctx.Department.RemoveRange(ctx.Department.Where(x => ids.Contains(x.ID)));
+                    ctx.SaveChanges();
+                }
+                CreateTree();
+            }
+            catch (Exception ex)
+            {
+                log.LogError(this.GetType().Name + "_" + MethodInfo.GetCurrentMethod().Name + "_" + ex.Message);
+                _dialogService.ShowDialog_MessageBox(_mainWindow, "Ошибка!", "При удалении данных произошла ошибка! " + ex.Message, "Ok");
+            }
         }
 
         public bool isSelectBtn

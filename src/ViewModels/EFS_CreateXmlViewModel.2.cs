@@ -1,6 +1,5 @@
 using Avalonia.Controls;
 using Avalonia.Threading;
-using Ionic.Zip;
 using System;
 using System.Linq;
 using System.Linq.Expressions;

@@ -14,8 +14,6 @@ using Microsoft.EntityFrameworkCore;
 using System.Xml.Linq;
 using System.IO;
 using static PU.Classes.FormsOptions;
-using static PU.Classes.Utils;
-using static PU.Classes.Props;
 using System.Reflection;
 
 namespace PU.ViewModels

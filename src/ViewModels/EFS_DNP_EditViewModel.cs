@@ -394,7 +394,7 @@ namespace PU.ViewModels
                                                 var ch = editable_child_out.Single(x => x.ID == item_out.ID);
                                                 // The foreign key is excluded so the stored link to
                                                 // its OSN row is kept.
-                                                EntityReflectionSync.MarkIfEdited(db, ch, item_out, Classes.EntityReflectionSync.Names(typeof(FormsDNP_2023_OUT)), excludeProperty: "FormsDNP_2023_OSN_ID");
+                                                EntityReflectionSync.MarkIfEdited(db, ch, item_out, Classes.EntityReflectionSync.Names(typeof(FormsDNP_2023_OUT)), "FormsDNP_2023_OSN_ID");
 
                                             }
                                             else
@@ -403,7 +403,7 @@ namespace PU.ViewModels
                                                 // gets that entry's ID and is added as a copy, not
                                                 // as the instance held in Osn_List.
                                                 item_out.FormsDNP_2023_OSN_ID = item.ID;
-                                                var add_i_out = EntityReflectionSync.CloneScalars(item_out, Classes.EntityReflectionSync.Names(typeof(FormsDNP_2023_OUT)));
+                                                var add_i_out = EntityReflectionSync.CloneScalars<FormsDNP_2023_OUT>(item_out, Classes.EntityReflectionSync.Names(typeof(FormsDNP_2023_OUT)));
                                                 db.FormsDNP_2023_OUT.Add(add_i_out);
                                             }
 
@@ -413,7 +413,7 @@ namespace PU.ViewModels
                                         {
                                             upd = false;
                                             var ch = editable_child.Single(x => x.ID == item.ID);
-                                            EntityReflectionSync.MarkIfEdited(db, ch, item, Classes.EntityReflectionSync.Names(typeof(FormsDNP_2023_OSN)), excludeProperty: "FormsDNP_2023_ID");
+                                            EntityReflectionSync.MarkIfEdited(db, ch, item, Classes.EntityReflectionSync.Names(typeof(FormsDNP_2023_OSN)), "FormsDNP_2023_ID");
 
                                         }
 
@@ -426,14 +426,14 @@ namespace PU.ViewModels
                                             // The new entry is saved at once so that add_i.ID is
                                             // generated before its OUT rows take it as their key.
                                             item.FormsDNP_2023_ID = (DNP.ID);
-                                            var add_i = EntityReflectionSync.CloneScalars(item, Classes.EntityReflectionSync.Names(typeof(FormsDNP_2023_OSN)));
+                                            var add_i = EntityReflectionSync.CloneScalars<FormsDNP_2023_OSN>(item, Classes.EntityReflectionSync.Names(typeof(FormsDNP_2023_OSN)));
                                             db.FormsDNP_2023_OSN.Add(add_i);
                                             db.SaveChanges();
 
                                             foreach (var itm_out in item.FormsDNP_2023_OUT)
                                             {
                                                 itm_out.FormsDNP_2023_OSN_ID = add_i.ID;
-                                                var add_out = EntityReflectionSync.CloneScalars(itm_out, Classes.EntityReflectionSync.Names(typeof(FormsDNP_2023_OUT)));
+                                                var add_out = EntityReflectionSync.CloneScalars<FormsDNP_2023_OUT>(itm_out, Classes.EntityReflectionSync.Names(typeof(FormsDNP_2023_OUT)));
                                                 db.FormsDNP_2023_OUT.Add(add_out);
 
                                             }

@@ -11,7 +11,6 @@ using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using static PU.Classes.FormsDNP_DSW_STAT;
 using System.Reactive;
-using PU.Migrations;
 using System.Data;
 using System.Data.SQLite;
 using Microsoft.EntityFrameworkCore;
@@ -453,7 +452,7 @@ namespace PU.ViewModels
                                                 var fromDb = values.Single(x => x.ID == item.ID);
 
                                                 EntityReflectionSync.MarkIfEdited(db, fromDb, item, names,
-                                                    ignorePropertyNames: new[] { "FormsDSW_2023_ID" });
+                                                    "FormsDSW_2023_ID");
 
                                             }
 
@@ -464,7 +463,7 @@ namespace PU.ViewModels
                                                 // by CloneScalars, not item itself.
                                                 item.FormsDSW_2023_ID = DSW.ID;
 
-                                                var toAddOr = EntityReflectionSync.CloneScalars(item, names);
+                                                var toAddOr = EntityReflectionSync.CloneScalars<FormsDSW_2023_Staff>(item, names);
                                                 db.FormsDSW_2023_Staff.Add(toAddOr);
                                             }
                                         }

@@ -18,7 +18,6 @@ using PU.Services;
 using ReactiveUI;
 using System.Collections.ObjectModel;
 using System.Diagnostics;
-using DevExpress.XtraReports.UI;
 using System.Text;
 
 namespace PU.ViewModels;
@@ -795,7 +794,7 @@ public class EFS_ListViewModel : ViewModelBase, INotifyPropertyChanged
 
                 var text = eFS_PrintViewModel.OpenPDF();
 
-                if (AvaloniaLocator.Current.GetService<IRuntimePlatform>().GetRuntimeInfo().OperatingSystem == OperatingSystemType.WinNT)
+                if (OperatingSystem.IsWindows())
                 {
                     // UseShellExecute lets the operating system pick the program registered for
                     // the file type.
@@ -805,7 +804,7 @@ public class EFS_ListViewModel : ViewModelBase, INotifyPropertyChanged
                         UseShellExecute = true
                     });
                 }
-                else if (AvaloniaLocator.Current.GetService<IRuntimePlatform>().GetRuntimeInfo().OperatingSystem == OperatingSystemType.Linux)
+                else if (OperatingSystem.IsLinux())
                 {
                     // This fixed path is opened whatever OpenPDF returned, so the report has to be
                     // written there.
@@ -1360,7 +1359,8 @@ public class EFS_ListViewModel : ViewModelBase, INotifyPropertyChanged
 
 
 
-        _dialogService.ShowDialog_EFS_CreateXml(_mainWindow);
+        _dialogService.ShowDialog_EFS_CreateXml(_mainWindow, null);
+
     }
     #endregion ЕФС-1 раздел 1
 

@@ -51,15 +51,10 @@ namespace PU.ViewModels
 
                 // Both supported platforms resolve to the same folder under the application base
                 // directory.
-                switch (Avalonia.AvaloniaLocator.Current.GetService<IRuntimePlatform>().GetRuntimeInfo().OperatingSystem)
-                {
-                    case Avalonia.Platform.OperatingSystemType.WinNT:
+                if (OperatingSystem.IsWindows())
                         pathtemp = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Temp", "Reports");
-                        break;
-                    case Avalonia.Platform.OperatingSystemType.Linux:
+                else if (OperatingSystem.IsLinux())
                         pathtemp = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Temp", "Reports");
-                        break;
-                }
 
                 // Rep_Book only collects pages from the section reports. The export must finish
                 // inside this using block, before the book is disposed.

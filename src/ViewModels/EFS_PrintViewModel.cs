@@ -3,15 +3,11 @@ using System.ComponentModel;
 using System.IO;
 using PU.Models;
 using PU.Services;
-using PU.Views.Directory;
 using Avalonia.Platform;
 using Avalonia;
 using PU.Views.FormsSZV_TD;
-using PU.Views.FormsSZV_Stаj;
 using System.Reflection;
 using System;
-using PU.Views.FormsDSW;
-using PU.Views.FormsDNP;
 using System.ComponentModel.DataAnnotations;
 using Avalonia.Controls;
 using Avalonia.Controls.Notifications;
@@ -89,12 +85,12 @@ namespace PU.ViewModels
                 // On an OS other than Windows or Linux this stays empty, so the file name resolves
                 // against the current working directory.
                 string reportsPath = "";
-                if (AvaloniaLocator.Current.GetService<IRuntimePlatform>().GetRuntimeInfo().OperatingSystem == OperatingSystemType.WinNT)
+                if (OperatingSystem.IsWindows())
                 {
                     reportsPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Temp", "Reports");
                 }
                 else
-                if (AvaloniaLocator.Current.GetService<IRuntimePlatform>().GetRuntimeInfo().OperatingSystem == OperatingSystemType.Linux)
+                if (OperatingSystem.IsLinux())
                 {
                     reportsPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Temp", "Reports");
                 }

@@ -8,7 +8,6 @@ using System.Transactions;
 using System.Reflection;
 using System.ComponentModel;
 using ReactiveUI;
-using PU.Interface;
 using System.Reactive;
 using PU.Services;
 using System.Collections.ObjectModel;

@@ -332,9 +332,12 @@ namespace PU.ViewModels
                     using (var client = new SmtpClient())
                     {
 
-                        // Port 465 with useSsl true means TLS from the start of the connection,
-                        // not STARTTLS.
-                        client.Connect("smtp.yandex.ru", 465, true);
+                        // The server and port come from the settings (smtp.yandex.ru:465 by default).
+                        // Auto means TLS from the start of the connection on port 465 and
+                        // STARTTLS where the server offers it on any other port.
+                        var settings = new PU.Classes.Props();
+                        settings.ReadXml();
+                        client.Connect(settings.Fields.smtpHost, settings.Fields.smtpPort, MailKit.Security.SecureSocketOptions.Auto);
 
                         client.Authenticate("feedback.sender@mail.example", "<SMTP_PASSWORD>");
 

@@ -7,12 +7,10 @@ using Avalonia.Threading;
 
 using DynamicData;
 
-using Ionic.Zip;
 
 using Microsoft.EntityFrameworkCore;
 
 using PU.Classes;
-using PU.Enums;
 using PU.Models;
 using PU.Services;
 
@@ -367,8 +365,7 @@ namespace PU.ViewModels
                 // On Windows the PDF opens through its shell association. UseShellExecute must be
                 // true for a non-executable file, because it defaults to false on .NET 5. Other
                 // systems besides Windows and Linux open nothing.
-                if (AvaloniaLocator.Current.GetService<IRuntimePlatform>().GetRuntimeInfo().OperatingSystem
-                    == OperatingSystemType.WinNT)
+                if (OperatingSystem.IsWindows())
                 {
                     Process.Start(new ProcessStartInfo()
                     {
@@ -376,8 +373,7 @@ namespace PU.ViewModels
                         UseShellExecute = true
                     });
                 }
-                else if (AvaloniaLocator.Current.GetService<IRuntimePlatform>().GetRuntimeInfo().OperatingSystem
-                    == OperatingSystemType.Linux)
+                else if (OperatingSystem.IsLinux())
                 {
                     // The Linux branch builds the fixed path BaseDirectory/Temp/Reports/ADW1.pdf
                     // rather than using PdfFileName, and starts okular directly.

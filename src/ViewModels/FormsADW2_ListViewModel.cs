@@ -9,7 +9,6 @@ using MimeKit.Text;
 using PU.Classes;
 using PU.Models;
 using PU.Services;
-using PU.View;
 using ReactiveUI;
 using System;
 using System.Collections.Generic;
@@ -323,7 +322,7 @@ namespace PU.ViewModels
 
                     // Only Windows and Linux get the PDF opened. On any other system the report is
                     // still built but nothing is launched.
-                    if (AvaloniaLocator.Current.GetService<IRuntimePlatform>().GetRuntimeInfo().OperatingSystem == Avalonia.Platform.OperatingSystemType.WinNT)
+                    if (OperatingSystem.IsWindows())
                     {
                         // On .NET 5 UseShellExecute defaults to false. It must be true for a
                         // document path to open in the program associated with its file type.
@@ -333,7 +332,7 @@ namespace PU.ViewModels
                             UseShellExecute = true
                         });
                     }
-                    else if (AvaloniaLocator.Current.GetService<IRuntimePlatform>().GetRuntimeInfo().OperatingSystem == Avalonia.Platform.OperatingSystemType.Linux)
+                    else if (OperatingSystem.IsLinux())
                     {
                         // On Linux the viewer gets the fixed report location under the application
                         // base directory, not the path returned by OpenPDF.

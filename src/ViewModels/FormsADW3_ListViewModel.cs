@@ -11,7 +11,6 @@ using PU.Services;
 using Avalonia.Controls;
 using ReactiveUI;
 using System.Reactive;
-using PU.Reports;
 using System.IO;
 using Avalonia.Platform;
 using Avalonia;
@@ -950,11 +949,11 @@ namespace PU.ViewModels
                     // On Windows the PDF is opened through the shell, which uses the application
                     // associated with .pdf. Other platforms besides Windows and Linux open
                     // nothing.
-                    if (AvaloniaLocator.Current.GetService<IRuntimePlatform>().GetRuntimeInfo().OperatingSystem == Avalonia.Platform.OperatingSystemType.WinNT)
+                    if (OperatingSystem.IsWindows())
                     {
                         Process.Start(new ProcessStartInfo { FileName = path, UseShellExecute = true });
                     }
-                    else if ((AvaloniaLocator.Current.GetService<IRuntimePlatform>().GetRuntimeInfo().OperatingSystem == Avalonia.Platform.OperatingSystemType.Linux))
+                    else if ((OperatingSystem.IsLinux()))
                     {
                         // On Linux the path is built from the application base directory and a
                         // fixed file name, not from the path returned by OpenPDF. It is quoted,
@@ -1342,7 +1341,7 @@ namespace PU.ViewModels
         }
         public void AddressEditor_Btn_Click()
         {
-            _dialogService.ShowDialog_AddressEditor(_mainWindow);
+            _dialogService.ShowDialog_AddressEditor(_mainWindow, null);
         }
         private void Reg_Addr_Copy_to_Fakt_btn_Click()
         {

@@ -22,7 +22,7 @@ namespace PU.ViewModels
             if (result != null && result.Length > 0)
             {
                 currDirPath = Path.GetDirectoryName(result[0]);
-                openDialog.InitialDirectory = currDirPath;
+                openDialog.Directory = currDirPath;
                 fileList = result.ToList();
                 StatusText = "чтение данных...";
                 StatusColor = "Orange";
@@ -49,7 +49,7 @@ namespace PU.ViewModels
                 DirectoryText = cleanedPath;
                 currDirPath = cleanedPath;
 
-                var parentDir = Path.GetDirectoryName(folderBrowser.InitialDirectory);
+                var parentDir = Path.GetDirectoryName(folderBrowser.Directory);
                 
 
                 //получаем только XML-файлы
@@ -61,7 +61,7 @@ namespace PU.ViewModels
                 // there are none, fileList keeps its previous contents.
                 if (xmlFiles.Length > 0)
                 {
-                    openDialog.InitialDirectory = currDirPath;
+                    openDialog.Directory = currDirPath;
                     fileList = xmlFiles.ToList();
                     StatusText = "чтение данных...";
                     StatusColor = "Orange";

@@ -2,20 +2,14 @@ using System;
 using System.Xml.Schema;
 using System.Xml.Serialization;
 using System.Xml.XPath;
-using Ionic.Zip;
 using Avalonia.Controls;
 using Avalonia.Media;
 using ReactiveUI;
 using System.ComponentModel;
-using PU.Infrastructure.Navigation;
-using static PU.Infrastructure.Delegates;
-using static PU.Helpers.DbfHelper;
 using PU.Helpers;
 using System.Runtime.ExceptionServices;
 using Avalonia.Threading;
 using PU.Models;
-using PU.Infrastructure;
-using PU.ViewModels.Dialogs;
 
 namespace PU.ViewModels
 {

@@ -9,7 +9,6 @@ using PU.Models;
 using System.Xml.Linq;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.Storage;
-using Ionic.Zip;
 
 namespace PU.ViewModels
 {

@@ -1,13 +1,11 @@
 using Avalonia.Controls;
 using Avalonia.Threading;
-using BasicClasses;
 using Microsoft.EntityFrameworkCore;
 using Microsoft.EntityFrameworkCore.ChangeTracking;
 using Microsoft.EntityFrameworkCore.Storage;
 using MimeKit;
 using MailKit.Net.Smtp;
 using MailKit.Security;
-using Ionic.Zip;
 using PU.Classes;
 using PU.Models;
 using ReactiveUI;
@@ -17,9 +15,7 @@ using System.Data;
 using System.Linq;
 using System.Reactive;
 using System.Xml.Linq;
-using PU.Models.Etc;
 using PU.Views;
-using static PU.Models.Etc.DocSeti;
 
 namespace PU.ViewModels
 {

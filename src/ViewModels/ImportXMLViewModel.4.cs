@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 using System.Xml.Linq;
-using static PU.Classes.AccountDBF_Utils;
 using static PU.Classes.Utils;
 using ReactiveUI;
 

@@ -16,7 +16,6 @@ using System.Linq;
 using System.Reflection;
 using System.Xml.Serialization;
 using Microsoft.EntityFrameworkCore;
-using PU.Reports;
 using System.Xml.Linq;
 using PU.Classes;
 

@@ -2,17 +2,10 @@ using System;
 using Avalonia.Controls;
 using Avalonia.Media.Imaging;
 using Avalonia.Threading;
-using DevExpress.XtraReports.UI;
-using HelpersPU;
 using MimeKit;
-using MuPDFCore;
-using MuPDFCore.MuPDFRenderer;
-using PU.DataSetsTableAdapters;
 using PU.Helpers;
-using PU.Logging;
 using PU.Views;
 using ReactiveUI;
-using static PU.Helpers.Helper;
 
 
 namespace PU.ViewModels

@@ -520,6 +520,17 @@ namespace PU.ViewModels
 
         private void PrintStaff_Click()
         {
+            if (SelectedFile == null || SelectedFile.ID == 0)
+            {
+                _dialogService.ShowDialog_MessageBox(_mainWindow, "Ошибка!", "Необходимо выбрать страхователя!", "Ok");
+                return;
+            }
+            // Like AddStaff_Click, the highlighted insurer becomes the current one; the print window
+            // gets the ticked rows and the rows the staff search leaves visible.
+            Options.InsID = SelectedFile.ID;
+            _dialogService.ShowDialog_StaffPrint(_mainWindow, null, SelectedStaff?.ID ?? 0,
+                Staff.Where(s => s.checkGrid).Select(s => s.ID).ToList(),
+                StaffView.Cast<StaffGridViewModel>().Select(s => s.ID).ToList(), "staff", "InsurerFrm");
         }
 
         private void FillBtn_Click()

@@ -13,7 +13,6 @@ using Microsoft.Win32;
 using PU.Models;
 using PU.Services;
 using ReactiveUI;
-using Ionic.Zip;
 using Microsoft.EntityFrameworkCore;
 using DbfDataReader;
 namespace PU.ViewModels

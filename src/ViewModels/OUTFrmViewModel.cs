@@ -5,7 +5,6 @@ using System.Runtime.CompilerServices;
 using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Threading;
-using DevExpress.XtraReports.UI;
 using PU.Classes;
 using PU.Models;
 using PU.Services;

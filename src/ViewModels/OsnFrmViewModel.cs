@@ -6,7 +6,6 @@ using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
 using Avalonia.Controls;
 using Avalonia.Threading;
-using DevExpress.XtraReports.UI;
 using PU.Classes;
 using PU.Models;
 using PU.Services;

@@ -51,6 +51,36 @@ namespace PU.ViewModels
         public ReactiveCommand<Unit, Unit> PreviousPageCommand { get; }
         
         public ReactiveCommand<Unit, Unit> NextPageCommand { get; }
+
+        /// <summary>
+        /// Renders every page of the PDF at path into the temp report folder and shows the pages;
+        /// the window's LayoutTransform and MainScrollViewer carry the zoom and the page scrolling.
+        /// </summary>
+        public PDFViewerViewModel(Window mainWindow, string path)
+        {
+            _mainWindow = mainWindow;
+            _dialogService = new DialogService();
+            log = new Logging();
+            Images = new ObservableCollection<ImageDocument>();
+            pageNumberToShow = new List<int>();
+            PathFile = path;
+            SaveAsBtn = ReactiveCommand.CreateFromTask(SaveAsBtn_Click);
+            Print = ReactiveCommand.Create(Print_Click);
+            plus = ReactiveCommand.Create(plus_Click);
+            minus = ReactiveCommand.Create(minus_Click);
+            PreviousPageCommand = ReactiveCommand.Create(PreviousPageCommand_Click);
+            NextPageCommand = ReactiveCommand.Create(NextPageCommand_Click);
+            SorryButItsALinux = true;
+            scaleTransform = new ScaleTransform(1, 1);
+            zoom = _mainWindow?.FindControl<LayoutTransformControl>("LayoutTransform");
+            if (zoom != null)
+                zoom.LayoutTransform = scaleTransform;
+            ScrollViewer = _mainWindow?.FindControl<ScrollViewer>("MainScrollViewer");
+            if (_mainWindow != null)
+                _mainWindow.KeyDown += HandleKeyDown;
+            if (!string.IsNullOrEmpty(path))
+                LoadPdf(path);
+        }
         #region PrintSettings
         public static string GetDefaultPrinterNameWindows()
         {
@@ -361,7 +391,8 @@ namespace PU.ViewModels
         #region dopfunc
         private void LoadImages(string directory)
         {
-            var files = Directory.GetFiles(directory, "*.png");
+            // Pages in page order: output_page_2 before output_page_10.
+            var files = Directory.GetFiles(directory, "*.png").OrderBy(f => f.Length).ThenBy(f => f, StringComparer.Ordinal).ToArray();
             int pageCounter = 1;
 
             foreach (var file in files)
@@ -377,7 +408,7 @@ namespace PU.ViewModels
                         int newWidth = originalSize.Width;
                         int newHeight = originalSize.Height;
 
-                        var scaledBitmap = bitmap.CreateScaledBitmap(new PixelSize(newWidth, newHeight), Avalonia.Visuals.Media.Imaging.BitmapInterpolationMode.HighQuality);
+                        var scaledBitmap = bitmap.CreateScaledBitmap(new PixelSize(newWidth, newHeight), Avalonia.Media.Imaging.BitmapInterpolationMode.HighQuality);
 
                         Images.Add(new ImageDocument
                         {

@@ -1,6 +1,6 @@
+using Avalonia.Controls;
 using Avalonia.Threading;
 using PU.Classes;
-using PU.Favourite;
 using PU.Models;
 using PU.Services;
 using PU.Views;

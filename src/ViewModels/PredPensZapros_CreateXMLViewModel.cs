@@ -4,7 +4,6 @@ using MailKit.Security;
 using Microsoft.EntityFrameworkCore;
 using MimeKit;
 using MimeKit.Tnef;
-using MuPDFCore;
 using PU.Classes;
 using PU.Models;
 using PU.Services;

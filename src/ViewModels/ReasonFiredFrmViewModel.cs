@@ -12,12 +12,9 @@ using Avalonia.Data;
 using Avalonia.Layout;
 using ReactiveUI;
 using Avalonia.Threading;
-using DevExpress.XtraReports.UI;
 using PU.Classes;
 using PU.Models;
-using PU.Reports;
 using PU.Services;
-using PU.Windows;
 using System.IO;
 using Microsoft.EntityFrameworkCore;
 

@@ -120,7 +120,7 @@ namespace PU.ViewModels
                 // The XML pack dialog takes the staff ID from this static, so it is set before the
                 // dialog is shown.
                 Classes.Transport.ID = SelectedFile.ID;
-                _dialogService.ShowDialog_SZV_R_CreateXmlPack(_mainWindow);
+                _dialogService.ShowDialog_SZV_R_CreateXmlPack(_mainWindow, null);
             }
             else _dialogService.ShowDialog_MessageBox(_mainWindow, "", "Нет данных для выгрузки", "Ok");
         }

@@ -34,9 +34,9 @@ namespace PU.ViewModels
         /// </summary>
         public STD_R_PrintViewModel()
         {
-            if (AvaloniaLocator.Current.GetService<IRuntimePlatform>().GetRuntimeInfo().OperatingSystem == OperatingSystemType.WinNT)
+            if (OperatingSystem.IsWindows())
                 path = AppDomain.CurrentDomain.BaseDirectory + @"\Temp\Reports";
-            else if (AvaloniaLocator.Current.GetService<IRuntimePlatform>().GetRuntimeInfo().OperatingSystem == OperatingSystemType.Linux)
+            else if (OperatingSystem.IsLinux())
                 path = AppDomain.CurrentDomain.BaseDirectory + @"/Temp/Reports/";
         }
         /// <summary>

@@ -8,7 +8,6 @@ using System.Reactive;
 using ReactiveUI;
 using Avalonia.Controls;
 using PU.Services;
-using Ionic.Zip;
 using System.IO;
 using PU.Views;
 using Microsoft.Win32;

@@ -221,7 +221,7 @@ namespace PU.ViewModels
             {
                 // Transport.ID is set to the selected form before the XML dialog opens.
                 Transport.ID = SelectedM_List.ID;
-                _dialogService.ShowDialog_SZV_M_CreateXmlPack(_mainWindow);
+                _dialogService.ShowDialog_SZV_M_CreateXmlPack(_mainWindow, null);
 
             }
         }
@@ -646,7 +646,7 @@ namespace PU.ViewModels
         }
         public void AddressEditor_Btn_Click()
         {
-            _dialogService.ShowDialog_AddressEditor(_mainWindow);
+            _dialogService.ShowDialog_AddressEditor(_mainWindow, null);
         }
         private string _Faq;
         public string Faq

@@ -79,13 +79,13 @@ namespace PU.ViewModels
                 string path = "";
                 // Only Windows and Linux get an output path, each with its own separator. On any
                 // other platform the path is never assigned.
-                if(AvaloniaLocator.Current.GetService<IRuntimePlatform>().GetRuntimeInfo().OperatingSystem == OperatingSystemType.WinNT)
+                if(OperatingSystem.IsWindows())
                 {
                     // The file name has no timestamp, so each export for the same insurer reuses
                     // one file name.
                     path = AppDomain.CurrentDomain.BaseDirectory + "Temp\\Reports\\Report\\СЗВ-М_" + regNum +".pdf";
                 }
-                else if(AvaloniaLocator.Current.GetService<IRuntimePlatform>().GetRuntimeInfo().OperatingSystem == OperatingSystemType.Linux)
+                else if(OperatingSystem.IsLinux())
                 {
                     path = AppDomain.CurrentDomain.BaseDirectory + "Temp/Reports/Report/СЗВ-М_" + regNum +".pdf";
                 }

@@ -9,6 +9,9 @@ using PU.Views;
 using PU.Services;
 using PU.Classes;
 using System.Linq.Expressions;
+using System.Collections.Generic;
+using System.Linq;
+using Microsoft.EntityFrameworkCore;
 
 namespace PU.ViewModels
 {
@@ -31,7 +34,7 @@ namespace PU.ViewModels
         //Для даты подписи
         private DateTime? _DateUnderwriteMaskedEditBox;
         /// <summary>
-        /// With no initializer, Year reads 0 until something sets it.
+        /// Set by the constructor to the year of the form the records come from.
         /// </summary>
         private decimal _Year;
         private int _switchStaffListDDL_Ind;
@@ -43,13 +46,19 @@ namespace PU.ViewModels
         #region Functions
 
         #region Constructors
-        public SZV_STAJ_CreateSZVSTAJDViewModel(Window mainWindow)
+        public SZV_STAJ_CreateSZVSTAJDViewModel(Window mainWindow, long currentStaffId = 0, List<long> staffList_temp = null)
         {
             try
             {
                 _mainWindow = mainWindow;
 
                 _dialogService = new Services.DialogService();
+                this.currentStaffId = currentStaffId;
+                this.staffList_temp = staffList_temp;
+                // The list window passes the SZV-STAJ records it has: the current one and the checked ones.
+                switchStaffListDDL_Ind = staffList_temp != null && staffList_temp.Any() ? 2 : (currentStaffId != 0 ? 1 : 0);
+                DateUnderwriteMaskedEditBox = DateTime.Today;
+                Year = db.FormsODV_1_2017.Where(x => x.ID == Transport.ID).Select(x => (decimal)x.Year).FirstOrDefault();
 
                 // Добавляем событие обработки нажатия кнопки
                 startBtn = ReactiveUI.ReactiveCommand.Create(startBtn_Click);
@@ -107,14 +116,59 @@ namespace PU.ViewModels
         }
         #endregion
 
+        private long currentStaffId;
+        private List<long> staffList_temp;
+
+        /// <summary>
+        /// Makes a new ODV-1 form of type 1 (СЗВ-СТАЖ) for the year entered, with one supplementary
+        /// record (TypeInfo 1, "Дополняющая") per chosen SZV-STAJ record of the form Transport.ID,
+        /// copying its contribution periods and periods of service.
+        /// </summary>
         private void startBtn_Click()
         {
-
+            List<FormsSZV_STAJ_2017> source = SZV_STAJ_CreateSZVKORRViewModel.SourceRecords(db, switchStaffListDDL_Ind, currentStaffId, staffList_temp);
+            if (source.Count == 0)
+            {
+                _dialogService.ShowDialog_MessageBox(_mainWindow, "Внимание", "Пустой список сотрудников для формирования! Необходимо выбрать сотрудников!", "Ok", null);
+                return;
+            }
+            try
+            {
+                FormsODV_1_2017 odv = SZV_STAJ_CreateSZVKORRViewModel.NewOdv(source[0].FormsODV_1_2017, (short)Year, 1, DateUnderwriteMaskedEditBox);
+                foreach (FormsSZV_STAJ_2017 sz in source)
+                {
+                    FormsSZV_STAJ_2017 szv = new FormsSZV_STAJ_2017
+                    {
+                        InsurerID = sz.InsurerID,
+                        StaffID = sz.StaffID,
+                        Year = (short)Year,
+                        Code = sz.Code,
+                        TypeInfo = 1,
+                        Dismissed = sz.Dismissed,
+                        OPSFeeNach = sz.OPSFeeNach,
+                        DopTarFeeNach = sz.DopTarFeeNach,
+                        DateFilling = odv.DateFilling,
+                        DateComposit = DateTime.Now
+                    };
+                    foreach (FormsSZV_STAJ_4_2017 r in sz.FormsSZV_STAJ_4_2017)
+                        szv.FormsSZV_STAJ_4_2017.Add(new FormsSZV_STAJ_4_2017 { DNPO_DateFrom = r.DNPO_DateFrom, DNPO_DateTo = r.DNPO_DateTo, DNPO_Fee = r.DNPO_Fee });
+                    foreach (StajOsn osn in sz.StajOsn) szv.StajOsn.Add(SZV_STAJ_CreateSZVKORRViewModel.CopyStajOsn(osn));
+                    odv.FormsSZV_STAJ_2017.Add(szv);
+                }
+                db.FormsODV_1_2017.Add(odv);
+                db.SaveChanges();
+                _dialogService.ShowDialog_MessageBox(_mainWindow, "Формирование", "Сформирована форма СЗВ-СТАЖ (дополняющая). Записей: " + source.Count, "Ok", null);
+                _mainWindow.Close();
+            }
+            catch (Exception ex)
+            {
+                _dialogService.ShowDialog_MessageBox(_mainWindow, "Ошибка!", "При формировании записей произошла ошибка: " + (ex.InnerException?.Message ?? ex.Message), "Ok", null);
+            }
         }
 
         private void closeBtn_Click()
         {
-
+            _mainWindow.Close();
         }
 
 

@@ -11,7 +11,6 @@ using PU.Services;
 using static PU.Models.ModelView.SZVTDGridViewModel;
 using System.Text.RegularExpressions;
 using System.Xml.Linq;
-using static PU.Classes.Progs;
 using System.IO;
 using System.Text;
 using System.Xml;

@@ -5,8 +5,6 @@ using Avalonia.Platform;
 using Avalonia.Threading;
 using DevExpress.XtraReports.UI;
 using PU.Classes;
-using PU.Controls.Base.ViewModels;
-using PU.Controls.Dialogs;
 using PU.Models;
 using PU.Services;
 using PU.Views;
@@ -20,12 +18,9 @@ using System.Runtime.InteropServices;
 using System.Security.Cryptography.X509Certificates;
 using WindowStartupLocation = Avalonia.Controls.WindowStartupLocation;
 using System.IO.Compression;
-using PU.Views.Settings;
 using PU.Views.FormsSZV_TD;
 using PU.Views.FormsSZV_TD.Report;
-using static PU.ViewModels.FormsSZV_TDOutputDialogViewModel;
 using Microsoft.EntityFrameworkCore;
-using PU.Controls.Dialogs.CheckXml;
 
 namespace PU.ViewModels
 {
@@ -89,11 +84,11 @@ namespace PU.ViewModels
                 // The path is set only on Linux and Windows. The file name depends only on regNum,
                 // so repeated runs for the same insurer target the same file.
                 string path = "";
-                if (AvaloniaLocator.Current.GetService<IRuntimePlatform>().GetRuntimeInfo().OperatingSystem == OperatingSystemType.Linux)
+                if (OperatingSystem.IsLinux())
                 {
                     path = AppDomain.CurrentDomain.BaseDirectory + "Temp/Reports/Report/СЗВ-ТД_" + regNum + ".pdf";
                 }
-                else if (AvaloniaLocator.Current.GetService<IRuntimePlatform>().GetRuntimeInfo().OperatingSystem == OperatingSystemType.WinNT)
+                else if (OperatingSystem.IsWindows())
                 {
                     path = AppDomain.CurrentDomain.BaseDirectory + "Temp\\Reports\\Report\\СЗВ-ТД_" + regNum + ".pdf";
                 }

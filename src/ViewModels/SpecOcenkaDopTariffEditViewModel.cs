@@ -77,6 +77,10 @@ namespace PU.ViewModels
                 // as "Спецоценка" and any other value as "Аттестация".
                 formData.Type = byte.Parse(osnovanieBox);
                 formData.Rate = decimal.Parse(tariff);
+                if (formData.ID == 0)
+                    db.SpecOcenkaUslTrudaDopTariff.Add(formData);
+                db.SaveChanges();
+                CloseAction();
             }
             catch (Exception e)
             {
@@ -92,11 +96,17 @@ namespace PU.ViewModels
             CloseAction();
         }
 
+        /// <summary>
+        /// The list hands over the task in FormsOptions.Action and, to edit, the row in Transport.ID.
+        /// </summary>
         public void PreLoad()
         {
+            Action = FormsOptions.Action;
             switch (Action)
             {
                 case "add":
+                    formData = new SpecOcenkaUslTrudaDopTariff();
+                    osnovanieBox = "0";
                     break;
                 case "edit":
                     updateTextBoxes();
@@ -107,7 +117,11 @@ namespace PU.ViewModels
         }
         private void updateTextBoxes()
         {
-
+            formData = db.SpecOcenkaUslTrudaDopTariff.Find(Transport.ID);
+            osnovanieBox = (formData.Type ?? 0).ToString();
+            tariff = formData.Rate?.ToString();
+            dateBegin = formData.DateBegin;
+            dateEnd = formData.DateEnd;
         }
         private string _tariff;
         public string tariff

@@ -15,7 +15,6 @@ using Avalonia.Threading;
 using PU.Classes;
 using PU.Models;
 using PU.Services;
-using PU.Windows;
 using static PU.ViewModels.SpecOcenkaDopTariffViewModel;
 
 namespace PU.ViewModels
@@ -131,6 +130,7 @@ namespace PU.ViewModels
             // Action is set here, on the list model, before the dialog opens; the callback
             // refreshes the list once the dialog closes.
             Action = "add";
+            FormsOptions.Action = Action;
             _dialogService.ShowDialog_SpecOcenkaDopTariffEdit(_mainWindow, () =>
             {
                 this.SelectRow(indexDataGrid);
@@ -142,6 +142,8 @@ namespace PU.ViewModels
             if (SelectedDataGrid != null)
             {
                 Action = "edit";
+                FormsOptions.Action = Action;
+                Transport.ID = SelectedDataGrid.ID;
                 _dialogService.ShowDialog_SpecOcenkaDopTariffEdit(_mainWindow, () =>
                 {
                     this.SelectRow2(indexDataGrid);

@@ -49,6 +49,19 @@ namespace PU.ViewModels
                 closeBtn = ReactiveCommand.Create(closeBtn_Click);
 
                 action = act;
+                // Opened through DialogService, which passes no arguments: as in the sister
+                // dictionaries, the list hands the row to edit over in Transport.ID (0 = add).
+                if (act == "" && item == null)
+                {
+                    var row = db.TariffPlat.FirstOrDefault(x => x.ID == Transport.ID);
+                    if (row != null)
+                    {
+                        action = "edit";
+                        item = new TariffPlatFrmViewModel.DataGridItemModel { ID = row.ID, Year = row.Year, StrahPercant1966 = row.StrahPercant1966,
+                            StrahPercent1967 = row.StrahPercent1967, NakopPercant = row.NakopPercant, FFOMS_Percent = row.FFOMS_Percent, TFOMS_Percent = row.TFOMS_Percent };
+                    }
+                    Transport.ID = 0;
+                }
 
                 // Values are loaded only for "edit" with a non-null item. Any other combination
                 // opens with the defaults, and id stays 0.

@@ -138,6 +138,7 @@ namespace PU.ViewModels
         private void addBtn_Click()
         {
             Action = "add";
+            Transport.ID = 0;
             _dialogService.ShowDialog_TariffPlatFrmEdit(_mainWindow, () =>
             {
                 SelectRow(selIndexGrid);
@@ -178,6 +179,7 @@ namespace PU.ViewModels
             if (SelectedDataGridItem != null)
             {
                 Action = "edit";
+                Transport.ID = SelectedDataGridItem.ID;
 
                 _dialogService.ShowDialog_TariffPlatFrmEdit(_mainWindow, () =>
                 {

@@ -148,9 +148,15 @@ try
 
 
 
+        /// <summary>
+        /// Pick mode: the chosen row goes back through Transport.ID, like the other dictionaries.
+        /// </summary>
         public void chooseBtn_Click()
         {
-
+            if (SelectedDataGridItem == null) return;
+            Transport.ID = SelectedDataGridItem.ID;
+            FormsOptions.isSaveBtn = true;
+            CloseAction();
         }
 
         /// <summary>

@@ -3,10 +3,8 @@
 using Avalonia.Controls;
 using Avalonia.Threading;
 using PU.Classes;
-using PU.Converter;
 using PU.Models;
 using PU.Services;
-using PU.Services.AlertWindow;
 using ReactiveUI;
 using System;
 using System.Collections.Generic;
@@ -351,8 +349,9 @@ namespace PU.ViewModels
                 {
                     foreach (var item in db.DictionaryKY.First(x => x.ID == ZP.KY).KY.Split(',').Select(x => x.Trim()).ToList())
                     {
-                        string value = item.ToString();
-                        lvlBox.Add(value);
+                        string level = item.ToString();
+                        lvlBox.Add(level);
+
                     }
                 }
             }

@@ -1,10 +1,5 @@
 using Avalonia.Controls;
-using PU.DAL;
-using PU.Entities;
-using PU.Methods;
 using PU.Models;
-using PU.Models.ZP;
-using PU.Reports;
 using PU.Services;
 using PU.Views;
 using ReactiveUI;

@@ -43,4 +43,6 @@ public partial class DepartmentsFrm : Window
             vm.selectBtn_Click();
         }
     }
+
+    private void InitializeComponent() => Avalonia.Markup.Xaml.AvaloniaXamlLoader.Load(this);
 }

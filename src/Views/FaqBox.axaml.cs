@@ -8,4 +8,6 @@ public partial class FaqBox : Avalonia.Controls.Window
         // Supplies the Faq property that the scrollable body text binds to.
         DataContext = new PU.ViewModels.FaqBoxViewModel(this);
     }
+
+    private void InitializeComponent() => Avalonia.Markup.Xaml.AvaloniaXamlLoader.Load(this);
 }

@@ -3,7 +3,6 @@ using Avalonia.Input;
 using Avalonia.Markup.Xaml;
 using Avalonia.Threading;
 
-using PU.RBAC;
 using PU.ViewModels;
 using System;
 using System.Reactive.Linq;
@@ -24,5 +23,7 @@ namespace PU.Views
             if (dt.CloseAction == null)
                 dt.CloseAction = new Action(Close);
         }
+
+        private void InitializeComponent() => AvaloniaXamlLoader.Load(this);
     }
 }

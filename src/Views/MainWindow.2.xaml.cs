@@ -9,9 +9,7 @@ using System.Reactive;
 using System.Xml.Serialization;
 using Path = System.IO.Path;
 using Avalonia.Data;
-using DevExpress.XtraPrinting;
 using PU.ViewModels;
-using PU.Tools;
 
 #pragma warning restore IDE0060 // Remove unused parameter
 

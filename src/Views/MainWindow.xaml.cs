@@ -16,20 +16,12 @@ using System.Collections.Generic;
 using Avalonia.Threading;
 using System.Reflection;
 using System.Runtime.InteropServices;
-using DevExpress.XtraReports.Parameters;
 using System.IO.Compression;
 using System.Runtime.Versioning;
 using System.Security.Principal;
 using System.Threading.Tasks;
-using DevExpress.XtraReports.UI;
 using PU.Classes;
-using PU.Reports;
-using DevExpress.XtraReports.UserDesigner;
-using DevExpress.Data.Utils;
-using DevExpress.XtraRichEdit;
-using PU.Models.CodeFirst;
 using SQLitePCL;
-using PU.Reports.Buh;
 using PU.Converters;
 using Avalonia.Data;
 
@@ -160,7 +152,7 @@ namespace PU.Views
         private void FolderCheck()
         {
             // Проверка наличия директорий Report и TempFiles
-            if (AvaloniaLocator.Current.GetService<IRuntimePlatform>().GetRuntimeInfo().OperatingSystem == OperatingSystemType.Windows)
+            if (OperatingSystem.IsWindows())
             {
                 // BaseDirectory ends with a directory separator, so plain concatenation gives a
                 // valid path. Only Windows and Linux get these folders; other systems get none.
@@ -175,7 +167,7 @@ namespace PU.Views
                     Directory.CreateDirectory(dir_path_tempF);
                 }
             }
-            else if (AvaloniaLocator.Current.GetService<IRuntimePlatform>().GetRuntimeInfo().OperatingSystem == OperatingSystemType.Linux)
+            else if (OperatingSystem.IsLinux())
             {
                 // Директория для получения отчетов по NameUser (computerInfoData.GetFromDirectory) - Если включена опция - Сохранять копии отчетов в папке.
                 string dir_path_report = AppDomain.CurrentDomain.BaseDirectory + @"Temp/Reports/Report";
@@ -197,10 +189,9 @@ namespace PU.Views
         {
             // Удаление временных файлов
 
-            var runtimeInfo = AvaloniaLocator.Current.GetService<IRuntimePlatform>().GetRuntimeInfo();
             // Only files are deleted. Subfolders of Report and TempFiles are left in place, and on
             // other systems nothing is removed.
-            if (runtimeInfo.OperatingSystem == OperatingSystemType.Windows)
+            if (OperatingSystem.IsWindows())
             {
                 // Директория для получения отчетов по NameUser (computerInfoData.GetFromDirectory) - Если включена опция - Сохранять копии отчетов в папке.
                 string dir_path_report = AppDomain.CurrentDomain.BaseDirectory + @"Temp\Reports\Report";
@@ -229,7 +220,7 @@ namespace PU.Views
                     }
                 }
             }
-            else if (runtimeInfo.OperatingSystem == OperatingSystemType.Linux)
+            else if (OperatingSystem.IsLinux())
             {
                 // Директория для получения отчетов по NameUser (computerInfoData.GetFromDirectory) - Если включена опция - Сохранять копии отчетов в папке.
                 string dir_path_report = AppDomain.CurrentDomain.BaseDirectory + @"Temp/Reports/Report";
@@ -376,7 +367,8 @@ namespace PU.Views
         }
 
 
-        private async void SincAsync(object sender, EventArgs e)
+        // Wired to the "Синхронизация справочников" item of the main menu (MainWindow.axaml).
+        private async void SincAsync(object sender, Avalonia.Interactivity.RoutedEventArgs e)
         {
             // Получить список всех доступных баз данных
             Props props = new Props();
@@ -391,13 +383,13 @@ namespace PU.Views
 
             if (lstDb.Count() > 0)
             {
-                if (AvaloniaLocator.Current.GetService<IRuntimePlatform>().GetRuntimeInfo().OperatingSystem == OperatingSystemType.Windows)
+                if (OperatingSystem.IsWindows())
                 {
                     // Despite the names, both values are file paths, not connection strings. On
                     // systems other than Windows and Linux the source stays empty.
                     sourceConnectionString = @AppDomain.CurrentDomain.BaseDirectory + "\\Base_emp\\pu6_emp.db3";
                 }
-                else if (AvaloniaLocator.Current.GetService<IRuntimePlatform>().GetRuntimeInfo().OperatingSystem == OperatingSystemType.Linux)
+                else if (OperatingSystem.IsLinux())
                 {
                     sourceConnectionString = @AppDomain.CurrentDomain.BaseDirectory + "/Base_emp/pu6_emp.db3";
                 }

@@ -1,7 +1,6 @@
 using Avalonia.Controls;
 using Avalonia.Input;
 using Avalonia.Markup.Xaml;
-using PU.Vendors;
 using PU.ViewModels;
 
 namespace PU.Views;

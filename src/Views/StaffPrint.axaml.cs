@@ -48,9 +48,20 @@ namespace PU.Views
             if (vm != null) vm.Dispose();
         }
 
+        /// <summary>
+        /// The window has no XAML: its layout is built in code by Populate (StaffPrint.xaml.cs).
+        /// </summary>
         private void InitializeComponent()
         {
-            Avalonia.Markup.Xaml.AvaloniaXamlLoader.Load(this);
+            Populate(null, this);
+        }
+
+        private void Init(long currentStaffId, List<long> staffList_checked, List<long> staffList_current, string action, string formParent)
+        {
+            vm = new StaffPrintViewModel(this, currentStaffId, staffList_checked, staffList_current, action, formParent);
+            DataContext = vm;
+            KeyDown += OnKeyDown;
+            Closing += OnClosing;
         }
 
         public void InitializeComponent(bool loadXaml = true)

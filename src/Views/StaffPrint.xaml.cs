@@ -19,15 +19,6 @@ namespace PU.Views
 {
     public partial class StaffPrint : Window
     {
-        /// <summary>
-        /// The constructor only loads the XAML part. Populate must be called afterwards to give the
-        /// window its title, styling and controls.
-        /// </summary>
-        public StaffPrint()
-        {
-            InitializeComponent();
-        }
-
         internal static void Populate(IServiceProvider serviceProvider, StaffPrint window)
         {
             // Every binding in this window resolves against the DataContext, which Populate does
@@ -44,13 +35,12 @@ namespace PU.Views
             window.Width = 760;
             window.Background = Brush.Parse("#F1F5F9");
             window.CanResize = false;
-            window.FontFamily = new FontFamily("avares://Avalonia.Themes.Fluent/Assets#Inter");
+            window.FontFamily = new FontFamily("avares://Avalonia.Fonts.Inter/Assets#Inter");
             window.FontSize = 14;
             window.Foreground = Brush.Parse("#0F172A");
             // Open throws if the icon is not an avares resource of the PU assembly. That would
             // abort Populate before the styles and content are added.
-            window.Icon = new WindowIcon(AvaloniaLocator.Current.GetService<IAssetLoader>()
-                .Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
+            window.Icon = new WindowIcon(AssetLoader.Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
             // The window is centred over its owner only when an owner is supplied at show time.
             window.WindowStartupLocation = WindowStartupLocation.CenterOwner;
 
@@ -72,7 +62,7 @@ namespace PU.Views
         /// Setters are added in the order given. Pseudo-classes are passed through Class, as in
         /// Class(":disabled").
         /// </summary>
-        private static Style Rule(Func<Selector, Selector> selector, params ISetter[] setters)
+        private static Style Rule(Func<Selector, Selector> selector, params SetterBase[] setters)
         {
             var style = new Style(selector);
             foreach (var setter in setters)
@@ -334,9 +324,10 @@ namespace PU.Views
                     Set(TemplatedControl.BackgroundProperty, Brush.Parse("#FFFFFF")),
                     Set(TemplatedControl.BorderThicknessProperty, new Thickness(0)),
                     Set(DataGrid.RowBackgroundProperty, Brush.Parse("#FFFFFF")),
-                    Set(DataGrid.AlternatingRowBackgroundProperty, Brush.Parse("#F8FAFC")),
                     Set(DataGrid.GridLinesVisibilityProperty, DataGridGridLinesVisibility.Horizontal),
                     Set(DataGrid.HorizontalGridLinesBrushProperty, Brush.Parse("#EEF2F6"))),
+                Rule(x => x.OfType<DataGridRow>().NthChild(2, 0),
+                    Set(TemplatedControl.BackgroundProperty, Brush.Parse("#F8FAFC"))),
                 Rule(x => x.OfType<DataGridColumnHeader>(),
                     Set(TemplatedControl.BackgroundProperty, Brush.Parse("#F8FAFC")),
                     Set(TemplatedControl.ForegroundProperty, Brush.Parse("#64748B")),
@@ -382,7 +373,7 @@ namespace PU.Views
         private static ComboBox SelectionBox(string itemsPath, string selectedPath, IDataTemplate itemTemplate)
         {
             var comboBox = new ComboBox { VerticalAlignment = VerticalAlignment.Center };
-            comboBox.Bind(ItemsControl.ItemsProperty, new Binding(itemsPath));
+            comboBox.Bind(ItemsControl.ItemsSourceProperty, new Binding(itemsPath));
             comboBox.Bind(SelectingItemsControl.SelectedItemProperty, new Binding(selectedPath));
             comboBox.ItemTemplate = itemTemplate;
             return comboBox;
@@ -411,6 +402,20 @@ namespace PU.Views
             grid.Children.Add(quarterBox);
             return grid;
         }
+
+        /// <summary>
+        /// Each combo box item is a StaffPrintViewModel.ListItem and shows its Name.
+        /// </summary>
+        private static IDataTemplate NameTemplate() =>
+            new FuncDataTemplate<object>((item, _) => new TextBlock { [!TextBlock.TextProperty] = new Binding("Name") });
+
+        private static IDataTemplate CreatePrintRangeTemplate() => NameTemplate();
+        private static IDataTemplate CreateTypeInfoTemplate() => NameTemplate();
+        private static IDataTemplate CreateYearTemplate() => NameTemplate();
+        private static IDataTemplate CreateQuarterTemplate() => NameTemplate();
+        private static IDataTemplate CreateKorrYearTemplate() => NameTemplate();
+        private static IDataTemplate CreateKorrQuarterTemplate() => NameTemplate();
+        private static IDataTemplate CreateSortingTemplate() => NameTemplate();
 
         private static Grid BuildContent()
         {

@@ -17,5 +17,7 @@ namespace PU.Views
             // The XAML binds GridTable, SelectedGrid, CancelBtn and SaveBtn on this view model.
             this.DataContext = new UpdateDictViewModel(this);
         }
+
+        private void InitializeComponent() => Avalonia.Markup.Xaml.AvaloniaXamlLoader.Load(this);
     }
 }

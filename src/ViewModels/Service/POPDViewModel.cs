@@ -172,7 +172,9 @@ namespace PU.ViewModels.Service
             {
                 SetPopdPath(result[0]);
                 // The path is stored in both the runtime options and the settings file, so the
-                // next constructor starts with it.
+                // next constructor starts with it. The file is read first so that only this
+                // setting changes in it.
+                props.ReadXml();
                 props.Fields.pathCheckPfr = PopdExecutablePath;
                 Options.pathCheckPfr = PopdExecutablePath;
                 props.WriteXml();

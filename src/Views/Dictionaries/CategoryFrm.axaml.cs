@@ -21,7 +21,7 @@ namespace PU.Views.Dictionaries
         public void PointerPressedHandler(object sender, RoutedEventArgs e)
         {
             // Double-click edits from the main window and picks the row elsewhere.
-            if (Classes.IsMainWindow.isMainWindow)
+            if (PU.Classes.IsMainWindow.isMainWindow)
                 vm.edit_Click();
             else
                 vm.SlcBtn_Click();

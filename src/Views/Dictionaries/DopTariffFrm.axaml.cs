@@ -23,5 +23,7 @@ namespace PU.Views.Dictionaries
             if (PU.Classes.IsMainWindow.isMainWindow)
                 vm.ShowEdit_Click();
         }
+
+        private void InitializeComponent() => Avalonia.Markup.Xaml.AvaloniaXamlLoader.Load(this);
     }
 }

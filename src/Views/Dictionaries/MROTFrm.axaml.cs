@@ -24,5 +24,7 @@ namespace PU.Views.Dictionaries
             if (PU.Classes.IsMainWindow.isMainWindow)
                 vm.editBtn_Click();
         }
+
+        private void InitializeComponent() => Avalonia.Markup.Xaml.AvaloniaXamlLoader.Load(this);
     }
 }

@@ -40,4 +40,6 @@ public partial class PlatCategoryFrm : Window
         }
     }
 
+
+    private void InitializeComponent() => Avalonia.Markup.Xaml.AvaloniaXamlLoader.Load(this);
 }

@@ -24,5 +24,7 @@ namespace PU.Views.Dictionaries
         {
             vm.SlcBtn_Click();
         }
+
+        private void InitializeComponent() => Avalonia.Markup.Xaml.AvaloniaXamlLoader.Load(this);
     }
 }

@@ -11,6 +11,7 @@ namespace PU.Views.Dictionaries {
             // Each window builds its own view model and passes itself in.
             PU.ViewModels.SpecOcenkaDopTariffEditViewModel viewModel = new PU.ViewModels.SpecOcenkaDopTariffEditViewModel(this);
             this.DataContext = viewModel;
+            viewModel.CloseAction ??= Close;
         }
 
         /// <summary>

@@ -27,4 +27,6 @@ public partial class TariffCodeFrm : Window
     {
         vm.editBtn_Click();
     }
+
+    private void InitializeComponent() => Avalonia.Markup.Xaml.AvaloniaXamlLoader.Load(this);
 }

@@ -34,5 +34,7 @@ namespace PU.Views.Dictionaries
                 context.CloseAction = this.Close;
             }
         }
+
+        private void InitializeComponent() => Avalonia.Markup.Xaml.AvaloniaXamlLoader.Load(this);
     }
 }

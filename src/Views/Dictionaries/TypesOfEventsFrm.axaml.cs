@@ -3,7 +3,6 @@ using System;
 using Avalonia.Controls;
 using Avalonia.Markup.Xaml;
 using PU.ViewModels;
-using PU.Models.Entities;
 using PU.Classes;
 
 namespace PU.Views.Dictionaries

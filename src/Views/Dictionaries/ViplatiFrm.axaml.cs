@@ -25,4 +25,6 @@ public partial class ViplatiFrm : Window
         if (PU.Classes.IsMainWindow.isMainWindow) vm.editBtn_Click();
         else vm.chooseBtn_Click();
     }
+
+    private void InitializeComponent() => Avalonia.Markup.Xaml.AvaloniaXamlLoader.Load(this);
 }

@@ -1,11 +1,6 @@
 using Avalonia.Controls;
 using Avalonia.Data;
 using Avalonia.Markup.Xaml;
-using DevExpress.Utils;
-using DevExpress.XtraReports.UI;
-using DevExpress.XtraRichEdit.Commands;
-using DevExpress.XtraRichEdit.Spelling;
-using PDF_Help;
 using System.ComponentModel.Design;
 using System.Runtime.CompilerServices;
 using Window = Avalonia.Controls.Window;

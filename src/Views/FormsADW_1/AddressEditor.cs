@@ -15,12 +15,12 @@ namespace PU.Views.FormsADW_1
             this.DataContext = new AddressEditorViewModel(this);
         }
 
+        /// <summary>
+        /// The window has no XAML: BuildLayout (AddressEditor.xaml.cs) builds it in code.
+        /// </summary>
         public void InitializeComponent(bool loadXaml = true)
         {
-            if (loadXaml)
-            {
-                AvaloniaXamlLoader.Load(this);
-            }
+            BuildLayout();
         }
     }
 }

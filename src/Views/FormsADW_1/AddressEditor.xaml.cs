@@ -9,9 +9,6 @@ using Avalonia.Markup.Xaml;
 using Avalonia.Media;
 using Avalonia.Platform;
 using Avalonia.Styling;
-using static PU.JsonParser;
-using static PU.MainWindow;
-using static PU.MethodsClass;
 using Avalonia.Layout;
 
 
@@ -37,12 +34,12 @@ public partial class AddressEditor : Window
         Background = Hex("#F1F5F9");
         // Width is fixed at 820 and resizing is off, so only the height follows the content.
         CanResize = false;
-        FontFamily = new FontFamily("avares://Avalonia.Themes.Fluent/Assets#Inter");
+        FontFamily = new FontFamily("avares://Avalonia.Fonts.Inter/Assets#Inter");
         FontSize = 14;
         Foreground = Hex("#0F172A");
         // The icon is opened from the assembly's resources while the window is built, so the asset
         // has to exist at this avares path.
-        Icon = new WindowIcon(AvaloniaLocator.Current.GetService<IAssetLoader>().Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
+        Icon = new WindowIcon(AssetLoader.Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
         WindowStartupLocation = WindowStartupLocation.CenterScreen;
 
         // Brushes and styles are added to this window, so they reach every control inside it and
@@ -354,9 +351,11 @@ public partial class AddressEditor : Window
             (TemplatedControl.BackgroundProperty, Hex("#FFFFFF")),
             (TemplatedControl.BorderThicknessProperty, new Thickness(0)),
             (DataGrid.RowBackgroundProperty, Hex("#FFFFFF")),
-            (DataGrid.AlternatingRowBackgroundProperty, Hex("#F8FAFC")),
             (DataGrid.GridLinesVisibilityProperty, DataGridGridLinesVisibility.Horizontal),
             (DataGrid.HorizontalGridLinesBrushProperty, Hex("#EEF2F6"))));
+
+        Styles.Add(Rule(Of<DataGridRow>().NthChild(2, 0),
+            (TemplatedControl.BackgroundProperty, Hex("#F8FAFC"))));
 
         Styles.Add(Rule(Of<DataGridColumnHeader>(),
             (TemplatedControl.BackgroundProperty, Hex("#F8FAFC")),
@@ -389,7 +388,7 @@ public partial class AddressEditor : Window
             (TextBlock.ForegroundProperty, Hex("#0F172A"))));
     }
 
-    private IControl BuildContent()
+    private Control BuildContent()
     {
         // Header and footer keep their natural height and the star row gets what is left. This
         // keeps the save button visible when the cards are taller than the window.
@@ -454,7 +453,7 @@ public partial class AddressEditor : Window
             HorizontalAlignment = HorizontalAlignment.Stretch,
             VerticalAlignment = VerticalAlignment.Center
         }, 0, 1);
-        country.Bind(ItemsControl.ItemsProperty, new Binding("CountryItems"));
+        country.Bind(ItemsControl.ItemsSourceProperty, new Binding("CountryItems"));
         country.Bind(SelectingItemsControl.SelectedItemProperty, new Binding("Country"));
         grid.Children.Add(country);
 
@@ -552,7 +551,7 @@ public partial class AddressEditor : Window
         return panel;
     }
 
-    private static Border Card(IControl child)
+    private static Border Card(Control child)
     {
         var card = new Border { Child = child };
         card.Classes.Add("card");
@@ -594,7 +593,7 @@ public partial class AddressEditor : Window
     {
         var combo = At(new ComboBox { VerticalAlignment = VerticalAlignment.Center }, row, column);
         combo.Bind(Visual.IsVisibleProperty, new Binding("isUserNo"));
-        combo.Bind(ItemsControl.ItemsProperty, new Binding(itemsPath));
+        combo.Bind(ItemsControl.ItemsSourceProperty, new Binding(itemsPath));
         combo.Bind(SelectingItemsControl.SelectedItemProperty, new Binding(selectedPath));
         return combo;
     }
@@ -614,7 +613,7 @@ public partial class AddressEditor : Window
     /// Starts a selector chain with no previous selector, so the result matches any control of type
     /// T in this window.
     /// </summary>
-    private static Selector Of<T>() where T : IStyleable => default(Selector).OfType<T>();
+    private static Selector Of<T>() where T : StyledElement => default(Selector).OfType<T>();
 
     private static Selector ButtonPresenter(Selector button) =>
         button.Template().OfType<Avalonia.Controls.Presenters.ContentPresenter>().Name("PART_ContentPresenter");

@@ -2,13 +2,8 @@ using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Interactivity;
 using Avalonia.Markup.Xaml;
-using DevExpress.Data;
-using DevExpress.XtraReports.UI;
 using PU.Models;
-using PU.RemoteDB;
 using PU.ViewModels;
-using PU.Views.AddData;
-using static PU.RefreshClass;
 
 namespace PU.Views.FormsADW_2
 {
@@ -30,7 +25,9 @@ namespace PU.Views.FormsADW_2
             DataContext = new FormsADW2_EditViewModel(this, ii); ;
         }
 
-
-
+        private void InitializeComponent()
+        {
+            AvaloniaXamlLoader.Load(this);
+        }
     }
 }

@@ -17,21 +17,11 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.NetworkInformation;
-using DevExpress.XtraReports.UI;
-using MsgBox;
 using PU.Models;
-using PU.RBAC;
 using PU.Services;
 using PU.ViewModels;
-using PU.ViewModels.FormsADW_2;
-using PU.Views.BIOMetrick;
-using PU.Views.Frames;
-using PU.Views.Ref;
 using ReactiveUI;
-using RolesPermissions;
-using RolesPermissions.Services;
 using Splat;
-using SQLiteParser;
 using File = System.IO.File;
 
 
@@ -39,9 +29,14 @@ namespace PU.Views.FormsADW_2
 {
     public partial class FormsADW2_List : Window
     {
+        public ViewModels.FormsADW2_ListViewModel vm { get; set; }
         public FormsADW2_List()
         {
             InitializeComponent();
+            // The view model receives this window once the named tables exist (moved here from
+            // FormsADW2_List.axaml.cs, whose XAML loader has no layout).
+            vm = new ViewModels.FormsADW2_ListViewModel(this);
+            this.DataContext = vm;
         }
         
         /// <summary>
@@ -55,14 +50,14 @@ namespace PU.Views.FormsADW_2
             // the cast passes and the next line throws NullReferenceException. If it is any other
             // type, the cast throws InvalidCastException. ReactiveUI's Execute returns a cold
             // observable, so the edit command runs only because of the Subscribe call.
-            FormsADW_2ViewModel vm = (FormsADW_2ViewModel) this.DataContext;
-            vm.Edit_Btn_S.Execute().Subscribe();
+            FormsADW2_ListViewModel vm = (FormsADW2_ListViewModel) this.DataContext;
+            vm.Edit_Btn.Execute().Subscribe();
         }
         public void PointerPressedHandler2(object s, RoutedEventArgs args)
         {
             // Same cast rule as the staff handler. It runs the applications edit command, and
             // nothing happens until Subscribe is called.
-            FormsADW_2ViewModel vm = (FormsADW_2ViewModel) this.DataContext;
+            FormsADW2_ListViewModel vm = (FormsADW2_ListViewModel) this.DataContext;
             vm.Edit_Btn_A.Execute().Subscribe();
         }
 
@@ -73,10 +68,10 @@ namespace PU.Views.FormsADW_2
             Height = 660;
             MinHeight = 450;
             Background = Hex("#F1F5F9");
-            FontFamily = new FontFamily("avares://Avalonia.Themes.Fluent/Assets#Inter");
+            FontFamily = new FontFamily("avares://Avalonia.Fonts.Inter/Assets#Inter");
             FontSize = 14;
             Foreground = Hex("#0F172A");
-            Icon = new WindowIcon(AvaloniaLocator.Current.GetService<IAssetLoader>().Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
+            Icon = new WindowIcon(AssetLoader.Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
             WindowStartupLocation = WindowStartupLocation.CenterScreen;
 
             AddBrushResources();
@@ -148,7 +143,7 @@ namespace PU.Views.FormsADW_2
         /// Setters are added in the order given. When two setters in one style target the same
         /// property, the last one wins.
         /// </summary>
-        private static Style CreateStyle(Func<Selector, Selector> selector, params ISetter[] setters)
+        private static Style CreateStyle(Func<Selector, Selector> selector, params SetterBase[] setters)
         {
             var style = new Style(selector);
             foreach (var setter in setters)
@@ -392,9 +387,11 @@ namespace PU.Views.FormsADW_2
                 new Setter(TemplatedControl.BackgroundProperty, Hex("#FFFFFF")),
                 new Setter(TemplatedControl.BorderThicknessProperty, new Thickness(0)),
                 new Setter(DataGrid.RowBackgroundProperty, Hex("#FFFFFF")),
-                new Setter(DataGrid.AlternatingRowBackgroundProperty, Hex("#F8FAFC")),
                 new Setter(DataGrid.GridLinesVisibilityProperty, DataGridGridLinesVisibility.Horizontal),
                 new Setter(DataGrid.HorizontalGridLinesBrushProperty, Hex("#EEF2F6"))));
+
+            Styles.Add(CreateStyle(x => x.OfType<DataGridRow>().NthChild(2, 0),
+                new Setter(DataGridRow.BackgroundProperty, Hex("#F8FAFC"))));
 
             Styles.Add(CreateStyle(x => x.OfType<DataGridColumnHeader>(),
                 new Setter(TemplatedControl.BackgroundProperty, Hex("#F8FAFC")),
@@ -590,7 +587,7 @@ namespace PU.Views.FormsADW_2
             // name must be unique in that scope: "Table1" and "Table2".
             nameScope.Register(name, table);
 
-            table.Bind(DataGrid.ItemsProperty, new Binding(items));
+            table.Bind(DataGrid.ItemsSourceProperty, new Binding(items));
             table.Bind(DataGrid.SelectedIndexProperty, new Binding(selectedIndex));
             // TwoWay mode lets the row the user picks flow back into the view model's property.
             // The edit and delete commands bound on the same section read from that property.
@@ -619,7 +616,7 @@ namespace PU.Views.FormsADW_2
             };
         }
 
-        private static StackPanel CreateActions(params IControl[] children)
+        private static StackPanel CreateActions(params Control[] children)
         {
             var actions = new StackPanel
             {

@@ -19,23 +19,12 @@ using System.Reactive.Linq;
 using System.Reactive;
 using Avalonia.Markup.Xaml.Styling;
 
-using PU.Reports;
 using PU.Reports.Pereplata;
 
-using DevExpress.XtraPrinting;
-using DevExpress.XtraPrinting.BarCode;
-using DevExpress.XtraReports.UI;
-using DevExpress.XtraReports.Parameters;
-using DevExpress.XtraPrintingLinks;
 
 using System.Data;
-using AO = PU.Analitic.AnaliticObjects;
-using PU.Analitic;
 using PU.Classes;
-using PU.Views.FormsDSW;
 using PU.Formats.Errors;
-using PU.Formats.XMLGenerator;
-using PU.Formats.UIXMLWriter;
 
 namespace PU.Views.FormsDSW3
 {
@@ -91,6 +80,8 @@ namespace PU.Views.FormsDSW3
             sortingDDL = 1;
 
             numFrom = 1;
+            // The layout binds to the view model, which writes the XML.
+            DataContext = new PU.ViewModels.DSW3_CreateXMLViewModel(this);
         }
 
         DateTime date;
@@ -462,9 +453,10 @@ namespace PU.Views.FormsDSW3
                 Set(TemplatedControl.BackgroundProperty, Paint("#FFFFFF")),
                 Set(TemplatedControl.BorderThicknessProperty, new Thickness(0)),
                 Set(DataGrid.RowBackgroundProperty, Paint("#FFFFFF")),
-                Set(DataGrid.AlternatingRowBackgroundProperty, Paint("#F8FAFC")),
                 Set(DataGrid.GridLinesVisibilityProperty, DataGridGridLinesVisibility.Horizontal),
                 Set(DataGrid.HorizontalGridLinesBrushProperty, Paint("#EEF2F6"))),
+            Rule(x => x.OfType<DataGridRow>().NthChild(2, 0),
+                Set(DataGridRow.BackgroundProperty, Paint("#F8FAFC"))),
             Rule(x => x.OfType<DataGridColumnHeader>(),
                 Set(TemplatedControl.BackgroundProperty, Paint("#F8FAFC")),
                 Set(TemplatedControl.ForegroundProperty, Paint("#64748B")),
@@ -581,10 +573,10 @@ namespace PU.Views.FormsDSW3
             Title = "Реестры сотрудников, за которых перечисленны доп. взносы - Форма ДСВ-3";
             Width = 700;
             Background = Paint("#F1F5F9");
-            FontFamily = FontFamily.Parse("avares://Avalonia.Themes.Fluent/Assets#Inter");
+            FontFamily = FontFamily.Parse("avares://Avalonia.Fonts.Inter/Assets#Inter");
             FontSize = 14;
             Foreground = Paint("#0F172A");
-            Icon = new WindowIcon(AvaloniaLocator.Current.GetService<IAssetLoader>().Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
+            Icon = new WindowIcon(AssetLoader.Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
             WindowStartupLocation = WindowStartupLocation.CenterScreen;
             SizeToContent = SizeToContent.Height;
             MaxHeight = 800;
@@ -609,10 +601,6 @@ namespace PU.Views.FormsDSW3
                 VerticalContentAlignment = VerticalAlignment.Center,
                 Watermark = "дд.мм.гггг",
             };
-            datePicker.Styles.Add(new StyleInclude(new Uri("avares://PU/Views/FormsDSW3/DSW3_CreateXML.axaml"))
-            {
-                Source = new Uri("avares://Citrus.Avalonia/Citrus.xaml")
-            });
             datePicker.Styles.Add(Rule(x => x.OfType<Button>().Name("PART_Button").Child().OfType<Grid>(),
                 Set(Layoutable.MarginProperty, new Thickness(2)),
                 Set(Layoutable.MinWidthProperty, 25d),
@@ -664,7 +652,7 @@ namespace PU.Views.FormsDSW3
                 [Grid.ColumnProperty] = 1,
                 [Grid.RowProperty] = 1,
                 HorizontalAlignment = HorizontalAlignment.Stretch,
-                Items = new[]
+                Items =
                 {
                     new ComboBoxItem { Content = "Фамилия Имя Отчество" },
                     new ComboBoxItem { Content = "Страховой номер" },

@@ -14,5 +14,10 @@ namespace PU.Views.FormsDSW3
             DataContext = new DSW3_EditViewModel(this);
 
         }
+
+        private void InitializeComponent()
+        {
+            AvaloniaXamlLoader.Load(this);
+        }
     }
 }

@@ -16,6 +16,11 @@ namespace PU.Views.FormsDSW3
             DataContext = new DSW3_EditStaffViewModel(this);
         }
 
+        private void InitializeComponent()
+        {
+            AvaloniaXamlLoader.Load(this);
+        }
+
         /// <summary>
         /// Does nothing when DataContext is null or is not a DSW3_EditStaffViewModel.
         /// </summary>

@@ -27,5 +27,8 @@ namespace PU.Views.FormsEFS
             TYPE = type;
             DataContext = new EFS_CopyViewModel(this, ID, TYPE);
         }
+
+        private void InitializeComponent() => AvaloniaXamlLoader.Load(this);
     }
+
 }

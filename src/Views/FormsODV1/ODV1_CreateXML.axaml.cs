@@ -2,14 +2,13 @@ using System;
 using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Markup.Xaml;
-using PU.DataBase;
 using PU.Models;
 using PU.Services;
 using PU.ViewModels;
 
 namespace PU.Views.FormsODV1
 {
-    public class ODV1_CreateXML : Window
+    public partial class ODV1_CreateXML : Window
     {
         public ODV1_CreateXML()
         {

@@ -6,7 +6,6 @@ using ReactiveUI;
 
 using Avalonia.Data.Converters;
 using PU.Models;
-using PU.Views.Utils;
 using Avalonia.Utilities;
 using PU.ViewModels;
 

@@ -5,7 +5,6 @@ using PU.Models;
 using Avalonia.Controls;
 using Avalonia;
 using Avalonia.Markup.Xaml;
-using PU.Views.Base;
 using PU.ViewModels;
 using Avalonia.Media;
 using System.Reactive;
@@ -18,7 +17,6 @@ using Avalonia.Data;
 using Avalonia.Layout;
 using Avalonia.Platform;
 using Avalonia.Styling;
-using static PU.App;
 
 namespace PU.Views.FormsODV1
 {
@@ -35,10 +33,10 @@ namespace PU.Views.FormsODV1
             Title = "Данные уплаты страховых взносов за период";
             Width = 480;
             Background = Paint("#F1F5F9");
-            FontFamily = new FontFamily("avares://Avalonia.Themes.Fluent/Assets#Inter");
+            FontFamily = new FontFamily("avares://Avalonia.Fonts.Inter/Assets#Inter");
             FontSize = 14;
             Foreground = Paint("#0F172A");
-            Icon = new WindowIcon(AvaloniaLocator.Current.GetService<IAssetLoader>().Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
+            Icon = new WindowIcon(AssetLoader.Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
             WindowStartupLocation = WindowStartupLocation.CenterScreen;
             SizeToContent = SizeToContent.Height;
             MaxHeight = 800;
@@ -347,9 +345,9 @@ namespace PU.Views.FormsODV1
                 (TemplatedControl.BackgroundProperty, Paint("#FFFFFF")),
                 (TemplatedControl.BorderThicknessProperty, new Thickness(0)),
                 (DataGrid.RowBackgroundProperty, Paint("#FFFFFF")),
-                (DataGrid.AlternatingRowBackgroundProperty, Paint("#F8FAFC")),
                 (DataGrid.GridLinesVisibilityProperty, DataGridGridLinesVisibility.Horizontal),
                 (DataGrid.HorizontalGridLinesBrushProperty, Paint("#EEF2F6"))));
+            Styles.Add(StyleFor(x => x.OfType<DataGridRow>().NthChild(2, 0), (DataGridRow.BackgroundProperty, Paint("#F8FAFC"))));
             Styles.Add(StyleFor(x => x.OfType<DataGridColumnHeader>(),
                 (TemplatedControl.BackgroundProperty, Paint("#F8FAFC")),
                 (TemplatedControl.ForegroundProperty, Paint("#64748B")),

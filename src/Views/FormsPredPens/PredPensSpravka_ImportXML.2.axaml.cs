@@ -20,13 +20,13 @@ namespace PU.Views.FormsPredPens
             Title = "Печать СППВ из XML файла";
             Width = 700;
             Background = Brush.Parse("#F1F5F9");
-            FontFamily = new FontFamily("avares://Avalonia.Themes.Fluent/Assets#Inter");
+            FontFamily = new FontFamily("avares://Avalonia.Fonts.Inter/Assets#Inter");
             FontSize = 14;
             Foreground = Brush.Parse("#0F172A");
             // The icon is opened from the assembly's embedded assets. Open throws if the asset
             // path does not resolve, so the icon file must stay included as an Avalonia resource
             // under that path.
-            Icon = new WindowIcon(AvaloniaLocator.Current.GetService<IAssetLoader>().Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
+            Icon = new WindowIcon(AssetLoader.Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
             WindowStartupLocation = WindowStartupLocation.CenterScreen;
             // Only the height follows the content, while the width stays at 700. Past MaxHeight
             // the window stops growing and the star row in CreateContent scrolls instead.
@@ -37,9 +37,13 @@ namespace PU.Views.FormsPredPens
             AddThemeResources();
             AddStyles();
             Content = CreateContent();
-            // InitializeComponent runs after Content has been assigned. Any Content set by the
-            // markup file would replace the tree built above.
-            InitializeComponent();
+            // The view model receives this window; its settings are saved when the window closes
+            // (moved here from PredPensSpravka_ImportXML.axaml.cs, whose XAML loader has no layout).
+            DataContext = new PU.ViewModels.PredPensSpravka_ImportXMLViewModel(this);
+            Closed += (s, e) =>
+            {
+                (DataContext as PU.ViewModels.PredPensSpravka_ImportXMLViewModel)?.Save_Settings();
+            };
         }
 
         /// <summary>
@@ -348,9 +352,10 @@ namespace PU.Views.FormsPredPens
                 Set(TemplatedControl.BackgroundProperty, BrushOf("#FFFFFF")),
                 Set(TemplatedControl.BorderThicknessProperty, new Thickness(0)),
                 Set(DataGrid.RowBackgroundProperty, BrushOf("#FFFFFF")),
-                Set(DataGrid.AlternatingRowBackgroundProperty, BrushOf("#F8FAFC")),
                 Set(DataGrid.GridLinesVisibilityProperty, DataGridGridLinesVisibility.Horizontal),
                 Set(DataGrid.HorizontalGridLinesBrushProperty, BrushOf("#EEF2F6")));
+            AddStyle(x => x.OfType<DataGridRow>().NthChild(2, 0),
+                Set(DataGridRow.BackgroundProperty, BrushOf("#F8FAFC")));
             AddStyle(x => x.OfType<DataGridColumnHeader>(),
                 Set(TemplatedControl.BackgroundProperty, BrushOf("#F8FAFC")),
                 Set(TemplatedControl.ForegroundProperty, BrushOf("#64748B")),
@@ -606,7 +611,8 @@ namespace PU.Views.FormsPredPens
                 Width = 100
             };
             closeButton.Classes.Add("secondary");
-            closeButton.Bind(Button.CommandProperty, new Binding("$parent[Window].Close"));
+            // A "$parent[Window]" path needs the XAML type resolver, so the button closes the window itself.
+            closeButton.Click += (s, e) => Close();
             buttonsPanel.Children.Add(closeButton);
 
             return root;

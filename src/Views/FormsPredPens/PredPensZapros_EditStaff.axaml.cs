@@ -1,3 +1,4 @@
+using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Markup.Xaml;
 using Avalonia.Interactivity;
@@ -15,6 +16,11 @@ namespace PU.Views.FormsPredPens
 #if DEBUG
                 this.AttachDevTools();
 #endif
+        }
+
+        private void InitializeComponent()
+        {
+            AvaloniaXamlLoader.Load(this);
         }
 
         // Событие потеря фокуса на поле "СНИЛС"

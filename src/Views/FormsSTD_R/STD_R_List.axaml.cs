@@ -6,10 +6,6 @@ using Avalonia.Media;
 using System.Linq.Expressions;
 using System.Reactive;
 using System.Reactive.Linq;
-using MessageBox.Avalonia.BaseWindows.Base;
-using MessageBox.Avalonia.Enums;
-using MessageBox.Avalonia;
-using MessageBox.Avalonia.DTO;
 using System.Linq.Dynamic.Core;
 using DynamicData;
 using Avalonia.Layout;
@@ -36,14 +32,13 @@ namespace PU.Views.FormsSTD_R
             // Resolves to the parameterless overload, which only loads the XAML; the control
             // fields are assigned only by the overload taking loadXaml.
             this.InitializeComponent();
-            // Replaces the view model the XAML created, so bindings and the Closing command reach
-            // the instance holding this window.
+            // The view model gets this window, so bindings reach the instance holding it.
             vm = new PU.ViewModels.STD_R_ListViewModel(this);
             this.DataContext = vm;
         }
 
         /// <summary>
-        /// Bound by name to StaffFrm's Click in the XAML.
+        /// Bound by name to Table1's DoubleTapped in the XAML; the other three to Table2, Table3 and Table4.
         /// </summary>
         public void PointerPressedHandler(object sender, RoutedEventArgs e) {
             vm.StaffDetails();

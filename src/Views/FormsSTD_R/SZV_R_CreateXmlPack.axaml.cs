@@ -3,7 +3,6 @@ using Avalonia.Interactivity;
 using Avalonia.Markup.Xaml;
 using Avalonia.Media;
 using PU.ViewModels;
-using PU.ViewModels.ViewModelsTabl;
 
 namespace PU.Views.FormsSTD_R
 {

@@ -32,7 +32,7 @@ namespace PU.Views.FormsSZVM_2016
 
         public SZV_M_2016_Copy()
         {
-            InitializeComponent();
+            PopulateLayout(null, this);
             // Nothing has set the properties yet, so the view model gets their defaults: 0, 0,
             // null and 0.
             DataContext = new SZV_M_2016_CopyViewModel(this, Year, Month, Type, ID);
@@ -40,7 +40,7 @@ namespace PU.Views.FormsSZVM_2016
 
         public SZV_M_2016_Copy(int year, int month, string type, long id)
         {
-            InitializeComponent();
+            PopulateLayout(null, this);
             Year = year;
             Month = month;
             Type = type;

@@ -25,11 +25,10 @@ namespace PU.Views.FormsSZVM_2016
             window.Width = 480;
             window.Background = ParseBrush("#F1F5F9");
             window.CanResize = false;
-            window.FontFamily = new FontFamily(LayoutBaseUri, "avares://Avalonia.Themes.Fluent/Assets#Inter");
+            window.FontFamily = new FontFamily(LayoutBaseUri, "avares://Avalonia.Fonts.Inter/Assets#Inter");
             window.FontSize = 14;
             window.Foreground = ParseBrush("#0F172A");
-            var assets = AvaloniaLocator.Current.GetService<IAssetLoader>();
-            window.Icon = new WindowIcon(assets.Open(new Uri(LayoutBaseUri, "/Assets/Logo_SFR.ico")));
+            window.Icon = new WindowIcon(AssetLoader.Open(new Uri(LayoutBaseUri, "/Assets/Logo_SFR.ico")));
             window.WindowStartupLocation = WindowStartupLocation.CenterScreen;
             window.SizeToContent = SizeToContent.Height;
             window.MaxHeight = 800;
@@ -510,10 +509,13 @@ namespace PU.Views.FormsSZVM_2016
                     new Setter(TemplatedControl.BackgroundProperty, ParseBrush("#FFFFFF")),
                     new Setter(TemplatedControl.BorderThicknessProperty, new Thickness(0)),
                     new Setter(DataGrid.RowBackgroundProperty, ParseBrush("#FFFFFF")),
-                    new Setter(DataGrid.AlternatingRowBackgroundProperty, ParseBrush("#F8FAFC")),
                     new Setter(DataGrid.GridLinesVisibilityProperty, DataGridGridLinesVisibility.Horizontal),
                     new Setter(DataGrid.HorizontalGridLinesBrushProperty, ParseBrush("#EEF2F6")),
                 }
+            });
+            styles.Add(new Style(x => x.OfType<DataGridRow>().NthChild(2, 0))
+            {
+                Setters = { new Setter(DataGridRow.BackgroundProperty, ParseBrush("#F8FAFC")) }
             });
 
             styles.Add(new Style(x => x.OfType<DataGridColumnHeader>())
@@ -864,7 +866,7 @@ namespace PU.Views.FormsSZVM_2016
                 HorizontalAlignment = HorizontalAlignment.Left,
                 VerticalAlignment = VerticalAlignment.Center,
                 Width = 180,
-                Items = new AvaloniaList<object>
+                ItemsSource = new AvaloniaList<object>
                 {
                     new ComboBoxItem(),
                     new ComboBoxItem { Content = "01 - Январь" },
@@ -890,7 +892,7 @@ namespace PU.Views.FormsSZVM_2016
                 HorizontalAlignment = HorizontalAlignment.Left,
                 VerticalAlignment = VerticalAlignment.Center,
                 Width = 180,
-                Items = new AvaloniaList<object>
+                ItemsSource = new AvaloniaList<object>
                 {
                     new ComboBoxItem { Content = "Исходная" },
                     new ComboBoxItem { Content = "Дополняющая" },

@@ -12,7 +12,6 @@ using Avalonia.Markup.Xaml.Styling;
 using Avalonia.Media;
 using Avalonia.Platform;
 using Avalonia.Styling;
-using PU.Databases;
 
 namespace PU.Views.FormsSZVM_2016
 {
@@ -22,12 +21,7 @@ namespace PU.Views.FormsSZVM_2016
         /// The bindings in this window resolve against DataContext, not this property, so setting
         /// CurrentObj alone fills no field.
         /// </summary>
-        public FormSZVM_2016? CurrentObj { get; set; }
-
-        public SZV_M_2016_Edit()
-        {
-            InitializeComponent();
-        }
+        public PU.Models.FormsSZV_M_2016? CurrentObj { get; set; }
 
         /// <summary>
         /// Resources and styles are attached to this window, so they reach every control in Content
@@ -42,10 +36,10 @@ namespace PU.Views.FormsSZVM_2016
             Width = 480;
             Background = Brush.Parse("#F1F5F9");
             CanResize = false;
-            FontFamily = new FontFamily("avares://Avalonia.Themes.Fluent/Assets#Inter");
+            FontFamily = new FontFamily("avares://Avalonia.Fonts.Inter/Assets#Inter");
             FontSize = 14;
             Foreground = Brush.Parse("#0F172A");
-            Icon = new WindowIcon(AvaloniaLocator.Current.GetService<IAssetLoader>()!.Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
+            Icon = new WindowIcon(AssetLoader.Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
             WindowStartupLocation = WindowStartupLocation.CenterScreen;
             SizeToContent = SizeToContent.Height;
             MaxHeight = 800;
@@ -346,9 +340,10 @@ namespace PU.Views.FormsSZVM_2016
                 (TemplatedControl.BackgroundProperty, Brush.Parse("#FFFFFF")),
                 (TemplatedControl.BorderThicknessProperty, new Thickness(0)),
                 (DataGrid.RowBackgroundProperty, Brush.Parse("#FFFFFF")),
-                (DataGrid.AlternatingRowBackgroundProperty, Brush.Parse("#F8FAFC")),
                 (DataGrid.GridLinesVisibilityProperty, DataGridGridLinesVisibility.Horizontal),
                 (DataGrid.HorizontalGridLinesBrushProperty, Brush.Parse("#EEF2F6"))));
+            Styles.Add(Make(x => x.OfType<DataGridRow>().NthChild(2, 0),
+                (DataGridRow.BackgroundProperty, Brush.Parse("#F8FAFC"))));
             Styles.Add(Make(x => x.OfType<DataGridColumnHeader>(),
                 (TemplatedControl.BackgroundProperty, Brush.Parse("#F8FAFC")),
                 (TemplatedControl.ForegroundProperty, Brush.Parse("#64748B")),
@@ -568,7 +563,7 @@ namespace PU.Views.FormsSZVM_2016
                         [!SelectingItemsControl.SelectedIndexProperty] = new Binding("Month"),
                         VerticalAlignment = VerticalAlignment.Center,
                         Width = 180,
-                        Items = new[]
+                        ItemsSource = new[]
                         {
                             new ComboBoxItem(),
                             new ComboBoxItem { Content = "01 - Январь" },
@@ -594,7 +589,7 @@ namespace PU.Views.FormsSZVM_2016
                         [!SelectingItemsControl.SelectedIndexProperty] = new Binding("TypeInfo"),
                         VerticalAlignment = VerticalAlignment.Center,
                         Width = 180,
-                        Items = new[]
+                        ItemsSource = new[]
                         {
                             new ComboBoxItem { Content = "Исходная" },
                             new ComboBoxItem { Content = "Дополняющая" },

@@ -2,7 +2,6 @@ using Avalonia.Controls;
 using Avalonia.Markup.Xaml;
 using PU.Models;
 using PU.ViewModels;
-using PU.Views.FormsSZVK;
 
 namespace PU.Views.FormsSZVM_2016
 {

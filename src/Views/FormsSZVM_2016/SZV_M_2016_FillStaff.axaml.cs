@@ -35,13 +35,13 @@ namespace PU.Views.FormsSZVM_2016
             // With resizing off, the content has to fit in 824 by 394. The card's fixed 250-pixel
             // height takes most of that space.
             CanResize = false;
-            // The part after "#" names the font family inside the Fluent theme's embedded assets.
-            FontFamily = new FontFamily("avares://Avalonia.Themes.Fluent/Assets#Inter");
+            // The part after "#" names the font family inside the Avalonia.Fonts.Inter embedded assets.
+            FontFamily = new FontFamily("avares://Avalonia.Fonts.Inter/Assets#Inter");
             FontSize = 14;
             Foreground = Paint("#0F172A");
             // Open throws if the icon is not embedded in the PU assembly at this path. A missing
             // or renamed icon therefore stops the window from being built.
-            Icon = new WindowIcon(AvaloniaLocator.Current.GetService<IAssetLoader>().Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
+            Icon = new WindowIcon(AssetLoader.Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
             WindowStartupLocation = WindowStartupLocation.CenterScreen;
 
             AddResources();
@@ -55,13 +55,13 @@ namespace PU.Views.FormsSZVM_2016
         /// </summary>
         private static IBrush Paint(string color) => Brush.Parse(color);
 
-        private static ISetter Set(AvaloniaProperty property, object value) => new Setter(property, value);
+        private static SetterBase Set(AvaloniaProperty property, object value) => new Setter(property, value);
 
         /// <summary>
         /// The selector function starts from an empty selector, so every rule begins with OfType.
         /// Setters are added in the order given.
         /// </summary>
-        private static Style Rule(Func<Selector, Selector> selector, params ISetter[] setters)
+        private static Style Rule(Func<Selector, Selector> selector, params SetterBase[] setters)
         {
             var style = new Style(selector);
             foreach (var setter in setters)
@@ -381,9 +381,10 @@ namespace PU.Views.FormsSZVM_2016
                 Set(TemplatedControl.BackgroundProperty, Paint("#FFFFFF")),
                 Set(TemplatedControl.BorderThicknessProperty, new Thickness(0)),
                 Set(DataGrid.RowBackgroundProperty, Paint("#FFFFFF")),
-                Set(DataGrid.AlternatingRowBackgroundProperty, Paint("#F8FAFC")),
                 Set(DataGrid.GridLinesVisibilityProperty, DataGridGridLinesVisibility.Horizontal),
                 Set(DataGrid.HorizontalGridLinesBrushProperty, Paint("#EEF2F6"))));
+            Styles.Add(Rule(x => x.OfType<DataGridRow>().NthChild(2, 0),
+                Set(DataGridRow.BackgroundProperty, Paint("#F8FAFC"))));
 
             Styles.Add(Rule(x => x.OfType<DataGridColumnHeader>(),
                 Set(TemplatedControl.BackgroundProperty, Paint("#F8FAFC")),
@@ -537,7 +538,7 @@ namespace PU.Views.FormsSZVM_2016
             // There is no Grid.SetRow call here, so this sits in row 0, the default.
             root.Children.Add(new TextBlock
             {
-                Classes = new Classes("title"),
+                Classes = { "title" },
                 FontSize = 16,
                 Margin = new Thickness(5),
                 Text = "Укажите сотрудников, которых необходимо добавить в форму СЗВ-М",
@@ -555,7 +556,7 @@ namespace PU.Views.FormsSZVM_2016
             // These paths resolve against the window's DataContext, so "Grid" names a view-model
             // property, not a layout panel. A path with no matching property leaves the table
             // empty without throwing.
-            staffGrid.Bind(DataGrid.ItemsProperty, new Binding("Grid"));
+            staffGrid.Bind(DataGrid.ItemsSourceProperty, new Binding("Grid"));
             // Setting Index moves the current row. The two-way SelectedItems binding then reports
             // that same row back to the view model, so the two values describe one selection.
             staffGrid.Bind(DataGrid.SelectedIndexProperty, new Binding("Index"));
@@ -583,7 +584,7 @@ namespace PU.Views.FormsSZVM_2016
             // instead of growing the window.
             var card = new Border
             {
-                Classes = new Classes("card"),
+                Classes = { "card" },
                 Height = 250,
                 Margin = new Thickness(5),
                 Padding = new Thickness(0),
@@ -594,7 +595,7 @@ namespace PU.Views.FormsSZVM_2016
 
             var staffCount = new TextBlock
             {
-                Classes = new Classes("value"),
+                Classes = { "value" },
                 VerticalAlignment = VerticalAlignment.Center
             };
             // The count comes from the view model. A value that is not a string is converted to
@@ -604,7 +605,7 @@ namespace PU.Views.FormsSZVM_2016
             var countLine = new StackPanel { Orientation = Orientation.Horizontal };
             countLine.Children.Add(new TextBlock
             {
-                Classes = new Classes("label"),
+                Classes = { "label" },
                 Text = "Количество сотрудников: ",
                 VerticalAlignment = VerticalAlignment.Center
             });
@@ -622,7 +623,7 @@ namespace PU.Views.FormsSZVM_2016
 
             var saveButton = new Button
             {
-                Classes = new Classes("primary"),
+                Classes = { "primary" },
                 Content = new TextBlock { Text = "Сохранить", TextTrimming = TextTrimming.CharacterEllipsis }
             };
             // Avalonia disables the button while SaveBtn reports it cannot execute, and the
@@ -631,7 +632,7 @@ namespace PU.Views.FormsSZVM_2016
 
             var closeButton = new Button
             {
-                Classes = new Classes("secondary"),
+                Classes = { "secondary" },
                 IsVisible = false,
                 Content = new TextBlock { Text = "Закрыть", TextTrimming = TextTrimming.CharacterEllipsis }
             };

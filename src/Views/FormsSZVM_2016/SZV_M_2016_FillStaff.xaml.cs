@@ -16,7 +16,7 @@ namespace PU.Views.FormsSZVM_2016
 
         public void InitializeComponent(bool loadXaml = true)
         {
-            if (loadXaml) AvaloniaXamlLoader.Load(this);
+            if (loadXaml) BuildLayout();
         }
     }
 }

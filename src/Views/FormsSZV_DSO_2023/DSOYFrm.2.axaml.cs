@@ -23,13 +23,12 @@ namespace PU.Views.FormsSZV_DSO_2023 {
             Background = Paint("#F1F5F9");
             // Font and foreground are set on the window, and child text inherits them unless a
             // style overrides them.
-            FontFamily = new FontFamily("avares://Avalonia.Themes.Fluent/Assets#Inter");
+            FontFamily = new FontFamily("avares://Avalonia.Fonts.Inter/Assets#Inter");
             FontSize = 14;
             Foreground = Paint("#0F172A");
-            var assets = AvaloniaLocator.Current.GetService<IAssetLoader>();
             // Open throws if the icon is not packaged as an Avalonia resource under this URI, and
             // the window is not created.
-            Icon = new WindowIcon(assets.Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
+            Icon = new WindowIcon(AssetLoader.Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
             WindowStartupLocation = WindowStartupLocation.CenterScreen;
             // The window grows with its content up to MaxHeight. After that, the "*" row holding
             // the ScrollViewer takes the remaining height and its content scrolls, while the
@@ -505,9 +504,10 @@ namespace PU.Views.FormsSZV_DSO_2023 {
                 Set(TemplatedControl.BackgroundProperty, Paint("#FFFFFF")),
                 Set(TemplatedControl.BorderThicknessProperty, new Thickness(0)),
                 Set(DataGrid.RowBackgroundProperty, Paint("#FFFFFF")),
-                Set(DataGrid.AlternatingRowBackgroundProperty, Paint("#F8FAFC")),
                 Set(DataGrid.GridLinesVisibilityProperty, DataGridGridLinesVisibility.Horizontal),
                 Set(DataGrid.HorizontalGridLinesBrushProperty, Paint("#EEF2F6"))));
+            Styles.Add(CreateStyle(x => x.OfType<DataGridRow>().NthChild(2, 0),
+                Set(DataGridRow.BackgroundProperty, Paint("#F8FAFC"))));
             Styles.Add(CreateStyle(x => x.OfType<DataGridColumnHeader>(),
                 Set(TemplatedControl.BackgroundProperty, Paint("#F8FAFC")),
                 Set(TemplatedControl.ForegroundProperty, Paint("#64748B")),

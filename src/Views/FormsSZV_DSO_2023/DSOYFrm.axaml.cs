@@ -17,7 +17,7 @@ public partial class DSOYFrm : Window
         DataContext = vm;
     }
 
-    private void InitializeComponent() => AvaloniaXamlLoader.Load(this);
+    private void InitializeComponent() => InitializeLayout();
 
     public void InitializeComponent(bool loadXaml = true)
     {

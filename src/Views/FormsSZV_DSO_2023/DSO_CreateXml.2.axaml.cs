@@ -33,13 +33,12 @@ namespace PU.Views.FormsSZV_DSO_2023
             // Brush.Parse throws on a malformed colour string. These calls run while the window is
             // built, so a typo fails window creation rather than showing a wrong colour.
             Background = Brush.Parse("#F1F5F9");
-            FontFamily = new FontFamily("avares://Avalonia.Themes.Fluent/Assets#Inter");
+            FontFamily = new FontFamily("avares://Avalonia.Fonts.Inter/Assets#Inter");
             FontSize = 14;
             Foreground = Brush.Parse("#0F172A");
             // The icon must be built into the PU assembly as an Avalonia resource under this path,
-            // or Open throws. The locator supplies the loader only once the platform is
-            // initialised, so the window cannot be built before the application has started.
-            Icon = new WindowIcon(AvaloniaLocator.Current.GetService<IAssetLoader>().Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
+            // or Open throws.
+            Icon = new WindowIcon(AssetLoader.Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
             WindowStartupLocation = WindowStartupLocation.CenterScreen;
             // Height follows the content up to MaxHeight; width stays fixed at 700, and the field
             // widths in CreateContent are measured against it.
@@ -378,9 +377,10 @@ namespace PU.Views.FormsSZV_DSO_2023
                 (DataGrid.BackgroundProperty, Brush.Parse("#FFFFFF")),
                 (DataGrid.BorderThicknessProperty, new Thickness(0)),
                 (DataGrid.RowBackgroundProperty, Brush.Parse("#FFFFFF")),
-                (DataGrid.AlternatingRowBackgroundProperty, Brush.Parse("#F8FAFC")),
                 (DataGrid.GridLinesVisibilityProperty, DataGridGridLinesVisibility.Horizontal),
                 (DataGrid.HorizontalGridLinesBrushProperty, Brush.Parse("#EEF2F6"))));
+            Styles.Add(CreateStyle(x => x.OfType<DataGridRow>().NthChild(2, 0),
+                (DataGridRow.BackgroundProperty, Brush.Parse("#F8FAFC"))));
 
             Styles.Add(CreateStyle(x => x.OfType<DataGridColumnHeader>(),
                 (DataGridColumnHeader.BackgroundProperty, Brush.Parse("#F8FAFC")),

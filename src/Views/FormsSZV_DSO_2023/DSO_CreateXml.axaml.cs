@@ -11,8 +11,8 @@ public partial class DSO_CreateXml : Window
 {
     public DSO_CreateXml()
     {
-        InitializeComponent();
-        // Set after InitializeComponent so any markup value is overridden.
+        InitializeLayout();
+        // Set after InitializeLayout so any layout value is overridden.
         CanResize = false;
 
         DataContext = new DSO_CreateXmlPackPackViewModel(this);

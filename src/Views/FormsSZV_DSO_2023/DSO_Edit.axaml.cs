@@ -16,4 +16,6 @@ public partial class DSO_Edit : Window
         // Layout loads first; then the view model receives this window.
         DataContext = new DSO_EditViewModel(this);
     }
+
+    private void InitializeComponent() => AvaloniaXamlLoader.Load(this);
 }

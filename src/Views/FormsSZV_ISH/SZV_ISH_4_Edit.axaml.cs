@@ -20,7 +20,7 @@ namespace PU.Views.FormsSZV_ISH
         {
             if (loadXaml)
             {
-                AvaloniaXamlLoader.Load(this);
+                BuildLayout();
             }
         }
     }

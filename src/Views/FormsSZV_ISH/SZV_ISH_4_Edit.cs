@@ -38,12 +38,12 @@ namespace PU.Views.FormsSZV_ISH
             Title = "Сведения о сумме выплат и иных вознаграждений";
             Width = 640;
             Background = Brush.Parse("#F1F5F9");
-            FontFamily = new FontFamily("avares://Avalonia.Themes.Fluent/Assets#Inter");
+            FontFamily = new FontFamily("avares://Avalonia.Fonts.Inter/Assets#Inter");
             FontSize = 14;
             Foreground = Brush.Parse("#0F172A");
             // The icon is read from the PU assembly's embedded assets. Opening a missing asset
             // throws, and then the window is never built.
-            Icon = new WindowIcon(AvaloniaLocator.Current.GetService<IAssetLoader>().Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
+            Icon = new WindowIcon(AssetLoader.Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
             WindowStartupLocation = WindowStartupLocation.CenterScreen;
             // The window height follows the content, but never beyond MaxHeight. Past 800 px the
             // star row of the root grid shrinks, and the ScrollViewer scrolls instead of the
@@ -389,9 +389,9 @@ namespace PU.Views.FormsSZV_ISH
                 Set(TemplatedControl.BackgroundProperty, Brush.Parse("#FFFFFF")),
                 Set(TemplatedControl.BorderThicknessProperty, new Thickness(0)),
                 Set(DataGrid.RowBackgroundProperty, Brush.Parse("#FFFFFF")),
-                Set(DataGrid.AlternatingRowBackgroundProperty, Brush.Parse("#F8FAFC")),
                 Set(DataGrid.GridLinesVisibilityProperty, DataGridGridLinesVisibility.Horizontal),
                 Set(DataGrid.HorizontalGridLinesBrushProperty, Brush.Parse("#EEF2F6")));
+            AddStyle(x => x.OfType<DataGridRow>().NthChild(2, 0), Set(DataGridRow.BackgroundProperty, Brush.Parse("#F8FAFC")));
 
             AddStyle(x => x.OfType<DataGridColumnHeader>(),
                 Set(TemplatedControl.BackgroundProperty, Brush.Parse("#F8FAFC")),
@@ -670,7 +670,7 @@ namespace PU.Views.FormsSZV_ISH
                 HorizontalAlignment = HorizontalAlignment.Left,
                 VerticalAlignment = VerticalAlignment.Center,
                 Width = 220,
-                Items = MonthNames.Select(name => new ComboBoxItem { Content = name }).ToList()
+                ItemsSource = MonthNames.Select(name => new ComboBoxItem { Content = name }).ToList()
             };
             // SelectedIndex is a zero-based position in MonthNames, so "MonthesDDL_Ind" holds 0
             // for January through 11 for December. A value outside 0..11, including -1, leaves no

@@ -45,12 +45,12 @@ namespace PU.Views.FormsSZV_ISH
             Background = ParseBrush("#F1F5F9");
             // The font is loaded from the Fluent theme assembly's assets, so that assembly must be
             // referenced for the Inter face to resolve.
-            FontFamily = new FontFamily("avares://Avalonia.Themes.Fluent/Assets#Inter");
+            FontFamily = new FontFamily("avares://Avalonia.Fonts.Inter/Assets#Inter");
             FontSize = 14;
             Foreground = ParseBrush("#0F172A");
             // The icon is read from an embedded asset in the PU assembly. If that file is not
             // built as an Avalonia resource, Open throws and the window is not created.
-            Icon = new WindowIcon(AvaloniaLocator.Current.GetService<IAssetLoader>().Open(new Uri("avares://PU/Assets/Logo_DORLATO.ico")));
+            Icon = new WindowIcon(AssetLoader.Open(new Uri("avares://PU/Assets/Logo_DORLATO.ico")));
             WindowStartupLocation = WindowStartupLocation.CenterScreen;
             // Height follows the content up to MaxHeight. Past 800 the window stops growing and
             // the middle row scrolls instead.
@@ -372,9 +372,9 @@ namespace PU.Views.FormsSZV_ISH
                 Set(TemplatedControl.BackgroundProperty, ParseBrush("#FFFFFF")),
                 Set(TemplatedControl.BorderThicknessProperty, new Thickness(0)),
                 Set(DataGrid.RowBackgroundProperty, ParseBrush("#FFFFFF")),
-                Set(DataGrid.AlternatingRowBackgroundProperty, ParseBrush("#F8FAFC")),
                 Set(DataGrid.GridLinesVisibilityProperty, DataGridGridLinesVisibility.Horizontal),
                 Set(DataGrid.HorizontalGridLinesBrushProperty, ParseBrush("#EEF2F6"))));
+            Styles.Add(MakeStyle(x => x.OfType<DataGridRow>().NthChild(2, 0), Set(DataGridRow.BackgroundProperty, ParseBrush("#F8FAFC"))));
 
             Styles.Add(MakeStyle(x => x.OfType<DataGridColumnHeader>(),
                 Set(TemplatedControl.BackgroundProperty, ParseBrush("#F8FAFC")),

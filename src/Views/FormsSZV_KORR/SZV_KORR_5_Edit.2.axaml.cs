@@ -21,12 +21,12 @@ namespace PU.Views.FormsSZV_KORR {
             Title = "Сведения о корректировке данных";
             Width = 600d;
             Background = ParseBrush("#F1F5F9");
-            FontFamily = new FontFamily("avares://Avalonia.Themes.Fluent/Assets#Inter");
+            FontFamily = new FontFamily("avares://Avalonia.Fonts.Inter/Assets#Inter");
             FontSize = 14d;
             Foreground = ParseBrush("#0F172A");
             // The icon is loaded from the PU assembly's embedded assets while the window is built.
             // If that asset is missing, Open throws and the window cannot be constructed.
-            Icon = new WindowIcon(AvaloniaLocator.Current.GetService<IAssetLoader>().Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
+            Icon = new WindowIcon(AssetLoader.Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
             WindowStartupLocation = WindowStartupLocation.CenterScreen;
             SizeToContent = SizeToContent.Height;
             MaxHeight = 800d;
@@ -295,9 +295,9 @@ namespace PU.Views.FormsSZV_KORR {
                 (TemplatedControl.BackgroundProperty, ParseBrush("#FFFFFF")),
                 (TemplatedControl.BorderThicknessProperty, new Thickness(0d)),
                 (DataGrid.RowBackgroundProperty, ParseBrush("#FFFFFF")),
-                (DataGrid.AlternatingRowBackgroundProperty, ParseBrush("#F8FAFC")),
                 (DataGrid.GridLinesVisibilityProperty, DataGridGridLinesVisibility.Horizontal),
                 (DataGrid.HorizontalGridLinesBrushProperty, ParseBrush("#EEF2F6"))));
+            Styles.Add(CreateStyle(x => x.OfType<DataGridRow>().NthChild(2, 0), (DataGridRow.BackgroundProperty, ParseBrush("#F8FAFC"))));
             Styles.Add(CreateStyle(x => x.OfType<DataGridColumnHeader>(),
                 (TemplatedControl.BackgroundProperty, ParseBrush("#F8FAFC")),
                 (TemplatedControl.ForegroundProperty, ParseBrush("#64748B")),
@@ -440,7 +440,7 @@ namespace PU.Views.FormsSZV_KORR {
             Grid.SetRow(specCombo, 1);
             // The codes come from the data context rather than from fixed items, so the choices
             // here change when that list changes.
-            specCombo.Bind(ItemsControl.ItemsProperty, new Binding("SpecOcenka_Ind"));
+            specCombo.Bind(ItemsControl.ItemsSourceProperty, new Binding("SpecOcenka_Ind"));
             // SelectedItem is matched against the list bound from SpecOcenka_Ind. SpecOcenka
             // should therefore hold one of the objects in that list, or nothing shows as selected.
             specCombo.Bind(SelectingItemsControl.SelectedItemProperty, new Binding("SpecOcenka"));

@@ -7,7 +7,7 @@ namespace PU.Views.FormsSZV_KORR
     {
         public SZV_KORR_5_Edit()
         {
-            this.InitializeComponent();
+            this.InitializeLayout();
             var dataContext = new SZV_KORR_5_EditViewModel(this);
             this.DataContext = dataContext;
             // Keeps a close action the view model already set; otherwise this window closes.

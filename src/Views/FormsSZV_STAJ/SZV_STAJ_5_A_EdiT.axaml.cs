@@ -15,11 +15,6 @@ namespace PU.Views.FormsSZV_STAJ;
 
 public partial class SZV_STAJ_5_Edit : Window
 {
-    public SZV_STAJ_5_Edit()
-    {
-        InitializeComponent();
-    }
-
     public SZV_STAJ_5_Edit(string title)
     {
         InitializeComponent();
@@ -38,11 +33,10 @@ public partial class SZV_STAJ_5_Edit : Window
         Title = "Сведения об уплаченных взносах";
         Width = 480;
         Background = ParseBrush("#F1F5F9");
-        FontFamily = new FontFamily("avares://Avalonia.Themes.Fluent/Assets#Inter");
+        FontFamily = new FontFamily("avares://Avalonia.Fonts.Inter/Assets#Inter");
         FontSize = 14;
         Foreground = ParseBrush("#0F172A");
-        Icon = new WindowIcon(AvaloniaLocator.Current.GetService<IAssetLoader>()!
-            .Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
+        Icon = new WindowIcon(AssetLoader.Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
         WindowStartupLocation = WindowStartupLocation.CenterScreen;
         SizeToContent = SizeToContent.Height;
         MaxHeight = 800;
@@ -383,9 +377,9 @@ public partial class SZV_STAJ_5_Edit : Window
             (TemplatedControl.BackgroundProperty, ParseBrush("#FFFFFF")),
             (TemplatedControl.BorderThicknessProperty, new Thickness(0)),
             (DataGrid.RowBackgroundProperty, ParseBrush("#FFFFFF")),
-            (DataGrid.AlternatingRowBackgroundProperty, ParseBrush("#F8FAFC")),
             (DataGrid.GridLinesVisibilityProperty, DataGridGridLinesVisibility.Horizontal),
             (DataGrid.HorizontalGridLinesBrushProperty, ParseBrush("#EEF2F6"))));
+        Styles.Add(CreateStyle(x => x.OfType<DataGridRow>().NthChild(2, 0), (DataGridRow.BackgroundProperty, ParseBrush("#F8FAFC"))));
 
         Styles.Add(CreateStyle(x => x.OfType<DataGridColumnHeader>(),
             (TemplatedControl.BackgroundProperty, ParseBrush("#F8FAFC")),

@@ -1,7 +1,6 @@
 using Avalonia.Controls;
 using PU.Models;
 using PU.ViewModels;
-using PU.Views.Windows;
 using ReactiveUI;
 using System;
 

@@ -28,12 +28,12 @@ namespace PU.Views.FormsSZV_STAJ
             // (card border) − 170 (label column) = 284 pixels.
             window.Width = 560d;
             window.Background = Hex("#F1F5F9");
-            window.FontFamily = new FontFamily("avares://Avalonia.Themes.Fluent/Assets#Inter");
+            window.FontFamily = new FontFamily("avares://Avalonia.Fonts.Inter/Assets#Inter");
             window.FontSize = 14d;
             window.Foreground = Hex("#0F172A");
             // The icon must be embedded as an Avalonia resource in the PU assembly. Open throws
             // when the URI doesn't resolve, and the rest of this method then doesn't run.
-            window.Icon = new WindowIcon(AvaloniaLocator.Current.GetService<IAssetLoader>().Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
+            window.Icon = new WindowIcon(AssetLoader.Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
             window.WindowStartupLocation = WindowStartupLocation.CenterScreen;
             // Height follows the content up to MaxHeight 800. Beyond that the star row of the root
             // grid shrinks and its ScrollViewer scrolls, while the header and footer keep their
@@ -348,9 +348,9 @@ namespace PU.Views.FormsSZV_STAJ
                 Set(TemplatedControl.BackgroundProperty, Hex("#FFFFFF")),
                 Set(TemplatedControl.BorderThicknessProperty, new Thickness(0)),
                 Set(DataGrid.RowBackgroundProperty, Hex("#FFFFFF")),
-                Set(DataGrid.AlternatingRowBackgroundProperty, Hex("#F8FAFC")),
                 Set(DataGrid.GridLinesVisibilityProperty, DataGridGridLinesVisibility.Horizontal),
                 Set(DataGrid.HorizontalGridLinesBrushProperty, Hex("#EEF2F6"))));
+            styles.Add(StyleOf(x => x.OfType<DataGridRow>().NthChild(2, 0), Set(DataGridRow.BackgroundProperty, Hex("#F8FAFC"))));
 
             styles.Add(StyleOf(x => x.OfType<DataGridColumnHeader>(),
                 Set(TemplatedControl.BackgroundProperty, Hex("#F8FAFC")),
@@ -530,7 +530,7 @@ namespace PU.Views.FormsSZV_STAJ
             {
                 HorizontalAlignment = HorizontalAlignment.Stretch,
                 VerticalAlignment = VerticalAlignment.Center,
-                Items = new AvaloniaList<object>
+                Items =
                 {
                     new ComboBoxItem { Content = "По всем записям" },
                     new ComboBoxItem { Content = "По текущей записи" },

@@ -12,19 +12,19 @@ namespace PU.Views.FormsSZV_STAJ
 {
     public partial class SZV_STAJ_CreateSZVSTAJD : Window
     {
-        public SZV_STAJ_CreateSZVSTAJD()
+        public SZV_STAJ_CreateSZVSTAJD(long currentStaffId = 0, System.Collections.Generic.List<long> staffList_temp = null)
         {
             InitializeComponent();
             // Set after loading, so the view model receives this window with its layout already
             // built.
-            this.DataContext = new SZV_STAJ_CreateSZVSTAJDViewModel(this);
+            this.DataContext = new SZV_STAJ_CreateSZVSTAJDViewModel(this, currentStaffId, staffList_temp);
         }
         public void InitializeComponent(bool loadXaml = true)
 
         {
             if (loadXaml)
             {
-                AvaloniaXamlLoader.Load(this);
+                InitializeLayout(this);
             }
         }
     }

@@ -16,27 +16,17 @@ namespace PU.Views.FormsSZV_TD;
 /// Dialog built entirely in code. It holds no logic of its own: path, code, the remember flag,
 /// preview and save all go through bindings to the view model.
 /// </summary>
-public class SZV_TD_CreateXmlPack : Window
+public partial class SZV_TD_CreateXmlPack : Window
 {
-    public SZV_TD_CreateXmlPack(ViewModels.FormSZV_TD.SZV_TD_CreateXmlPackVM dataContext)
-    {
-        InitializeComponent();
-        // Assigned after the tree is built. The bindings carry only property names and resolve
-        // against this object once it is set. Names must match the view model's properties
-        // exactly, because a wrong name leaves the control unbound without an exception. If null
-        // is passed, nothing resolves and the buttons have no command.
-        DataContext = dataContext;
-    }
-
     private void InitializeComponent()
     {
         Title = "Запись в XML-файл формы СЗВ-ТД";
         Width = 700;
         Background = BrushOf("#F1F5F9");
-        FontFamily = new FontFamily("avares://Avalonia.Themes.Fluent/Assets#Inter");
+        FontFamily = new FontFamily("avares://Avalonia.Fonts.Inter/Assets#Inter");
         FontSize = 14;
         Foreground = BrushOf("#0F172A");
-        Icon = new WindowIcon(AvaloniaLocator.Current.GetService<IAssetLoader>().Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
+        Icon = new WindowIcon(AssetLoader.Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
         WindowStartupLocation = WindowStartupLocation.CenterScreen;
         SizeToContent = SizeToContent.Height;
         MaxHeight = 800;
@@ -53,7 +43,7 @@ public class SZV_TD_CreateXmlPack : Window
     /// the code form of a bare type name in a XAML selector. It works because an extension method
     /// accepts a null receiver.
     /// </summary>
-    private static Selector Of<T>() where T : IStyleable => ((Selector)null).OfType<T>();
+    private static Selector Of<T>() where T : StyledElement => ((Selector)null).OfType<T>();
 
     /// <summary>
     /// argb is 0xAARRGGBB, so 0xFF0052FF is fully opaque (FF) with red 00, green 52 and blue FF.
@@ -378,9 +368,12 @@ public class SZV_TD_CreateXmlPack : Window
             (TemplatedControl.BackgroundProperty, BrushOf("#FFFFFF")),
             (TemplatedControl.BorderThicknessProperty, new Thickness(0)),
             (DataGrid.RowBackgroundProperty, BrushOf("#FFFFFF")),
-            (DataGrid.AlternatingRowBackgroundProperty, BrushOf("#F8FAFC")),
             (DataGrid.GridLinesVisibilityProperty, DataGridGridLinesVisibility.Horizontal),
             (DataGrid.HorizontalGridLinesBrushProperty, BrushOf("#EEF2F6")));
+
+        AddStyle(Of<DataGridRow>().NthChild(2, 0),
+            (DataGridRow.BackgroundProperty, BrushOf("#F8FAFC")));
+
 
         AddStyle(Of<DataGridColumnHeader>(),
             (TemplatedControl.BackgroundProperty, BrushOf("#F8FAFC")),

@@ -14,5 +14,8 @@ namespace PU.Views.FormsSZV_TD
             // Each window creates its own view model and passes itself in.
             this.DataContext = new SZV_TD_EditViewModel(this);
         }
+
+        private void InitializeComponent() => Avalonia.Markup.Xaml.AvaloniaXamlLoader.Load(this);
+
     }
 }

@@ -3,7 +3,6 @@ using Avalonia.Markup.Xaml;
 using PU.ViewModels;
 using PU.Models;
 using System;
-using PU.DBEntityTables;
 using System.Collections.Generic;
 
 namespace PU.Views.FormsSZV_TD

@@ -14,6 +14,8 @@ namespace PU.Views.Import {
     public partial class ImportMain : Window {
         public ImportMain() {
             this.InitializeComponent();
+            // The layout binds People, Option1Enabled and Option2Enabled.
+            DataContext = new PU.ViewModels.ImportMainViewModel();
 #if DEBUG
             this.AttachDevTools();
 #endif
@@ -24,10 +26,10 @@ namespace PU.Views.Import {
             Width = 824;
             Height = 624;
             Background = ParseBrush("#F1F5F9");
-            FontFamily = new FontFamily("avares://Avalonia.Themes.Fluent/Assets#Inter");
+            FontFamily = new FontFamily("avares://Avalonia.Fonts.Inter/Assets#Inter");
             FontSize = 14;
             Foreground = ParseBrush("#0F172A");
-            Icon = new WindowIcon(AvaloniaLocator.Current.GetService<IAssetLoader>().Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
+            Icon = new WindowIcon(AssetLoader.Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
             WindowStartupLocation = WindowStartupLocation.CenterOwner;
 
             AddResources();
@@ -283,9 +285,10 @@ namespace PU.Views.Import {
                 (TemplatedControl.BackgroundProperty, ParseBrush("#FFFFFF")),
                 (TemplatedControl.BorderThicknessProperty, new Thickness(0)),
                 (DataGrid.RowBackgroundProperty, ParseBrush("#FFFFFF")),
-                (DataGrid.AlternatingRowBackgroundProperty, ParseBrush("#F8FAFC")),
                 (DataGrid.GridLinesVisibilityProperty, DataGridGridLinesVisibility.Horizontal),
                 (DataGrid.HorizontalGridLinesBrushProperty, ParseBrush("#EEF2F6")));
+            AddStyle(x => x.OfType<DataGridRow>().NthChild(2, 0),
+                (TemplatedControl.BackgroundProperty, ParseBrush("#F8FAFC")));
             AddStyle(x => x.OfType<DataGridColumnHeader>(),
                 (TemplatedControl.BackgroundProperty, ParseBrush("#F8FAFC")),
                 (TemplatedControl.ForegroundProperty, ParseBrush("#64748B")),
@@ -406,7 +409,7 @@ namespace PU.Views.Import {
             var items = new ComboBoxItem[choices.Length];
             for (int i = 0; i < choices.Length; i++)
                 items[i] = new ComboBoxItem { Content = choices[i] };
-            comboBox.Items = items;
+            comboBox.ItemsSource = items;
             comboBox.SelectedIndex = 1;
             return comboBox;
         }
@@ -508,7 +511,7 @@ namespace PU.Views.Import {
                 AutoGenerateColumns = false,
                 Margin = new Thickness(6)
             };
-            filesGrid.Bind(DataGrid.ItemsProperty, new Binding("People"));
+            filesGrid.Bind(DataGrid.ItemsSourceProperty, new Binding("People"));
             filesGrid.Columns.Add(new DataGridTextColumn {
                 Binding = new Binding("FirstName"),
                 Header = "Имя файла",

@@ -3,13 +3,11 @@ using Avalonia.Markup.Xaml;
 
 using PU.ViewModels;
 using PU.Models;
-using PU.RepVersion;
 
 
 using System.Net.NetworkInformation;
 using System.Net.Mail;
 
-using PU.Helpers.StructuredOutput;
 using System.IO.Compression;
 
 namespace PU.Views.Import

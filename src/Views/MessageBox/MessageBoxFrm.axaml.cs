@@ -2,7 +2,6 @@ using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Markup.Xaml;
 using Avalonia.Data;
-using PU.Properties;
 using PU.ViewModels;
 
 namespace PU.Views.MessageBox

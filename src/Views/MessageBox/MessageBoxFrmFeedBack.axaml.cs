@@ -25,13 +25,12 @@ public partial class MessageBoxFrmFeedBack : Window
         Width = 624;
         Height = 174;
         Background = ParseBrush("#F1F5F9");
-        FontFamily = new FontFamily("avares://Avalonia.Themes.Fluent/Assets#Inter");
+        FontFamily = new FontFamily("avares://Avalonia.Fonts.Inter/Assets#Inter");
         FontSize = 14;
         Foreground = ParseBrush("#0F172A");
         // The icon must be embedded as an Avalonia resource in the PU assembly at this path.
         // Otherwise Open throws and the rest of the window setup does not run.
-        var assets = AvaloniaLocator.Current.GetService<IAssetLoader>();
-        Icon = new WindowIcon(assets.Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
+        Icon = new WindowIcon(AssetLoader.Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
         WindowStartupLocation = WindowStartupLocation.CenterScreen;
 
         AddThemeResources();
@@ -340,9 +339,11 @@ public partial class MessageBoxFrmFeedBack : Window
             (TemplatedControl.BackgroundProperty, ParseBrush("#FFFFFF")),
             (TemplatedControl.BorderThicknessProperty, new Thickness(0)),
             (DataGrid.RowBackgroundProperty, ParseBrush("#FFFFFF")),
-            (DataGrid.AlternatingRowBackgroundProperty, ParseBrush("#F8FAFC")),
             (DataGrid.GridLinesVisibilityProperty, DataGridGridLinesVisibility.Horizontal),
             (DataGrid.HorizontalGridLinesBrushProperty, ParseBrush("#EEF2F6")));
+
+        AddStyle(Of<DataGridRow>().NthChild(2, 0),
+            (TemplatedControl.BackgroundProperty, ParseBrush("#F8FAFC")));
 
         AddStyle(Of<DataGridColumnHeader>(),
             (TemplatedControl.BackgroundProperty, ParseBrush("#F8FAFC")),
@@ -649,7 +650,7 @@ public partial class MessageBoxFrmFeedBack : Window
     /// A null previous selector starts a new chain, so the result matches any control of type T
     /// inside this window.
     /// </summary>
-    private static Selector Of<T>() where T : IStyleable
+    private static Selector Of<T>() where T : StyledElement
     {
         return Selectors.OfType<T>(null);
     }

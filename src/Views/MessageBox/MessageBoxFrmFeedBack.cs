@@ -51,13 +51,13 @@ namespace PU.Views.MessageBox
         }
 
         /// <summary>
-        /// Passing false skips loading the markup, so the window has no controls from its XAML.
+        /// Passing false skips building the layout (MessageBoxFrmFeedBack.axaml.cs), so the window has no controls.
         /// </summary>
         public void InitializeComponent(bool loadXaml = true)
         {
             if (loadXaml)
             {
-                AvaloniaXamlLoader.Load(this);
+                InitializeLayout();
             }
         }
     }

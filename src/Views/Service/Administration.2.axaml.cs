@@ -19,8 +19,7 @@ namespace PU.Views.Service
     {
         /// <summary>
         /// The whole window is built in code, in this order: window properties and brush overrides,
-        /// then window styles, then the control tree and its name scope. No DataContext is set
-        /// here, so every binding stays empty until one is assigned.
+        /// then window styles, then the control tree and its name scope, and last the view model.
         /// </summary>
         public Administration()
         {
@@ -456,9 +455,15 @@ namespace PU.Views.Service
                     new Setter(TemplatedControl.BackgroundProperty, Brush.Parse("#FFFFFF")),
                     new Setter(TemplatedControl.BorderThicknessProperty, new Thickness(0)),
                     new Setter(DataGrid.RowBackgroundProperty, Brush.Parse("#FFFFFF")),
-                    new Setter(DataGrid.AlternatingRowBackgroundProperty, Brush.Parse("#F8FAFC")),
                     new Setter(DataGrid.GridLinesVisibilityProperty, DataGridGridLinesVisibility.Horizontal),
                     new Setter(DataGrid.HorizontalGridLinesBrushProperty, Brush.Parse("#EEF2F6"))
+                }
+            });
+            Styles.Add(new Style(x => x.OfType<DataGridRow>().NthChild(2, 0))
+            {
+                Setters =
+                {
+                    new Setter(TemplatedControl.BackgroundProperty, Brush.Parse("#F8FAFC")),
                 }
             });
             Styles.Add(new Style(x => x.OfType<DataGridColumnHeader>())
@@ -683,6 +688,9 @@ namespace PU.Views.Service
             Content = CreateLayout(nameScope);
             NameScope.SetNameScope(this, nameScope);
             nameScope.Complete();
+
+            // The view model gets this window itself and is set as the data context for the bindings.
+            vm = new PU.ViewModels.AdministrationViewModel(this);  DataContext = vm;
         }
 
         /// <summary>
@@ -700,10 +708,10 @@ namespace PU.Views.Service
             Width = 920;
             Height = 592;
             Background = Brush.Parse("#F1F5F9");
-            FontFamily = new FontFamily("avares://Avalonia.Themes.Fluent/Assets#Inter");
+            FontFamily = new FontFamily("avares://Avalonia.Fonts.Inter/Assets#Inter");
             FontSize = 14;
             Foreground = Brush.Parse("#0F172A");
-            Icon = new WindowIcon(AvaloniaLocator.Current.GetService<IAssetLoader>()
+            Icon = new WindowIcon(AssetLoader
                 .Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
             WindowStartupLocation = WindowStartupLocation.CenterScreen;
 
@@ -772,7 +780,7 @@ namespace PU.Views.Service
             table.DoubleTapped += PointerPressedHandler;
             // Users fills the rows. AutoGenerateColumns is off, so only the columns added below
             // appear, whatever properties the items carry.
-            table.Bind(DataGrid.ItemsProperty, new Binding("Users"));
+            table.Bind(DataGrid.ItemsSourceProperty, new Binding("Users"));
             // SelectedIndex here and SelectedItem on the next line drive the same selection. If
             // the view model sets Index and SelectedFile to different rows, whichever update
             // arrives last decides the selected row. Only SelectedFile is declared two-way.
@@ -1030,7 +1038,7 @@ namespace PU.Views.Service
             var tabs = new TabControl
             {
                 Margin = new Thickness(20, 12, 20, 0),
-                Items = new AvaloniaList<object> { usersTab, generalTab, popdTab, printTab }
+                ItemsSource = new AvaloniaList<object> { usersTab, generalTab, popdTab, printTab }
             };
             Grid.SetRow(tabs, 0);
 

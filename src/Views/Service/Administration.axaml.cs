@@ -6,20 +6,13 @@ using Avalonia.Media;
 using Avalonia.Input;
 
 using PU.ViewModels;
-using PU.Models.Service;
 
 namespace PU.Views.Service;
 
 public partial class Administration : Window
 {
     public AdministrationViewModel vm { get; set; }
-    public Administration()
-    {
-        InitializeComponent();
-
-        // The view model gets this window itself and is set as the data context for the bindings.
-        vm = new AdministrationViewModel(this);  DataContext = vm;
-    }
+    // The constructor, which builds the layout and sets vm, is in Administration.2.axaml.cs.
     /// <summary>
     /// Any pointer press starts editing the selected entry through the same edit action.
     /// </summary>

@@ -33,13 +33,13 @@ namespace PU.Views.Service
             Width = 480;
             Background = ParseBrush("#F1F5F9");
             CanResize = false;
-            // The "#Inter" fragment names the font family inside the embedded Fluent theme assets.
-            FontFamily = new FontFamily("avares://Avalonia.Themes.Fluent/Assets#Inter");
+            // The "#Inter" fragment names the font family inside the Avalonia.Fonts.Inter assets.
+            FontFamily = new FontFamily("avares://Avalonia.Fonts.Inter/Assets#Inter");
             FontSize = 14;
             Foreground = ParseBrush("#0F172A");
             // The icon stream is opened from an avares resource while the window is being built.
             // If the asset is not embedded under this path, the window fails to construct.
-            Icon = new WindowIcon(AvaloniaLocator.Current.GetService<IAssetLoader>()
+            Icon = new WindowIcon(AssetLoader
                 .Open(new Uri("avares://PU/Assets/Logo_DORLATO.ico")));
             WindowStartupLocation = WindowStartupLocation.CenterScreen;
 
@@ -104,7 +104,7 @@ namespace PU.Views.Service
             roleComboBox.Bind(SelectingItemsControl.SelectedIndexProperty, new Binding("roleDDL"));
             // The item order fixes the role indices: 0 is administrator, 1 is manager, 2 is user.
             // Keep this order in step with whatever reads roleDDL.
-            roleComboBox.Items = new[]
+            roleComboBox.ItemsSource = new[]
             {
                 new ComboBoxItem { Content = "Администратор" },
                 new ComboBoxItem { Content = "Менеджер" },
@@ -515,9 +515,11 @@ namespace PU.Views.Service
                 (TemplatedControl.BackgroundProperty, ParseBrush("#FFFFFF")),
                 (TemplatedControl.BorderThicknessProperty, new Thickness(0)),
                 (DataGrid.RowBackgroundProperty, ParseBrush("#FFFFFF")),
-                (DataGrid.AlternatingRowBackgroundProperty, ParseBrush("#F8FAFC")),
                 (DataGrid.GridLinesVisibilityProperty, DataGridGridLinesVisibility.Horizontal),
                 (DataGrid.HorizontalGridLinesBrushProperty, ParseBrush("#EEF2F6")));
+
+            AddStyle(x => x.OfType<DataGridRow>().NthChild(2, 0),
+                (TemplatedControl.BackgroundProperty, ParseBrush("#F8FAFC")));
 
             AddStyle(x => x.OfType<DataGridColumnHeader>(),
                 (TemplatedControl.BackgroundProperty, ParseBrush("#F8FAFC")),

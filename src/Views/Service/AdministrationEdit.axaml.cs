@@ -11,8 +11,8 @@ namespace PU.Views.Service
     {
         public AdministrationEdit()
         {
-            InitializeComponent();
-            // Loads the layout before passing this window to its view model.
+            BuildLayout();
+            // Builds the layout (AdministrationEdit.2.axaml.cs) before passing this window to its view model.
             this.DataContext = new AdministrationEditViewModel(this); 
         }
     }

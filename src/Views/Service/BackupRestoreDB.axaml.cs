@@ -5,7 +5,6 @@ using Avalonia.Controls.Presenters;
 using Avalonia.Input;
 using Avalonia.Interactivity;
 using Avalonia.Markup.Xaml;
-using InputElement = Avalonia.Controls.PopupRoot;
 using System.Diagnostics.CodeAnalysis;
 using Avalonia.Controls.Primitives;
 using PU.ViewModels;

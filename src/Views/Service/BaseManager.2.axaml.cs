@@ -19,19 +19,20 @@ namespace PU.Views.Service
         public BaseManager()
         {
             // The view model is set before the controls are built, so every binding created in
-            // BuildContent resolves against BaseManagerVM as soon as it exists.
-            DataContext = new BaseManagerVM();
+            // BuildContent resolves against it as soon as it exists.
+            DataContext = new ViewModels.BaseManagerViewModel(this);
             InitializeComponent();
         }
 
         /// <summary>
-        /// Wired to the list's DoubleTapped event, so double-clicking an entry closes the window.
+        /// Wired to the list's DoubleTapped event, so double-clicking an entry selects it as the
+        /// working database, as the Select button does (which closes the window).
         /// The parameter is RoutedEventArgs so the method group fits the DoubleTapped handler type
         /// through parameter contravariance.
         /// </summary>
         public void PointerPressedHandler(object sender, RoutedEventArgs e)
         {
-            Close();
+            (DataContext as ViewModels.BaseManagerViewModel)?.Select_Btn_Click();
         }
 
         /// <summary>
@@ -44,10 +45,10 @@ namespace PU.Views.Service
             Width = 1000;
             Height = 580;
             Background = Brush.Parse("#F1F5F9");
-            FontFamily = new FontFamily("avares://Avalonia.Themes.Fluent/Assets#Inter");
+            FontFamily = new FontFamily("avares://Avalonia.Fonts.Inter/Assets#Inter");
             FontSize = 14;
             Foreground = Brush.Parse("#0F172A");
-            Icon = new WindowIcon(AvaloniaLocator.Current.GetService<IAssetLoader>().Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
+            Icon = new WindowIcon(AssetLoader.Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
             WindowStartupLocation = WindowStartupLocation.CenterScreen;
 
             AddBrush("CheckBoxCheckBackgroundFillChecked", 0xFF0052FF);
@@ -384,9 +385,11 @@ namespace PU.Views.Service
                 (TemplatedControl.BackgroundProperty, Brush.Parse("#FFFFFF")),
                 (TemplatedControl.BorderThicknessProperty, new Thickness(0)),
                 (DataGrid.RowBackgroundProperty, Brush.Parse("#FFFFFF")),
-                (DataGrid.AlternatingRowBackgroundProperty, Brush.Parse("#F8FAFC")),
                 (DataGrid.GridLinesVisibilityProperty, DataGridGridLinesVisibility.Horizontal),
                 (DataGrid.HorizontalGridLinesBrushProperty, Brush.Parse("#EEF2F6"))));
+
+            Styles.Add(MakeStyle(x => x.OfType<DataGridRow>().NthChild(2, 0),
+                (TemplatedControl.BackgroundProperty, Brush.Parse("#F8FAFC"))));
 
             Styles.Add(MakeStyle(x => x.OfType<DataGridColumnHeader>(),
                 (TemplatedControl.BackgroundProperty, Brush.Parse("#F8FAFC")),
@@ -534,7 +537,7 @@ namespace PU.Views.Service
             dbList.DoubleTapped += PointerPressedHandler;
             // GridSpan decides whether the list also covers column 1, where the delete panel sits.
             dbList.Bind(Grid.ColumnSpanProperty, new Binding("GridSpan"));
-            dbList.Bind(ItemsControl.ItemsProperty, new Binding("DBList"));
+            dbList.Bind(ItemsControl.ItemsSourceProperty, new Binding("DBList"));
             // Both index and item are bound, and the control keeps them in step when either one
             // changes.
             dbList.Bind(SelectingItemsControl.SelectedIndexProperty, new Binding("SelectedIndex"));

@@ -5,6 +5,8 @@ using Avalonia.Controls.Presenters;
 using Avalonia.Controls.Primitives;
 using Avalonia.Controls.Shapes;
 using Avalonia.Data;
+using Avalonia.Controls.Templates;
+using Avalonia.Input;
 using Avalonia.Layout;
 using Avalonia.Markup.Xaml.Templates;
 using Avalonia.Markup.Xaml.XamlIl.Runtime;
@@ -26,20 +28,19 @@ namespace PU.Views.Service
         internal static void Populate(IServiceProvider serviceProvider, POPD window)
         {
             // The base URI resolves the avares font reference. The "#Inter" fragment names the
-            // family inside the Fluent theme's asset folder.
+            // family inside the Avalonia.Fonts.Inter asset folder.
             var baseUri = new Uri("avares://PU/Views/Service/POPD.axaml");
 
             window.Title = "ПО ПД - Проверка документов";
             window.Width = 960;
             window.Height = 720;
             window.Background = ParseBrush("#F1F5F9");
-            window.FontFamily = new FontFamily(baseUri, "avares://Avalonia.Themes.Fluent/Assets#Inter");
+            window.FontFamily = new FontFamily(baseUri, "avares://Avalonia.Fonts.Inter/Assets#Inter");
             window.FontSize = 14;
             window.Foreground = ParseBrush("#0F172A");
-            var assets = AvaloniaLocator.Current.GetService<IAssetLoader>();
             // The icon is read from an embedded resource. It must be included as an Avalonia
             // resource at exactly this path for the window to be created.
-            window.Icon = new WindowIcon(assets.Open(new Uri("avares://PU/Assets/Logo_DORLATO.ico")));
+            window.Icon = new WindowIcon(AssetLoader.Open(new Uri("avares://PU/Assets/Logo_DORLATO.ico")));
             window.WindowStartupLocation = WindowStartupLocation.CenterScreen;
 
             AddResources(window.Resources);
@@ -67,7 +68,7 @@ namespace PU.Views.Service
             resources.Add(key, new SolidColorBrush { Color = Color.FromUInt32(color) });
         }
 
-        private static void AddStyle(Styles styles, Func<Selector, Selector> selector, params ISetter[] setters)
+        private static void AddStyle(Styles styles, Func<Selector, Selector> selector, params SetterBase[] setters)
         {
             // The selector lambda receives the starting selector and returns the full chain. When
             // two styles set the same property on a control, the one added later wins, so the
@@ -382,9 +383,11 @@ namespace PU.Views.Service
                 Set(TemplatedControl.BackgroundProperty, ParseBrush("#FFFFFF")),
                 Set(TemplatedControl.BorderThicknessProperty, new Thickness(0)),
                 Set(DataGrid.RowBackgroundProperty, ParseBrush("#FFFFFF")),
-                Set(DataGrid.AlternatingRowBackgroundProperty, ParseBrush("#F8FAFC")),
                 Set(DataGrid.GridLinesVisibilityProperty, DataGridGridLinesVisibility.Horizontal),
                 Set(DataGrid.HorizontalGridLinesBrushProperty, ParseBrush("#EEF2F6")));
+
+            AddStyle(styles, x => x.OfType<DataGridRow>().NthChild(2, 0),
+                Set(TemplatedControl.BackgroundProperty, ParseBrush("#F8FAFC")));
 
             AddStyle(styles, x => x.OfType<DataGridColumnHeader>(),
                 Set(TemplatedControl.BackgroundProperty, ParseBrush("#F8FAFC")),
@@ -544,7 +547,7 @@ namespace PU.Views.Service
 
             var card = new Border
             {
-                Classes = new Classes("card"),
+                Classes = { "card" },
                 Child = grid
             };
             Grid.SetRow(card, 0);
@@ -558,7 +561,7 @@ namespace PU.Views.Service
             {
                 Width = 170,
                 Margin = labelMargin,
-                Classes = new Classes("label"),
+                Classes = { "label" },
                 Text = caption
             };
             Grid.SetRow(label, row);
@@ -568,7 +571,7 @@ namespace PU.Views.Service
             var box = new TextBox
             {
                 Margin = boxMargin,
-                Classes = new Classes("input", "readonly"),
+                Classes = { "input", "readonly" },
                 IsReadOnly = true,
                 Watermark = watermark
             };
@@ -580,7 +583,7 @@ namespace PU.Views.Service
             var browse = new Button
             {
                 Margin = buttonMargin,
-                Classes = new Classes("secondary", "icon"),
+                Classes = { "secondary", "icon" },
                 Content = new PathIcon { Data = Geometry.Parse(BrowseIconData) }
             };
             // The command is looked up by name on the DataContext. browseCommand must be the exact
@@ -616,7 +619,7 @@ namespace PU.Views.Service
             var saveHtml = new Button
             {
                 Margin = new Thickness(10, 0, 0, 0),
-                Classes = new Classes("secondary"),
+                Classes = { "secondary" },
                 Content = "Сохранить УПП как HTML"
             };
             saveHtml.Bind(Button.CommandProperty, new Binding("SaveHtmlCommand"));
@@ -630,7 +633,7 @@ namespace PU.Views.Service
             {
                 MinWidth = 130,
                 Margin = new Thickness(10, 0, 10, 0),
-                Classes = new Classes("primary"),
+                Classes = { "primary" },
                 Content = "Проверить"
             };
             check.Bind(Button.CommandProperty, new Binding("CheckCommand"));
@@ -663,7 +666,7 @@ namespace PU.Views.Service
                 AutoGenerateColumns = false,
                 BorderThickness = new Thickness(0)
             };
-            errors.Bind(DataGrid.ItemsProperty, new Binding("Errors"));
+            errors.Bind(DataGrid.ItemsSourceProperty, new Binding("Errors"));
             // Row 1 of the inner grid is the star row. The table fills the card's remaining height
             // and scrolls inside it, while the empty Auto row 0 takes no height.
             Grid.SetRow(errors, 1);
@@ -684,10 +687,11 @@ namespace PU.Views.Service
             {
                 Width = new DataGridLength(1, DataGridLengthUnitType.Star),
                 Header = "Описание",
-                CellTemplate = new DataTemplate
+                CellTemplate = new FuncDataTemplate<object>((item, ns) => new TextBlock
                 {
-                    Content = XamlIlRuntimeHelpers.DeferredTransformationFactoryV2<IControl>(XamlClosure_45.Build, serviceProvider)
-                }
+                    TextWrapping = TextWrapping.Wrap,
+                    [!TextBlock.TextProperty] = new Binding("Description")
+                })
             });
 
             var inner = new Grid
@@ -701,7 +705,7 @@ namespace PU.Views.Service
             {
                 Margin = new Thickness(0, 0, 0, 16),
                 Padding = new Thickness(0),
-                Classes = new Classes("card"),
+                Classes = { "card" },
                 Child = inner
             };
             Grid.SetRow(card, 2);
@@ -720,7 +724,7 @@ namespace PU.Views.Service
 
             var openHtml = new Button
             {
-                Classes = new Classes("secondary"),
+                Classes = { "secondary" },
                 Content = "Открыть УПП HTML"
             };
             openHtml.Bind(Button.CommandProperty, new Binding("OpenHtmlCommand"));
@@ -731,7 +735,7 @@ namespace PU.Views.Service
 
             var clear = new Button
             {
-                Classes = new Classes("secondary"),
+                Classes = { "secondary" },
                 Content = "Очистить список"
             };
             clear.Bind(Button.CommandProperty, new Binding("ClearErrorsCommand"));

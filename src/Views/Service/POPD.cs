@@ -41,13 +41,13 @@ public partial class POPD : Avalonia.Controls.Window
     }
 
     /// <summary>
-    /// Passing false leaves the window without its markup layout.
+    /// Passing false leaves the window without its layout, which is built in code (POPD.2.cs).
     /// </summary>
     public void InitializeComponent(bool loadXaml = true)
     {
         if (loadXaml)
         {
-            AvaloniaXamlLoader.Load(this);
+            Populate(null, this);
         }
     }
 }

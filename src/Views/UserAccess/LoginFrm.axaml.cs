@@ -56,8 +56,9 @@ namespace PU.Views.UserAccess
 
         public void InitializeComponent(bool loadXaml = true)
         {
+            // The layout is built in C# (LoginFrm.cs).
             if (loadXaml)
-                AvaloniaXamlLoader.Load(this);
+                BuildLayout();
             password = this.FindControl<TextBox>("password"); 
             EnterApp = this.FindControl<Button>("EnterApp"); 
             CloseApp = this.FindControl<Button>("CloseApp");

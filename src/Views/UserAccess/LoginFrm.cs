@@ -22,9 +22,8 @@ namespace PU.Views.UserAccess
             Width = 380.0;
             Height = 560.0;
             Background = Brush.Parse("#F1F5F9");
-            // The font is loaded from the Fluent theme assembly's embedded assets, so this depends
-            // on Avalonia.Themes.Fluent being referenced.
-            FontFamily = new FontFamily("avares://Avalonia.Themes.Fluent/Assets#Inter");
+            // The font is loaded from the Avalonia.Fonts.Inter assembly's embedded assets.
+            FontFamily = new FontFamily("avares://Avalonia.Fonts.Inter/Assets#Inter");
             FontSize = 14.0;
             Foreground = Brush.Parse("#0F172A");
             Icon = new WindowIcon(OpenAsset("/Assets/Logo_DORLATO.ico"));
@@ -38,10 +37,8 @@ namespace PU.Views.UserAccess
 
         private static System.IO.Stream OpenAsset(string path)
         {
-            // The locator supplies this service only after Avalonia has been initialised, so this
-            // method works only once the application is set up.
-            IAssetLoader assets = AvaloniaLocator.Current.GetService<IAssetLoader>();
-            return assets.Open(new Uri("avares://PU" + path));
+            // The asset loader works only once Avalonia has been initialised.
+            return AssetLoader.Open(new Uri("avares://PU" + path));
         }
 
         /// <summary>
@@ -532,9 +529,15 @@ namespace PU.Views.UserAccess
                     new Setter(TemplatedControl.BackgroundProperty, Brush.Parse("#FFFFFF")),
                     new Setter(TemplatedControl.BorderThicknessProperty, new Thickness(0)),
                     new Setter(DataGrid.RowBackgroundProperty, Brush.Parse("#FFFFFF")),
-                    new Setter(DataGrid.AlternatingRowBackgroundProperty, Brush.Parse("#F8FAFC")),
                     new Setter(DataGrid.GridLinesVisibilityProperty, DataGridGridLinesVisibility.Horizontal),
                     new Setter(DataGrid.HorizontalGridLinesBrushProperty, Brush.Parse("#EEF2F6")),
+                }
+            });
+            Styles.Add(new Style(x => x.OfType<DataGridRow>().NthChild(2, 0))
+            {
+                Setters =
+                {
+                    new Setter(TemplatedControl.BackgroundProperty, Brush.Parse("#F8FAFC")),
                 }
             });
             Styles.Add(new Style(x => x.OfType<DataGridColumnHeader>())

@@ -42,8 +42,7 @@ namespace PU.Views.Viewers
 
         private void FolderCheck(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            var rtInfo = AvaloniaLocator.Current.GetService<IRuntimePlatform>().GetRuntimeInfo();
-            if (rtInfo.OperatingSystem == OperatingSystemType.WinNT)
+            if (OperatingSystem.IsWindows())
             {
                 var folders = Directory.GetDirectories(AppDomain.CurrentDomain.BaseDirectory+ "Temp\\Reports\\Report");
                 if (folders != null)
@@ -54,7 +53,7 @@ namespace PU.Views.Viewers
                     }
                 }
             }
-            else if (rtInfo.OperatingSystem == OperatingSystemType.Linux)
+            else if (OperatingSystem.IsLinux())
             {
                 var folders = Directory.GetDirectories(AppDomain.CurrentDomain.BaseDirectory + "Temp/Reports/Report");
                 if (folders != null)

@@ -516,7 +516,7 @@ namespace PU.ViewModels.FormsEFS.Staj
                                                         // is new. It is added as a scalar copy tied to the
                                                         // existing period.
                                                         item_lgot.FormsSZV_STAJ_2023_StajOsn_ID = item.ID;
-                                                        db1.FormsSZV_STAJ_2023_StajLgot.Add(EntityReflectionSync.CloneScalars(item_lgot, logScalarProperties));
+                                                        db1.FormsSZV_STAJ_2023_StajLgot.Add(EntityReflectionSync.CloneScalars<FormsSZV_STAJ_2023_StajLgot>(item_lgot, logScalarProperties));
                                                     }
                                                 }
                                                 isLgotCreate = false;
@@ -535,7 +535,7 @@ namespace PU.ViewModels.FormsEFS.Staj
                                             if (isOsnEdit && isLgotCreate)
                                             {
                                                 item.FormsSZV_STAJ_2023_ID = szvstaj.ID;
-                                                var newrecord = EntityReflectionSync.CloneScalars(item, scalarProperties);
+                                                var newrecord = EntityReflectionSync.CloneScalars<FormsSZV_STAJ_2023_StajOsn>(item, scalarProperties);
                                                 db1.FormsSZV_STAJ_2023_StajOsn.Add(newrecord);
                                                 // Saving here gives newrecord its generated ID
                                                 // before its detail rows are added. It also commits
@@ -547,7 +547,7 @@ namespace PU.ViewModels.FormsEFS.Staj
                                                     // The new detail rows point at the ID just generated
                                                     // for newrecord.
                                                     item_lgot.FormsSZV_STAJ_2023_StajOsn_ID = newrecord.ID;
-                                                    db1.FormsSZV_STAJ_2023_StajLgot.Add(EntityReflectionSync.CloneScalars(item_lgot, logScalarProperties));
+                                                    db1.FormsSZV_STAJ_2023_StajLgot.Add(EntityReflectionSync.CloneScalars<FormsSZV_STAJ_2023_StajLgot>(item_lgot, logScalarProperties));
                                                 }
                                             }
                                         }

@@ -1,6 +1,5 @@
 using DevExpress.XtraReports.UI;
 using Avalonia.Markup.Xaml;
-using IT_logger_0_1;
 
 
 namespace PU.Views.FormsADW_3.Report

@@ -17,16 +17,6 @@ namespace PU.Views.FormsEFS.Dnp;
 public partial class EFS_DNP_Edit : Window
 {
     /// <summary>
-    /// Code-built edit window for the yearly report. Every data value comes from bindings on the
-    /// inherited DataContext, so the property names used in the bindings below must match that
-    /// object's members.
-    /// </summary>
-    public EFS_DNP_Edit()
-    {
-        InitializeComponent();
-    }
-
-    /// <summary>
     /// The name scope is attached and completed only after the whole tree is built. Registering a
     /// name on a completed scope throws, so every Register call must happen inside BuildLayout. The
     /// Icon asset load throws if the resource is not embedded, and then the window is never
@@ -40,11 +30,10 @@ public partial class EFS_DNP_Edit : Window
         Width = 980;
         Height = 700;
         Background = ParseBrush("#F1F5F9");
-        FontFamily = FontFamily.Parse("avares://Avalonia.Themes.Fluent/Assets#Inter");
+        FontFamily = FontFamily.Parse("avares://Avalonia.Fonts.Inter/Assets#Inter");
         FontSize = 14;
         Foreground = ParseBrush("#0F172A");
-        var assets = AvaloniaLocator.Current.GetService<IAssetLoader>();
-        Icon = new WindowIcon(assets.Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
+        Icon = new WindowIcon(AssetLoader.Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
         WindowStartupLocation = WindowStartupLocation.CenterScreen;
 
         AddResources();
@@ -388,9 +377,10 @@ public partial class EFS_DNP_Edit : Window
             new Setter(TemplatedControl.BackgroundProperty, ParseBrush("#FFFFFF")),
             new Setter(TemplatedControl.BorderThicknessProperty, new Thickness(0)),
             new Setter(DataGrid.RowBackgroundProperty, ParseBrush("#FFFFFF")),
-            new Setter(DataGrid.AlternatingRowBackgroundProperty, ParseBrush("#F8FAFC")),
             new Setter(DataGrid.GridLinesVisibilityProperty, DataGridGridLinesVisibility.Horizontal),
             new Setter(DataGrid.HorizontalGridLinesBrushProperty, ParseBrush("#EEF2F6")));
+        AddStyle(x => x.OfType<DataGridRow>().NthChild(2, 0),
+            new Setter(DataGridRow.BackgroundProperty, ParseBrush("#F8FAFC")));
 
         AddStyle(x => x.OfType<DataGridColumnHeader>(),
             new Setter(TemplatedControl.BackgroundProperty, ParseBrush("#F8FAFC")),
@@ -666,7 +656,8 @@ public partial class EFS_DNP_Edit : Window
         table.AutoGenerateColumns = false;
         // A double tap anywhere in the grid goes to PointerPressedHandler.
         table.DoubleTapped += PointerPressedHandler;
-        table.Bind(DataGrid.ItemsProperty, new Binding("EFS_DNP"));
+        table.Bind(DataGrid.ItemsSourceProperty, new Binding("EFS_DNP"));
+
         // Selected index and selected item are bound to separate properties, and both write back
         // when the user selects a row.
         table.Bind(DataGrid.SelectedIndexProperty, new Binding("EFS_DNP_Index"));

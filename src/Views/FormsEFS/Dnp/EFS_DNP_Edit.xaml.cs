@@ -29,6 +29,11 @@ namespace PU.Views.FormsEFS.Dnp
         public EFS_DNP_Edit()
         {
             InitializeComponent();
+            DataGrid1 = this.FindControl<Avalonia.Controls.DataGrid>("DataGrid1");
+            Table1 = this.FindControl<Avalonia.Controls.DataGrid>("Table1");
+            EFS_Edit_Add = this.FindControl<Avalonia.Controls.Button>("EFS_Edit_Add");
+            EFS_Edit_Edit = this.FindControl<Avalonia.Controls.Button>("EFS_Edit_Edit");
+            EFS_Edit_Del = this.FindControl<Avalonia.Controls.Button>("EFS_Edit_Del");
 
 			// Created after InitializeComponent so the view model gets a window whose grid and
 			// button fields are already filled.
@@ -50,20 +55,5 @@ namespace PU.Views.FormsEFS.Dnp
 			// Starts editing on any press, without checking which row or pointer button was hit.
 			vm.Edit_Btn_Click();
 		}
-
-        // подгрузка компонентов окна из файла
-        public void InitializeComponent(bool loadXaml = true)
-        {
-            if (loadXaml)
-            {
-                AvaloniaXamlLoader.Load(this);
-            }
-
-            DataGrid1 = this.FindControl<Avalonia.Controls.DataGrid>("DataGrid1");
-            Table1 = this.FindControl<Avalonia.Controls.DataGrid>("Table1");
-            EFS_Edit_Add = this.FindControl<Avalonia.Controls.Button>("EFS_Edit_Add");
-            EFS_Edit_Edit = this.FindControl<Avalonia.Controls.Button>("EFS_Edit_Edit");
-            EFS_Edit_Del = this.FindControl<Avalonia.Controls.Button>("EFS_Edit_Del");
-        }
     }
 }

@@ -15,6 +15,7 @@ namespace PU.Views.FormsEFS.Dnp
         {
             // Runs first so Table1 exists before the view model receives this window.
             this.InitializeComponent();
+            this.Closing += Zp_before_close;
             vm = new OsnFrmViewModel(this);
 
             this.DataContext = vm;

@@ -23,7 +23,7 @@ namespace PU.Views.FormsEFS.Dsw
         /// </summary>
         public DSW_Edit()
         {
-            InitializeComponent();
+            InitializeComponent(this);
             var vm = new DSW_EditViewModel(this, infos, item);
             DataContext = vm;
             // Set only when the view model left it null, so the view model can close this window;
@@ -32,7 +32,7 @@ namespace PU.Views.FormsEFS.Dsw
         }
         public DSW_Edit(List<string> info, FormsDSW_2023_Staff Items)
         {
-            InitializeComponent();
+            InitializeComponent(this);
             infos = info;
             item = Items;
             var vm = new DSW_EditViewModel(this, infos, item);

@@ -6,7 +6,9 @@ using Avalonia.Controls.Presenters;
 using Avalonia.Controls.Primitives;
 using Avalonia.Controls.Shapes;
 using Avalonia.Data;
+using Avalonia.Input;
 using Avalonia.Layout;
+
 using Avalonia.Media;
 using Avalonia.Platform;
 using Avalonia.Styling;
@@ -29,10 +31,10 @@ namespace PU.Views.FormsEFS.Dsw
             dSW_Edit.SizeToContent = SizeToContent.Height;
             dSW_Edit.Width = 720d;
             dSW_Edit.Background = ParseBrush("#F1F5F9");
-            dSW_Edit.FontFamily = new FontFamily("avares://Avalonia.Themes.Fluent/Assets#Inter");
+            dSW_Edit.FontFamily = new FontFamily("avares://Avalonia.Fonts.Inter/Assets#Inter");
             dSW_Edit.FontSize = 14d;
             dSW_Edit.Foreground = ParseBrush("#0F172A");
-            dSW_Edit.Icon = new WindowIcon(AvaloniaLocator.Current.GetService<IAssetLoader>().Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
+            dSW_Edit.Icon = new WindowIcon(AssetLoader.Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
             dSW_Edit.WindowStartupLocation = WindowStartupLocation.CenterScreen;
 
             AddResources(dSW_Edit.Resources);
@@ -495,11 +497,15 @@ namespace PU.Views.FormsEFS.Dsw
                     new Setter(TemplatedControl.BackgroundProperty, ParseBrush("#FFFFFF")),
                     new Setter(TemplatedControl.BorderThicknessProperty, new Thickness(0)),
                     new Setter(DataGrid.RowBackgroundProperty, ParseBrush("#FFFFFF")),
-                    new Setter(DataGrid.AlternatingRowBackgroundProperty, ParseBrush("#F8FAFC")),
                     new Setter(DataGrid.GridLinesVisibilityProperty, DataGridGridLinesVisibility.Horizontal),
                     new Setter(DataGrid.HorizontalGridLinesBrushProperty, ParseBrush("#EEF2F6"))
                 }
             });
+            styles.Add(new Style(x => x.OfType<DataGridRow>().NthChild(2, 0))
+            {
+                Setters = { new Setter(DataGridRow.BackgroundProperty, ParseBrush("#F8FAFC")) }
+            });
+
             styles.Add(new Style(x => x.OfType<DataGridColumnHeader>())
             {
                 Setters =

@@ -13,10 +13,6 @@ using Avalonia.Media;
 using Avalonia.Platform;
 using Avalonia.Styling;
 using PU.Models;
-using PU.Models.Entities;
-using PU.Resources;
-using PU.ViewModels.FormsEFS.Dsw;
-using PU.Views.Dialogs;
 
 namespace PU.Views.FormsEFS.Dsw;
 
@@ -28,14 +24,15 @@ public partial class EFS_DSW_Edit : Window
         Width = 980;
         Height = 720;
         Background = Brush.Parse("#F1F5F9");
-        // The Inter font is loaded from the Fluent theme assembly's embedded assets, so that
+        // The Inter font is loaded from the Avalonia.Fonts.Inter assembly's embedded assets, so that
+
         // assembly must be available at run time.
-        FontFamily = new FontFamily("avares://Avalonia.Themes.Fluent/Assets#Inter");
+        FontFamily = new FontFamily("avares://Avalonia.Fonts.Inter/Assets#Inter");
         FontSize = 14;
         Foreground = Brush.Parse("#0F172A");
         // The icon is read from the PU assembly's embedded resources. The asset loader's Open
         // throws if Logo_SFR.ico is not embedded under that path.
-        Icon = new WindowIcon(AvaloniaLocator.Current.GetService<IAssetLoader>().Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
+        Icon = new WindowIcon(AssetLoader.Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
         WindowStartupLocation = WindowStartupLocation.CenterScreen;
 
         // Resources and styles are added before the content is built, so the new controls pick
@@ -497,10 +494,13 @@ public partial class EFS_DSW_Edit : Window
                 new Setter(TemplatedControl.BackgroundProperty, Brush.Parse("#FFFFFF")),
                 new Setter(TemplatedControl.BorderThicknessProperty, new Thickness(0)),
                 new Setter(DataGrid.RowBackgroundProperty, Brush.Parse("#FFFFFF")),
-                new Setter(DataGrid.AlternatingRowBackgroundProperty, Brush.Parse("#F8FAFC")),
                 new Setter(DataGrid.GridLinesVisibilityProperty, DataGridGridLinesVisibility.Horizontal),
                 new Setter(DataGrid.HorizontalGridLinesBrushProperty, Brush.Parse("#EEF2F6"))
             }
+        });
+        Styles.Add(new Style(x => x.OfType<DataGridRow>().NthChild(2, 0))
+        {
+            Setters = { new Setter(DataGridRow.BackgroundProperty, Brush.Parse("#F8FAFC")) }
         });
         Styles.Add(new Style(x => x.OfType<DataGridColumnHeader>())
         {
@@ -852,7 +852,8 @@ public partial class EFS_DSW_Edit : Window
         table.DoubleTapped += PointerPressedHandler;
         // Rows come from DSW_Staff. Columns are declared by hand (AutoGenerateColumns is false),
         // so each binding path below must match a property name on the row items.
-        table.Bind(DataGrid.ItemsProperty, new Binding("DSW_Staff"));
+        table.Bind(DataGrid.ItemsSourceProperty, new Binding("DSW_Staff"));
+
         // The selection is bound twice, by index and by item. Both Index and SelectedFile describe
         // the same selected row of DSW_Staff.
         table.Bind(DataGrid.SelectedIndexProperty, new Binding("Index"));

@@ -32,7 +32,8 @@ namespace PU.Views.FormsEFS.Dsw
         public void InitializeComponent(bool loadXaml = true)
         {
             if (loadXaml)
-                Avalonia.Markup.Xaml.AvaloniaXamlLoader.Load(this);
+                InitializeLayout();
+
 
             Table1 = this.FindControl<DataGrid>("Table1");
         }

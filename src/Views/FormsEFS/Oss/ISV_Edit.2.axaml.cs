@@ -15,7 +15,6 @@ namespace PU.Views.FormsEFS.Oss
 {
     public partial class ISV_Edit : Window
     {
-        public ISV_Edit() => InitializeComponent();
 
         /// <summary>
         /// Keys are theme resource names. Each is added as a brush to this window's resources, so
@@ -74,12 +73,11 @@ namespace PU.Views.FormsEFS.Oss
             window.SizeToContent = SizeToContent.Height;
             window.Width = 920;
             window.Background = Hex("#F1F5F9");
-            window.FontFamily = new FontFamily("avares://Avalonia.Themes.Fluent/Assets#Inter");
+            window.FontFamily = new FontFamily("avares://Avalonia.Fonts.Inter/Assets#Inter");
             window.FontSize = 14;
             window.Foreground = Hex("#0F172A");
-            // The null-forgiving operator only silences the compiler. If no IAssetLoader is
-            // registered this line throws, and it also throws if the icon asset cannot be opened.
-            window.Icon = new WindowIcon(AvaloniaLocator.Current.GetService<IAssetLoader>()!
+            // This throws if the icon asset cannot be opened.
+            window.Icon = new WindowIcon(AssetLoader
                 .Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
             window.WindowStartupLocation = WindowStartupLocation.CenterScreen;
 
@@ -523,9 +521,10 @@ namespace PU.Views.FormsEFS.Oss
                 Set(TemplatedControl.BackgroundProperty, Hex("#FFFFFF")),
                 Set(TemplatedControl.BorderThicknessProperty, new Thickness(0)),
                 Set(DataGrid.RowBackgroundProperty, Hex("#FFFFFF")),
-                Set(DataGrid.AlternatingRowBackgroundProperty, Hex("#F8FAFC")),
                 Set(DataGrid.GridLinesVisibilityProperty, DataGridGridLinesVisibility.Horizontal),
                 Set(DataGrid.HorizontalGridLinesBrushProperty, Hex("#EEF2F6")));
+            yield return Rule(x => x.OfType<DataGridRow>().NthChild(2, 0),
+                Set(DataGridRow.BackgroundProperty, Hex("#F8FAFC")));
             yield return Rule(x => x.OfType<DataGridColumnHeader>(),
                 Set(TemplatedControl.BackgroundProperty, Hex("#F8FAFC")),
                 Set(TemplatedControl.ForegroundProperty, Hex("#64748B")),
@@ -597,7 +596,8 @@ namespace PU.Views.FormsEFS.Oss
         /// Stacks the children 14 px apart inside a Border with the "card" class, which supplies
         /// its background, border, padding, bottom margin and shadow.
         /// </summary>
-        static Border Card(params IControl[] children)
+        static Border Card(params Control[] children)
+
         {
             var panel = new StackPanel { Spacing = 14 };
             panel.Children.AddRange(children);

@@ -39,7 +39,8 @@ namespace PU.Views.FormsEFS.Oss
 		{
 			if (loadXaml)
 			{
-				AvaloniaXamlLoader.Load(this);
+				Populate(null, this);
+
 			}
 		}
 	}

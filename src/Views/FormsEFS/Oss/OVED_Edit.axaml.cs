@@ -1,8 +1,6 @@
 using Avalonia.Controls;
 using Avalonia.ReactiveUI;
 using PU.Models;
-using PU.Models.TreeListMode;
-using PU.Models.TreeListMode.GP;
 using PU.ViewModels;
 using Avalonia;
 using Avalonia.Interactivity;
@@ -34,5 +32,8 @@ namespace PU.Views.FormsEFS.Oss
             if (context.CloseAction == null)
                 context.CloseAction = Close;
         }
+
+        private void InitializeComponent() => Avalonia.Markup.Xaml.AvaloniaXamlLoader.Load(this);
     }
+
 }

@@ -4,12 +4,8 @@ using Avalonia.Interactivity;
 using Avalonia.Markup.Xaml;
 using Avalonia.Threading;
 using PU.Models;
-using PU.Views.FormsPublics;
 using ReactiveUI;
-using PU.RepModels;
-using PU.Views.Extensions;
 using PU.ViewModels.FormsEFS.Staj;
-using PU.ViewModels.FormsPublics;
 
 namespace PU.Views.FormsEFS.Staj
 {

@@ -44,6 +44,7 @@ namespace PU.Views.FormsEFS.Staj
             }
         }
 
-        
+        private void InitializeComponent() => Avalonia.Markup.Xaml.AvaloniaXamlLoader.Load(this);
     }
+
 }

@@ -23,4 +23,7 @@ public partial class ZP_SOUZ_Edit : Window
         DataContext = vm;
         if (vm.CloseAction is null) vm.CloseAction = Close;
     }
+
+    private void InitializeComponent() => Avalonia.Markup.Xaml.AvaloniaXamlLoader.Load(this);
 }
+

@@ -2,8 +2,6 @@ using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Controls.ApplicationLifetimes;
 using Avalonia.Markup.Xaml;
-using PU.FM.Actions;
-using PU.FM.New;
 using PU.Models;
 
 namespace PU.Views.FormsEFS.ZP

@@ -34,5 +34,8 @@ namespace PU.Views.FormsEFS.ZP
                 viewModel.CloseAction = Close;
             }
         }
+
+        private void InitializeComponent() => Avalonia.Markup.Xaml.AvaloniaXamlLoader.Load(this);
     }
 }
+
