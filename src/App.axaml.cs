@@ -1,4 +1,5 @@
 using Avalonia;
+using Avalonia.Controls;
 using Avalonia.Controls.ApplicationLifetimes;
 using Avalonia.Markup.Xaml;
 using PU.Views;
@@ -16,6 +17,8 @@ namespace PU
 
         public override void OnFrameworkInitializationCompleted()
         {
+            // The template database (Base_emp/pu6_emp.db3) is made from the model and its seed script when absent.
+            PU.Models.MethodsNonStatic.createEmpDB();
             // Other lifetimes get no window here.
             if (ApplicationLifetime is IClassicDesktopStyleApplicationLifetime desktop)
             {

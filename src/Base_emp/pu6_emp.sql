@@ -105,3 +105,29 @@ INSERT INTO RaschetPeriod (ID, Year, Kvartal, Name, DateBegin, DateEnd) VALUES
 (96, 2030, 6, 'полугодие', '2030-01-01 00:00:00', '2030-06-30 00:00:00'),
 (97, 2030, 9, '9 месяцев', '2030-01-01 00:00:00', '2030-09-30 00:00:00'),
 (98, 2030, 0, 'год', '2030-01-01 00:00:00', '2030-12-31 00:00:00');
+
+-- Виды мероприятий (СЗВ-ТД, ЕФС-1): the XML element Вид carries the number, which is also the ID the
+-- import sets; the name starts with that number (the STD-R print swaps it for its own code).
+INSERT INTO FormsSZV_TD_2020_TypesOfEvents (ID, Code, Name) VALUES
+(1, '1', '1 - ПРИЕМ'),
+(2, '2', '2 - ПЕРЕВОД'),
+(3, '3', '3 - ПЕРЕИМЕНОВАНИЕ'),
+(4, '4', '4 - УСТАНОВЛЕНИЕ (ПРИСВОЕНИЕ)'),
+(5, '5', '5 - УВОЛЬНЕНИЕ'),
+(6, '6', '6 - ЗАПРЕТ ЗАНИМАТЬ ДОЛЖНОСТЬ'),
+(7, '7', '7 - ПРИОСТАНОВЛЕНИЕ'),
+(8, '8', '8 - ВОЗОБНОВЛЕНИЕ'),
+(9, '9', '9 - НАЧАЛО ДОГОВОРА ГПХ'),
+(10, '10', '10 - ОКОНЧАНИЕ ДОГОВОРА ГПХ');
+
+-- Отчетные периоды ЕФС-1, раздел 2 (ОСС); the copy of a form moves the last one to the next year.
+INSERT INTO DictionaryKvartal (ID, Code, Name) VALUES (1, '03', '1 квартал'), (2, '06', 'полугодие'), (3, '09', '9 месяцев'), (4, '12', 'год');
+
+-- Типы, coded 1-3, that the OSS print marks.
+INSERT INTO DictionaryOBType (ID, Code, Name) VALUES (1, 1, '1'), (2, 2, '2'), (3, 3, '3');
+
+-- Страны: the ADW-1/ADW-3 exports and the list treat code 643 apart.
+INSERT INTO Countries (ID, Code, Name) VALUES (1, '643', 'РОССИЯ');
+
+-- Основание увольнения "иное": the SZV-TD export asks for the act's details with this code.
+INSERT INTO DictionaryReasonFired (ID, Code, CodeFull, Name) VALUES (1, 'иное', 'иное', 'Иное основание');

@@ -90,7 +90,8 @@ namespace PU.Classes
         }
 
         /// <summary>
-        /// Copies the kept state into the settings read from the file.
+        /// Copies the run-time state into the settings read from the file. The switches of the
+        /// Administration window are written there by that window itself.
         /// </summary>
         public static void Save(SettingsFields f)
         {
@@ -98,17 +99,6 @@ namespace PU.Classes
             f.formParams = formParams ?? new List<FormParams>();
             f.InsurerFolders = InsurerFolders ?? new List<InsurerFolder>();
             f.CurrentInsurerFolders = CurrentInsurerFolders ?? new InsurerFolder();
-            // Before a folder of its own is chosen the current insurer's folders join the list.
-            if (!string.IsNullOrEmpty(f.CurrentInsurerFolders.regnum))
-            {
-                f.InsurerFolders.RemoveAll(x => x.regnum == f.CurrentInsurerFolders.regnum);
-                f.InsurerFolders.Add(new InsurerFolder { regnum = f.CurrentInsurerFolders.regnum, importPath = f.CurrentInsurerFolders.importPath, exportPath = f.CurrentInsurerFolders.exportPath });
-            }
-            f.ecpcheck = ecpcheck;
-            f.fixCurrentInsurer = fixCurrentInsurer;
-            f.getInsurerFIOtoNewForm = getInsurerFIOtoNewForm;
-            f.saveLastPackNum = saveLastPackNum;
-            f.pathCheckPfr = pathCheckPfr ?? "";
             f.BU_Date = BU_Date;
             f.EFS_ID = EFS_ID;
             f.LastSelectedID = LastSelectedID;

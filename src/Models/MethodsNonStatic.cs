@@ -17,6 +17,8 @@ namespace PU.Models
         /// </summary>
         public const int EmpVersion = 1;
 
+        private static readonly object empLock = new object();
+
         public static string EmpPath => Path.Combine(AppContext.BaseDirectory, "Base_emp", "pu6_emp.db3");
         public static string EmpSqlPath => Path.Combine(AppContext.BaseDirectory, "Base_emp", "pu6_emp.sql");
 
@@ -51,14 +53,18 @@ namespace PU.Models
         }
 
         /// <summary>
-        /// Makes the template database Base_emp/pu6_emp.db3 when it is absent or empty: the schema
+        /// Makes the template database Base_emp/pu6_emp.db3 when it is absent, empty or older than the
+        /// seed script: the schema
         /// from the model, the rows of Base_emp/pu6_emp.sql, and the version. Returns "" or the error text.
         /// </summary>
         public static string createEmpDB()
         {
+            lock (empLock)
             try
             {
-                if (File.Exists(EmpPath) && new FileInfo(EmpPath).Length > 0) return "";
+                // A template older than the seed script (a program update) is made anew.
+                if (File.Exists(EmpPath) && new FileInfo(EmpPath).Length > 0
+                    && !(File.Exists(EmpSqlPath) && File.GetLastWriteTimeUtc(EmpSqlPath) > File.GetLastWriteTimeUtc(EmpPath))) return "";
                 string sql = File.Exists(EmpSqlPath) ? File.ReadAllText(EmpSqlPath) : "";
                 string tmp = EmpPath + ".tmp";
                 string res = createDBFile(tmp, sql);

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Linq;
 using DevExpress.XtraReports.UI;
 using PU.Classes;
-using PU.IServices;
 using PU.Models;
 using PU.Views.FormsRW3_2015.Report;
 

@@ -118,6 +118,22 @@ namespace PU.Reporting
             }
         }
 
+        /// <summary>
+        /// The same fill under the names the report builders use: aliasMap = overrides,
+        /// autoPickup = enableConventions, strict = clearUnmatched. fallbackByCaption (matching a
+        /// control by its caption) is passed false by every caller and has no effect.
+        /// </summary>
+        public static void Fill(
+            XtraReport report,
+            IEnumerable<object> dataSources,
+            IDictionary<string, string> aliasMap = null,
+            IDictionary<string, Func<string>> computed = null,
+            bool autoPickup = true,
+            bool fallbackByCaption = false,
+            bool strict = false,
+            bool logUnmatched = false)
+            => Fill(report, dataSources, aliasMap, computed, autoPickup, strict, logUnmatched);
+
         // ── Helpers ──────────────────────────────────────────────
 
         /// <summary>

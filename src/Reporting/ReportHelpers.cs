@@ -15,12 +15,12 @@ namespace PU.Reporting
             table.Rows[row].Cells[col].Text = value ?? "";
         }
 
-        public static void ClearDataRows(XRTable table, int headerRowsCount = 1)
+        public static void ClearDataRows(XRTable table, int headerRowCount = 1)
         {
             if (table is null) return;
-            // Removes from the bottom and keeps the first headerRowsCount rows. 0 removes every
+            // Removes from the bottom and keeps the first headerRowCount rows. 0 removes every
             // row.
-            while (table.Rows.Count > headerRowsCount)
+            while (table.Rows.Count > headerRowCount)
             {
                 table.Rows.RemoveAt(table.Rows.Count - 1);
             }

@@ -1264,7 +1264,10 @@ internal class DialogService : IDialogService
     public void ShowDialog_MessageBox(Window owner, string title, string mainform, string type = "", System.Action onClosed = null)
     {
         // This box reports no answer. Callers that need the user's choice use
-        // ShowDialog_MessageBoxAsync, which reads MessageOptions.Choise on close.
+        // ShowDialog_MessageBoxAsync, which reads MessageOptions.Choise on close; callers that read
+        // it in onClosed see this box's answer, as the flags are reset first there too.
+        Classes.MessageOptions.Choise = false;
+        Classes.MessageOptions.Canceled = false;
         var dlg = new Views.MessageBox.MessageBoxFrm(title, mainform, type);
         dlg.Closed += (_, _) => onClosed?.Invoke();
         dlg.ShowDialog(owner);

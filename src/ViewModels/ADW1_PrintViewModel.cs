@@ -69,6 +69,8 @@ namespace PU.ViewModels
             {
                 _dialogService = new PU.Services.DialogService();
                 var mainwindow = _mainwindow;
+                // The PDF viewer is opened over the calling window.
+                _mainWindow = _mainwindow;
                 Staff_List.Add(db.Staff.FirstOrDefault(x => x.ID == Transport.ID));
 
                 //объединенный печатный документ

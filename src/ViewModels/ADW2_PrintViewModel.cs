@@ -63,6 +63,8 @@ namespace PU.ViewModels
         {
             try{
                 _dialogService = new DialogService();
+                // The PDF viewer is opened over the calling window.
+                _mainWindow = _mainwindow;
                 // FirstOrDefault adds null when no form matches, and the loop then throws on
                 // adw_2.StaffID. The catch block below logs that.
                 ADW2_List.Add(db.FormsADW_2.FirstOrDefault(x => x.ID == Transport.ID));

@@ -80,6 +80,8 @@ namespace PU.ViewModels
             try
             {
                 _dialogService = new DialogService();
+                // The PDF viewer is opened over the calling window.
+                _mainWindow = _mainwindow;
 
                 // This appends to a field that is not cleared, using the form ID taken from
                 // Transport. If no row matches, null is added.

@@ -18,7 +18,8 @@ namespace PU.ViewModels
 {
     /// <summary>
     /// Writes the DSW-3 register handed over in DSW3_CreateXML_Stat.dsw3Data to XML packs: one
-    /// file per pack of employees, in the ПФР "РеестрДСВ" layout that ImportXML_DSW3 reads back.
+    /// file per pack of employees, in the ПФР "РеестрДСВ" layout that ImportXML_DSW3 reads back,
+    /// each pack also recorded in pfrXML.db3 (FormatType "dsw3") for the packs window.
     /// </summary>
     public class DSW3_CreateXMLViewModel : ViewModelBase, System.ComponentModel.INotifyPropertyChanged
     {
@@ -167,6 +168,15 @@ namespace PU.ViewModels
                     doc.Save(writer);
                 }
                 files.Add(path);
+                // The pack is also kept among the made packs (pfrXML.db3), as the RSW-1 packs are,
+                // for "Просмотр пачек".
+                using (pfrXMLEntities dbxml = new pfrXMLEntities())
+                {
+                    var pach = new xmlInfo { Num = packNum, CountDoc = 1, CountStaff = pack.Count, DocType = "ДСВ-3", SourceID = dsw3Data.ID, Year = dsw3Data.YEAR, Quarter = 0, DateCreate = DateUnderwrite ?? DateTime.Today, FileName = fileName, UniqGUID = Guid.NewGuid(), InsurerID = dsw3Data.InsurerID, FormatType = "dsw3" };
+                    dbxml.xmlInfo.Add(pach);
+                    dbxml.xmlFile.Add(new xmlFile { xmlInfo = pach, XmlContent = doc.ToString() });
+                    dbxml.SaveChanges();
+                }
             }
             return files;
         }

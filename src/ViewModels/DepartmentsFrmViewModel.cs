@@ -1,3 +1,4 @@
+using Microsoft.EntityFrameworkCore;
 using PU.Models;
 using PU.Services;
 using System;
@@ -87,7 +88,7 @@ namespace PU.ViewModels
             try
             {
                 Nodes.Clear();
-                var departments = db.Department.Where(x => x.InsurerID == PU.Classes.Options.InsID).ToList();
+                var departments = db.Department.AsNoTracking().Where(x => x.InsurerID == PU.Classes.Options.InsID).ToList();
                 var rootDepartments = departments.Where(x => x.ParentID == null).ToList();
                 foreach (var rootDep in rootDepartments)
                 {

@@ -22,8 +22,9 @@ namespace PU.ViewModels
         /// <summary>
         /// Writes the EFS-1 file of pack <see cref="id"/> to pathBrowser: the insurer, then one ЗЛ
         /// per employee of the rows ticked in the pack window (Transport.TransportDictID: td_ids,
-        /// staj_ids, zp_ids), each with its СЗВ-ТД, СЗВ-СТАЖ and СЗПГос, then the head and the
-        /// filling date. Names follow the ЕФС-1 branch of the SZV-TD writer.
+        /// staj_ids, zp_ids), each with its СЗВ-ТД, СЗВ-СТАЖ and СЗПГос, then the ticked ДНП, ДСВ
+        /// and ОСС records, the head and the filling date. Names follow the ЕФС-1 branch of the
+        /// SZV-TD writer; ДНП, ДСВ and ОСС carry the fields their windows keep.
         /// </summary>
         public async Task btnSave_Click()
         {
@@ -102,6 +103,12 @@ namespace PU.ViewModels
                     list.Add(zl);
                 }
                 if (list.HasElements) report.Add(list);
+                foreach (var dnp in db.FormsDNP_2023.Include(x => x.FormsDNP_2023_OSN).ThenInclude(x => x.FormsDNP_2023_OUT).Where(x => dnp_ids.Contains(x.ID)).ToList())
+                    report.Add(getDNPElement(dnp, pfr, ЕФС));
+                foreach (var dsv in db.FormsDSW_2023.Include(x => x.FormsDSW_2023_Staff).Where(x => dsv_ids.Contains(x.ID)).ToList())
+                    report.Add(getDSVElement(dsv, pfr, УТ2));
+                foreach (var oss in db.FormsOSS_2023.Include(x => x.DictionaryKvartal).Include(x => x.DictionaryOBType).Include(x => x.FormsOSS_2023_VED).Include(x => x.FormsOSS_2023_ISV).Include(x => x.FormsOSS_2023_RPO).Where(x => oss_ids.Contains(x.ID)).ToList())
+                    report.Add(getOSSElement(oss, pfr));
 
                 XElement boss = new XElement(pfr + "Руководитель");
                 XElement bossName = new XElement(УТ2 + "ФИО");
@@ -143,6 +150,114 @@ namespace PU.ViewModels
                 log.LogError($"{GetType().Name}_{MethodBase.GetCurrentMethod().Name}_{ex.Message}");
                 _dialogService.ShowDialog_MessageBox(_mainWindow, "Ошибка!", "При формировании XML-файла произошла ошибка: " + ex.Message, "Ok");
             }
+        }
+
+        /// <summary>ДНП (section 2): the year, type and totals with the bases and their work codes, as the pack window and the printed section show them.</summary>
+        private XElement getDNPElement(FormsDNP_2023 dnp, XNamespace pfr, XNamespace ЕФС)
+        {
+            XElement el = new XElement(pfr + "ДНП",
+                new XElement(pfr + "ОтчетныйПериод", dnp.Year),
+                new XElement(pfr + "Тип", dnp.Code));
+            if (dnp.YearKor != null) el.Add(new XElement(pfr + "КоррОтмПериод", dnp.YearKor));
+            foreach (var osn in dnp.FormsDNP_2023_OSN)
+            {
+                XElement o = new XElement(pfr + "Основание",
+                    new XElement(pfr + "СтруктурноеПодразделение", osn.Department?.Trim()),
+                    new XElement(pfr + "Профессия", osn.Profession?.Trim()),
+                    new XElement(pfr + "КоличествоШтат", Utils.decToStr(osn.StaffCountShtat)),
+                    new XElement(pfr + "КоличествоФакт", osn.StaffCountFakt),
+                    new XElement(pfr + "ХарактерРабот", osn.VidRabotFakt?.Trim()),
+                    new XElement(pfr + "Документы", osn.DocsName?.Trim()));
+                foreach (var o2 in osn.FormsDNP_2023_OUT)
+                {
+                    XElement code = new XElement(ЕФС + "ОУТ");
+                    if (!string.IsNullOrEmpty(o2.OsobUslTrudaCode)) code.Add(new XElement(ЕФС + "Код", o2.OsobUslTrudaCode));
+                    if (!string.IsNullOrEmpty(o2.CodePosition)) code.Add(new XElement(ЕФС + "ПозицияСписка", o2.CodePosition));
+                    if (!string.IsNullOrEmpty(o2.UslDosrNazn)) code.Add(new XElement(ЕФС + "ВЛ", o2.UslDosrNazn));
+                    o.Add(code);
+                }
+                el.Add(o);
+            }
+            el.Add(new XElement(pfr + "ВсегоШтат", Utils.decToStr(dnp.StaffCountShtat)), new XElement(pfr + "ВсегоФакт", dnp.StaffCountFakt));
+            return el;
+        }
+
+        /// <summary>ДСВ (section 3): one payment order with the contributions of each employee.</summary>
+        private XElement getDSVElement(FormsDSW_2023 dsv, XNamespace pfr, XNamespace УТ2)
+        {
+            XElement el = new XElement(pfr + "ДСВ",
+                new XElement(pfr + "Год", dsv.YEAR),
+                new XElement(pfr + "НомерВГоду", dsv.NUM),
+                new XElement(pfr + "ПлатежноеПоручение",
+                    new XElement(pfr + "Номер", dsv.NUMBERPAYMENT),
+                    new XElement(pfr + "Дата", dsv.DATEPAYMENT.ToString("yyyy-MM-dd")),
+                    new XElement(pfr + "ДатаИсполнения", dsv.DATEEXECUTPAYMENT.ToString("yyyy-MM-dd"))));
+            foreach (var st in dsv.FormsDSW_2023_Staff)
+            {
+                // Staff is not mapped on this row; it is looked up by StaffID, as the print does.
+                st.Staff ??= db.Staff.Find(st.StaffID);
+                XElement zl = new XElement(pfr + "ЗЛ",
+                    new XElement(УТ2 + "СНИЛС", Utils.ParseSNILS(st.Staff.InsuranceNumber, st.Staff.ControlNumber)),
+                    new XElement(УТ2 + "ФИО",
+                        new XElement(УТ2 + "Фамилия", st.Staff.LastName?.Trim()),
+                        new XElement(УТ2 + "Имя", st.Staff.FirstName?.Trim()),
+                        string.IsNullOrWhiteSpace(st.Staff.MiddleName) ? null : new XElement(УТ2 + "Отчество", st.Staff.MiddleName.Trim())));
+                if (st.SUMFEEPFR_EMPLOYERS != null) zl.Add(new XElement(pfr + "ВзносыРаботника", Utils.decToStr(st.SUMFEEPFR_EMPLOYERS)));
+                if (st.SUMFEEPFR_PAYER != null) zl.Add(new XElement(pfr + "ВзносыРаботодателя", Utils.decToStr(st.SUMFEEPFR_PAYER)));
+                el.Add(zl);
+            }
+            return el;
+        }
+
+        /// <summary>ОСС (sections 4 and 5): the totals by period, the base by kind of activity, separate units and examinations, as EFS_OSS_Edit keeps them.</summary>
+        private XElement getOSSElement(FormsOSS_2023 oss, XNamespace pfr)
+        {
+            XElement row(string name, decimal? fromStart, decimal? onStart, decimal? first, decimal? second, decimal? third) =>
+                new XElement(pfr + name,
+                    new XElement(pfr + "СНачалаГода", Utils.decToStr(fromStart ?? 0)),
+                    new XElement(pfr + "ЗаПоследниеТриМесяца", Utils.decToStr(onStart ?? 0)),
+                    new XElement(pfr + "Месяц1", Utils.decToStr(first ?? 0)),
+                    new XElement(pfr + "Месяц2", Utils.decToStr(second ?? 0)),
+                    new XElement(pfr + "Месяц3", Utils.decToStr(third ?? 0)));
+            XElement el = new XElement(pfr + "ОСС",
+                new XElement(pfr + "НомерКорректировки", oss.KorNum),
+                new XElement(pfr + "ОтчетныйПериод", new XElement(pfr + "Код", oss.DictionaryKvartal?.Code), new XElement(pfr + "Год", oss.Year)),
+                new XElement(pfr + "ПрекращениеДеятельности", oss.Likvid ? 1 : 0),
+                new XElement(pfr + "СреднесписочнаяЧисленность", oss.CountSr),
+                new XElement(pfr + "ЧисленностьЗастрахованных", oss.CountOSS),
+                new XElement(pfr + "ЧисленностьИнвалидов", oss.CountInv ?? 0),
+                new XElement(pfr + "ЧисленностьВредныеОпасные", oss.CountOpas ?? 0),
+                new XElement(pfr + "ТипБазы", oss.DictionaryOBType?.Code),
+                row("СуммыВыплат", oss.RSOtherFromStart, oss.RSOtherOnStart, oss.RSOtherFirst, oss.RSOtherSecond, oss.RSOtherThird),
+                row("НеОблагаемые", oss.RSNeoblFromStart, oss.RSNeoblOnStart, oss.RSNeoblFirst, oss.RSNeoblSecond, oss.RSNeoblThird),
+                row("База", oss.RSBazaFromStart, oss.RSBazaOnStart, oss.RSBazaFirst, oss.RSBazaSecond, oss.RSBazaThird),
+                row("ВыплатыИнвалидам", oss.RSInvFromStart, oss.RSInvOnStart, oss.RSInvFirst, oss.RSInvSecond, oss.RSInvThird),
+                new XElement(pfr + "Тариф", Utils.decToStr(oss.RSTarif)),
+                new XElement(pfr + "Скидка", Utils.decToStr(oss.RSDiscount)),
+                new XElement(pfr + "Надбавка", Utils.decToStr(oss.RSRaise)),
+                row("Исчислено", oss.RSStrVzFromStart, oss.RSStrVzOnStart, oss.RSStrVzFirst, oss.RSStrVzSecond, oss.RSStrVzThird));
+            foreach (var ved in oss.FormsOSS_2023_VED)
+                el.Add(new XElement(pfr + "ВЭД",
+                    new XElement(pfr + "КодОКВЭД", ved.OKWED), new XElement(pfr + "Наименование", ved.Name),
+                    new XElement(pfr + "СтруктурноеПодразделение", ved.Department), new XElement(pfr + "СКЭ", ved.SKE ? 1 : 0),
+                    new XElement(pfr + "Тариф", Utils.decToStr(ved.Tarif)),
+                    row("База", ved.FromStart, ved.OnStart, ved.First, ved.Second, ved.Third),
+                    row("ВыплатыИнвалидам", ved.FromStartInv, ved.OnStartInv, ved.FirstInv, ved.SecondInv, ved.ThirdInv),
+                    row("Исчислено", ved.IsFromStart, ved.IsOnStart, ved.IsFirst, ved.IsSecond, ved.IsThird)));
+            foreach (var isv in oss.FormsOSS_2023_ISV)
+                el.Add(new XElement(pfr + "ИСВ",
+                    new XElement(pfr + "РегНомер", isv.RegNum), new XElement(pfr + "ИНН", isv.INN), new XElement(pfr + "КПП", isv.KPP),
+                    new XElement(pfr + "КодОКВЭД", isv.OKWED), new XElement(pfr + "Работников", isv.RabAll ?? 0), new XElement(pfr + "Инвалидов", isv.RabInv ?? 0),
+                    new XElement(pfr + "Тариф", Utils.decToStr(isv.Tarif ?? 0))));
+            foreach (var rpo in oss.FormsOSS_2023_RPO)
+                el.Add(new XElement(pfr + "РПО",
+                    new XElement(pfr + "ВсегоРаботников", rpo.CountAll ?? 0), new XElement(pfr + "ПодлежатМО", rpo.CountMO ?? 0),
+                    new XElement(pfr + "РабочихМест", rpo.AllPlaces ?? 0), new XElement(pfr + "ПрошлиСОУТ", rpo.OcenkaAll ?? 0),
+                    new XElement(pfr + "Класс1", rpo.Class1 ?? 0), new XElement(pfr + "Класс2", rpo.Class2 ?? 0),
+                    new XElement(pfr + "Класс31", rpo.Class31 ?? 0), new XElement(pfr + "Класс32", rpo.Class32 ?? 0),
+                    new XElement(pfr + "Класс33", rpo.Class33 ?? 0), new XElement(pfr + "Класс34", rpo.Class34 ?? 0),
+                    new XElement(pfr + "Класс4", rpo.Class4 ?? 0)));
+            return el;
         }
 
         /// <summary>Страхователь / СтраховательЗаКоторого as the SZV-TD writer gives them for ЕФС-1.</summary>

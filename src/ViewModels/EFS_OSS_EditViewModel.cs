@@ -165,8 +165,11 @@ namespace PU.ViewModels
                 OSS.KorNum = OSS.KorNum.Trim();
                 OSS.KvartalID = SelectedKvartal.ID;
                 OSS.OBTypeID = SelectedOBType.ID;
-                if (!OSS.FormsOSS_2023_RPO.Contains(RPO))
+                // The examination results are kept only when some of them were entered; the
+                // print refuses an OSS without them.
+                if (!OSS.FormsOSS_2023_RPO.Contains(RPO) && new[] { RPO.CountAll, RPO.CountMO, RPO.AllPlaces, RPO.OcenkaAll, RPO.Class1, RPO.Class2, RPO.Class31, RPO.Class32, RPO.Class33, RPO.Class34, RPO.Class4 }.Any(x => x != null))
                     OSS.FormsOSS_2023_RPO.Add(RPO);
+
                 if (action != "edit")
                     db.FormsOSS_2023.Add(OSS);
                 db.SaveChanges();

@@ -312,17 +312,11 @@ namespace PU.ViewModels
 
                     if (sendfilelog)
                     {
-                        // AppContext.BaseDirectory ends with a separator, so the relative part is
-                        // appended directly. On any other OS no log is attached even when
-                        // sendfilelog is set.
-                        if (OperatingSystem.IsWindows())
+                        // The log that Services/Logging writes. On any other OS no log is attached
+                        // even when sendfilelog is set.
+                        if (OperatingSystem.IsWindows() || OperatingSystem.IsLinux())
                         {
-                            string filepathLog = AppContext.BaseDirectory + @"Temp\Log\log.xml";
-                            builder.Attachments.Add(filepathLog);
-                        }
-                        else if (OperatingSystem.IsLinux())
-                        {
-                            string filepathLog = AppContext.BaseDirectory + @"Temp/Log/log.xml";
+                            string filepathLog = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "DocumentsPU", "Logs", "log.xml");
                             builder.Attachments.Add(filepathLog);
                         }
                     }

@@ -285,9 +285,11 @@ namespace PU.ViewModels
                 return;
             }
 
+            PU.Classes.MessageOptions.Choise = false; // the box leaves the answer here
             _dialogService.ShowDialog_MessageBox(_mainWindow, 
                 "Внимание! Удаление записи.", "Вы уверены в том, что желаете удалить текущую Форму АДВ-1?", "YesNo",  () =>
             {
+                if (!PU.Classes.MessageOptions.Choise) return; // only "Да" deletes
                 long id = long.Parse(SelectedFile.ID.ToString());
                 var pu6Context = new pu6Entities();
                 try

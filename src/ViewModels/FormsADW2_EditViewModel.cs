@@ -1349,6 +1349,8 @@ namespace PU.ViewModels
     }
     void saveBtn_Click()
     {
+      // Surname and name are required; validation() shows the first one missing.
+      if (!validation()) return;
       GetData();
       // This is set before the save is tried, so it stays false even when saving fails.
       cleanData = false;

@@ -119,9 +119,11 @@ namespace PU.ViewModels
             List<long> id = new List<long>();
             long idRow = long.Parse(SelectedFile_Staff.ID.ToString());
             id.Add(idRow);
+            PU.Classes.MessageOptions.Choise = false; // the box leaves the answer here
             _dialogService.ShowDialog_MessageBox(_mainWindow, "Внимание! Удаление записи.", "Вы уверены в том, что желаете удалить текущую запись", "YesNo",
                 () =>
               {
+                  if (!PU.Classes.MessageOptions.Choise) return; // only "Да" deletes
                   PU.Models.pu6Entities DB = new Models.pu6Entities();
 
                   try
@@ -266,9 +268,11 @@ namespace PU.ViewModels
                 return;
             // Deletes the selected form after a Yes answer, then selects the form above it, or the
             // first form when the top one was deleted.
+            PU.Classes.MessageOptions.Choise = false; // the box leaves the answer here
             _dialogService.ShowDialog_MessageBox(_mainWindow, "Внимание! Удаление записи.", "Вы уверены в том, что желаете удалить текущую запись", "YesNo",
               () =>
               {
+                  if (!PU.Classes.MessageOptions.Choise) return; // only "Да" deletes
                   long id = long.Parse(SelectedFile.ID.ToString());
 
                   PU.Models.pu6Entities DB = new Models.pu6Entities();
@@ -336,7 +340,7 @@ namespace PU.ViewModels
                     {
                         // On Linux the viewer gets the fixed report location under the application
                         // base directory, not the path returned by OpenPDF.
-                        string actualPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Temp", "Reports", "ADW2_report.pdf");
+                        string actualPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Temp", "Reports", "ADW2.pdf");
                         actualPath = Shielding(actualPath);
                         ProcessStartInfo startInfo = new ProcessStartInfo();
                         startInfo.FileName = "okular";

@@ -1266,6 +1266,8 @@ namespace PU.ViewModels
     }
     void saveBtn_Click()
     {
+      // Surname and name are required; validation() shows the first one missing.
+      if (!validation()) return;
       GetData();
       cleanData = false;
       switch (action)

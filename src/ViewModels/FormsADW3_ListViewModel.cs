@@ -740,8 +740,10 @@ namespace PU.ViewModels
             // DeleteStaff takes a list of ids, so the single selected employee is wrapped in one.
             long s = long.Parse(SelectedFile_Staff.ID.ToString());
             id.Add(s);
+            PU.Classes.MessageOptions.Choise = false; // the box leaves the answer here
             _dialogService.ShowDialog_MessageBox(_mainWindow, "Внимание! Удаление записи.", "Вы уверены в том, что желаете удалить текущую запись", "YesNo", () =>
             {
+                if (!PU.Classes.MessageOptions.Choise) return; // only "Да" deletes
                 var db = new pu6Entities();
                 try
                 {
@@ -888,8 +890,10 @@ namespace PU.ViewModels
         {
             if (SelectedFile == null)
                 return;
+            PU.Classes.MessageOptions.Choise = false; // the box leaves the answer here
             _dialogService.ShowDialog_MessageBox(_mainWindow, "Внимание! Удаление записи.", "Вы уверены в том, что желаете удалить текущую запись", "YesNo", () =>
             {
+                if (!PU.Classes.MessageOptions.Choise) return; // only "Да" deletes
                 // The id is read inside the callback, so it is the form selected when the user
                 // confirms.
                 long s = long.Parse(SelectedFile.ID.ToString());
@@ -958,7 +962,7 @@ namespace PU.ViewModels
                         // On Linux the path is built from the application base directory and a
                         // fixed file name, not from the path returned by OpenPDF. It is quoted,
                         // passed through Shielding, and handed to okular directly without a shell.
-                        var temp_path = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Temp", "Reports", "ADW3_report.pdf");
+                        var temp_path = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Temp", "Reports", "ADW3.pdf");
                         temp_path = Shielding(temp_path);
                         var processInfo = new System.Diagnostics.ProcessStartInfo("okular", "\"" + temp_path + "\"");
                         processInfo.UseShellExecute = false;

@@ -13,8 +13,9 @@ namespace PU.ViewModels
     {
         /// <summary>
         /// Imports an ЕФС-1 file: the insurer, the form (FormsEFS_2023), every insured person (ЗЛ)
-        /// of the file into the insurer's staff, and the labour events of the СЗВ-ТД section, as
-        /// ImportXML_SZVTD does for a separate СЗВ-ТД. A form of the same insurer and filling date
+        /// of the file into the insurer's staff, the labour events of the СЗВ-ТД section, as
+        /// ImportXML_SZVTD does for a separate СЗВ-ТД, the periods of the СЗВ-СТАЖ sections and the
+        /// ДСВ section. A form of the same insurer and filling date
         /// is handled by updateEFSDDL: 0 replaces it, 1 leaves the file out, 2 adds to it.
         /// </summary>
         private bool ImportXML_EFS(FileViewModel row)
@@ -81,11 +82,13 @@ namespace PU.ViewModels
                         }
                         cntZL++;
 
-                        // Labour events of the СЗВ-ТД section.
-                        if (zl.Ancestors().Any(x => x.Name.LocalName == "СЗВ-ТД") && zl.Element("ТрудоваяДеятельность") != null)
+                        // Labour events of the СЗВ-ТД section: the ЗЛ stands inside СЗВ-ТД, or (as EFS_CreateXml
+                        // writes it) holds its own СЗВ-ТД.
+                        var events = zl.Descendants().Where(x => x.Name.LocalName == "Мероприятие").ToList();
+                        if (events.Count > 0 && (zl.Ancestors().Any(x => x.Name.LocalName == "СЗВ-ТД") || zl.Descendants().Any(x => x.Name.LocalName == "СЗВ-ТД")))
                         {
                             var tdStaff = new FormsSZV_TD_2020_Staff { FormsEFS_2023_ID = efs.ID, StaffID = staff.ID };
-                            foreach (var ev in zl.Element("ТрудоваяДеятельность").Descendants().Where(x => x.Name.LocalName == "Мероприятие"))
+                            foreach (var ev in events)
                             {
                                 if (!Guid.TryParse(Val(ev, "UUID"), out Guid uuid) || !DateTime.TryParse(Val(ev, "Дата"), out DateTime evDate) || !int.TryParse(Val(ev, "Вид"), out int kind))
                                     continue;
@@ -119,12 +122,54 @@ namespace PU.ViewModels
                             db.FormsSZV_TD_2020_Staff.Add(tdStaff);
                             db.SaveChanges();
                         }
+                        // СЗВ-СТАЖ of the worker: the year, the type and the periods of service.
+                        foreach (var stajE in zl.Elements().Where(x => x.Name.LocalName == "СЗВ-СТАЖ"))
+                        {
+                            var staj = new FormsSZV_STAJ_2023
+                            {
+                                FormsEFS_2023_ID = efs.ID,
+                                StaffID = staff.ID,
+                                Year = short.TryParse(Val(stajE, "ОтчетныйПериод"), out short sy) ? sy : (short)efs.DateFilling.Year,
+                                Code = byte.TryParse(Val(stajE, "Тип"), out byte code) ? code : (byte)0,
+                                YearKor = short.TryParse(Val(stajE, "КоррОтмПериод"), out short ky) ? ky : null,
+                            };
+                            long n = 0;
+                            foreach (var perE in stajE.Elements("СтажевыйПериод").Select(x => x.Element("Период")).Where(x => x != null))
+                                if (DateTime.TryParse(Val(perE, "С"), out DateTime from) && DateTime.TryParse(Val(perE, "По"), out DateTime to))
+                                    staj.FormsSZV_STAJ_2023_StajOsn.Add(new FormsSZV_STAJ_2023_StajOsn { Number = ++n, DateBegin = from, DateEnd = to });
+                            db.FormsSZV_STAJ_2023.Add(staj);
+                            db.SaveChanges();
+                        }
                         ReportRecordProgress(cntZL, row.cntDoc, row);
                         if (bw.CancellationPending)
                         {
                             transaction?.Commit();
                             return false;
                         }
+                    }
+                    // ДСВ: the payment order and the contributions of each worker.
+                    foreach (var dsvE in efsE.Descendants().Where(x => x.Name.LocalName == "ДСВ"))
+                    {
+                        var payE = dsvE.Element("ПлатежноеПоручение");
+                        var dsv = new FormsDSW_2023
+                        {
+                            FormsEFS_2023_ID = efs.ID,
+                            YEAR = short.TryParse(Val(dsvE, "Год"), out short y) ? y : (short)efs.DateFilling.Year,
+                            NUM = long.TryParse(Val(dsvE, "НомерВГоду"), out long num) ? num : 0,
+                            NUMBERPAYMENT = Val(payE, "Номер"),
+                            DATEPAYMENT = DateTime.TryParse(Val(payE, "Дата"), out DateTime dp) ? dp : efs.DateFilling,
+                            DATEEXECUTPAYMENT = DateTime.TryParse(Val(payE, "ДатаИсполнения"), out DateTime de) ? de : efs.DateFilling,
+                        };
+                        foreach (var zl in dsvE.Elements("ЗЛ"))
+                            if (staffByNum.TryGetValue(Utils.ParseSNILS_XML(Val(zl, "СНИЛС"), true).num, out Staff st))
+                                dsv.FormsDSW_2023_Staff.Add(new FormsDSW_2023_Staff
+                                {
+                                    StaffID = st.ID,
+                                    SUMFEEPFR_EMPLOYERS = zl.Element("ВзносыРаботника") != null ? Utils.strToDec(zl.Element("ВзносыРаботника").Value) : null,
+                                    SUMFEEPFR_PAYER = zl.Element("ВзносыРаботодателя") != null ? Utils.strToDec(zl.Element("ВзносыРаботодателя").Value) : null,
+                                });
+                        db.FormsDSW_2023.Add(dsv);
+                        db.SaveChanges();
                     }
                     transaction?.Commit();
                 }

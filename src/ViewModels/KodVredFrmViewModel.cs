@@ -51,12 +51,12 @@ namespace PU.ViewModels {
 				if (IsMainWindow.isMainWindow) {
 					visible = false;
 					visible2 = true;
+					UpgradeGrid ();
 				} else if (!IsMainWindow.isMainWindow) {
 					visible = true;
 					visible2 = false;
 					CodeSeleted = Transport.TrasnportID;
 				}
-				UpgradeGrid ();
 				// Queued on the UI dispatcher so it runs after construction finishes. Selecting
 				// the first row also fills the sub-profession grid through the
 				// SelectedDataGridItem setter.

@@ -63,13 +63,10 @@ namespace PU.ViewModels
         {
 
             string Path = "";
-            if (OperatingSystem.IsWindows())
+            // The log that Services/Logging writes.
+            if (OperatingSystem.IsWindows() || OperatingSystem.IsLinux())
             {
-                Path = AppContext.BaseDirectory + @"Temp\Log\log.xml";
-            }
-            else if(OperatingSystem.IsLinux())
-            {
-                Path = AppContext.BaseDirectory + @"Temp/Log/log.xml";
+                Path = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "DocumentsPU", "Logs", "log.xml");
             }
             try
             {

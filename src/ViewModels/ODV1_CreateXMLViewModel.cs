@@ -126,10 +126,22 @@ namespace PU.ViewModels
             if (typeForm >= 1 && typeForm <= 3)
             {
                 List<long> ids = RecordIDs(odv.ID, typeForm);
-                foreach (object rec in SortRecords(LoadRecords(typeForm, ids)))
+                if (ids.Count == 0) throw new InvalidOperationException("В форме нет выбранных записей " + formName + ".");
+                List<object> recs = SortRecords(LoadRecords(typeForm, ids)).ToList();
+                // СЗВ-СТАЖ is one list of ЗЛ under a common header; СЗВ-ИСХ and СЗВ-КОРР are one
+                // element per person.
+                XElement list = null;
+                if (recs.FirstOrDefault() is FormsSZV_STAJ_2017 first)
+                {
+                    list = new XElement(ns + "СЗВ-СТАЖ", new XElement(ns + "Тип", first.TypeInfo ?? 0), new XElement(insurer),
+                        new XElement(ns + "ОтчетныйПериод", new XElement(ns + "Код", 0), new XElement(ns + "Год", first.Year)),
+                        new XElement(ns + "СВ", new XElement(ns + "НачисленыНаОПС", first.OPSFeeNach), new XElement(ns + "НачисленыПоДТ", first.DopTarFeeNach)));
+                    root.Add(list);
+                }
+                foreach (object rec in recs)
                 {
                     count++;
-                    root.Add(Record(ns, ut, formName, rec, count, insurer, period));
+                    (list ?? root).Add(Record(ns, ut, formName, rec, count, insurer, period));
                 }
             }
 
@@ -172,19 +184,21 @@ namespace PU.ViewModels
         private static string Sum(decimal? d) => (d ?? 0).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
 
         /// <summary>
-        /// The IDs of the records to write: all of the form's records, the current one, or the
-        /// checked ones.
+        /// The IDs of the form's records to write: all of them, the current one, or the checked
+        /// ones. IDs the list window kept from another form are not the form's and drop out.
         /// </summary>
         private List<long> RecordIDs(long odvId, byte typeForm)
         {
-            if (switchStaffListDDL == 1) return new List<long> { currentStaffId };
-            if (switchStaffListDDL == 2) return staffList_temp;
+            List<long> all;
             switch (typeForm)
             {
-                case 2: return db.FormsSZV_ISH_2017.Where(x => x.FormsODV_1_2017_ID == odvId).Select(x => x.ID).ToList();
-                case 3: return db.FormsSZV_KORR_2017.Where(x => x.FormsODV_1_2017_ID == odvId).Select(x => x.ID).ToList();
-                default: return db.FormsSZV_STAJ_2017.Where(x => x.FormsODV_1_2017_ID == odvId).Select(x => x.ID).ToList();
+                case 2: all = db.FormsSZV_ISH_2017.Where(x => x.FormsODV_1_2017_ID == odvId).Select(x => x.ID).ToList(); break;
+                case 3: all = db.FormsSZV_KORR_2017.Where(x => x.FormsODV_1_2017_ID == odvId).Select(x => x.ID).ToList(); break;
+                default: all = db.FormsSZV_STAJ_2017.Where(x => x.FormsODV_1_2017_ID == odvId).Select(x => x.ID).ToList(); break;
             }
+            if (switchStaffListDDL == 1) return all.Where(x => x == currentStaffId).ToList();
+            if (switchStaffListDDL == 2) return all.Where(x => staffList_temp.Contains(x)).ToList();
+            return all;
         }
 
         private List<object> LoadRecords(byte typeForm, List<long> ids)
@@ -192,11 +206,11 @@ namespace PU.ViewModels
             switch (typeForm)
             {
                 case 2:
-                    return db.FormsSZV_ISH_2017.Include(x => x.Staff).Include(x => x.FormsSZV_ISH_4_2017).ThenInclude(x => x.PlatCategory)
+                    return db.FormsSZV_ISH_2017.Include(x => x.Staff).Include(x => x.FormsSZV_ISH_4_2017)
                         .Include(x => x.FormsSZV_ISH_7_2017).ThenInclude(x => x.SpecOcenkaUslTruda).Include(x => x.StajOsn).ThenInclude(x => x.StajLgot)
                         .Where(x => ids.Contains(x.ID)).ToList<object>();
                 case 3:
-                    return db.FormsSZV_KORR_2017.Include(x => x.Staff).Include(x => x.PlatCategory).Include(x => x.FormsSZV_KORR_4_2017)
+                    return db.FormsSZV_KORR_2017.Include(x => x.Staff).Include(x => x.FormsSZV_KORR_4_2017)
                         .Include(x => x.FormsSZV_KORR_5_2017).ThenInclude(x => x.SpecOcenkaUslTruda).Include(x => x.StajOsn).ThenInclude(x => x.StajLgot)
                         .Where(x => ids.Contains(x.ID)).ToList<object>();
                 default:
@@ -227,14 +241,14 @@ namespace PU.ViewModels
             switch (rec)
             {
                 case FormsSZV_STAJ_2017 sz:
-                    el.Add(new XElement(ns + "Тип", sz.TypeInfo ?? 0), new XElement(ns + "ОтчетныйПериод", new XElement(ns + "Код", 0), new XElement(ns + "Год", sz.Year)),
-                        new XElement(ns + "СВ", new XElement(ns + "НачисленыНаОПС", sz.OPSFeeNach), new XElement(ns + "НачисленыПоДТ", sz.DopTarFeeNach)));
+                    // A person of the СЗВ-СТАЖ list: dismissal, periods of service and payments
+                    // are under its ЗЛ.
+                    if (sz.Dismissed) zl.Add(DismissDate(ns, sz.StajOsn));
+                    foreach (StajOsn osn in sz.StajOsn.OrderBy(x => x.Number))
+                        zl.Add(Staj(ns, osn));
                     foreach (FormsSZV_STAJ_4_2017 u in sz.FormsSZV_STAJ_4_2017)
                         zl.Add(new XElement(ns + "Уплата", new XElement(ns + "Период", new XElement(ns + "С", u.DNPO_DateFrom?.ToString("yyyy-MM-dd")), new XElement(ns + "По", u.DNPO_DateTo?.ToString("yyyy-MM-dd"))), new XElement(ns + "Уплачено", u.DNPO_Fee == true ? 1 : 0)));
-                    staj = sz.StajOsn;
-                    el.Add(zl);
-                    if (sz.Dismissed) el.Add(DismissDate(ns, staj));
-                    break;
+                    return zl;
                 case FormsSZV_ISH_2017 ish:
                     el.Add(new XElement(ns + "ОтчетныйПериод", new XElement(ns + "Код", ish.Code), new XElement(ns + "Год", ish.Year)), zl);
                     if (ish.Dismissed == true) el.Add(DismissDate(ns, ish.StajOsn));

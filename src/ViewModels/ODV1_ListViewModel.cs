@@ -754,7 +754,7 @@ namespace PU.ViewModels
             if (SelectedFile != null)
             {
                 StajGrid_Col.Clear();
-                foreach (FormsSZV_ISH_2017 item in db.FormsSZV_ISH_2017.Include(x => x.Staff).Where(x => x.FormsODV_1_2017_ID == SelectedFile.ID).ToList())
+                foreach (FormsSZV_ISH_2017 item in new pu6Entities().FormsSZV_ISH_2017.Include(x => x.Staff).Where(x => x.FormsODV_1_2017_ID == SelectedFile.ID).ToList())
                 {
                     // Period lookup works as in the SZV-KORR grid. An unmatched Year and Code pair
                     // shows "Период не определен".
@@ -1377,7 +1377,7 @@ namespace PU.ViewModels
 
         public void copyToSzvKorrBtn_Click()
         {
-            if (SelectedIDSZV_Staj == null) { return; }
+            if (SelectedFile == null || SelectedIDSZV_Staj == null) { return; }
 
             Transport.ID = SelectedFile.ID;
             currentStaffId = SelectedIDSZV_Staj.ID;
@@ -1393,7 +1393,7 @@ namespace PU.ViewModels
 
         public void copyToSzvStajDBtn_Click()
         {
-            if (SelectedIDSZV_Staj == null) { return; }
+            if (SelectedFile == null || SelectedIDSZV_Staj == null) { return; }
 
             Transport.ID = SelectedFile.ID;
             currentStaffId = SelectedIDSZV_Staj.ID;

@@ -40,6 +40,11 @@ namespace PU.ViewModels
         protected abstract ICollection<StajOsn> StajOsnList { get; }
         protected abstract void Save();
 
+        /// <summary>
+        /// Further required fields of the record, each as "\r\n" + its caption.
+        /// </summary>
+        protected virtual string Missing() => "";
+
         protected ODV_StajEditViewModel(Window mainWindow)
         {
             _mainWindow = mainWindow;
@@ -156,13 +161,15 @@ namespace PU.ViewModels
         }
 
         /// <summary>
-        /// The employee is required; the rest is written by Save and stored in one SaveChanges.
+        /// The employee and the fields Missing names are required; the rest is written by Save and
+        /// stored in one SaveChanges.
         /// </summary>
         private void saveBtn_Click()
         {
-            if (StaffID == 0)
+            string missing = (StaffID == 0 ? "\r\nСотрудник" : "") + Missing();
+            if (missing != "")
             {
-                _dialogService.ShowDialog_MessageBox(_mainWindow, "Внимание!", "Следующие поля должны быть заполнены:\r\nСотрудник", "Ok", null);
+                _dialogService.ShowDialog_MessageBox(_mainWindow, "Внимание!", "Следующие поля должны быть заполнены:" + missing, "Ok", null);
                 return;
             }
             try

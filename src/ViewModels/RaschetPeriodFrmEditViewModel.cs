@@ -74,8 +74,21 @@ namespace PU.ViewModels
                     DateBegin = dateBegin == null ? (DateTime?)null : dateBegin,
                     DateEnd = dateEnd == null ? (DateTime?)null : dateEnd,
                 };
-
-               
+                if (Action == "edit")
+                {
+                    RaschetPeriod row = db.RaschetPeriod.Find(id);
+                    row.Year = rasch.Year;
+                    row.Kvartal = rasch.Kvartal;
+                    row.Name = rasch.Name;
+                    row.DateBegin = rasch.DateBegin;
+                    row.DateEnd = rasch.DateEnd;
+                }
+                else
+                {
+                    db.RaschetPeriod.Add(rasch);
+                }
+                db.SaveChanges();
+                CloseAction();
 
             }
             catch (Exception ex)
@@ -90,9 +103,19 @@ namespace PU.ViewModels
             // The view must assign CloseAction before this button can be used.
             CloseAction();
         }
+        /// <summary>
+        /// To edit, the list hands the period over in Transport.ID.
+        /// </summary>
         public void PreLoad()
         {
-
+            if (Action != "edit") return;
+            id = Transport.ID;
+            RaschetPeriod row = db.RaschetPeriod.Find(id);
+            yearNum = row.Year;
+            kvartalNum = row.Kvartal ?? 0;
+            name = row.Name;
+            dateBegin = row.DateBegin;
+            dateEnd = row.DateEnd;
         }
 
         public short yearNum

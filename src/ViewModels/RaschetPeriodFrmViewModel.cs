@@ -2,6 +2,7 @@ using Avalonia.Controls;
 using Avalonia.Interactivity;
 using Avalonia.Media;
 using Avalonia.Threading;
+using Microsoft.EntityFrameworkCore;
 using PU.Classes;
 using PU.Helpers;
 using PU.Models;
@@ -159,6 +160,7 @@ namespace PU.ViewModels
 
             if (SelectedDataGrid != null)
             {
+                Transport.ID = SelectedDataGrid.ID;
                 _dialogService.ShowDialog_RaschetPeriodFrmEdit(_mainWindow, () =>
                 {
                     SelectRow2(indexDataGrid);
@@ -238,7 +240,7 @@ namespace PU.ViewModels
             try
             {
                 DataGrid.Clear();
-                var items = db.RaschetPeriod.ToList();
+                var items = db.RaschetPeriod.AsNoTracking().ToList();
 
                 foreach (RaschetPeriod item in items)
                 {

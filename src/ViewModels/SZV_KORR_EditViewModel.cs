@@ -154,6 +154,8 @@ namespace PU.ViewModels
         public void radButton14_Click() => osnEdit_Click();
         public void radButton18_Click() => dopEdit_Click();
 
+        protected override string Missing() => szvKorr.PlatCategoryID == 0 ? "\r\nКатегория плательщика" : "";
+
         protected override void Save()
         {
             szvKorr.StaffID = StaffID;

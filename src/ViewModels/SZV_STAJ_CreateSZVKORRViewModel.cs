@@ -163,8 +163,7 @@ namespace PU.ViewModels
                 }
                 db.FormsODV_1_2017.Add(odv);
                 db.SaveChanges();
-                _dialogService.ShowDialog_MessageBox(_mainWindow, "Формирование", "Сформирована форма СЗВ-КОРР. Записей: " + source.Count, "Ok", null);
-                _mainWindow.Close();
+                _dialogService.ShowDialog_MessageBox(_mainWindow, "Формирование", "Сформирована форма СЗВ-КОРР. Записей: " + source.Count, "Ok", () => _mainWindow.Close());
             }
             catch (Exception ex)
             {

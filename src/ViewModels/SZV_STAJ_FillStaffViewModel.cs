@@ -5,6 +5,8 @@ using PU.Services;
 using ReactiveUI;
 using System;
 using System.Collections.ObjectModel;
+using System.Linq;
+using PU.Classes;
 using System.Reactive;
 using System.Reflection;
 
@@ -246,32 +248,109 @@ namespace PU.ViewModels
 				razd5_delBtn = ReactiveCommand.Create(razd5_delBtn_Click);
 				loadRukBtn = ReactiveCommand.Create(loadRukBtn_Click);
 				startBtn = ReactiveCommand.Create(startBtn_addBtn);
-				closeBtn = ReactiveCommand.Create(closeBtn_addBtn); }catch (Exception ex){
+				closeBtn = ReactiveCommand.Create(closeBtn_addBtn);
+				// The form to fill is Transport.ID; the contribution periods are kept on a template
+				// record in ODV_Stat.STAJ2017, which SZV_STAJ_5_Edit edits.
+				odv = db.FormsODV_1_2017.FirstOrDefault(x => x.ID == Transport.ID);
+				Year = odv?.Year ?? DateTime.Now.Year;
+				DateFillingMaskedEditBox = DateTime.Today;
+				ODV_Stat.STAJ2017 = new FormsSZV_STAJ_2017();
+				loadRukBtn_Click(); }catch (Exception ex){
 				log.LogError(GetType().Name + "_" + MethodBase.GetCurrentMethod().Name + "_" + ex.Message);}
+		}
+
+		private FormsODV_1_2017 odv;
+
+		private void UpdateGrid()
+		{
+			SZV_STAJ_4_Grid_Items = new ObservableCollection<FormsSZV_STAJ_4_2017>(ODV_Stat.STAJ2017.FormsSZV_STAJ_4_2017);
 		}
 
 		private void razd5_addBtn_Click()
 		{
+			FormsOptions.Action = "add";
+			_dialogService.ShowDialog_SZV_STAJ_5_Edit(_mainWindow, UpdateGrid);
 		}
 
 		public void razd5_editBtn_Click()
 		{
+			if (SZV_STAJ_4_Grid_Ind < 0 || SZV_STAJ_4_Grid_Ind >= SZV_STAJ_4_Grid_Items.Count) return;
+			FormsOptions.Action = "edit";
+			ODV_Stat.INDEX = SZV_STAJ_4_Grid_Ind;
+			_dialogService.ShowDialog_SZV_STAJ_5_Edit(_mainWindow, UpdateGrid);
 		}
 
 		private void razd5_delBtn_Click()
 		{
+			if (SZV_STAJ_4_Grid_Ind < 0 || SZV_STAJ_4_Grid_Ind >= SZV_STAJ_4_Grid_Items.Count) return;
+			ODV_Stat.STAJ2017.FormsSZV_STAJ_4_2017.Remove(SZV_STAJ_4_Grid_Items[SZV_STAJ_4_Grid_Ind]);
+			UpdateGrid();
 		}
 
+		/// <summary>
+		/// The signer is taken from the insurer card.
+		/// </summary>
 		private void loadRukBtn_Click()
 		{
+			Insurer ins = db.Insurer.FirstOrDefault(x => x.ID == Options.InsID);
+			if (ins == null) return;
+			ConfirmDolgn = ins.BossDolgn;
+			ConfirmFIO = ins.BossFIO;
 		}
 
+		/// <summary>
+		/// Adds an SZV-STAJ record to the form for every employee of the insurer who has none in it
+		/// yet (dismissed employees only when DismissedCheckBox is set), with the year, type, fee
+		/// flags and contribution periods entered here. The form's signer takes the one entered
+		/// here, and with "Обновить количество ЗЛ" its staff count becomes the number of records.
+		/// </summary>
 		private void startBtn_addBtn()
 		{
+			if (odv == null) return;
+			try
+			{
+				var have = db.FormsSZV_STAJ_2017.Where(x => x.FormsODV_1_2017_ID == odv.ID).Select(x => x.StaffID).ToList();
+				var staff = db.Staff.Where(x => x.InsurerID == odv.InsurerID && !have.Contains(x.ID) && (DismissedCheckBox || x.Dismissed != 1)).ToList();
+				foreach (Staff st in staff)
+				{
+					var szv = new FormsSZV_STAJ_2017
+					{
+						FormsODV_1_2017_ID = odv.ID,
+						InsurerID = odv.InsurerID ?? Options.InsID,
+						StaffID = st.ID,
+						Year = (short)Year,
+						TypeInfo = (byte)Math.Max(TypeInfo_Ind, 0),
+						DateFilling = DateFillingMaskedEditBox ?? DateTime.Today,
+						DateComposit = DateTime.Now,
+						Dismissed = st.Dismissed == 1,
+						OPSFeeNach = (byte)(OPSFeeNachCheckBox ? 1 : 0),
+						DopTarFeeNach = (byte)(DopTarFeeNachCheckBox ? 1 : 0)
+					};
+					foreach (FormsSZV_STAJ_4_2017 r in ODV_Stat.STAJ2017.FormsSZV_STAJ_4_2017)
+						szv.FormsSZV_STAJ_4_2017.Add(new FormsSZV_STAJ_4_2017 { DNPO_DateFrom = r.DNPO_DateFrom, DNPO_DateTo = r.DNPO_DateTo, DNPO_Fee = r.DNPO_Fee });
+					db.FormsSZV_STAJ_2017.Add(szv);
+				}
+				if (!string.IsNullOrWhiteSpace(ConfirmFIO))
+				{
+					string[] fio = ConfirmFIO.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+					odv.ConfirmLastName = fio.ElementAtOrDefault(0) ?? "";
+					odv.ConfirmFirstName = fio.ElementAtOrDefault(1) ?? "";
+					odv.ConfirmMiddleName = string.Join(" ", fio.Skip(2));
+				}
+				odv.ConfirmDolgn = ConfirmDolgn ?? odv.ConfirmDolgn;
+				if (updateODV1_DDL_Ind == 1) odv.StaffCount = have.Count + staff.Count;
+				db.SaveChanges();
+				_dialogService.ShowDialog_MessageBox(_mainWindow, "Заполнение", "Добавлено записей СЗВ-СТАЖ: " + staff.Count, "Ok", () => _mainWindow.Close());
+			}
+			catch (Exception ex)
+			{
+				_dialogService.ShowDialog_MessageBox(_mainWindow, "Ошибка!", "При заполнении формы произошла ошибка: " + (ex.InnerException?.Message ?? ex.Message), "Ok", null);
+			}
 		}
 
 		private void closeBtn_addBtn()
 		{
+			_mainWindow.Close();
 		}
 
 		#region Windows actions

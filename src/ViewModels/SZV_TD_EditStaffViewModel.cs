@@ -98,7 +98,8 @@ namespace PU.ViewModels
             Events.Clear();
             foreach (var ev in Staff_TD.FormsSZV_TD_2020_Staff_Events.ToList())
             {
-                var type = ev.FormsSZV_TD_2020_TypesOfEvents ?? db.FormsSZV_TD_2020_TypesOfEvents.FirstOrDefault(x => x.ID == ev.TypesOfEvents_ID);
+                var type = db.FormsSZV_TD_2020_TypesOfEvents.FirstOrDefault(x => x.ID == ev.TypesOfEvents_ID);
+
                 Events.Add(new EventRow
                 {
                     Date = ev.DateOfEvent.ToShortDateString(),

@@ -95,14 +95,14 @@ namespace PU.ViewModels
                 _dialogService.ShowDialog_MessageBox(_mainWindow, "Внимание!", "Необходимо указать дату отмены мероприятия!", "Ok");
                 return;
             }
+            // Only the keys are set: the dictionary rows belong to this window's own context, and
+            // the record is saved through the context of the record's window.
             Event.TypesOfEvents_ID = SelectedType.ID;
-            Event.FormsSZV_TD_2020_TypesOfEvents = SelectedType;
             Event.DateOfEvent = DateOfEvent.Value.Date;
             Event.Sovmestitel = Sovmestitel ? "1" : "0";
             Event.PrichinaID = SelectedReason?.ID;
-            Event.DictionaryReasonFired = SelectedReason;
             Event.GPHID = SelectedGPH?.ID;
-            Event.DictionaryGPH = SelectedGPH;
+
             Event.Annuled = Annuled ? true : null;
             Event.AnnuleDate = Annuled ? AnnuleDate?.Date : null;
             if (action == "add" && SZV_TD_Stat.formsSZV != null)

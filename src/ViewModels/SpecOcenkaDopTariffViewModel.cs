@@ -12,6 +12,7 @@ using Avalonia.Data;
 using Avalonia.Layout;
 using ReactiveUI;
 using Avalonia.Threading;
+using Microsoft.EntityFrameworkCore;
 using PU.Classes;
 using PU.Models;
 using PU.Services;
@@ -234,7 +235,7 @@ namespace PU.ViewModels
             DataGrid.Clear();
             try
             {
-                foreach (var data in db.SpecOcenkaUslTrudaDopTariff.ToList())
+                foreach (var data in db.SpecOcenkaUslTrudaDopTariff.AsNoTracking().ToList())
                 {
                     GridModel ddata = new GridModel { ID = data.ID };
                     // Any Type other than 0 is shown as "Аттестация".

@@ -122,12 +122,15 @@ namespace PU.ViewModels
 
         /// <summary>
         /// The dictionaries hand the chosen row back through Transport.ID and FormsOptions.isSaveBtn.
+        /// IsMainWindow.fromStaff makes them pick even when the staff list was opened from the menu.
         /// </summary>
         private void Pick(string name)
         {
             FormsOptions.isSaveBtn = false;
+            IsMainWindow.fromStaff = true;
             _dialogService.ShowDialog_Diction2(_mainWindow, () =>
             {
+                IsMainWindow.fromStaff = false;
                 if (!FormsOptions.isSaveBtn) return;
                 if (name == "Countries") CountriesID = Transport.ID;
                 else StatusZLID = Transport.ID;
@@ -138,8 +141,10 @@ namespace PU.ViewModels
         private void DepartmentBtn_Click()
         {
             FormsOptions.isSaveBtn = false;
+            IsMainWindow.fromStaff = true;
             _dialogService.ShowDialog_DepartmentsFrm(_mainWindow, () =>
             {
+                IsMainWindow.fromStaff = false;
                 if (!FormsOptions.isSaveBtn) return;
                 DepartmentID = Transport.ID;
                 ShowNames();

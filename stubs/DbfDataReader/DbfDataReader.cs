@@ -25,8 +25,8 @@ namespace DbfDataReader
             _file = new BinaryReader(File.OpenRead(path));
             var header = _file.ReadBytes(32);
             _recordCount = BitConverter.ToInt32(header, 4);
-            int headerLength = BitConverter.ToInt16(header, 8);
-            _recordLength = BitConverter.ToInt16(header, 10);
+            int headerLength = BitConverter.ToUInt16(header, 8);
+            _recordLength = BitConverter.ToUInt16(header, 10);
             // Language driver 0x57 or 0xC9 is Windows-1251; KLADR's files are DOS code page 866.
             _encoding = Encoding.GetEncoding(header[29] == 0x57 || header[29] == 0xC9 ? 1251 : 866);
 

@@ -9,6 +9,7 @@ namespace PU.Tests
     public static class TestApp
     {
         public static AppBuilder BuildAvaloniaApp() =>
-            AppBuilder.Configure<Application>().UseHeadless(new AvaloniaHeadlessPlatformOptions());
+            AppBuilder.Configure<Application>().UseSkia()
+                .UseHeadless(new AvaloniaHeadlessPlatformOptions { UseHeadlessDrawing = false });
     }
 }

@@ -1,7 +1,6 @@
 using Avalonia.Threading;
 using DynamicData;
 using PU.Classes;
-using PU.CreateIschRSW2014;
 using PU.Models;
 using PU.Services;
 using System;
@@ -65,8 +64,8 @@ namespace PU.ViewModels.FormsRSW1_2014
                         _dialogService.ShowDialog_MessageBox(
                             owner: _mainWindow,
                             title: "Внимание",
-                            message: "Вы выбрали Тип сведений " + TypeInfoDDL_Text + ". Надо выбрать корректируемые периоды!",
-                            button: "Ok"
+                            mainform: "Вы выбрали Тип сведений " + TypeInfoDDL_Text + ". Надо выбрать корректируемые периоды!",
+                            type: "Ok"
                         );
                         return;
                     }
@@ -76,8 +75,8 @@ namespace PU.ViewModels.FormsRSW1_2014
                     _dialogService.ShowDialog_MessageBox(
                         owner: _mainWindow,
                         title: "Внимание",
-                        message: "Вы выбрали Тип сведений " + TypeInfoDDL_Text + ". Надо выбрать корректируемые периоды!",
-                        button: "Ok"
+                        mainform: "Вы выбрали Тип сведений " + TypeInfoDDL_Text + ". Надо выбрать корректируемые периоды!",
+                        type: "Ok"
                     );
                     return;
                 }
@@ -92,8 +91,8 @@ namespace PU.ViewModels.FormsRSW1_2014
                 _dialogService.ShowDialog_MessageBox(
                     owner: _mainWindow,
                     title: "Внимание",
-                    message: "Пустой список сотрудников для формирования! Необходимо выбрать сотрудников!",
-                    button: "Ok"
+                    mainform: "Пустой список сотрудников для формирования! Необходимо выбрать сотрудников!",
+                    type: "Ok"
                 );
                 return;
             }
@@ -103,8 +102,8 @@ namespace PU.ViewModels.FormsRSW1_2014
                 _dialogService.ShowDialog_MessageBox(
                     owner: _mainWindow,
                     title: "Внимание!",
-                    message: "Вы выбрали режим совместного формирования пачек Инд.сведений с формой РСВ-1.\r\nУ вас не выбрана ни одна форма РСВ-1!\r\nПачки будут сформированы без формы РСВ-1.\r\nПродолжить?",
-                    button: "YesNo"
+                    mainform: "Вы выбрали режим совместного формирования пачек Инд.сведений с формой РСВ-1.\r\nУ вас не выбрана ни одна форма РСВ-1!\r\nПачки будут сформированы без формы РСВ-1.\r\nПродолжить?",
+                    type: "YesNo"
                 );
                 // Choise holds the YesNo answer. No aborts; Yes builds the packs without the RSV-1
                 // form.
@@ -120,8 +119,8 @@ namespace PU.ViewModels.FormsRSW1_2014
                         _dialogService.ShowDialog_MessageBox(
                             owner: _mainWindow,
                             title: "Ошибка",
-                            message: "Во время формирования пачек произошла ошибка. Код ошибки: " + e.InnerException,
-                            button: "Ok"
+                            mainform: "Во время формирования пачек произошла ошибка. Код ошибки: " + e.InnerException,
+                            type: "Ok"
                         );
                     }
                 }
@@ -143,8 +142,8 @@ namespace PU.ViewModels.FormsRSW1_2014
                     _dialogService.ShowDialog_MessageBox(
                         owner: _mainWindow,
                         title: "Ошибка",
-                        message: "Во время формирования пачек произошла ошибка. Код ошибки: " + e.InnerException,
-                        button: "Ok"
+                        mainform: "Во время формирования пачек произошла ошибка. Код ошибки: " + e.InnerException,
+                        type: "Ok"
                     );
                 }
             }
@@ -202,8 +201,8 @@ namespace PU.ViewModels.FormsRSW1_2014
                 _dialogService.ShowDialog_MessageBox(
                     owner: _mainWindow,
                     title: "Внимание",
-                    message: "Пачки сформированы",
-                    button: "Ok"
+                    mainform: "Пачки сформированы",
+                    type: "Ok"
                 );
                 viewPacks_Click();
             }
@@ -219,8 +218,8 @@ namespace PU.ViewModels.FormsRSW1_2014
                     _dialogService.ShowDialog_MessageBox(
                         owner: _mainWindow,
                         title: caption,
-                        message: errMess,
-                        button: "Ok"
+                        mainform: errMess,
+                        type: "Ok"
                     );
                 }, DispatcherPriority.Normal);
             }

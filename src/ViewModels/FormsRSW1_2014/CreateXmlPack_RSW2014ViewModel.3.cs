@@ -1,5 +1,4 @@
 using Avalonia.Threading;
-using Ionic.Zip;
 using Microsoft.EntityFrameworkCore;
 using PU.Classes;
 using PU.Models;
@@ -8,7 +7,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reactive.Linq;
 using System.Xml.Linq;
-using static PU.ViewModels.MainWindowViewModel;
 
 namespace PU.ViewModels.FormsRSW1_2014
 {

@@ -8,21 +8,18 @@ using System.Data.Common;
 using System.Data.SQLite;
 using System.ComponentModel;
 using Avalonia.Threading;
-using Ionic.Zlib;
-using Ionic.Zip;
 using System.Xml.Linq;
 using DynamicData;
 using System.Reflection;
 using MimeKit;
 using PU.Models;
-using PU.Methods;
 using Microsoft.EntityFrameworkCore;
 using System.Data;
 using Microsoft.Data.Sqlite;
 
 namespace PU.ViewModels.FormsRSW1_2014
 {
-    public class CreateXmlPack_RSW2014ViewModel: ViewModelBase, INotifyPropertyChanged
+    public partial class CreateXmlPack_RSW2014ViewModel: ViewModelBase, INotifyPropertyChanged
     {
         private string generateXML_SZV_6_4(xmlInfo item)
         {

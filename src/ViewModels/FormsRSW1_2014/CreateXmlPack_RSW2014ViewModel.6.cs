@@ -8,37 +8,21 @@ using Avalonia.Controls.ApplicationLifetimes;
 using System.Runtime.CompilerServices;
 using System.Linq.Dynamic.Core;
 using PU.Models;
-using PU.Interfaces;
 using PU.ViewModels.FormsRSW1_2014;
 using System.Xml.Linq;
 using Avalonia.Markup.Xaml.Templates;
 using System.Reflection.PortableExecutable;
 using System.Data;
-using PU.Dialogs;
 using System.Security.Policy;
 using System.Data.Common;
 using System.Net.Http;
 using System.ComponentModel.Design;
 using Avalonia.Controls.Notifications;
-using PU.ViewModels.DialogsVM;
 
 namespace PU.ViewModels.FormsRSW1_2014
 {
-    public class CreateXmlPack_RSW2014ViewModel : ViewModelBase, INotifyPropertyChanged
+    public partial class CreateXmlPack_RSW2014ViewModel : ViewModelBase, INotifyPropertyChanged
     {
-        /// <summary>
-        /// Lookup tables that turn stored IDs into report codes. They must be filled before any
-        /// element is built, and every referenced ID must be present, because First throws when
-        /// nothing matches.
-        /// </summary>
-        List<TerrUsl> TerrUsl_list;
-        List<OsobUslTruda> OsobUslTruda_list;
-        List<KodVred_2> KodVred_2_list;
-        List<IschislStrahStajOsn> IschislStrahStajOsn_list;
-        List<IschislStrahStajDop> IschislStrahStajDop_list;
-        List<UslDosrNazn> UslDosrNazn_list;
-        List<StajLgot> stajLgot_list;
-
         /// <summary>
         /// Builds one СтажевыйПериод element, with i as its row number. DateBegin and DateEnd must
         /// be set, since casting a null DateTime? throws. Preferential components are added as

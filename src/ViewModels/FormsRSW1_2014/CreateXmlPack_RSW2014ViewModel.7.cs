@@ -1,11 +1,8 @@
 using Avalonia.Data;
-using DevExpress.XtraPrinting;
-using DevExpress.XtraReports.UI;
 using PU.Classes;
 using PU.Models;
 using PU.Services;
 using PU.Views;
-using PU.Views.Annex7_2014;
 using PU.Views.FormsRSW1_2014;
 using System;
 using System.Collections.Generic;

@@ -464,7 +464,7 @@ namespace PU.ViewModels.FormsRSW1_2014
             public long StajOsnID { get; set; }
         }
 
-        class stajOsnCont
+        partial class stajOsnCont
         {
             public long? FormsRSW2014_1_Razd_6_1_ID { get; set; }
             public long ID { get; set; }

@@ -7,22 +7,19 @@ using Avalonia.Controls.Primitives;
 using ReactiveUI;
 using PU.Models;
 using PU.Views;
-using PU.Reports;
 using System.Reactive.Linq;
-using static PU.RuntimeSettings;
 
 namespace PU.ViewModels.FormsRSW1_2014
 {
     public partial class CreateXmlPack_RSW2014ViewModel:ViewModelBase, System.ComponentModel.INotifyPropertyChanged
     {
-        private class stajOsnCont
+        private partial class stajOsnCont
         {
             public decimal chas { get;set;}
             public decimal deni { get;set;}
             public DateTime? start { get;set;}
             public DateTime? finish { get;set;}
             public int Tip2014 { get;set;}
-            public long FormsRSW2014_1_Razd_6_1_ID { get; set; }
         }
     }
 

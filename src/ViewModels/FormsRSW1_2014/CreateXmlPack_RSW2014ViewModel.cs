@@ -7,7 +7,6 @@ using System.Xml.Linq;
 using PU.Models;
 using System.ComponentModel;
 using PU.Services;
-using Ionic.Zip;
 using ReactiveUI;
 using System.Reactive;
 using System.Reflection;

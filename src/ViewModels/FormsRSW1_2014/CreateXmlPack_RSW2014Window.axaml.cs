@@ -253,6 +253,8 @@ namespace PU.ViewModels.FormsRSW1_2014
     }
 
     rsw61List = rsw61List.Where(x => staffList.Contains(x.StaffID)).ToList();
+    // The staff of the chosen records, which the individual-data XML reads its names and numbers from.
+    StaffList_All_Ishod = rsw61List.Select(x => x.Staff).Distinct().ToList();
     #endregion
 
     #region "Сортировка данных для формирования пачек"
@@ -1280,6 +1282,20 @@ namespace PU.ViewModels.FormsRSW1_2014
 
      updateProgressBar(1, 1);
     }
+    #endregion
+
+    #region "Текст XML сформированных пачек (для сохранения из окна пачек)"
+    foreach (var rec in dbxml.xmlInfo.Where(x => x.UniqGUID == guid && x.DocType != "РСВ").ToList())
+    {
+     string xml = rec.DocType == "ПФР" ? generateXML_RSW2014_6(rec)
+                : rec.DocType == "СЗВ-6-4" ? generateXML_SZV_6_4(rec)
+                : rec.DocType == "СЗВ-6-1" ? generateXML_SZV_6_1(rec)
+                : generateXML_SZV_6_2(rec);
+     // A pack row deleted by an earlier run may leave its text behind under the same ID.
+     dbxml.xmlFile.RemoveRange(dbxml.xmlFile.Where(x => x.XmlInfoID == rec.ID));
+     dbxml.xmlFile.Add(new xmlFile { XmlInfoID = rec.ID, XmlContent = xml });
+    }
+    dbxml.SaveChanges();
     #endregion
    }
    catch (Exception ex)

@@ -4,8 +4,6 @@ using PU.Classes;
 using PU.Models;
 using PU.Services;
 using PU.Views;
-using PU.Views.Logs;
-using PU.Views.Projects;
 using ReactiveUI;
 using System;
 using System.Collections.Generic;
@@ -15,7 +13,6 @@ using System.Reactive;
 using System.Runtime.InteropServices;
 using System.ComponentModel;
 using System.Reflection;
-using static PU.Classes.PUDataGridService;
 using System.Runtime.CompilerServices;
 using static System.Net.Mime.MediaTypeNames;
 

@@ -78,6 +78,8 @@ namespace PU.ViewModels.FormsRSW1_2014
                 this.ConfirmDocTypeList = new ObservableCollection<string>(docTypes.Select(x => x.Code));
 
                 tariffCodes = db.TariffCode.OrderBy(x => x.Code).ToList();
+                CorrectionTypeList = new ObservableCollection<string>(new[] { "1", "2", "3" });
+                ConfirmTypeList = new ObservableCollection<string>(new[] { "1 - плательщик страховых взносов", "2 - представитель плательщика страховых взносов", "3 - правопреемник" });
 
                 periodsAvail_upd();
 

@@ -10,10 +10,7 @@ using Microsoft.EntityFrameworkCore;
 using Avalonia.Interactivity;
 using PU.Classes;
 using Avalonia.Controls.Primitives;
-using DevExpress.XtraReports.UI;
 using Avalonia.VisualTree;
-using DevExpress.XtraPrinting;
-using DevExpress.XtraPrinting.BarCode;
 
 namespace PU.ViewModels.FormsRSW1_2014
 {

@@ -8,8 +8,6 @@ using System.Reactive.Linq;
 using System.Reflection;
 using Avalonia.Controls;
 using Avalonia.Controls.Primitives;
-using PU.Views.FormsRSW2014_1;
-using MuPDFCore;
 using System.Data.Common;
 using PU.Views;
 using DynamicData;

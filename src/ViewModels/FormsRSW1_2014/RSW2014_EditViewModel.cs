@@ -17,15 +17,14 @@ namespace PU.ViewModels.FormsRSW1_2014 {
         /// </summary>
         private bool editLoad = false;
         /// <summary>
-        /// The section lists must be set before the totals below are read, because a null list
-        /// throws when it is summed.
+        /// The section lists start empty (a new form); in edit mode LoadSections fills them.
         /// </summary>
-        private List<PU.Models.FormsRSW2014_1_Razd_2_1> RSW_2_1_List;
-        private List<PU.Models.FormsRSW2014_1_Razd_2_4> RSW_2_4_List;
-        private List<PU.Models.FormsRSW2014_1_Razd_3_4> RSW_3_4_List;
-        private List<PU.Models.FormsRSW2014_1_Razd_4> RSW_4_List;
-        private List<PU.Models.FormsRSW2014_1_Razd_5> RSW_5_List;
-        private List<PU.Models.FormsRSW2014_1_Razd_6_1> RSW_6_1_List;
+        private List<PU.Models.FormsRSW2014_1_Razd_2_1> RSW_2_1_List = new List<PU.Models.FormsRSW2014_1_Razd_2_1>();
+        private List<PU.Models.FormsRSW2014_1_Razd_2_4> RSW_2_4_List = new List<PU.Models.FormsRSW2014_1_Razd_2_4>();
+        private List<PU.Models.FormsRSW2014_1_Razd_3_4> RSW_3_4_List = new List<PU.Models.FormsRSW2014_1_Razd_3_4>();
+        private List<PU.Models.FormsRSW2014_1_Razd_4> RSW_4_List = new List<PU.Models.FormsRSW2014_1_Razd_4>();
+        private List<PU.Models.FormsRSW2014_1_Razd_5> RSW_5_List = new List<PU.Models.FormsRSW2014_1_Razd_5>();
+        private List<PU.Models.FormsRSW2014_1_Razd_6_1> RSW_6_1_List = new List<PU.Models.FormsRSW2014_1_Razd_6_1>();
         private List<PU.Models.RaschetPeriodContainer> availPeriods, periodsOfYear;
         private List<PU.Models.TariffCode> tariffCodes;
         private List<PU.Models.DocumentTypes> docTypes;

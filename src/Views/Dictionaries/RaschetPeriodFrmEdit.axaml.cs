@@ -22,6 +22,7 @@ namespace PU.Views.Dictionaries
             InitializeComponent();
             PU.ViewModels.RaschetPeriodFrmEditViewModel dataContext = new RaschetPeriodFrmEditViewModel(this, action);
             DataContext = dataContext;
+            dataContext.CloseAction ??= Close;
         }
 
         public void InitializeComponent(bool loadXaml = true)

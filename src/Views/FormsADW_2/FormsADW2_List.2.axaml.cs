@@ -4,6 +4,7 @@ using Avalonia.Controls.ApplicationLifetimes;
 using Avalonia.Controls.Presenters;
 using Avalonia.Controls.Primitives;
 using Avalonia.Controls.Shapes;
+using Avalonia.Controls.Templates;
 using Avalonia.Data;
 using Avalonia.Interactivity;
 using Avalonia.Layout;
@@ -463,7 +464,9 @@ namespace PU.Views.FormsADW_2
             // move the other.
             var table = CreateTable("Table1", nameScope, "ADW_Insurer_Staff", "SelectedFileIndex", "SelectedFile_Staff");
             table.DoubleTapped += PointerPressedHandler;
-            table.Columns.Add(new DataGridTemplateColumn { Width = DataGridLength.Auto, Header = "", IsReadOnly = false });
+            // The tick marks the employee for the XML pack (checkGrid, read by CreateXML_Click).
+            table.Columns.Add(new DataGridTemplateColumn { Width = DataGridLength.Auto, Header = "", IsReadOnly = false,
+                CellTemplate = new FuncDataTemplate<object>((item, ns) => new CheckBox { HorizontalAlignment = HorizontalAlignment.Center, [!ToggleButton.IsCheckedProperty] = new Binding("checkGrid") { Mode = BindingMode.TwoWay } }) });
             // The ID column is hidden but still bound, so it is present in the grid without being
             // shown.
             table.Columns.Add(CreateColumn("ID", "ID", DataGridLength.Auto, false));

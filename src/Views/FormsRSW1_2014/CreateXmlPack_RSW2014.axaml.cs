@@ -15,10 +15,10 @@ namespace PU.Views.FormsRSW1_2014
         {
             InitializeComponent();
 
-            long userId = Classes.Transport.ID;
+            long userId = PU.Classes.Transport.ID;
             // Without the key, the staff list stays null instead of the indexer throwing
             // KeyNotFoundException.
-            List<long> staffList = Classes.Transport.TransportDictID.ContainsKey("RSW2014_staffList") ? Classes.Transport.TransportDictID["RSW2014_staffList"] : null;
+            List<long> staffList = PU.Classes.Transport.TransportDictID.ContainsKey("RSW2014_staffList") ? PU.Classes.Transport.TransportDictID["RSW2014_staffList"] : null;
 
             InitViewModel(userId, staffList);
         }
@@ -29,6 +29,20 @@ namespace PU.Views.FormsRSW1_2014
             InitViewModel(currentStaffId, staffList_temp);
 
         }
+        /// <summary>
+        /// Sets the view model (staff scope: currentStaffId, the ticked staffList_temp) and hooks
+        /// the window's Escape key and the view model's close check.
+        /// </summary>
+        private void InitViewModel(long currentStaffId, List<long> staffList_temp)
+        {
+            _viewModel = new CreateXmlPack_RSW2014ViewModel(this, currentStaffId, staffList_temp);
+            DataContext = _viewModel;
+            if (_viewModel.CloseAction == null)
+                _viewModel.CloseAction = Close;
+            KeyDown += OnKeyDown;
+            Closing += (s, e) => OnClosing(s, e);
+        }
+
         private void OnKeyDown(object sender, KeyEventArgs e)
         {
             if (e.Key == Key.Escape)

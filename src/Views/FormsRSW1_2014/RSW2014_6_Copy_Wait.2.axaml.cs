@@ -27,15 +27,14 @@ namespace PU.Views.FormsRSW1_2014
         {
             Title = "Обработка записей";
             Background = Brush.Parse("#F1F5F9");
-            // Loads the Inter font embedded in the Fluent theme assembly, so the window does not
+            // Loads the Inter font embedded in the Avalonia.Fonts.Inter assembly, so the window does not
             // depend on installed fonts.
-            FontFamily = new FontFamily(LayoutBaseUri, "avares://Avalonia.Themes.Fluent/Assets#Inter");
+            FontFamily = new FontFamily(LayoutBaseUri, "avares://Avalonia.Fonts.Inter/Assets#Inter");
             FontSize = 14d;
             Foreground = Brush.Parse("#0F172A");
-            var assets = AvaloniaLocator.Current.GetService<IAssetLoader>();
             // The relative path is resolved against LayoutBaseUri, so the icon must be embedded in
             // the PU assembly under /Assets.
-            Icon = new WindowIcon(assets.Open(new Uri("/Assets/Logo_SFR.ico", UriKind.Relative), LayoutBaseUri));
+            Icon = new WindowIcon(AssetLoader.Open(new Uri("/Assets/Logo_SFR.ico", UriKind.Relative), LayoutBaseUri));
             WindowStartupLocation = WindowStartupLocation.CenterScreen;
             Width = 480d;
             // The width is fixed at 480. The height follows the content, capped by MaxHeight at
@@ -371,9 +370,10 @@ namespace PU.Views.FormsRSW1_2014
                 new Setter(TemplatedControl.BackgroundProperty, Brush.Parse("#FFFFFF")),
                 new Setter(TemplatedControl.BorderThicknessProperty, new Thickness(0)),
                 new Setter(DataGrid.RowBackgroundProperty, Brush.Parse("#FFFFFF")),
-                new Setter(DataGrid.AlternatingRowBackgroundProperty, Brush.Parse("#F8FAFC")),
                 new Setter(DataGrid.GridLinesVisibilityProperty, DataGridGridLinesVisibility.Horizontal),
                 new Setter(DataGrid.HorizontalGridLinesBrushProperty, Brush.Parse("#EEF2F6"))));
+            Styles.Add(CreateStyle(x => x.OfType<DataGridRow>().NthChild(2, 0),
+                new Setter(DataGridRow.BackgroundProperty, Brush.Parse("#F8FAFC"))));
 
             Styles.Add(CreateStyle(x => x.OfType<DataGridColumnHeader>(),
                 new Setter(TemplatedControl.BackgroundProperty, Brush.Parse("#F8FAFC")),

@@ -1,14 +1,11 @@
 using Avalonia.Controls;
 using Avalonia.Markup.Xaml;
 using Avalonia.Threading;
-using DevExpress.XtraPrinting;
 using Avalonia.Interactivity;
 using Avalonia.LogicalTree;
 using Avalonia.Platform;
 using Avalonia.Data.Converters;
 using Avalonia.Media;
-using PU.DAL;
-using PU.Views.OrderEntryViews;
 
 namespace PU.Views.FormsRSW1_2014
 {
@@ -30,7 +27,7 @@ namespace PU.Views.FormsRSW1_2014
         {
             if (loadXaml)
             {
-                AvaloniaXamlLoader.Load(this);
+                BuildLayout();
             }
             radProgressBar1 = this.FindControl<ProgressBar>("radProgressBar1");
             radButton1 = this.FindControl<Button>("radButton1");

@@ -6,11 +6,11 @@ namespace PU.Views.FormsRSW1_2014
     public partial class RSW2014_Copy : Window
     {
         /// <summary>
-        /// Loads this window's paired XAML; its named controls exist only afterwards.
+        /// Builds this window's layout in code (PopulateLayout); its named controls exist only afterwards.
         /// </summary>
         void InitializeComponent()
         {
-            AvaloniaXamlLoader.Load(this);
+            PopulateLayout(null, this);
         }
     }
 }

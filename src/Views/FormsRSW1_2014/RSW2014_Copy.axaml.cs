@@ -27,14 +27,14 @@ namespace PU.Views.FormsRSW1_2014
             // Brush.Parse throws on a string it cannot read, so a malformed colour here stops the
             // window from being built.
             window.Background = Brush.Parse("#F1F5F9");
-            window.FontFamily = new FontFamily("avares://Avalonia.Themes.Fluent/Assets#Inter");
+            window.FontFamily = new FontFamily("avares://Avalonia.Fonts.Inter/Assets#Inter");
             window.FontSize = 14d;
             window.Foreground = Brush.Parse("#0F172A");
             // The icon is read from an embedded asset in the PU assembly through the asset loader
             // registered with Avalonia. The URI must resolve at the moment the window is built, so
             // a missing or renamed asset breaks window creation rather than just leaving the icon
             // blank.
-            window.Icon = new WindowIcon(AvaloniaLocator.Current.GetService<IAssetLoader>().Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
+            window.Icon = new WindowIcon(AssetLoader.Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
             window.WindowStartupLocation = WindowStartupLocation.CenterScreen;
             // Width is fixed, and the height follows the content until it reaches MaxHeight. Past
             // 800 the window stops growing, and the ScrollViewer in the middle row takes over, so
@@ -519,10 +519,13 @@ namespace PU.Views.FormsRSW1_2014
                     new Setter(TemplatedControl.BackgroundProperty, Brush.Parse("#FFFFFF")),
                     new Setter(TemplatedControl.BorderThicknessProperty, new Thickness(0d, 0d, 0d, 0d)),
                     new Setter(DataGrid.RowBackgroundProperty, Brush.Parse("#FFFFFF")),
-                    new Setter(DataGrid.AlternatingRowBackgroundProperty, Brush.Parse("#F8FAFC")),
                     new Setter(DataGrid.GridLinesVisibilityProperty, DataGridGridLinesVisibility.Horizontal),
                     new Setter(DataGrid.HorizontalGridLinesBrushProperty, Brush.Parse("#EEF2F6")),
                 }
+            });
+            window.Styles.Add(new Style(x => x.OfType<DataGridRow>().NthChild(2, 0))
+            {
+                Setters = { new Setter(DataGridRow.BackgroundProperty, Brush.Parse("#F8FAFC")) }
             });
             window.Styles.Add(new Style(x => x.OfType<DataGridColumnHeader>())
             {
@@ -932,7 +935,7 @@ namespace PU.Views.FormsRSW1_2014
                                                         [Grid.ColumnProperty] = 1,
                                                         [Grid.RowProperty] = 0,
                                                         HorizontalAlignment = HorizontalAlignment.Left,
-                                                        [!ItemsControl.ItemsProperty] = new Binding("QuartersList"),
+                                                        [!ItemsControl.ItemsSourceProperty] = new Binding("QuartersList"),
                                                         [!SelectingItemsControl.SelectedIndexProperty] = new Binding("QuarterSelInd"),
                                                         VerticalAlignment = VerticalAlignment.Center,
                                                         Width = 150d,
@@ -949,7 +952,7 @@ namespace PU.Views.FormsRSW1_2014
                                                         [Grid.ColumnProperty] = 1,
                                                         [Grid.RowProperty] = 1,
                                                         HorizontalAlignment = HorizontalAlignment.Left,
-                                                        [!ItemsControl.ItemsProperty] = new Binding("YearsList"),
+                                                        [!ItemsControl.ItemsSourceProperty] = new Binding("YearsList"),
                                                         [!SelectingItemsControl.SelectedIndexProperty] = new Binding("YearSelInd"),
                                                         VerticalAlignment = VerticalAlignment.Center,
                                                         Width = 150d,
@@ -967,7 +970,7 @@ namespace PU.Views.FormsRSW1_2014
                                                         [Grid.RowProperty] = 2,
                                                         HorizontalAlignment = HorizontalAlignment.Left,
                                                         [!InputElement.IsEnabledProperty] = new Binding("IsCorrectionTypeEnabled"),
-                                                        [!ItemsControl.ItemsProperty] = new Binding("CorrectionTypeList"),
+                                                        [!ItemsControl.ItemsSourceProperty] = new Binding("CorrectionTypeList"),
                                                         [!SelectingItemsControl.SelectedIndexProperty] = new Binding("CorrectionTypeSelInd"),
                                                         VerticalAlignment = VerticalAlignment.Center,
                                                         Width = 150d,
@@ -985,8 +988,8 @@ namespace PU.Views.FormsRSW1_2014
                                                         [Grid.RowProperty] = 3,
                                                         FormatString = "0",
                                                         HorizontalAlignment = HorizontalAlignment.Left,
-                                                        Maximum = 255d,
-                                                        Minimum = 0d,
+                                                        Maximum = 255m,
+                                                        Minimum = 0m,
                                                         [!NumericUpDown.ValueProperty] = new Binding("CorrectionNum"),
                                                         VerticalAlignment = VerticalAlignment.Center,
                                                         Width = 150d,

@@ -1,12 +1,7 @@
 using Avalonia.Controls;
 using Avalonia.Interactivity;
 using Avalonia.Markup.Xaml;
-using DevExpress.XtraReports.Services;
-using PU.DBTools;
-using PU.Interfaces;
-using PU.Libs;
 using PU.ViewModels;
-using static PU.Libs.Dialogs;
 
 namespace PU.Views.FormsRSW1_2014
 {

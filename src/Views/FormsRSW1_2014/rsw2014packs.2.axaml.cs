@@ -12,7 +12,6 @@ using PU.ViewModels;
 using PU.Models;
 using Avalonia.Controls.Shapes;
 using Avalonia.Styling;
-using PU.DBmodels;
 using Avalonia.Data;
 using ReactiveUI;
 using Avalonia.Data.Converters;
@@ -22,11 +21,6 @@ namespace PU.Views.FormsRSW1_2014
 {
     public partial class rsw2014packs : Window
     {
-        public rsw2014packs()
-        {
-            InitializeComponent();
-        }
-
         private void InitializeComponent()
         {
             Title = "Сформированные пачки документов";
@@ -34,11 +28,10 @@ namespace PU.Views.FormsRSW1_2014
             Height = 524;
             MinHeight = 400;
             Background = Brush.Parse("#F1F5F9");
-            FontFamily = new FontFamily("avares://Avalonia.Themes.Fluent/Assets#Inter");
+            FontFamily = new FontFamily("avares://Avalonia.Fonts.Inter/Assets#Inter");
             FontSize = 14;
             Foreground = Brush.Parse("#0F172A");
-            var assets = AvaloniaLocator.Current.GetService<IAssetLoader>();
-            Icon = new WindowIcon(assets.Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
+            Icon = new WindowIcon(AssetLoader.Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
             WindowStartupLocation = WindowStartupLocation.CenterScreen;
 
             AddThemeResources();
@@ -346,9 +339,10 @@ namespace PU.Views.FormsRSW1_2014
                 new Setter(TemplatedControl.BackgroundProperty, Brush.Parse("#FFFFFF")),
                 new Setter(TemplatedControl.BorderThicknessProperty, new Thickness(0)),
                 new Setter(DataGrid.RowBackgroundProperty, Brush.Parse("#FFFFFF")),
-                new Setter(DataGrid.AlternatingRowBackgroundProperty, Brush.Parse("#F8FAFC")),
                 new Setter(DataGrid.GridLinesVisibilityProperty, DataGridGridLinesVisibility.Horizontal),
                 new Setter(DataGrid.HorizontalGridLinesBrushProperty, Brush.Parse("#EEF2F6"))));
+            Styles.Add(CreateStyle(x => x.OfType<DataGridRow>().NthChild(2, 0),
+                new Setter(DataGridRow.BackgroundProperty, Brush.Parse("#F8FAFC"))));
             Styles.Add(CreateStyle(x => x.OfType<DataGridColumnHeader>(),
                 new Setter(TemplatedControl.BackgroundProperty, Brush.Parse("#F8FAFC")),
                 new Setter(TemplatedControl.ForegroundProperty, Brush.Parse("#64748B")),
@@ -522,7 +516,7 @@ namespace PU.Views.FormsRSW1_2014
                 Margin = new Thickness(6)
             };
             packsGrid.Bind(Grid.ColumnSpanProperty, new Binding("GridSpan"));
-            packsGrid.Bind(DataGrid.ItemsProperty, new Binding("packsGrid"));
+            packsGrid.Bind(DataGrid.ItemsSourceProperty, new Binding("packsGrid"));
             packsGrid.Bind(DataGrid.SelectedIndexProperty, new Binding("IndexTable1"));
             // SelectedItem is TwoWay, so the current pack flows to SelectedTable and the view
             // model can also move the selection.
@@ -646,7 +640,7 @@ namespace PU.Views.FormsRSW1_2014
                 IsReadOnly = true,
                 Margin = new Thickness(6)
             };
-            staffGrid.Bind(DataGrid.ItemsProperty, new Binding("staffGrid"));
+            staffGrid.Bind(DataGrid.ItemsSourceProperty, new Binding("staffGrid"));
             staffGrid.Bind(DataGrid.SelectedIndexProperty, new Binding("IndexTable2"));
             staffGrid.Bind(DataGrid.SelectedItemProperty, new Binding("SelectedTable2") { Mode = BindingMode.TwoWay });
             // The visible columns share the width equally by weight 1. With the ID column hidden,

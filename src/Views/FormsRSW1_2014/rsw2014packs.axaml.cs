@@ -2,10 +2,7 @@ using Avalonia.Controls;
 using Avalonia.Input;
 using Avalonia.Markup.Xaml;
 using PU.Models;
-using PU.Models.PDFModels;
-using PU.Templates;
 using PU.ViewModels;
-using PU.ViewModels.TablesModels;
 using System.IO.Compression;
 
 

@@ -16,6 +16,16 @@ namespace PU.Views.FormsRSW2_2014
         /// </summary>
         public CreateXmlPack_RSW2_2014() : this((FormsRSW2014_2_1)null) { }
 
+        public CreateXmlPack_RSW2_2014(FormsRSW2014_2_1 data)
+        {
+            InitializeComponent();
+            vm = new CreateXmlPack_RSW2_2014ViewModel(this, data);
+            DataContext = vm;
+            if (vm.CloseAction == null) vm.CloseAction = Close;
+            Closed += OnClosed;
+            KeyDown += KeyDownEvents;
+        }
+
         private void InitializeComponent()
         {
             AvaloniaXamlLoader.Load(this);

@@ -3,7 +3,7 @@ using Avalonia.Input;
 using Avalonia.Markup.Xaml;
 using Avalonia.Media;
 using PU.Models;
-using PU.Views.Helper;
+using System.Collections.Generic;
 using Avalonia.Interactivity;
 using PU.ViewModels.FormsRSW2_2014;
 
@@ -20,6 +20,14 @@ public partial class RSW2_2014_3_Edit : Window
     }
 
     public RSW2_2014_3_EditViewModel? vm { get; set; }
+
+    public RSW2_2014_3_Edit(string action, FormsRSW2014_2_3 data, bool autoCalc, short calcYear, short yearT, long numRec, List<long> nums)
+    {
+        InitializeComponent();
+        vm = new RSW2_2014_3_EditViewModel(this, action, data, autoCalc, calcYear, yearT, numRec, nums);
+        DataContext = vm;
+        KeyDown += RSW2_2014_3_Edit_KeyDown;
+    }
 
     public void SnilsLostFocus(object? sender, RoutedEventArgs e)
     {

@@ -23,6 +23,16 @@ public partial class RSW2_2014_Edit : Window
     public RSW2_2014_Edit() : this("add", (FormsRSW2014_2_1?)null, (short)2014)
     { }
 
+    public RSW2_2014_Edit(string action, FormsRSW2014_2_1? data, short yearT)
+    {
+        InitializeComponent(true);
+        vm = new RSW2_2014_EditViewModel(this, action, data, yearT);
+        DataContext = vm;
+        Opened += Window_Shown;
+        Closing += Window_Closing;
+        KeyDown += Window_KeyDown;
+    }
+
     public void PointerPressedHandler(object sender, RoutedEventArgs e)
     {
         vm?.EditBtn2_Click();

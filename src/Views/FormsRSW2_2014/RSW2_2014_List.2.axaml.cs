@@ -3,28 +3,34 @@ using System.Collections.Generic;
 
 using Avalonia;
 using Avalonia.Controls;
+using Avalonia.Controls.Primitives;
 using Avalonia.Controls.ApplicationLifetimes;
 using Avalonia.Controls.Presenters;
 using Avalonia.Controls.Shapes;
 using Avalonia.Data;
+using Avalonia.Input;
 using Avalonia.Interactivity;
 using Avalonia.Layout;
 using Avalonia.Media;
 using Avalonia.Platform;
 using Avalonia.Styling;
 
-using PU.Views.Windows;
+using PU.ViewModels.FormsRSW2_2014;
 
 namespace PU.Views.FormsRSW2_2014
 {
     public partial class RSW2_2014_List : Window
     {
-        public RSW2_2014_List()
+        public RSW2_2014_List(short year)
         {
-            InitializeComponent();
-            // BuildLayout runs after InitializeComponent, so the title, size, styles and Content
-            // it sets replace anything set before it.
+            // BuildLayout sets the title, size, styles and Content; InitializeComponent(false) then
+            // finds the table in the name scope BuildLayout registered.
             BuildLayout();
+            InitializeComponent(false);
+            vm = new RSW2_2014_ListViewModel(this, year);
+            DataContext = vm;
+            Opened += Window_Shown;
+            KeyDown += Window_KeyDown;
         }
 
         private void BuildLayout()
@@ -36,12 +42,12 @@ namespace PU.Views.FormsRSW2_2014
             // crowds the table.
             MinHeight = 580;
             Background = ParseBrush("#F1F5F9");
-            FontFamily = new FontFamily("avares://Avalonia.Themes.Fluent/Assets#Inter");
+            FontFamily = new FontFamily("avares://Avalonia.Fonts.Inter/Assets#Inter");
             FontSize = 14;
             Foreground = ParseBrush("#0F172A");
             // The icon is loaded from an avares resource during construction. If the asset is not
             // embedded in the PU assembly, Open throws and the window is never created.
-            Icon = new WindowIcon(AvaloniaLocator.Current.GetService<IAssetLoader>().Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
+            Icon = new WindowIcon(AssetLoader.Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
             WindowStartupLocation = WindowStartupLocation.CenterScreen;
 
             AddThemeResources();
@@ -200,7 +206,7 @@ namespace PU.Views.FormsRSW2_2014
             // header or on empty space below the rows therefore also reaches the handler, not only
             // one on a row.
             table.DoubleTapped += PointerPressedHandlerTable1;
-            table.Bind(DataGrid.ItemsProperty, new Binding("Table1"));
+            table.Bind(DataGrid.ItemsSourceProperty, new Binding("Table1"));
             table.Bind(DataGrid.SelectedIndexProperty, new Binding("Table1Index"));
             // The selected item is bound TwoWay explicitly so the user's choice is written back to
             // Table1_Selected. The index binding keeps the property's default mode.
@@ -229,7 +235,7 @@ namespace PU.Views.FormsRSW2_2014
             // and always stay enabled.
             table.ContextMenu = new ContextMenu
             {
-                Items = new List<object> { addItem, editItem, deleteItem, new Separator(), printItem, exportItem }
+                ItemsSource = new List<object> { addItem, editItem, deleteItem, new Separator(), printItem, exportItem }
             };
 
             // This style is set on the grid itself, so it reaches only TextBlocks inside the
@@ -577,7 +583,6 @@ namespace PU.Views.FormsRSW2_2014
                 (TemplatedControl.BackgroundProperty, ParseBrush("#FFFFFF")),
                 (TemplatedControl.BorderThicknessProperty, new Thickness(0)),
                 (DataGrid.RowBackgroundProperty, ParseBrush("#FFFFFF")),
-                (DataGrid.AlternatingRowBackgroundProperty, ParseBrush("#F8FAFC")),
                 (DataGrid.GridLinesVisibilityProperty, DataGridGridLinesVisibility.Horizontal),
                 (DataGrid.HorizontalGridLinesBrushProperty, ParseBrush("#EEF2F6"))));
             Styles.Add(CreateStyle(x => x.OfType<DataGridColumnHeader>(),

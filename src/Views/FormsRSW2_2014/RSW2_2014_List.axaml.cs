@@ -26,10 +26,6 @@ namespace PU.Views.FormsRSW2_2014
             vm?.EditBtn_Click();
         }
 
-        private void InitializeComponent()
-        {
-            AvaloniaXamlLoader.Load(this);
-        }
         public void InitializeComponent(bool loadXaml = true)
         {
             if (loadXaml)

@@ -10,7 +10,6 @@ using Avalonia.Platform;
 using Avalonia.Threading;
 using Avalonia.VisualTree;
 using PU.ViewModels.FormsRW3_2015;
-using PU.Infrastructure;
 using PU.Models;
 
 

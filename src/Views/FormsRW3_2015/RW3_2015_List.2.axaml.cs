@@ -1,6 +1,7 @@
 using System;
 using Avalonia;
 using Avalonia.Controls;
+using Avalonia.Controls.Primitives;
 using Avalonia.Controls.Presenters;
 using Avalonia.Controls.Shapes;
 using Avalonia.Data;
@@ -73,12 +74,8 @@ namespace PU.Views.FormsRW3_2015
 
         /// <summary>
         /// Builds the whole window in code. Every binding resolves against DataContext, which the
-        /// handler below requires to be a VM_RW3_2015_List.
+        /// handler below requires to be a RW3_2015_ListViewModel.
         /// </summary>
-        public RW3_2015_List()
-        {
-            InitializeComponent();
-        }
         /// <summary>
         /// Order matters here. Resources and window styles are added before any control exists, and
         /// the name scope is attached and completed only after Table1 has been registered, so a
@@ -98,10 +95,10 @@ namespace PU.Views.FormsRW3_2015
             Height = 624d;
             MinHeight = 580d;
             Background = ParseBrush("#F1F5F9");
-            FontFamily = new FontFamily("avares://Avalonia.Themes.Fluent/Assets#Inter");
+            FontFamily = new FontFamily("avares://Avalonia.Fonts.Inter/Assets#Inter");
             FontSize = 14d;
             Foreground = ParseBrush("#0F172A");
-            Icon = new WindowIcon(AvaloniaLocator.Current.GetService<IAssetLoader>().Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
+            Icon = new WindowIcon(AssetLoader.Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
             WindowStartupLocation = WindowStartupLocation.CenterScreen;
 
             foreach (var (key, color) in BrushResources)
@@ -173,13 +170,13 @@ namespace PU.Views.FormsRW3_2015
                 Name = "Table1",
                 AutoGenerateColumns = false,
                 IsReadOnly = true,
-                [!DataGrid.ItemsProperty] = new Binding("Table1"),
+                [!DataGrid.ItemsSourceProperty] = new Binding("Table1"),
                 Margin = new Thickness(6d),
                 [!DataGrid.SelectedIndexProperty] = new Binding("Table1Index"),
                 [!DataGrid.SelectedItemProperty] = new Binding("Table1_Selected") { Mode = BindingMode.TwoWay },
                 ContextMenu = new ContextMenu
                 {
-                    Items = new object[]
+                    ItemsSource = new object[]
                     {
                         new MenuItem
                         {
@@ -503,7 +500,6 @@ namespace PU.Views.FormsRW3_2015
                 Set(TemplatedControl.BackgroundProperty, ParseBrush("#FFFFFF")),
                 Set(TemplatedControl.BorderThicknessProperty, new Thickness(0d)),
                 Set(DataGrid.RowBackgroundProperty, ParseBrush("#FFFFFF")),
-                Set(DataGrid.AlternatingRowBackgroundProperty, ParseBrush("#F8FAFC")),
                 Set(DataGrid.GridLinesVisibilityProperty, DataGridGridLinesVisibility.Horizontal),
                 Set(DataGrid.HorizontalGridLinesBrushProperty, ParseBrush("#EEF2F6")));
             AddStyle(x => x.OfType<DataGridColumnHeader>(),
@@ -686,11 +682,11 @@ namespace PU.Views.FormsRW3_2015
         public void PointerPressedHandlerTable1(object sender, RoutedEventArgs e)
         {
             // Does nothing when no row is selected, for example when the table is empty. The casts
-            // require DataContext to be a VM_RW3_2015_List; any other value, including null, makes
+            // require DataContext to be a RW3_2015_ListViewModel; any other value, including null, makes
             // this throw.
-            if (((VM_RW3_2015_List)DataContext).Table1_Selected != null 
-                && (((VM_RW3_2015_List)DataContext).EditEnabled))
-                ((VM_RW3_2015_List)DataContext).EditBtn();
+            if (((RW3_2015_ListViewModel)DataContext).Table1_Selected != null 
+                && (((RW3_2015_ListViewModel)DataContext).EditEnabled))
+                ((RW3_2015_ListViewModel)DataContext).EditBtn();
         }
     }
 }

@@ -21,14 +21,5 @@ namespace PU.Views.FormsRW3_2015
             if (vm.CloseAction == null) { vm.CloseAction = this.Close; }
         }
 
-        public void PointerPressedHandlerTable1(object sender, RoutedEventArgs e)
-        {
-            vm?.EditBtn_Click();
-        }
-
-        private void InitializeComponent()
-        {
-            AvaloniaXamlLoader.Load(this);
-        }
     }
 }

@@ -25,6 +25,15 @@ namespace PU.Views.FormsSPW2_2014
             Init(currentStaffId, staffList_temp);
         }
 
+        private void Init(long currentStaffId, List<long> staffList_temp)
+        {
+            vm = new CreateXmlPack_SPW2_2014ViewModel(this, currentStaffId, staffList_temp);
+            DataContext = vm;
+            vm.CloseAction = Close;
+            KeyDown += OnKeyDown;
+            Closing += OnClosing;
+        }
+
         private void OnKeyDown(object sender, KeyEventArgs e)
         {
             if (e.Key == Key.Escape)

@@ -15,5 +15,15 @@ namespace PU.Views.FormsSPW2_2014
             var vm = DataContext as PU.ViewModels.SPW2_EditViewModel;
             Opened += (s, e) => vm.OnShown();
         }
+
+        public SPW2_Edit(PU.Models.Staff staff, string action, PU.Models.FormsSPW2 formData)
+        {
+            InitializeComponent();
+            var vm = new PU.ViewModels.SPW2_EditViewModel(this, staff, action, formData);
+            DataContext = vm;
+            Opened += (s, e) => vm.OnShown();
+        }
+
+        private void InitializeComponent() => AvaloniaXamlLoader.Load(this);
     }
 }

@@ -17,7 +17,7 @@ namespace PU.Views.FormsSPW2_2014
 
         public SPW2_List()
         {
-            InitializeComponent();
+            InitializeComponent(true);
             vm = new SPW2_ListViewModel(this);
             DataContext = vm;
             // Loading waits for Opened instead of running in the constructor, so it starts only
@@ -48,11 +48,6 @@ namespace PU.Views.FormsSPW2_2014
                 }
             }
         }
-        private void InitializeComponent()
-        {
-            AvaloniaXamlLoader.Load(this);
-        }
-
         public void InitializeComponent(bool loadXaml = true)
         {
             if (loadXaml)

@@ -3,6 +3,12 @@ namespace PU.Views.FormsSZV_6_2010
     public partial class SZV_6_Edit : Avalonia.Controls.Window
     {
         public PU.ViewModels.SZV_6_EditViewModel vm { get; set; }
+
+        public SZV_6_Edit()
+        {
+            InitializeComponent();
+            KeyDown += OnKeyDown;
+        }
         public void OnKeyDown(object sender, Avalonia.Input.KeyEventArgs e)
         {
             if (e.Key == Avalonia.Input.Key.Escape)
@@ -14,7 +20,7 @@ namespace PU.Views.FormsSZV_6_2010
         }
         private void InitializeComponent()
         {
-            bod(this);
+            Avalonia.Markup.Xaml.AvaloniaXamlLoader.Load(this);
         }
         private static System.Action<object> bob;
 
@@ -25,7 +31,7 @@ namespace PU.Views.FormsSZV_6_2010
         {
             if (loadXaml)
             {
-                bod(this);
+                Avalonia.Markup.Xaml.AvaloniaXamlLoader.Load(this);
             }
         }
     }

@@ -1,13 +1,9 @@
 using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Interactivity;
-using Microsoft.EntityFrameworkCore;
+using Avalonia.Markup.Xaml;
 using PU.Models;
-using PU.Models.Data;
-using PU.Views.PropertyDayFiredWindows;
-using PU.Models.TableViewModels;
 using PU.ViewModels;
-using PU.Views.FormsSZV_6_2010.ReliableRecipientP6Person_3;
 namespace PU.Views.FormsSZV_6_2010
 {
     public partial class SZV_6_List : Window
@@ -30,5 +26,7 @@ namespace PU.Views.FormsSZV_6_2010
             // Rows of the second table go to EditBtn2_Click, not the first table's handler.
             vm?.EditBtn2_Click();
         }
+
+        private void InitializeComponent() => AvaloniaXamlLoader.Load(this);
     }
 }

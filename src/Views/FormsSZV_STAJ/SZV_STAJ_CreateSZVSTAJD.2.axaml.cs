@@ -545,7 +545,7 @@ namespace PU.Views.FormsSZV_STAJ
             staffList.Bind(SelectingItemsControl.SelectedIndexProperty, new Binding("switchStaffListDDL_Ind"));
             // The items are ComboBoxItem objects, so the selected item passed to the binding is
             // the ComboBoxItem itself, not its caption; the text is in its Content.
-            staffList.Bind(SelectingItemsControl.SelectedItemProperty, new Binding("switchStaffListDDL"));
+            staffList.Bind(SelectingItemsControl.SelectedItemProperty, new Binding("switchStaffListDDL") { Mode = BindingMode.OneWayToSource });
             fields.Children.Add(staffList);
 
             fields.Children.Add(CreateLabel("Дата создания", 2));

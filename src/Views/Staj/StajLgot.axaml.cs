@@ -1,4 +1,5 @@
 using Avalonia.Controls;
+using Avalonia.Markup.Xaml;
 using PU.ViewModels.Staj;
 
 namespace PU.Views.Staj {
@@ -8,5 +9,7 @@ namespace PU.Views.Staj {
             // Set after InitializeComponent, so the view model receives an already-loaded window.
             DataContext = new StajLgotViewModel(this);
         }
+
+        private void InitializeComponent() => AvaloniaXamlLoader.Load(this);
     }
 }

@@ -2,9 +2,7 @@ using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Markup.Xaml;
 using PU.Models;
-using PU.Models.Staj;
 using PU.ViewModels.Staj;
-using PU.Views.People;
 
 namespace PU.Views.Staj
 {

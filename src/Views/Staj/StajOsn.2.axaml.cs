@@ -12,8 +12,6 @@ using Avalonia.Platform;
 using Avalonia.Styling;
 using System;
 using System.Linq;
-using PU.RBAC;
-using PU.Views.Utility;
 using PU.Services;
 using TemplatedControl = Avalonia.Controls.Primitives.TemplatedControl;
 using ToggleButton = Avalonia.Controls.Primitives.ToggleButton;
@@ -38,12 +36,12 @@ namespace PU.Views.Staj
             Title = "Данные основного стажа";
             Width = 400;
             Background = Brush.Parse("#F1F5F9");
-            FontFamily = new FontFamily("avares://Avalonia.Themes.Fluent/Assets#Inter");
+            FontFamily = new FontFamily("avares://Avalonia.Fonts.Inter/Assets#Inter");
             FontSize = 14;
             Foreground = Brush.Parse("#0F172A");
             // The icon has to be packed into the PU assembly as an Avalonia resource. Open throws
             // when the asset is missing, which makes BuildLayout fail.
-            Icon = new WindowIcon(AvaloniaLocator.Current.GetService<IAssetLoader>().Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
+            Icon = new WindowIcon(AssetLoader.Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
             WindowStartupLocation = WindowStartupLocation.CenterScreen;
             // The window grows to fit its content up to MaxHeight. Beyond 800 px the star row of
             // the outer grid is squeezed and its ScrollViewer scrolls, while header and footer
@@ -112,7 +110,7 @@ namespace PU.Views.Staj
         /// Builds a Style from a selector and appends the setters in the order given. With no
         /// setters the style still matches but changes nothing.
         /// </summary>
-        private static Style Rule(Func<Selector, Selector> selector, params ISetter[] setters)
+        private static Style Rule(Func<Selector, Selector> selector, params SetterBase[] setters)
         {
             var style = new Style(selector);
             foreach (var setter in setters)
@@ -335,7 +333,6 @@ namespace PU.Views.Staj
                 Set(TemplatedControl.BackgroundProperty, Brush.Parse("#FFFFFF")),
                 Set(TemplatedControl.BorderThicknessProperty, new Thickness(0)),
                 Set(DataGrid.RowBackgroundProperty, Brush.Parse("#FFFFFF")),
-                Set(DataGrid.AlternatingRowBackgroundProperty, Brush.Parse("#F8FAFC")),
                 Set(DataGrid.GridLinesVisibilityProperty, DataGridGridLinesVisibility.Horizontal),
                 Set(DataGrid.HorizontalGridLinesBrushProperty, Brush.Parse("#EEF2F6"))));
             Styles.Add(Rule(x => x.OfType<DataGridColumnHeader>(),

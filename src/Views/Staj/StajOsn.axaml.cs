@@ -13,9 +13,9 @@ namespace PU.Views.Staj
 
         public StajOsn()
         {
-            InitializeComponent();
+            BuildLayout();
 
-            // Set after loading so bindings find controls; the view model gets this window.
+            // Set after the layout is built so bindings find controls; the view model gets this window.
             DataContext = new StajOsnViewModel(this);
         }
 

@@ -14,11 +14,12 @@ namespace PU.Tests.PartB
     /// The databases part B makes and the settings file, through the program's own contexts and
     /// helpers. Settings and the users database go to a scratch folder (PU_DATA_DIR).
     /// </summary>
+    [Collection("PU database")]
     public class DataTests
     {
         private static readonly string Dir = Path.Combine(Path.GetTempPath(), "pu-partb-" + Guid.NewGuid().ToString("N"));
 
-        static DataTests()
+        public DataTests()
         {
             Directory.CreateDirectory(Dir);
             Environment.SetEnvironmentVariable("PU_DATA_DIR", Dir);

@@ -60,6 +60,7 @@ namespace PU.Tests.PartD
                 k.KLADR.Add(new KLADR { NAME = "Тверская", SOCR = "обл", CODE = "6900000000000" });
                 k.KLADR.Add(new KLADR { NAME = "Тверь", SOCR = "г", CODE = "6900000100000", INDEX_ = "170000" });
                 k.STREET.Add(new STREET { NAME = "Советская", SOCR = "ул", CODE = "69000001000000100", INDEX_ = "170100" });
+                k.DOMA.Add(new DOMA { NAME = "5,7", CODE = "690000010000001000001", INDEX_ = "170100" });
                 k.SaveChanges();
             }
             AdressEditor_Stat.address = "";
@@ -69,8 +70,9 @@ namespace PU.Tests.PartD
             var vm = (AddressEditorViewModel)w.DataContext;
             vm.RegionSelected = vm.Region.Single(x => x.NAME.ToUpper().Contains("ТВЕРСК"));
             vm.CitySelected = vm.City.Single(x => x.NAME.Contains("Тверь"));
+            vm.TypeStreetSelected = vm.TypeStreet.Single();
             vm.StreetSelected = vm.Street.Single(x => x.NAME.Contains("Советская"));
-            vm.NumberHouse1 = "5";
+            vm.NumberHouseSelected = vm.NumberHouse.First();
             PartDDb.Run(vm.savebtn);
 
             Assert.Contains("ТВЕРСК", AdressEditor_Stat.address);

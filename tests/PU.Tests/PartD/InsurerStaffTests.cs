@@ -33,11 +33,28 @@ namespace PU.Tests.PartD
             Assert.Equal("0870012345", new pu6Entities().Insurer.Single().RegNum);
 
             frm.vm.SelectedFile = row;
+            PartDDb.Run(frm.vm.ShowInsurerEditChange);
+            edit = (InsurerEditViewModel)PartDDb.Dialog<InsurerEdit>(frm).DataContext;
+            Assert.Equal("Общество Ромашка", edit.TextName);
+            edit.TextNameShort = "ООО Ромашка-2";
+            PartDDb.Run(edit.SaveBtn);
+            row = frm.vm.Files.Single();
+            Assert.Equal("ООО Ромашка-2", row.Name);
+
+            frm.vm.SelectedFile = row;
             PartDDb.Run(frm.vm.selectBtn);
             Assert.Equal(row.ID, Options.InsID);
             var props = new Props();
             props.ReadXml();
             Assert.Equal(row.ID, props.Fields.InsID);
+
+            frm = new InsurerFrm();
+            frm.Show();
+            Avalonia.Threading.Dispatcher.UIThread.RunJobs();
+            frm.vm.SelectedFile = frm.vm.Files.Single();
+            PartDDb.Run(frm.vm.delBtn);
+            Assert.Empty(frm.vm.Files);
+            Assert.Empty(new pu6Entities().Insurer);
         }
 
         [AvaloniaFact]
@@ -69,6 +86,47 @@ namespace PU.Tests.PartD
             vm.TextOKPO = "12345678";
             PartDDb.Run(vm.SaveBtn);
             Assert.Equal(2, new pu6Entities().Insurer.Count());
+
+            FormsOptions.Action = "add";                   // a sole proprietor needs surname, name and his own INN
+            w = new InsurerEdit();
+            w.Show();
+            vm = (InsurerEditViewModel)w.DataContext;
+            PartDDb.Run(vm.ShowControls);
+            vm.TextRegNum = "087-001-7777";
+            vm.TextLastname = "Петров";
+            PartDDb.Run(vm.SaveBtn);
+            Assert.Equal(2, new pu6Entities().Insurer.Count());
+            vm.TextFirstName = "Иван";
+            vm.TextINN_IP = "770100000001";
+            vm.TextStraxNum = "112-233-445 95";
+            PartDDb.Run(vm.SaveBtn);
+            var ip = new pu6Entities().Insurer.Single(x => x.RegNum == "0870017777");
+            Assert.Equal((byte)1, ip.TypePayer);
+            Assert.Equal("770100000001", ip.INN);
+            Assert.Equal("112233445", ip.InsuranceNumber);
+            Assert.Null(ip.Name);
+        }
+
+        [AvaloniaFact]
+        public void OrganisationTypeIsPickedFromItsDictionary()
+        {
+            PartDDb.Create();
+            using (var db = new pu6Entities())
+            {
+                db.DictionaryOrgType.Add(new DictionaryOrgType { Code = "ЮЛ", Name = "Юридическое лицо" });
+                db.SaveChanges();
+            }
+            FormsOptions.Action = "add";
+            var w = new InsurerEdit();
+            w.Show();
+            var vm = (InsurerEditViewModel)w.DataContext;
+            IsMainWindow.isMainWindow = false;
+            PartDDb.Run(vm.typeBtn);
+            var dict = PartDDb.Dialog<PU.Views.Dictionaries.Diction2>(w);
+            dict.vm.SelectedDataGridItem = dict.vm.DataGridItem.Single();
+            PartDDb.Run(dict.vm.SlcBtn);
+            Assert.Equal("ЮЛ - Юридическое лицо", vm.TextOrgType);
+            Assert.Equal("ЮЛ", vm.insData.DictionaryOrgType.Code);
         }
 
         [AvaloniaFact]
@@ -76,6 +134,11 @@ namespace PU.Tests.PartD
         {
             PartDDb.Create();
             Options.InsID = PartDDb.AddInsurer("ООО Ромашка");
+            using (var db = new pu6Entities())
+            {
+                db.Department.Add(new Department { InsurerID = Options.InsID, Code = "01", Name = "Бухгалтерия" });
+                db.SaveChanges();
+            }
             var frm = new StaffFrm();
             frm.Show();
             PartDDb.Run(frm.vm.StaffEdit_Add);
@@ -84,6 +147,12 @@ namespace PU.Tests.PartD
             edit.FirstName = "Пётр";
             edit.Snils = "112-233-445 95";
             edit.TabelNumber = "17";
+            PartDDb.Run(edit.DepartmentBtn);                 // the structure opens to pick, not to edit
+            var dep = PartDDb.Dialog<DepartmentsFrm>(PartDDb.Dialog<StaffEdit>(frm));
+            Assert.True(dep.vm.isSelectBtn);
+            dep.vm.SelectedNodes = dep.vm.Nodes.Single();
+            PartDDb.Run(dep.vm.selectBtn);
+            Assert.Equal("01 - Бухгалтерия", edit.DepartmentName);
             PartDDb.Run(edit.SaveBtn);
 
             var row = frm.vm.StaffGrid.Single();
@@ -101,6 +170,11 @@ namespace PU.Tests.PartD
             row = frm.vm.StaffGrid.Single();
             Assert.Equal("Иванов Пётр Сергеевич", row.FIO);
             Assert.Equal("У", row.Dismissed);
+
+            frm.vm.SelectedFile = row;
+            PartDDb.Run(frm.vm.StaffEdit_Del);
+            Assert.Empty(frm.vm.StaffGrid);
+            Assert.Empty(new pu6Entities().Staff);
         }
 
         [AvaloniaFact]
@@ -148,6 +222,7 @@ namespace PU.Tests.PartD
             }
             var all = new pu6Entities().Staff.Select(x => x.ID).ToList();
             var w = new StaffPrint(0, all.Where(x => x != first).ToList(), all, "staff", "InsurerFrm");
+            w.Show();
             var vm = w.vm;
             Assert.Equal(new[] { "Абрамов Андрей", "Борисов Борис", "Яковлев Ян" }, vm.GetStaffList().Select(x => x.FIO));
 

@@ -22,7 +22,7 @@ namespace PU.Tests.PartG
         public void RegisterTypedInIsListedCopiedWrittenToXmlAndPrinted()
         {
             PartGDb.Create();
-            Staff st = PartGDb.AddStaff("Петров", "Пётр", "112-233-445");
+            PartGDb.AddStaff("Петров", "Пётр", "112-233-445");
             var list = new DSW3_List();
             list.Show();
 
@@ -78,11 +78,15 @@ namespace PU.Tests.PartG
             Assert.Equal(PartGDb.Snils("112-233-445"), worker.Element("СтраховойНомер").Value);
             Assert.Equal("1200.50", worker.Element("СуммаДСВРаботника").Value);
             Assert.Equal("15", doc.Descendants("НомерПоручения").Single().Value);
+            long regId = list.vm.SelectedDSW_List.ID;
+            Assert.True(new pfrXMLEntities().xmlInfo.Any(x => x.FormatType == "dsw3" && x.SourceID == regId));
 
             Transport.ID = list.vm.SelectedDSW_List.ID;
             var print = new DSW3_PrintViewModel(list);
             print.createReport();
-            Assert.True(new FileInfo(print.pathpdf).Length > 0);
+            string text = PartGDb.PdfText(print.pathpdf);
+            Assert.Contains("Петров", text);
+            Assert.Contains("1200.50", text.Replace(",", "."));
         }
 
         /// <summary>

@@ -55,6 +55,28 @@ namespace PU.Tests.PartG
             Dispatcher.UIThread.RunJobs();
         }
 
+        /// <summary>
+        /// True once the file exists and is not empty; the print view models export
+        /// asynchronously.
+        /// </summary>
+        public static bool WaitFile(string path)
+        {
+            for (int i = 0; i < 100; i++)
+            {
+                Dispatcher.UIThread.RunJobs();
+                if (File.Exists(path) && new FileInfo(path).Length > 0) return true;
+                System.Threading.Thread.Sleep(100);
+            }
+            return false;
+        }
+
+        /// <summary>The text of all pages of a PDF the program made.</summary>
+        public static string PdfText(string path)
+        {
+            using var doc = UglyToad.PdfPig.PdfDocument.Open(path);
+            return string.Concat(doc.GetPages().Select(p => p.Text));
+        }
+
         /// <summary>The dialog the last command opened over the owner.</summary>
         public static T Dialog<T>(Window owner) where T : Window
         {

@@ -18,15 +18,14 @@ namespace PU.Views.FormsRSW1_2014.DopFunc
         {
             Title = "Копирование записей о Стаже за предыдущий период";
             Background = Brush.Parse("#F1F5F9");
-            // Inter is loaded from the assets inside the Avalonia.Themes.Fluent assembly, not from
+            // Inter is loaded from the assets inside the Avalonia.Fonts.Inter assembly, not from
             // installed system fonts.
-            FontFamily = new FontFamily("avares://Avalonia.Themes.Fluent/Assets#Inter");
+            FontFamily = new FontFamily("avares://Avalonia.Fonts.Inter/Assets#Inter");
             FontSize = 14d;
             Foreground = Brush.Parse("#0F172A");
             // The icon must be built into the PU assembly as an Avalonia resource at this path, or
             // opening it throws while the window is being set up.
-            var assets = AvaloniaLocator.Current.GetService<IAssetLoader>();
-            Icon = new WindowIcon(assets.Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
+            Icon = new WindowIcon(AssetLoader.Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
             WindowStartupLocation = WindowStartupLocation.CenterScreen;
             Width = 680d;
             // Height follows the content up to MaxHeight. Past 800 the window stops growing and
@@ -109,7 +108,7 @@ namespace PU.Views.FormsRSW1_2014.DopFunc
         /// Setters are added in the order given. A call with no setters gives a style that matches
         /// but changes nothing.
         /// </summary>
-        private static Style CreateStyle(Func<Selector, Selector> selector, params ISetter[] setters)
+        private static Style CreateStyle(Func<Selector, Selector> selector, params SetterBase[] setters)
         {
             var style = new Style(selector);
             foreach (var setter in setters)
@@ -372,9 +371,10 @@ namespace PU.Views.FormsRSW1_2014.DopFunc
                 Set(TemplatedControl.BackgroundProperty, Brush.Parse("#FFFFFF")),
                 Set(TemplatedControl.BorderThicknessProperty, new Thickness(0d)),
                 Set(DataGrid.RowBackgroundProperty, Brush.Parse("#FFFFFF")),
-                Set(DataGrid.AlternatingRowBackgroundProperty, Brush.Parse("#F8FAFC")),
                 Set(DataGrid.GridLinesVisibilityProperty, DataGridGridLinesVisibility.Horizontal),
                 Set(DataGrid.HorizontalGridLinesBrushProperty, Brush.Parse("#EEF2F6"))));
+            Styles.Add(CreateStyle(x => x.OfType<DataGridRow>().NthChild(2, 0),
+                Set(DataGridRow.BackgroundProperty, Brush.Parse("#F8FAFC"))));
 
             Styles.Add(CreateStyle(x => x.OfType<DataGridColumnHeader>(),
                 Set(TemplatedControl.BackgroundProperty, Brush.Parse("#F8FAFC")),
@@ -605,7 +605,7 @@ namespace PU.Views.FormsRSW1_2014.DopFunc
             var list = new AvaloniaList<object>();
             foreach (var item in items)
                 list.Add(new ComboBoxItem { Content = item });
-            combo.Items = list;
+            combo.ItemsSource = list;
             return combo;
         }
 

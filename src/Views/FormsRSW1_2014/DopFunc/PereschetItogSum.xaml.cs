@@ -1,4 +1,5 @@
 using Avalonia.Controls;
+using Avalonia.Interactivity;
 using Avalonia.Markup.Xaml;
 
 
@@ -16,6 +17,17 @@ namespace PU.Views.FormsRSW1_2014.DopFunc
         public PereschetItogSum()
         {
             this.InitializeComponent(true);          
+            RSW2014_DopFunc.FillScope(copyRangeDDL);
+            RSW2014_DopFunc.FillPeriods(Year, Quarter);
+            startBtn.Click += startBtn_Click;
+        }
+
+        private void startBtn_Click(object sender, RoutedEventArgs e)
+        {
+            var p = RSW2014_DopFunc.Period(Year, Quarter);
+            if (p == null) { RSW2014_DopFunc.Message(this, "Не выбран календарный год или отчетный период"); return; }
+            int n = RSW2014_DopFunc.PereschetItogSum(RSW2014_DopFunc.Staff(copyRangeDDL.SelectedIndex), p.Year, p.Kvartal, razd64CheckBox.IsChecked == true, razd67CheckBox.IsChecked == true);
+            RSW2014_DopFunc.Message(this, "Пересчитано записей: " + n);
         }
         /// <summary>
         /// Load XAML before the lookups; FindControl returns null for any name missing from the

@@ -69,14 +69,14 @@ namespace PU.Views.FormsRSW1_2014.DopFunc
         {
             Title = "Пересчет начисленных взносов в ПФР";
             Background = ParseBrush("#F1F5F9");
-            // The font is loaded from the Fluent theme assembly's assets, so it does not depend on
+            // The font is loaded from the Avalonia.Fonts.Inter assembly's assets, so it does not depend on
             // fonts installed on the machine.
-            FontFamily = new FontFamily("avares://Avalonia.Themes.Fluent/Assets#Inter");
+            FontFamily = new FontFamily("avares://Avalonia.Fonts.Inter/Assets#Inter");
             FontSize = 14d;
             Foreground = ParseBrush("#0F172A");
             // The icon must be packaged as an Avalonia resource of the PU assembly. If the asset
             // is missing, Open throws while the window is being built.
-            Icon = new WindowIcon(AvaloniaLocator.Current.GetService<IAssetLoader>().Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
+            Icon = new WindowIcon(AssetLoader.Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
             WindowStartupLocation = WindowStartupLocation.CenterScreen;
             Width = 680d;
             // Width is fixed while the height follows the content, capped by MaxHeight below.
@@ -155,7 +155,7 @@ namespace PU.Views.FormsRSW1_2014.DopFunc
                 HorizontalAlignment = HorizontalAlignment.Left,
                 VerticalAlignment = VerticalAlignment.Center,
                 Width = 180d,
-                Items = new[]
+                ItemsSource = new[]
                 {
                     new ComboBoxItem { Content = "Текущая запись" },
                     new ComboBoxItem { Content = "Отмеченные записи" },
@@ -556,9 +556,10 @@ namespace PU.Views.FormsRSW1_2014.DopFunc
                 Set(TemplatedControl.BackgroundProperty, ParseBrush("#FFFFFF")),
                 Set(TemplatedControl.BorderThicknessProperty, new Thickness(0d)),
                 Set(DataGrid.RowBackgroundProperty, ParseBrush("#FFFFFF")),
-                Set(DataGrid.AlternatingRowBackgroundProperty, ParseBrush("#F8FAFC")),
                 Set(DataGrid.GridLinesVisibilityProperty, DataGridGridLinesVisibility.Horizontal),
                 Set(DataGrid.HorizontalGridLinesBrushProperty, ParseBrush("#EEF2F6")));
+            AddStyle(Sel<DataGridRow>().NthChild(2, 0),
+                Set(DataGridRow.BackgroundProperty, ParseBrush("#F8FAFC")));
 
             AddStyle(Sel<DataGridColumnHeader>(),
                 Set(TemplatedControl.BackgroundProperty, ParseBrush("#F8FAFC")),

@@ -19,7 +19,6 @@ using MailKit.Net.Smtp;
 using MailKit.Security;
 using Avalonia.Markup.Xaml;
 using Avalonia.Media.Immutable;
-using static PU.Helpers.Sql;
 using System.Reactive.Concurrency;
 using Avalonia.Controls.Presenters;
 using Avalonia.Controls.Primitives;
@@ -35,6 +34,16 @@ namespace PU.Views.FormsRSW1_2014.DopFunc
         public ProsmotrStaj()
         {
             InitializeComponent();
+            RSW2014_DopFunc.FillScope(copyRangeDDL);
+            RSW2014_DopFunc.FillTypeInfo(copyRangeDDL2, true);
+            RSW2014_DopFunc.FillPeriods(Year, Quarter);
+            RSW2014_DopFunc.FillPeriods(Year2, Quarter2);
+            startBtn.Click += (s, e) =>
+            {
+                var p = RSW2014_DopFunc.Period(Year, Quarter);
+                if (p == null) { RSW2014_DopFunc.Message(this, "Не выбран календарный год или отчетный период"); return; }
+                RSW2014_DopFunc.ShowGrid(this, new GridResults.ProsmotrStajGrid(), RSW2014_DopFunc.ProsmotrStaj(RSW2014_DopFunc.Staff(copyRangeDDL.SelectedIndex), p.Year, p.Kvartal));
+            };
         }
 
         /// <summary>
@@ -50,12 +59,12 @@ namespace PU.Views.FormsRSW1_2014.DopFunc
 
             Title = "Просмотр Стажа работы сотрудников";
             Background = Brush.Parse("#F1F5F9");
-            FontFamily = new FontFamily("avares://Avalonia.Themes.Fluent/Assets#Inter");
+            FontFamily = new FontFamily("avares://Avalonia.Fonts.Inter/Assets#Inter");
             FontSize = 14;
             Foreground = Brush.Parse("#0F172A");
             // The asset is opened while the window is built. If the .ico resource is missing from
             // the PU assembly, Open throws and the window is never created.
-            Icon = new WindowIcon(AvaloniaLocator.Current.GetService<IAssetLoader>().Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
+            Icon = new WindowIcon(AssetLoader.Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
             WindowStartupLocation = WindowStartupLocation.CenterScreen;
             Width = 680;
             // The width stays fixed at 680 and the height follows the content. With MaxHeight at
@@ -394,9 +403,10 @@ namespace PU.Views.FormsRSW1_2014.DopFunc
                 Set(TemplatedControl.BackgroundProperty, Brush.Parse("#FFFFFF")),
                 Set(TemplatedControl.BorderThicknessProperty, new Thickness(0)),
                 Set(DataGrid.RowBackgroundProperty, Brush.Parse("#FFFFFF")),
-                Set(DataGrid.AlternatingRowBackgroundProperty, Brush.Parse("#F8FAFC")),
                 Set(DataGrid.GridLinesVisibilityProperty, DataGridGridLinesVisibility.Horizontal),
                 Set(DataGrid.HorizontalGridLinesBrushProperty, Brush.Parse("#EEF2F6")));
+            AddStyle(Of<DataGridRow>().NthChild(2, 0),
+                Set(DataGridRow.BackgroundProperty, Brush.Parse("#F8FAFC")));
 
             AddStyle(Of<DataGridColumnHeader>(),
                 Set(TemplatedControl.BackgroundProperty, Brush.Parse("#F8FAFC")),
@@ -531,7 +541,7 @@ namespace PU.Views.FormsRSW1_2014.DopFunc
         /// Starts a fresh selector chain. The null means there is no preceding selector, so the
         /// result matches any T in the window's tree.
         /// </summary>
-        private static Selector Of<T>() where T : IStyleable
+        private static Selector Of<T>() where T : StyledElement
         {
             return Selectors.OfType<T>(null);
         }

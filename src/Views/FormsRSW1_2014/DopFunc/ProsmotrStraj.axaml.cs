@@ -13,20 +13,15 @@ namespace PU.Views.FormsRSW1_2014.DopFunc
         internal ComboBox Quarter2;
         internal Button startBtn;
 
-        public ProsmotrStaj()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
-        /// Passing false skips loading the markup, so these lookups return null unless the controls
+        /// Passing false skips building the layout (BuildLayout), so these lookups return null unless the controls
         /// already exist.
         /// </summary>
         public void InitializeComponent(bool loadXaml = true)
         {
             if (loadXaml)
             {
-                AvaloniaXamlLoader.Load(this);
+                BuildLayout();
             }
             copyRangeDDL = this.FindControl<ComboBox>("copyRangeDDL");
             copyRangeDDL2 = this.FindControl<ComboBox>("copyRangeDDL2");

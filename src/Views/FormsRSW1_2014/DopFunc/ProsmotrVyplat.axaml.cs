@@ -26,15 +26,14 @@ namespace PU.Views.FormsRSW1_2014.DopFunc
 
 			window.Title = "Сведения о начисленных выплатах";
 			window.Background = ParseBrush("#F1F5F9");
-			// The font is loaded from the Fluent theme assembly's embedded assets, so that
+			// The font is loaded from the Avalonia.Fonts.Inter assembly's embedded assets, so that
 			// assembly has to be referenced for this URI to resolve.
-			window.FontFamily = new FontFamily("avares://Avalonia.Themes.Fluent/Assets#Inter");
+			window.FontFamily = new FontFamily("avares://Avalonia.Fonts.Inter/Assets#Inter");
 			window.FontSize = 14.0;
 			window.Foreground = ParseBrush("#0F172A");
 			// Opening the icon asset throws if the resource is not embedded in the PU assembly,
 			// and then the window is never built.
-			var assets = AvaloniaLocator.Current.GetService<IAssetLoader>();
-			window.Icon = new WindowIcon(assets.Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
+			window.Icon = new WindowIcon(AssetLoader.Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
 			window.WindowStartupLocation = WindowStartupLocation.CenterScreen;
 			window.Width = 680.0;
 			// The window grows to fit its content only up to MaxHeight, 800. Past that, the "*"
@@ -109,7 +108,7 @@ namespace PU.Views.FormsRSW1_2014.DopFunc
 				new ComboBoxItem { Content = "Отмеченные записи" },
 				new ComboBoxItem { Content = "Все записи" }
 			};
-			copyRangeDDL.Items = rangeItems;
+			copyRangeDDL.ItemsSource = rangeItems;
 
 			AddLabel(rangeGrid, "Тип сведений", 1);
 
@@ -675,9 +674,10 @@ namespace PU.Views.FormsRSW1_2014.DopFunc
 				(TemplatedControl.BackgroundProperty, ParseBrush("#FFFFFF")),
 				(TemplatedControl.BorderThicknessProperty, new Thickness(0.0)),
 				(DataGrid.RowBackgroundProperty, ParseBrush("#FFFFFF")),
-				(DataGrid.AlternatingRowBackgroundProperty, ParseBrush("#F8FAFC")),
 				(DataGrid.GridLinesVisibilityProperty, DataGridGridLinesVisibility.Horizontal),
 				(DataGrid.HorizontalGridLinesBrushProperty, ParseBrush("#EEF2F6"))));
+			styles.Add(CreateStyle(x => x.OfType<DataGridRow>().NthChild(2, 0),
+				(DataGridRow.BackgroundProperty, ParseBrush("#F8FAFC"))));
 
 			styles.Add(CreateStyle(x => x.OfType<DataGridColumnHeader>(),
 				(TemplatedControl.BackgroundProperty, ParseBrush("#F8FAFC")),

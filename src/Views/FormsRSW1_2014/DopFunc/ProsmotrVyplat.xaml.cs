@@ -3,21 +3,15 @@ using Avalonia.Controls;
 using Avalonia.Markup.Xaml;
 using System.Data.SQLite;
 using PU.Models;
-using PU.Models.Services;
 using Avalonia.Controls.Shapes;
 using PU.Classes;
-using PU.VM;
 using ReactiveUI;
 using Avalonia.Data;
 using PU.Services;
 using Avalonia.Media;
-using DevExpress.XtraPrinting;
-using testPU;
-using DevExpress.XtraPrinting.Drawing;
-using DevExpress.XtraReports.UI;
 using SysIO = System.IO;
+using System.Linq;
 using Application = Avalonia.Application;
-using PU.Views.Errors;
 using Avalonia.Remote.Protocol;
 using Avalonia.Input;
 
@@ -39,9 +33,32 @@ namespace PU.Views.FormsRSW1_2014.DopFunc
 
         public ProsmotrVyplat()
         {
-            // XAML must load first because FindControl searches the loaded tree; passing false
+            // The layout (Populate) must be built first because FindControl searches that tree; passing false
             // leaves the control fields null.
             this.InitializeComponent(true);
+            RSW2014_DopFunc.FillScope(copyRangeDDL);
+            RSW2014_DopFunc.FillTypeInfo(copyRangeDDL2, true);
+            RSW2014_DopFunc.FillPeriods(Year, Quarter);
+            RSW2014_DopFunc.FillPeriods(Year2, Quarter2);
+            var buttons = Avalonia.LogicalTree.LogicalExtensions.GetLogicalDescendants(this).OfType<Button>().ToList();
+            var includeAll = Avalonia.LogicalTree.LogicalExtensions.GetLogicalDescendants(this).OfType<CheckBox>().First();
+            var selectCat = buttons.First(x => (x.Content as string ?? "").StartsWith("По всем Категориям"));
+            long? platCatID = null;
+            selectCat.Click += (s, e) => new DialogService().ShowDialog_PlatCategoryFrm(this, () =>
+            {
+                if (Transport.TrasnportID == 0) return;
+                platCatID = Transport.TrasnportID;
+                using var db = new pu6Entities();
+                selectCat.Content = db.PlatCategory.Where(x => x.ID == platCatID).Select(x => x.Code + " " + x.Name).FirstOrDefault();
+            });
+            buttons.First(x => x.Content as string == "X").Click += (s, e) => { platCatID = null; selectCat.Content = "По всем Категориям плательщика... Или нажмите для выбора"; };
+            startBtn.Click += (s, e) =>
+            {
+                var p = RSW2014_DopFunc.Period(Year2, Quarter2) ?? RSW2014_DopFunc.Period(Year, Quarter);
+                if (p == null) { RSW2014_DopFunc.Message(this, "Не выбран календарный год или отчетный период"); return; }
+                var rows = RSW2014_DopFunc.ProsmotrVyplat(RSW2014_DopFunc.Staff(copyRangeDDL.SelectedIndex), RSW2014_DopFunc.TypeInfoID(copyRangeDDL2, true), p.Year, p.Kvartal, platCatID, includeAll.IsChecked == true);
+                RSW2014_DopFunc.ShowGrid(this, new GridResults.NachVznosy { Title = "Сведения о начисленных выплатах" }, rows);
+            };
         }
 
         /// <summary>
@@ -51,7 +68,7 @@ namespace PU.Views.FormsRSW1_2014.DopFunc
         {
             if (loadXaml)
             {
-                AvaloniaXamlLoader.Load(this);
+                Populate(this);
             }
 
             this.copyRangeDDL = this.FindControl<ComboBox>("copyRangeDDL");

@@ -5,11 +5,9 @@ using Avalonia.Controls;
 using Avalonia.Interactivity;
 using Avalonia.Markup.Xaml;
 using PU.Models;
-using PU.Views.Lists;
 using System.Linq;
 using Avalonia.Media;
 using Avalonia.Media.Imaging;
-using static PU.RSW;
 using Avalonia.Controls.Presenters;
 using Avalonia.Controls.Primitives;
 using Avalonia.Layout;
@@ -44,6 +42,18 @@ namespace PU.Views.FormsRSW1_2014.DopFunc
         public ProverkaNalStaj()
         {
             InitializeComponent();
+            var type = this.FindControl<ComboBox>("copyRangeDDL2");
+            ComboBox year = this.FindControl<ComboBox>("Year"), quarter = this.FindControl<ComboBox>("Quarter"), year2 = this.FindControl<ComboBox>("Year2"), quarter2 = this.FindControl<ComboBox>("Quarter2");
+            RSW2014_DopFunc.FillTypeInfo(type, false);
+            RSW2014_DopFunc.FillPeriods(year, quarter);
+            RSW2014_DopFunc.FillPeriods(year2, quarter2);
+            this.FindControl<Button>("startBtn").Click += (s, e) =>
+            {
+                var p = RSW2014_DopFunc.Period(year, quarter);
+                if (p == null) { RSW2014_DopFunc.Message(this, "Не выбран календарный год или отчетный период"); return; }
+                var names = RSW2014_DopFunc.ProverkaNalStaj(RSW2014_DopFunc.TypeInfoID(type, false), p.Year, p.Kvartal, RSW2014_DopFunc.Period(year2, quarter2));
+                RSW2014_DopFunc.Message(this, names.Count == 0 ? "У всех сотрудников есть записи о стаже за выбранный период" : "Нет записей о стаже:\r\n" + string.Join("\r\n", names));
+            };
         }
         #endregion Constructor
 
@@ -66,10 +76,10 @@ namespace PU.Views.FormsRSW1_2014.DopFunc
 
             Title = "Проверка наличия записей о Стаже";
             Background = Hex("#F1F5F9");
-            FontFamily = new FontFamily("avares://Avalonia.Themes.Fluent/Assets#Inter");
+            FontFamily = new FontFamily("avares://Avalonia.Fonts.Inter/Assets#Inter");
             FontSize = 14d;
             Foreground = Hex("#0F172A");
-            Icon = new WindowIcon(AvaloniaLocator.Current.GetService<IAssetLoader>().Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
+            Icon = new WindowIcon(AssetLoader.Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
             WindowStartupLocation = WindowStartupLocation.CenterScreen;
             Width = 680d;
             SizeToContent = SizeToContent.Height;
@@ -599,9 +609,10 @@ namespace PU.Views.FormsRSW1_2014.DopFunc
                 Set(TemplatedControl.BackgroundProperty, Hex("#FFFFFF")),
                 Set(TemplatedControl.BorderThicknessProperty, new Thickness(0d)),
                 Set(DataGrid.RowBackgroundProperty, Hex("#FFFFFF")),
-                Set(DataGrid.AlternatingRowBackgroundProperty, Hex("#F8FAFC")),
                 Set(DataGrid.GridLinesVisibilityProperty, DataGridGridLinesVisibility.Horizontal),
                 Set(DataGrid.HorizontalGridLinesBrushProperty, Hex("#EEF2F6"))));
+            Styles.Add(Rule(Of<DataGridRow>().NthChild(2, 0),
+                Set(DataGridRow.BackgroundProperty, Hex("#F8FAFC"))));
 
             Styles.Add(Rule(Of<DataGridColumnHeader>(),
                 Set(TemplatedControl.BackgroundProperty, Hex("#F8FAFC")),
@@ -743,7 +754,7 @@ namespace PU.Views.FormsRSW1_2014.DopFunc
         /// Null as the previous selector starts a fresh chain. OfType matches the exact type only,
         /// so a control derived from Button or TextBlock gets none of the rules built on this.
         /// </summary>
-        private static Selector Of<T>() => Selectors.OfType<T>(null);
+        private static Selector Of<T>() where T : StyledElement => Selectors.OfType<T>(null);
 
         /// <summary>
         /// Brush.Parse accepts #RRGGBB, #AARRGGBB and named colours such as "Transparent", and

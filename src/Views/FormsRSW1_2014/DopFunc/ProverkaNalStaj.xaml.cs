@@ -3,8 +3,6 @@ using Avalonia.Controls;
 using Avalonia.Controls.ApplicationLifetimes;
 using Avalonia.Markup.Xaml;
 using PU.Models;
-using PU.Models.FormsRSW1_2014;
-using PU.RefBooks;
 using Window = Avalonia.Controls.Window;
 
 namespace PU.Views.FormsRSW1_2014.DopFunc

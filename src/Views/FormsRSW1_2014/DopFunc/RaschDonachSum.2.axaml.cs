@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Controls.Presenters;
@@ -19,6 +20,19 @@ namespace PU.Views.FormsRSW1_2014.DopFunc
         public RaschDonachSum()
         {
             InitializeComponent();
+            InitializeComponent(false);
+            RSW2014_DopFunc.FillScope(copyRangeDDL2);
+            RSW2014_DopFunc.FillPeriods(Year, Quarter);
+            RSW2014_DopFunc.FillPeriods(Year2, Quarter2);
+            var skipZero = Avalonia.LogicalTree.LogicalExtensions.GetLogicalDescendants(this).OfType<CheckBox>().First();
+            startBtn.Click += (s, e) =>
+            {
+                var p = RSW2014_DopFunc.Period(Year, Quarter);
+                var p2 = RSW2014_DopFunc.Period(Year2, Quarter2);
+                if (p == null || p2 == null) { RSW2014_DopFunc.Message(this, "Не выбран календарный год или отчетный период"); return; }
+                int n = RSW2014_DopFunc.RaschDonachSum(RSW2014_DopFunc.Staff(copyRangeDDL2.SelectedIndex), p.Year, p.Kvartal, p2.Year, p2.Kvartal, skipZero.IsChecked == true);
+                RSW2014_DopFunc.Message(this, "Записано строк раздела 6.6: " + n);
+            };
         }
 
         /// <summary>
@@ -30,11 +44,10 @@ namespace PU.Views.FormsRSW1_2014.DopFunc
         {
             Title = "Расчет доначисленных сумм для Раздела 6.6";
             Background = Paint("#F1F5F9");
-            FontFamily = new FontFamily("avares://Avalonia.Themes.Fluent/Assets#Inter");
+            FontFamily = new FontFamily("avares://Avalonia.Fonts.Inter/Assets#Inter");
             FontSize = 14;
             Foreground = Paint("#0F172A");
-            var assets = AvaloniaLocator.Current.GetService<IAssetLoader>();
-            Icon = new WindowIcon(assets.Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
+            Icon = new WindowIcon(AssetLoader.Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
             WindowStartupLocation = WindowStartupLocation.CenterScreen;
             Width = 680;
             SizeToContent = SizeToContent.Height;
@@ -565,9 +578,10 @@ namespace PU.Views.FormsRSW1_2014.DopFunc
                 (TemplatedControl.BackgroundProperty, Paint("#FFFFFF")),
                 (TemplatedControl.BorderThicknessProperty, new Thickness(0)),
                 (DataGrid.RowBackgroundProperty, Paint("#FFFFFF")),
-                (DataGrid.AlternatingRowBackgroundProperty, Paint("#F8FAFC")),
                 (DataGrid.GridLinesVisibilityProperty, DataGridGridLinesVisibility.Horizontal),
                 (DataGrid.HorizontalGridLinesBrushProperty, Paint("#EEF2F6")));
+            AddStyle(Is<DataGridRow>().NthChild(2, 0),
+                (DataGridRow.BackgroundProperty, Paint("#F8FAFC")));
 
             AddStyle(Is<DataGridColumnHeader>(),
                 (TemplatedControl.BackgroundProperty, Paint("#F8FAFC")),
@@ -728,9 +742,9 @@ namespace PU.Views.FormsRSW1_2014.DopFunc
         /// <summary>
         /// Starts a selector chain from null. Avalonia's selector extension methods accept a null
         /// previous selector, so this yields a root type selector that the style calls chain on. T
-        /// must be IStyleable.
+        /// must be a StyledElement.
         /// </summary>
-        private static Selector Is<T>() where T : IStyleable => ((Selector)null).OfType<T>();
+        private static Selector Is<T>() where T : StyledElement => ((Selector)null).OfType<T>();
 
         /// <summary>
         /// Brush.Parse takes "#RRGGBB", "#AARRGGBB" or a named colour such as "Transparent", and

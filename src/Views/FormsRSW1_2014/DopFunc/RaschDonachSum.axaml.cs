@@ -2,22 +2,15 @@ using Avalonia.Controls;
 using Avalonia.Interactivity;
 using Avalonia.Markup.Xaml;
 using Avalonia.Threading;
-using DevExpress.Data.XtraReports.Wizard.Presenters;
 using MailKit.Search;
 using MailKit.Security;
 using MimeKit;
 using MimeKit.Utils;
 using MailKit;
 using Avalonia;
-using PU.Models.FormsRSW1_2014;
-using PU.Utils;
 using Avalonia.Media;
-using PU.Methods.FormsRSW1_2014.NewForms;
 using Microsoft.EntityFrameworkCore;
-using PU.Models.Context.FormsRSW1_2014;
-using PU.Models.FormsRSW1_2014.DopFunc;
 using System.Reactive;
-using PU.Methods.FormsRSW1_2014.DopFunc;
 using MimeKit.IO;
 
 namespace PU.Views.FormsRSW1_2014.DopFunc
@@ -29,10 +22,6 @@ namespace PU.Views.FormsRSW1_2014.DopFunc
         /// </summary>
         internal Avalonia.Controls.ComboBox copyRangeDDL2, Year, Quarter, Year2, Quarter2;
         internal Button startBtn;
-        public RaschDonachSum()
-        {
-            InitializeComponent();
-        }
 
         /// <summary>
         /// Looks up controls by name after loading; with loadXaml false, the XAML must already be

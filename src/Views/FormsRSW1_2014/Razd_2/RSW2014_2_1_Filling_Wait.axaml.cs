@@ -20,13 +20,13 @@ public partial class RSW2014_2_1_Filling_Wait : Window
         Width = 560;
         Background = Brush.Parse("#F1F5F9");
         CanResize = false;
-        FontFamily = new FontFamily("avares://Avalonia.Themes.Fluent/Assets#Inter");
+        FontFamily = new FontFamily("avares://Avalonia.Fonts.Inter/Assets#Inter");
         FontSize = 14;
         Foreground = Brush.Parse("#0F172A");
         // The icon is read through Avalonia's asset loader from the PU assembly's resources. The
         // .ico must be built as an Avalonia resource at exactly that path, otherwise opening it
         // fails while the window is being laid out.
-        Icon = new WindowIcon(AvaloniaLocator.Current.GetService<IAssetLoader>().Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
+        Icon = new WindowIcon(AssetLoader.Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
         WindowStartupLocation = WindowStartupLocation.CenterScreen;
         // The window fits its height to the content but stops at 800. Beyond that, the star row
         // holding the ScrollViewer gets only the remaining space and the body scrolls, while the
@@ -490,9 +490,10 @@ public partial class RSW2014_2_1_Filling_Wait : Window
             Set(TemplatedControl.BackgroundProperty, B("#FFFFFF")),
             Set(TemplatedControl.BorderThicknessProperty, new Thickness(0)),
             Set(DataGrid.RowBackgroundProperty, B("#FFFFFF")),
-            Set(DataGrid.AlternatingRowBackgroundProperty, B("#F8FAFC")),
             Set(DataGrid.GridLinesVisibilityProperty, DataGridGridLinesVisibility.Horizontal),
             Set(DataGrid.HorizontalGridLinesBrushProperty, B("#EEF2F6")));
+        AddStyle(s => s.OfType<DataGridRow>().NthChild(2, 0),
+            Set(DataGridRow.BackgroundProperty, B("#F8FAFC")));
 
         AddStyle(s => s.OfType<DataGridColumnHeader>(),
             Set(TemplatedControl.BackgroundProperty, B("#F8FAFC")),

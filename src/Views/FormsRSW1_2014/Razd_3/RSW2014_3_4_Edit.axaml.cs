@@ -24,7 +24,7 @@ namespace PU.Views.FormsRSW1_2014.Razd_3
             window.Background = ParseBrush("#F1F5F9");
             // The avares URI loads a font embedded in the named assembly; the text after # is the
             // family name.
-            window.FontFamily = new FontFamily("avares://Avalonia.Themes.Fluent/Assets#Inter");
+            window.FontFamily = new FontFamily("avares://Avalonia.Fonts.Inter/Assets#Inter");
             window.FontSize = 14.0;
             window.Foreground = ParseBrush("#0F172A");
             // The window grows with its content up to MaxHeight. Past that, the star row of the
@@ -371,9 +371,10 @@ namespace PU.Views.FormsRSW1_2014.Razd_3
                 (TemplatedControl.BackgroundProperty, ParseBrush("#FFFFFF")),
                 (TemplatedControl.BorderThicknessProperty, new Thickness(0.0, 0.0, 0.0, 0.0)),
                 (DataGrid.RowBackgroundProperty, ParseBrush("#FFFFFF")),
-                (DataGrid.AlternatingRowBackgroundProperty, ParseBrush("#F8FAFC")),
                 (DataGrid.GridLinesVisibilityProperty, DataGridGridLinesVisibility.Horizontal),
                 (DataGrid.HorizontalGridLinesBrushProperty, ParseBrush("#EEF2F6"))));
+            styles.Add(CreateStyle(x => x.OfType<DataGridRow>().NthChild(2, 0),
+                (DataGridRow.BackgroundProperty, ParseBrush("#F8FAFC"))));
 
             styles.Add(CreateStyle(x => x.OfType<DataGridColumnHeader>(),
                 (TemplatedControl.BackgroundProperty, ParseBrush("#F8FAFC")),

@@ -1,7 +1,6 @@
 using Avalonia.Controls;
 using Avalonia.Markup.Xaml;
 using PU.ViewModels.FormsRSW1_2014;
-using PU.ViewModels.FormsSZV_M;
 using Window = Avalonia.Controls.Window;
 
 namespace PU.Views.FormsRSW1_2014.Razd_3
@@ -25,7 +24,7 @@ namespace PU.Views.FormsRSW1_2014.Razd_3
         {
             if (loadXaml)
             {
-                AvaloniaXamlLoader.Load(this);
+                BuildLayout(null, this);
             }
         }
     }

@@ -1,5 +1,6 @@
 using System;
 using Avalonia.Controls;
+using Avalonia.Input;
 using Avalonia.Interactivity;
 using Avalonia.Media;
 using ReactiveUI;
@@ -12,36 +13,25 @@ using Avalonia.Layout;
 using Avalonia.Platform;
 using Avalonia.Styling;
 using PU.Models;
-using PU.RSW;
-using PU.ViewModels.ApplicationPage;
-using static Program.LOG;
-using static Program.msgBox.MessageBox;
-using static PU.RSW.Reports;
-using static Program.DB.opRSW;
-using PU.Windows.RSW.Toolbar;
-using XmlForm;
-using PU.Windows.RSW.Toolbar.Razd_6;
 
 namespace PU.Views.FormsRSW1_2014.Razd_6
 {
     public partial class RSW2014_6_6_Edit : Window
     {
         /// <summary>
-        /// InitializeComponent below builds the whole window in code and loads no markup.
+        /// Builds the whole window in code and loads no markup.
         /// </summary>
-        public RSW2014_6_6_Edit () { InitializeComponent (); }
-
         private void InitializeComponent ()
         {
             Title = "РСВ-1, раздел 6.6";
             Width = 600d;
             Background = Brush.Parse ("#F1F5F9");
-            FontFamily = new FontFamily ("avares://Avalonia.Themes.Fluent/Assets#Inter");
+            FontFamily = new FontFamily ("avares://Avalonia.Fonts.Inter/Assets#Inter");
             FontSize = 14d;
             Foreground = Brush.Parse ("#0F172A");
             // The icon is opened from the PU assembly's embedded assets during construction. If
             // that asset is missing, the constructor throws and the window is never created.
-            Icon = new WindowIcon (AvaloniaLocator.Current.GetService<IAssetLoader> ().Open (new Uri ("avares://PU/Assets/Logo_SFR.ico")));
+            Icon = new WindowIcon (AssetLoader.Open (new Uri ("avares://PU/Assets/Logo_SFR.ico")));
             WindowStartupLocation = WindowStartupLocation.CenterScreen;
             // Width stays fixed at 600 while the height follows the content, up to MaxHeight. Past
             // 800 the "*" row of the root grid gets only the remaining height and the ScrollViewer
@@ -335,9 +325,10 @@ namespace PU.Views.FormsRSW1_2014.Razd_6
                 (TemplatedControl.BackgroundProperty, Brush.Parse ("#FFFFFF")),
                 (TemplatedControl.BorderThicknessProperty, new Thickness (0d)),
                 (DataGrid.RowBackgroundProperty, Brush.Parse ("#FFFFFF")),
-                (DataGrid.AlternatingRowBackgroundProperty, Brush.Parse ("#F8FAFC")),
                 (DataGrid.GridLinesVisibilityProperty, DataGridGridLinesVisibility.Horizontal),
                 (DataGrid.HorizontalGridLinesBrushProperty, Brush.Parse ("#EEF2F6")));
+            AddStyle (x => x.OfType<DataGridRow> ().NthChild(2, 0),
+                (DataGridRow.BackgroundProperty, Brush.Parse ("#F8FAFC")));
             AddStyle (x => x.OfType<DataGridColumnHeader> (),
                 (TemplatedControl.BackgroundProperty, Brush.Parse ("#F8FAFC")),
                 (TemplatedControl.ForegroundProperty, Brush.Parse ("#64748B")),
@@ -467,7 +458,7 @@ namespace PU.Views.FormsRSW1_2014.Razd_6
         /// Stacks the given controls 8 apart inside a border styled by "card". A control can have
         /// only one parent, so no child passed in may already sit in another panel.
         /// </summary>
-        private static Border Card (params IControl[] children)
+        private static Border Card (params Control[] children)
         {
             var panel = new StackPanel { Spacing = 8d };
             foreach (var child in children)
@@ -494,7 +485,7 @@ namespace PU.Views.FormsRSW1_2014.Razd_6
             // misspelled path or no DataContext leaves the box empty and raises no exception.
             // SelectedIndex binds two-way by default, so the user's choice is written back; -1
             // means no item is selected.
-            comboBox.Bind (ItemsControl.ItemsProperty, new Binding (items));
+            comboBox.Bind (ItemsControl.ItemsSourceProperty, new Binding (items));
             comboBox.Bind (SelectingItemsControl.SelectedIndexProperty, new Binding (selectedIndex));
             return comboBox;
         }

@@ -22,7 +22,7 @@ namespace PU.Views.FormsRSW1_2014.Razd_6
         {
             if (loadXaml)
             {
-                AvaloniaXamlLoader.Load(this);
+                BuildLayout();
             }
         }
     }

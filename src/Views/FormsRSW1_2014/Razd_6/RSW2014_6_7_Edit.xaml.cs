@@ -1,6 +1,7 @@
 using System;
 using Avalonia;
 using Avalonia.Controls;
+using Avalonia.Input;
 using Avalonia.Controls.Presenters;
 using Avalonia.Controls.Primitives;
 using Avalonia.Controls.Shapes;
@@ -17,16 +18,6 @@ namespace PU.Views.FormsRSW1_2014.Razd_6
     public partial class RSW2014_6_7_Edit : Window
     {
         /// <summary>
-        /// The layout is built in code after InitializeComponent, so anything the markup set as
-        /// Content is replaced by BuildLayout.
-        /// </summary>
-        public RSW2014_6_7_Edit()
-        {
-            InitializeComponent();
-            BuildLayout();
-        }
-
-        /// <summary>
         /// The order is window properties, then theme resources, then styles, and only then the
         /// content tree.
         /// </summary>
@@ -39,10 +30,10 @@ namespace PU.Views.FormsRSW1_2014.Razd_6
             SizeToContent = SizeToContent.Height;
             Width = 624;
             Background = Paint("#F1F5F9");
-            FontFamily = new FontFamily("avares://Avalonia.Themes.Fluent/Assets#Inter");
+            FontFamily = new FontFamily("avares://Avalonia.Fonts.Inter/Assets#Inter");
             FontSize = 14;
             Foreground = Paint("#0F172A");
-            Icon = new WindowIcon(AvaloniaLocator.Current.GetService<IAssetLoader>().Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
+            Icon = new WindowIcon(AssetLoader.Open(new Uri("avares://PU/Assets/Logo_SFR.ico")));
             WindowStartupLocation = WindowStartupLocation.CenterScreen;
 
             AddThemeResources();
@@ -61,7 +52,7 @@ namespace PU.Views.FormsRSW1_2014.Razd_6
         /// OfType on a null selector starts a new selector chain. OfType matches only controls
         /// whose style key is exactly T, not subclasses of T, despite the method's name.
         /// </summary>
-        private static Selector Is<T>() where T : IStyleable => ((Selector)null).OfType<T>();
+        private static Selector Is<T>() where T : StyledElement => ((Selector)null).OfType<T>();
 
         /// <summary>
         /// Each tuple becomes one Setter, added in array order. A value must already have the
@@ -340,9 +331,10 @@ namespace PU.Views.FormsRSW1_2014.Razd_6
                 (TemplatedControl.BackgroundProperty, Paint("#FFFFFF")),
                 (TemplatedControl.BorderThicknessProperty, new Thickness(0)),
                 (DataGrid.RowBackgroundProperty, Paint("#FFFFFF")),
-                (DataGrid.AlternatingRowBackgroundProperty, Paint("#F8FAFC")),
                 (DataGrid.GridLinesVisibilityProperty, DataGridGridLinesVisibility.Horizontal),
                 (DataGrid.HorizontalGridLinesBrushProperty, Paint("#EEF2F6"))));
+            Styles.Add(MakeStyle(Is<DataGridRow>().NthChild(2, 0),
+                (DataGridRow.BackgroundProperty, Paint("#F8FAFC"))));
             Styles.Add(MakeStyle(Is<DataGridColumnHeader>(),
                 (TemplatedControl.BackgroundProperty, Paint("#F8FAFC")),
                 (TemplatedControl.ForegroundProperty, Paint("#64748B")),
@@ -459,7 +451,7 @@ namespace PU.Views.FormsRSW1_2014.Razd_6
             var header = new DockPanel { Margin = new Thickness(0, 0, 0, 15) };
             header.Children.Add(new TextBlock
             {
-                Classes = new Classes("label"),
+                Classes = { "label" },
                 HorizontalAlignment = HorizontalAlignment.Left,
                 Margin = new Thickness(0, 0, 10, 0),
                 Text = "Код специальной оценки условий труда",
@@ -468,7 +460,7 @@ namespace PU.Views.FormsRSW1_2014.Razd_6
 
             var clearButton = new Button
             {
-                Classes = new Classes("secondary", "danger"),
+                Classes = { "secondary", "danger" },
                 Content = "Очистить",
                 FontSize = 11,
                 Margin = new Thickness(8, 0, 0, 0)
@@ -483,7 +475,7 @@ namespace PU.Views.FormsRSW1_2014.Razd_6
             // button stretches over the space between the label and clearButton.
             var selectButton = new Button
             {
-                Classes = new Classes("secondary"),
+                Classes = { "secondary" },
                 FontSize = 11
             };
             DockPanel.SetDock(selectButton, Dock.Right);
@@ -540,7 +532,7 @@ namespace PU.Views.FormsRSW1_2014.Razd_6
 
             var saveButton = new Button
             {
-                Classes = new Classes("primary"),
+                Classes = { "primary" },
                 Content = "Сохранить",
                 HorizontalAlignment = HorizontalAlignment.Right,
                 Margin = new Thickness(0, 10, 0, 0)
@@ -618,7 +610,7 @@ namespace PU.Views.FormsRSW1_2014.Razd_6
         {
             var block = new TextBlock
             {
-                Classes = new Classes("label"),
+                Classes = { "label" },
                 FontSize = 8,
                 HorizontalAlignment = HorizontalAlignment.Center,
                 Text = text,

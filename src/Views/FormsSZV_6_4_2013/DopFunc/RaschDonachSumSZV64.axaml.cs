@@ -16,6 +16,14 @@ namespace PU.Views.FormsSZV_6_4_2013.DopFunc
             : this((SZV_6_4_ListViewModel)null)
         { }
 
+        public RaschDonachSumSZV64(SZV_6_4_ListViewModel listVm)
+        {
+            InitializeComponent();
+            vm = new RaschDonachSumSZV64ViewModel(this, listVm);
+            DataContext = vm;
+            KeyDown += Window_KeyDown;
+        }
+
         private void InitializeComponent() => AvaloniaXamlLoader.Load(this);
         public void InitializeComponent(bool loadXaml = true)
         {

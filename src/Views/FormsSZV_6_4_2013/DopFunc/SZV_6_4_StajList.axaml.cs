@@ -14,6 +14,13 @@ namespace PU.Views.FormsSZV_6_4_2013.DopFunc
         {
             InitializeComponent();
         }
+
+        public SZV_6_4_StajList(PU.Models.FormsSZV_6_4 szv)
+        {
+            InitializeComponent();
+            vm = new SZV_6_4_StajListViewModel(this, szv);
+            DataContext = vm;
+        }
         public void OsnDoubleTapped(object sender, RoutedEventArgs e)
         {
             vm?.OsnEdit_Click();

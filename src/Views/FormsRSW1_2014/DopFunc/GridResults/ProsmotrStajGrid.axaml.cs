@@ -1,4 +1,5 @@
 using Avalonia.Controls;
+using Avalonia.Markup.Xaml;
 
 namespace PU.Views.FormsRSW1_2014.DopFunc.GridResults
 {
@@ -8,6 +9,11 @@ namespace PU.Views.FormsRSW1_2014.DopFunc.GridResults
         {
             // Loads the markup, which holds the window's whole layout and styles.
             InitializeComponent();
+        }
+
+        private void InitializeComponent()
+        {
+            AvaloniaXamlLoader.Load(this);
         }
     }
 }

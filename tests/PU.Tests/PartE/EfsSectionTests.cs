@@ -1,0 +1,227 @@
+using System;
+using System.Linq;
+using Avalonia.Headless.XUnit;
+using Avalonia.Threading;
+using PU.Classes;
+using PU.Models;
+using PU.ViewModels;
+using PU.Views.FormsEFS.Oss;
+using Xunit;
+
+namespace PU.Tests.PartE
+{
+    [Collection("PU database")]
+    public class EfsSectionTests
+    {
+        [AvaloniaFact]
+        public void OssWithActivityAndExaminationsIsSavedAndReopened()
+        {
+            PartEDb.Create();
+            var list = EfsPackTests.NewPack();
+            list.vm.SelectedTab = 5;                       // the OSS tab, where its buttons are
+            PartEDb.Run(list.vm.EFS_OSS_AddFrm);
+            var ossWnd = PartEDb.Dialog<EFS_OSS_Edit>(list);
+            var oss = ossWnd.vm;
+            oss.OSS.CountSr = 12;
+            oss.RPO.CountAll = 12;
+            PartEDb.Run(oss.addOved);
+            var ved = (OVED_EditViewModel)PartEDb.Dialog<OVED_Edit>(ossWnd).DataContext;
+            ved.okwedDDL = "62.01";
+            ved.okwedTextBox = "Разработка программного обеспечения";
+            ved.depTextBox = "Основное";
+            ved.tarifSpinEditor = 0.2m;
+            ved.FromStart = 1000m;
+            PartEDb.Run(ved.saveBtn);
+            Assert.Single(oss.VedList);
+            PartEDb.Run(oss.SaveBtn);
+
+            Assert.Single(list.vm.OssGrid);
+            list.vm.OssGrid_Selected = list.vm.OssGrid.Single();
+            PartEDb.Run(list.vm.EFS_OSS_EditFrm);
+            var again = PartEDb.Dialog<EFS_OSS_Edit>(list).vm;
+            Assert.Equal(12, again.OSS.CountSr);
+            Assert.Equal(12, again.RPO.CountAll);
+            Assert.Equal("62.01", again.VedList.Single().OKWED);
+            Assert.Equal(2m, again.VedList.Single().IsFromStart);
+            PartEDb.Dialog<EFS_OSS_Edit>(list).Close();
+
+            list.vm.OssGrid.Single().IsSelected = true;
+            PartEDb.Run(list.vm.CreateXML);
+            var xml = (EFS_CreateXmlViewModel)PartEDb.Dialog<PU.Views.FormsEFS.EFS_CreateXml>(list).DataContext;
+            xml.pathBrowser = PartEDb.Dir;
+            PartEDb.Run(xml.CreateXML);
+            var doc = System.Xml.Linq.XDocument.Load(System.IO.Directory.GetFiles(PartEDb.Dir, "*_ЕФС-1_*.XML").Single());
+            var ossEl = doc.Descendants().Single(x => x.Name.LocalName == "ОСС");
+            Assert.Equal("62.01", ossEl.Descendants().Single(x => x.Name.LocalName == "КодОКВЭД").Value);
+        }
+        [AvaloniaFact]
+        public void DsvPaymentWithEmployeeIsSavedAndListed()
+        {
+            PartEDb.Create();
+            var list = EfsPackTests.NewPack();
+            list.vm.SelectedTab = 4;
+            PartEDb.Run(list.vm.EFS_DSW_EditFrm);
+            var dswWnd = PartEDb.Dialog<PU.Views.FormsEFS.Dsw.EFS_DSW_Edit>(list);
+            var dsw = dswWnd.vm;
+            dsw.NumberOfTicket = "77";
+            dsw.DatePoruch = new DateTime(2024, 4, 10);
+            dsw.DateIspoln = new DateTime(2024, 4, 11);
+            PartEDb.Run(dsw.Add_Btn);
+            var staffWnd = PartEDb.Dialog<PU.Views.FormsEFS.Dsw.DSW_Edit>(dswWnd);
+            var staff = (DSW_EditViewModel)staffWnd.DataContext;
+            PartEDb.Run(staff.Add_Btn);
+            FormsOptions.StaffID = new pu6Entities().Staff.Single().ID;
+            PartEDb.Dialog<PU.Views.StaffFrm>(staffWnd).Close();
+            Dispatcher.UIThread.RunJobs();
+            staff.SumSotr = 1500m;
+            PartEDb.Run(staff.SaveBtn);
+            Assert.Single(dsw.DSW_Staff);
+            PartEDb.Run(dsw.SaveBtn);
+
+            var row = list.vm.DswGrid.Single();
+            Assert.Equal("77", row.Number);
+            Assert.Equal(1500m, new pu6Entities().FormsDSW_2023_Staff.Single().SUMFEEPFR_EMPLOYERS);
+
+            row.IsSelected = true;
+            PartEDb.Run(list.vm.CreateXML);
+            var xml = (EFS_CreateXmlViewModel)PartEDb.Dialog<PU.Views.FormsEFS.EFS_CreateXml>(list).DataContext;
+            xml.pathBrowser = PartEDb.Dir;
+            PartEDb.Run(xml.CreateXML);
+            var doc = System.Xml.Linq.XDocument.Load(System.IO.Directory.GetFiles(PartEDb.Dir, "*_ЕФС-1_*.XML").Single());
+            var dsv = doc.Descendants().Single(x => x.Name.LocalName == "ДСВ");
+            Assert.Equal("Иванов", dsv.Descendants().Single(x => x.Name.LocalName == "Фамилия").Value);
+        }
+        [AvaloniaFact]
+        public void DnpWithBasisAndWorkCodeIsSavedAndListed()
+        {
+            PartEDb.Create();
+            var list = EfsPackTests.NewPack();
+            list.vm.SelectedTab = 3;
+            PartEDb.Run(list.vm.EFS_DNP_EditFrm);
+            var dnpWnd = PartEDb.Dialog<PU.Views.FormsEFS.Dnp.EFS_DNP_Edit>(list);
+            var dnp = dnpWnd.vm;
+            PartEDb.Run(dnp.SaveBtn);                          // no type of record: refused
+            Assert.Empty(new pu6Entities().FormsDNP_2023);
+            dnp.TypeInfo = 1;
+            dnp.allSpin = 3;
+            dnp.faktSpin = 2;
+            PartEDb.Run(dnp.Add_Btn);
+            var osnWnd = PartEDb.Dialog<PU.Views.FormsEFS.Dnp.OsnFrm>(dnpWnd);
+            var osn = osnWnd.vm;
+            osn.StrukturaText = "Цех 1";
+            osn.ProfText = "Сварщик";
+            osn.XarakRabFakt = "Сварка";
+            osn.NameRab = "Штатное расписание";
+            osn.RabShtat = 2;
+            osn.RabFakt = 1;
+            PartEDb.Run(osn.Add_Btn);
+            var outVm = (OUTFrmViewModel)PartEDb.Dialog<PU.Views.FormsEFS.Dnp.OUTFrm>(osnWnd).DataContext;
+            outVm.OsobUslTrudaCode = "27-2";
+            PartEDb.Run(outVm.SaveBtn);
+            Assert.Single(osn.GridTable);
+            PartEDb.Run(osn.SaveBtn);
+            Assert.Single(dnp.EFS_DNP);
+            PartEDb.Run(dnp.SaveBtn);
+
+            Assert.Single(list.vm.DnpGrid);
+            Assert.Equal(2m, new pu6Entities().FormsDNP_2023.Single().StaffCountShtat);   // totals follow the bases
+            var saved = new pu6Entities().FormsDNP_2023_OUT.Single();
+            Assert.Equal("27-2", saved.OsobUslTrudaCode);
+        }
+        [AvaloniaFact]
+        public void InsurancePeriodWithPreferentialDataIsSavedAndListed()
+        {
+            PartEDb.Create();
+            var list = EfsPackTests.NewPack();
+            list.vm.SelectedTab = 1;
+            PartEDb.Run(list.vm.EFS_STAJ_EditFrm);
+            var stajWnd = PartEDb.Dialog<PU.Views.FormsEFS.Staj.EFS_STAJ_Edit>(list);
+            var staj = stajWnd.vm;
+            PartEDb.Run(staj.SelectCrew);
+            FormsOptions.StaffID = new pu6Entities().Staff.Single().ID;
+            PartEDb.Dialog<PU.Views.StaffFrm>(stajWnd).Close();
+            Dispatcher.UIThread.RunJobs();
+            Assert.Equal("Иванов", staj.LastName);
+            staj.TypeInfo = 0;
+            staj.Year = "2024";
+            PartEDb.Run(staj.AddStajDate);
+            var osn = (PU.ViewModels.FormsEFS.Staj.StajOsnFrmViewModel)PartEDb.Dialog<PU.Views.FormsEFS.Staj.StajOsnFrm>(stajWnd).DataContext;
+            osn.DateStart = new DateTime(2024, 1, 1);
+            osn.DateEnd = new DateTime(2024, 6, 30);
+            PartEDb.Run(osn.SaveBtn);
+            staj.SelectedAddStaj = staj.AddStaj.Single();
+            PartEDb.Run(staj.dopAdd);
+            var lgot = (PU.ViewModels.FormsEFS.Staj.StajLgotFrmViewModel)PartEDb.Dialog<PU.Views.FormsEFS.Staj.StajLgotFrm>(stajWnd).DataContext;
+            lgot.placeTextBox = "12";
+            PartEDb.Run(lgot.SaveBtn);
+            Assert.Single(staj.StajGrid_Col);
+            PartEDb.Run(staj.Save_Btn);
+
+            var db = new pu6Entities();
+            Assert.Equal(new DateTime(2024, 6, 30), db.FormsSZV_STAJ_2023_StajOsn.Single().DateEnd);
+            Assert.Equal("12", db.FormsSZV_STAJ_2023_StajLgot.Single().WorkplaceNumber);
+            Assert.Single(list.vm.StajGrid_Col);
+        }
+        [AvaloniaFact]
+        public void SzpGosPeriodWithEmployeeIsSavedAndPayRecordNeedsItsFields()
+        {
+            PartEDb.Create();
+            var list = EfsPackTests.NewPack();
+            list.vm.SelectedTab = 2;
+            PartEDb.Run(list.vm.EFS_ZP_EditFrm);
+            var zpWnd = PartEDb.Dialog<PU.Views.FormsEFS.ZP.EFS_ZP_Edit>(list);
+            var zp = zpWnd.vm;
+            zp.typeDDL = 1;
+            zp.Year = 2024;
+            zp.Month = 3;
+            PartEDb.Run(zp.staffAdd);
+            var staffWnd = PartEDb.Dialog<PU.Views.FormsEFS.ZP.ZP_Staff_Edit>(zpWnd);
+            var staff = (ZP_Staff_EditViewModel)staffWnd.DataContext;
+            PartEDb.Run(staff.staffFrmFrm);
+            FormsOptions.StaffID = new pu6Entities().Staff.Single().ID;
+            PartEDb.Dialog<PU.Views.StaffFrm>(staffWnd).Close();
+            Dispatcher.UIThread.RunJobs();
+            PartEDb.Run(staff.SaveBtn);
+            Assert.Single(zp.ZP_Staff);
+
+            zp.SelectedZP_Staff_Item = zp.ZP_Staff.Single();
+            PartEDb.Run(zp.zpAdd);
+            var payWnd = PartEDb.Dialog<PU.Views.FormsEFS.ZP.ZP_Edit>(zpWnd);
+            PartEDb.Run(payWnd.vm.SaveBtn);                    // department, post, category, group, level, payments missing
+            Assert.True(payWnd.IsVisible);
+            Assert.Equal("Red", payWnd.vm.StryktyraColor);
+            Assert.Equal("Red", payWnd.vm.ViplatiGridColor);
+            payWnd.Close();
+
+            PartEDb.Run(zp.SaveBtn);
+            var db = new pu6Entities();
+            Assert.Equal(3, db.FormsZP_Razd_1.Single().Month);
+            Assert.Equal(FormsOptions.StaffID, db.FormsZP_Razd_1_Staff.Single().StaffID);
+            Assert.Single(list.vm.ZpGrid);
+        }
+        [AvaloniaFact]
+        public void OssIsPrintedOnlyWithExaminationResults()
+        {
+            PartEDb.Create();
+            var list = EfsPackTests.NewPack();
+            list.vm.SelectedTab = 5;
+            PartEDb.Run(list.vm.EFS_OSS_AddFrm);
+            var oss = PartEDb.Dialog<EFS_OSS_Edit>(list).vm;
+            oss.OSS.RSBazaFromStart = 5000m;
+            PartEDb.Run(oss.SaveBtn);
+            string pdf = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Temp", "Reports", "report.pdf");
+            if (System.IO.File.Exists(pdf)) System.IO.File.Delete(pdf);
+            PartEDb.Run(list.vm.PrintEFS);
+            Assert.False(PartEDb.WaitFor(() => System.IO.File.Exists(pdf), 3));
+
+            list.vm.OssGrid_Selected = list.vm.OssGrid.Single();
+            PartEDb.Run(list.vm.EFS_OSS_EditFrm);
+            oss = PartEDb.Dialog<EFS_OSS_Edit>(list).vm;
+            oss.RPO.CountAll = 12;
+            PartEDb.Run(oss.SaveBtn);
+            PartEDb.Run(list.vm.PrintEFS);
+            Assert.True(PartEDb.WaitFor(() => System.IO.File.Exists(pdf) && new System.IO.FileInfo(pdf).Length > 0));
+            Assert.Contains("5000.00", PartEDb.PdfText(pdf));
+        }
+    }
+}

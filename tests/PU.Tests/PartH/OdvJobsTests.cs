@@ -1,0 +1,260 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using Avalonia.Headless.XUnit;
+using Avalonia.Threading;
+using Microsoft.EntityFrameworkCore;
+using PU.Classes;
+using PU.Models;
+using PU.ViewModels;
+using PU.Views.FormsODV1;
+using PU.Views.FormsSZV_ISH;
+using PU.Views.FormsSZV_KORR;
+using PU.Views.FormsSZV_STAJ;
+using Xunit;
+
+namespace PU.Tests.PartH
+{
+    /// <summary>
+    /// One test per job of the ODV-1 2017 family, driven from the ODV-1 list window the way the
+    /// program opens it.
+    /// </summary>
+    [Collection("PU database")]
+    public class OdvJobsTests
+    {
+        private static ODV1_List OpenList()
+        {
+            var list = new ODV1_List();
+            list.Show();
+            Dispatcher.UIThread.RunJobs();
+            return list;
+        }
+
+        [AvaloniaFact]
+        public void Odv1FormWithSection4RowIsSavedAndListed()
+        {
+            PartHDb.Create();
+            var list = OpenList();
+            PartHDb.Run(list.vm.ODV1AddBtn);
+            var edit = PartHDb.Dialog<ODV1_Edit>(list);
+            edit.vm.odv.Year = 2018;
+            edit.vm.TypeForm_Ind = 0;
+            Assert.Equal("Петров", edit.vm.ConfirmLastName);          // signer taken from the insurer card
+
+            PartHDb.Run(edit.vm.addBtn_4);
+            var r4 = (ODV_1_4_editViewModel)PartHDb.Dialog<ODV_1_4_edit>(edit).DataContext;
+            r4.Year = 2017;
+            r4.OPS = "1500,50";
+            PartHDb.Run(r4.saveBtn);
+            Assert.Single(edit.vm.Razd4Grid);
+            PartHDb.Run(edit.vm.saveBtn);
+
+            var row = Assert.Single(list.vm.Grid);
+            Assert.Equal("СЗВ-СТАЖ", row.TypeFormS);
+            var saved = new pu6Entities().FormsODV_1_2017.Include(x => x.FormsODV_1_4_2017).Single();
+            Assert.Equal(1500.50m, saved.FormsODV_1_4_2017.Single().OPS);
+            Assert.Equal("Петров", saved.ConfirmLastName);
+        }
+
+        [AvaloniaFact]
+        public void SzvStajRecordWithPaymentPeriodIsSavedAndListed()
+        {
+            PartHDb.Create();
+            PartHDb.AddOdvWithStaj();
+            var list = OpenList();
+            list.vm.SelectedFile = list.vm.Grid.Single();
+            PartHDb.Run(list.vm.STAJ_AddFrm);
+            var edit = PartHDb.Dialog<SZV_STAJ_Edit>(list);
+            edit.vm.StaffID = PartHDb.StaffID;
+            edit.vm.TypeInfo_Ind = 1;
+            PartHDb.Run(edit.vm.razd5_addBtn);
+            var r5 = (SZV_STAJ_5_EditViewModel)PartHDb.Dialog<SZV_STAJ_5_Edit>(edit).DataContext;
+            r5.DNPO_DateFromMaskedEditBox = new DateTime(2019, 1, 1);
+            r5.DNPO_DateToMaskedEditBox = new DateTime(2019, 3, 31);
+            PartHDb.Run(r5.saveBtn);
+            PartHDb.Run(edit.vm.saveBtn);
+
+            Dispatcher.UIThread.RunJobs();
+            Assert.Equal(2, list.vm.StaffGrid_Col.Count);
+            Assert.Contains(list.vm.StaffGrid_Col, x => x.TypeInfo == "Дополняющая");
+            var rec = new pu6Entities().FormsSZV_STAJ_2017.Include(x => x.FormsSZV_STAJ_4_2017).Single(x => x.TypeInfo == 1);
+            Assert.Equal(new DateTime(2019, 3, 31), rec.FormsSZV_STAJ_4_2017.Single().DNPO_DateTo);
+        }
+
+        [AvaloniaFact]
+        public void FormIsFilledWithSzvStajForTheInsurersStaff()
+        {
+            PartHDb.Create();
+            using (var db = new pu6Entities())
+            {
+                db.FormsODV_1_2017.Add(new FormsODV_1_2017 { InsurerID = Options.InsID, Year = 2020, TypeForm = 1, DateFilling = DateTime.Today });
+                db.SaveChanges();
+            }
+            var list = OpenList();
+            list.vm.SelectedFile = list.vm.Grid.Single();
+            PartHDb.Run(list.vm.fillSzvStajBtn);
+            var fill = PartHDb.Dialog<SZV_STAJ_FillStaff>(list);
+            fill.vm.OPSFeeNachCheckBox = true;
+            fill.vm.updateODV1_DDL_Ind = 1;
+            PartHDb.Run(fill.vm.startBtn);
+
+            var db2 = new pu6Entities();
+            var rec = db2.FormsSZV_STAJ_2017.Single();
+            Assert.Equal((short)2020, rec.Year);
+            Assert.Equal((byte)1, rec.OPSFeeNach);
+            Assert.Equal(1L, db2.FormsODV_1_2017.Single().StaffCount);
+            Assert.Equal("Директор", db2.FormsODV_1_2017.Single().ConfirmDolgn);
+        }
+
+        [AvaloniaFact]
+        public void SzvIshRecordIsSavedAndListed()
+        {
+            PartHDb.Create();
+            using (var db = new pu6Entities())
+            {
+                db.FormsODV_1_2017.Add(new FormsODV_1_2017 { InsurerID = Options.InsID, Year = 2016, Code = 3, TypeForm = 2, DateFilling = DateTime.Today });
+                db.SaveChanges();
+            }
+            var list = OpenList();
+            list.vm.SelectedFile = list.vm.Grid.Single();
+            PartHDb.Run(list.vm.ISH_AddFrm);
+            var edit = PartHDb.Dialog<SZV_ISH_Edit>(list);
+            edit.vm.StaffID = PartHDb.StaffID;
+            edit.vm.ContractType_Ind = 1;
+            edit.vm.SumFeePFR_Strah = 1000;
+            PartHDb.Run(edit.vm.saveBtn);
+
+            var row = Assert.Single(list.vm.StajGrid_Col);
+            Assert.StartsWith("Иванов Иван", row.FIO);
+            Assert.Equal(1000m, new pu6Entities().FormsSZV_ISH_2017.Single().SumFeePFR_Strah);
+        }
+
+        [AvaloniaFact]
+        public void SzvKorrRecordWithSection4RowIsSavedAndListed()
+        {
+            PartHDb.Create();
+            using (var db = new pu6Entities())
+            {
+                db.FormsODV_1_2017.Add(new FormsODV_1_2017 { InsurerID = Options.InsID, Year = 2019, Code = 0, TypeForm = 3, DateFilling = DateTime.Today });
+                db.SaveChanges();
+            }
+            var list = OpenList();
+            list.vm.SelectedFile = list.vm.Grid.Single();
+            PartHDb.Run(list.vm.KORR_AddFrm);
+            var edit = PartHDb.Dialog<SZV_KORR_Edit>(list);
+            edit.vm.StaffID = PartHDb.StaffID;
+            edit.vm.YearKorr = 2017;
+            edit.vm.szvKorr.PlatCategoryID = new pu6Entities().PlatCategory.Single().ID;
+            PartHDb.Run(edit.vm.addBtn_4);
+            var r4 = (SZV_KORR_4_EditViewModel)PartHDb.Dialog<SZV_KORR_4_Edit>(edit).DataContext;
+            r4.MonthesDDL_Ind = 3;
+            r4.SumFeePFR = 25000;
+            PartHDb.Run(r4.saveBtn);
+            PartHDb.Run(edit.vm.saveBtn);
+
+            var row = Assert.Single(list.vm.ZpGrid);
+            Assert.Equal("2017", row.GridKorrKorrYear);
+            var korr = new pu6Entities().FormsSZV_KORR_2017.Include(x => x.FormsSZV_KORR_4_2017).Single();
+            Assert.Equal((byte?)3, korr.FormsSZV_KORR_4_2017.Single().Month);
+        }
+
+        [AvaloniaFact]
+        public void SzvKorrAndSupplementarySzvStajAreGeneratedFromSzvStaj()
+        {
+            PartHDb.Create();
+            var odv = PartHDb.AddOdvWithStaj();
+            var list = OpenList();
+            list.vm.SelectedFile = list.vm.Grid.Single();
+            Dispatcher.UIThread.RunJobs();
+            PartHDb.Run(list.vm.copyToSzvKorrBtn);
+            var korrWin = PartHDb.Dialog<SZV_STAJ_CreateSZVKORR>(list);
+            var korrVm = (SZV_STAJ_CreateSZVKORRViewModel)korrWin.DataContext;
+            Assert.Equal(1, korrVm.switchStaffListDDL_Ind);          // the current record
+            korrVm.Year = 2021;
+            PartHDb.Run(korrVm.startBtn);
+            PartHDb.Dialog<Avalonia.Controls.Window>(korrWin).Close();  // the result message; the window closes with it
+            Dispatcher.UIThread.RunJobs();
+            Assert.Equal(2, list.vm.Grid.Count);
+
+            list.vm.SelectedFile = list.vm.Grid.Single(r => r.ID == odv.ID);
+            Dispatcher.UIThread.RunJobs();
+            PartHDb.Run(list.vm.copyToSzvStajDBtn);
+            var dopVm = (SZV_STAJ_CreateSZVSTAJDViewModel)PartHDb.Dialog<SZV_STAJ_CreateSZVSTAJD>(list).DataContext;
+            Assert.Equal(2019m, dopVm.Year);                          // the source form's year
+            PartHDb.Run(dopVm.startBtn);
+
+            var db = new pu6Entities();
+            var korr = db.FormsSZV_KORR_2017.Include(x => x.StajOsn).Include(x => x.FormsODV_1_2017).Single();
+            Assert.Equal((byte?)3, korr.FormsODV_1_2017.TypeForm);
+            Assert.Equal((short)2021, korr.Year);
+            Assert.Equal((short?)2019, korr.YearKorr);
+            Assert.Equal(new DateTime(2019, 12, 31), korr.StajOsn.Single().DateEnd);
+            var dop = db.FormsSZV_STAJ_2017.Include(x => x.StajOsn).Single(x => x.TypeInfo == 1);
+            Assert.NotEqual(odv.ID, dop.FormsODV_1_2017_ID);
+            Assert.Single(dop.StajOsn);
+            Assert.Equal(2, db.StajOsn.Count(x => x.FormsSZV_STAJ_2017_ID != null));
+
+            // The generated SZV-KORR form goes into its pack with the corrected period.
+            Options.CurrentInsurerFolders = new InsurerFolder { exportPath = PartHDb.Dir };
+            var x = XDocument.Load(new ODV1_CreateXMLViewModel(korrWin, korr.FormsODV_1_2017, 0, null) { codeTOPFRTextBox = "087001" }.CreateXML());
+            var corrected = x.Descendants().Single(e => e.Name.LocalName == "КорректируемыйПериод");
+            Assert.Equal("2019", corrected.Descendants().Single(e => e.Name.LocalName == "Год").Value);
+            Assert.Single(x.Descendants(), e => e.Name.LocalName == "СЗВ-КОРР");
+        }
+
+        [AvaloniaFact]
+        public void Odv1PackIsWrittenToXml()
+        {
+            string dir = PartHDb.Create();
+            var odv = PartHDb.AddOdvWithStaj();
+            Options.CurrentInsurerFolders = new InsurerFolder { exportPath = dir };
+            var list = OpenList();
+            list.vm.SelectedFile = list.vm.Grid.Single();
+            Dispatcher.UIThread.RunJobs();
+            PartHDb.Run(list.vm.CreateXML);
+            var vm = (ODV1_CreateXMLViewModel)PartHDb.Dialog<ODV1_CreateXML>(list).DataContext;
+            Assert.Equal("087001", vm.codeTOPFRTextBox);
+            PartHDb.Run(vm.startBtn);
+
+            var file = Assert.Single(Directory.GetFiles(dir, "*.XML"));
+            var x = XDocument.Load(file);
+            Assert.Equal("ИВАНОВ", x.Descendants().Single(e => e.Name.LocalName == "Фамилия" && e.Parent.Parent.Name.LocalName == "ЗЛ").Value);
+            Assert.Equal("1", x.Descendants().Single(e => e.Name.LocalName == "КоличествоЗЛ").Value);
+            Assert.Equal("2019-12-31", x.Descendants().Single(e => e.Name.LocalName == "По" && e.Parent.Parent.Name.LocalName == "СтажевыйПериод").Value);
+            Assert.Single(x.Descendants(), e => e.Name.LocalName == "ОДВ-1");
+        }
+
+        [AvaloniaFact]
+        public void Odv1IsPrintedToPdf()
+        {
+            PartHDb.Create();
+            PartHDb.AddOdvWithStaj();
+            var list = OpenList();
+            list.vm.SelectedFile = list.vm.Grid.Single();
+            string pdf = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Temp", "Reports", "Report", "ОДВ-1_0870012345.pdf");
+            if (File.Exists(pdf)) File.Delete(pdf);
+            PartHDb.Run(list.vm.printODV1Btn);
+            // The viewer opens once the PDF is written.
+            for (int i = 0; i < 400 && !list.OwnedWindows.Any(); i++) { System.Threading.Thread.Sleep(50); Dispatcher.UIThread.RunJobs(); }
+            Assert.NotEmpty(list.OwnedWindows);
+            Assert.StartsWith("%PDF", File.ReadAllText(pdf).Substring(0, 4));
+        }
+
+        [AvaloniaFact]
+        public void Odv1WithSzvStajIsCopiedToEfs1()
+        {
+            PartHDb.Create();
+            PartHDb.AddOdvWithStaj();
+            var list = OpenList();
+            list.vm.SelectedFile = list.vm.Grid.Single();
+            list.vm.Copy_Btn_Click();
+            Dispatcher.UIThread.RunJobs();
+
+            var efs = new pu6Entities().FormsEFS_2023.Include(x => x.FormsSZV_STAJ_2023).ThenInclude(x => x.FormsSZV_STAJ_2023_StajOsn).Single();
+            var szv = efs.FormsSZV_STAJ_2023.Single();
+            Assert.Equal((short)2023, szv.Year);
+            Assert.Equal(new DateTime(2023, 12, 31), szv.FormsSZV_STAJ_2023_StajOsn.Single().DateEnd);
+        }
+    }
+}
