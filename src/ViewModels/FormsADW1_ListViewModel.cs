@@ -285,7 +285,6 @@ namespace PU.ViewModels
                 return;
             }
 
-            PU.Classes.MessageOptions.Choise = false; // the box leaves the answer here
             _dialogService.ShowDialog_MessageBox(_mainWindow, 
                 "Внимание! Удаление записи.", "Вы уверены в том, что желаете удалить текущую Форму АДВ-1?", "YesNo",  () =>
             {

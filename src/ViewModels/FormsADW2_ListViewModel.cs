@@ -119,7 +119,6 @@ namespace PU.ViewModels
             List<long> id = new List<long>();
             long idRow = long.Parse(SelectedFile_Staff.ID.ToString());
             id.Add(idRow);
-            PU.Classes.MessageOptions.Choise = false; // the box leaves the answer here
             _dialogService.ShowDialog_MessageBox(_mainWindow, "Внимание! Удаление записи.", "Вы уверены в том, что желаете удалить текущую запись", "YesNo",
                 () =>
               {
@@ -268,7 +267,6 @@ namespace PU.ViewModels
                 return;
             // Deletes the selected form after a Yes answer, then selects the form above it, or the
             // first form when the top one was deleted.
-            PU.Classes.MessageOptions.Choise = false; // the box leaves the answer here
             _dialogService.ShowDialog_MessageBox(_mainWindow, "Внимание! Удаление записи.", "Вы уверены в том, что желаете удалить текущую запись", "YesNo",
               () =>
               {

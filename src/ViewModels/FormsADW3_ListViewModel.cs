@@ -740,7 +740,6 @@ namespace PU.ViewModels
             // DeleteStaff takes a list of ids, so the single selected employee is wrapped in one.
             long s = long.Parse(SelectedFile_Staff.ID.ToString());
             id.Add(s);
-            PU.Classes.MessageOptions.Choise = false; // the box leaves the answer here
             _dialogService.ShowDialog_MessageBox(_mainWindow, "Внимание! Удаление записи.", "Вы уверены в том, что желаете удалить текущую запись", "YesNo", () =>
             {
                 if (!PU.Classes.MessageOptions.Choise) return; // only "Да" deletes
@@ -890,7 +889,6 @@ namespace PU.ViewModels
         {
             if (SelectedFile == null)
                 return;
-            PU.Classes.MessageOptions.Choise = false; // the box leaves the answer here
             _dialogService.ShowDialog_MessageBox(_mainWindow, "Внимание! Удаление записи.", "Вы уверены в том, что желаете удалить текущую запись", "YesNo", () =>
             {
                 if (!PU.Classes.MessageOptions.Choise) return; // only "Да" deletes

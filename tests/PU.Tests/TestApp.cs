@@ -2,6 +2,8 @@ using Avalonia;
 using Avalonia.Headless;
 
 [assembly: AvaloniaTestApplication(typeof(PU.Tests.TestApp))]
+// The program keeps its state in statics (Options, FormsOptions, the settings file), so tests run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
 namespace PU.Tests
 {

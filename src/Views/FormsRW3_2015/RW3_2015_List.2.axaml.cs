@@ -108,7 +108,7 @@ namespace PU.Views.FormsRW3_2015
 
             KeyBindings.Add(new KeyBinding
             {
-                [!KeyBinding.CommandProperty] = new Binding("CloseBtn"),
+                [!KeyBinding.CommandProperty] = new Binding("DataContext.CloseBtn") { Source = this },
                 Gesture = KeyGesture.Parse("Escape")
             });
 
