@@ -1,3 +1,4 @@
+using System.Globalization;
 using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Controls.ApplicationLifetimes;
@@ -17,6 +18,10 @@ namespace PU
 
         public override void OnFrameworkInitializationCompleted()
         {
+            // The program is Russian: dates and sums are typed, shown and read in its format whatever the host's locale
+            // (a grid column "dd.MM.yyyy" read back under another culture swaps day and month).
+            CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture =
+                CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = new CultureInfo("ru-RU");
             // The template database (Base_emp/pu6_emp.db3) is made from the model and its seed script when absent.
             PU.Models.MethodsNonStatic.createEmpDB();
             // Other lifetimes get no window here.

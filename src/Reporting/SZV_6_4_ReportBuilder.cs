@@ -66,6 +66,10 @@ namespace PU.Reporting
             {
                 ["RegNum"] = () => regNum,
                 ["periodYear"] = () => item.Year.ToString(),
+                // The employee's name: the insurer, an earlier source, has the same property names.
+                ["LastName"] = () => item.Staff?.LastName ?? "",
+                ["FirstName"] = () => item.Staff?.FirstName ?? "",
+                ["MiddleName"] = () => item.Staff?.MiddleName ?? "",
                 ["SNILS"] = () => string.IsNullOrEmpty(item.Staff?.InsuranceNumber)
                     ? ""
                     : Utils.ParseSNILS(item.Staff.InsuranceNumber.ToString(), (short)item.Staff.ControlNumber.GetValueOrDefault())

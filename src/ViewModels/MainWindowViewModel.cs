@@ -61,7 +61,10 @@ namespace PU.ViewModels
                 case "PlatCategoryFrm": Dictionary(() => _dialogService.ShowDialog_PlatCategoryFrm(_mainWindow, EndDictionary)); break;
                 case "ViplatiFrm": Dictionary(() => _dialogService.ShowDialog_ViplatiFrm(_mainWindow, EndDictionary)); break;
                 case "DocTypes": Dictionary(() => _dialogService.ShowDialog_DocTypes(_mainWindow, EndDictionary)); break;
-                case "Diction3": Dictionary(() => _dialogService.ShowDialog_Diction3(_mainWindow, EndDictionary)); break;
+                case "Diction3":
+                    // Diction3 takes its table from FormsOptions.DictionarieAction, as the forms set it.
+                    FormsOptions.DictionarieAction = "DictionaryOKWED";
+                    Dictionary(() => _dialogService.ShowDialog_Diction3(_mainWindow, EndDictionary)); break;
                 case "TerrUsl":
                 case "IschislStrahStajOsn":
                 case "IschislStrahStajDop":

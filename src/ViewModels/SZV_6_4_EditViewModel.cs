@@ -76,6 +76,7 @@ namespace PU.ViewModels
                     TypeInfoID = TypeInfoList.FirstOrDefault()?.ID ?? 1,
                     Year = 2013,
                     Quarter = 3,
+                    TypeContract = 1,
                     DateFilling = DateTime.Today,
                 };
                 _PlatCat = db.PlatCategory.AsNoTracking().FirstOrDefault(x => x.ID == SZV_6_4.PlatCategoryID);

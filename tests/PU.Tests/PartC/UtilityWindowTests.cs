@@ -159,6 +159,7 @@ namespace PU.Tests.PartC
             PartCEnv.NewInstall(withDatabase: false);
             var about = new AboutBoxViewModel(PartCEnv.Owner());
             Assert.StartsWith("Версия ", about.Version);
+            Assert.False(string.IsNullOrEmpty(about.Dis));
             Assert.StartsWith("Документы ПУ", new HistoryBoxViewModel(PartCEnv.Owner()).history);
             Assert.False(string.IsNullOrWhiteSpace(new FaqBoxViewModel(PartCEnv.Owner()).Faq));
         }

@@ -33,7 +33,10 @@ namespace PU.Tests.PartJ
             using var db = new pu6Entities();
             var ins = new Insurer { Name = "ООО Ромашка", NameShort = "ООО Ромашка", RegNum = "087001234567", INN = "7701234567", KPP = "770101001", TypePayer = 0 };
             db.Insurer.Add(ins);
-            var cat = new PlatCategory { Code = "НР", Name = "Общий тариф", DateBegin = new DateTime(2010, 1, 1) };
+            var per = new PlatCategoryRaschPer { NAME = "2010-2013", DateBegin = new DateTime(2010, 1, 1) };
+            db.PlatCategoryRaschPer.Add(per);
+            db.SaveChanges();
+            var cat = new PlatCategory { Code = "НР", Name = "Общий тариф", DateBegin = new DateTime(2010, 1, 1), PlatCategoryRaschPerID = per.ID };
             db.PlatCategory.Add(cat);
             db.SaveChanges();
             Options.InsID = ins.ID;
@@ -75,6 +78,16 @@ namespace PU.Tests.PartJ
             if (vm.OkButton) vm.ThisClose_Click(); else if (yes) vm.YES_Click(); else vm.NO_Click();
             Dispatcher.UIThread.RunJobs();
             return text;
+        }
+
+        /// <summary>Picks the test's payer category in the category window the last command opened.</summary>
+        public static void PickCategory(Window owner)
+        {
+            var frm = Dialog<PU.Views.Dictionaries.PlatCategoryFrm>(owner);
+            var vm = (PlatCategoryFrmViewModel)frm.DataContext;
+            vm.SelectedItemGrid = vm.ItemsGrid.Single(x => x.ID == CatID);
+            vm.SaveBtn_Click();
+            Dispatcher.UIThread.RunJobs();
         }
 
         /// <summary>Text of the newest PDF in the program's Temp folder whose name starts so.</summary>

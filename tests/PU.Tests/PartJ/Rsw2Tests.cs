@@ -70,7 +70,7 @@ namespace PU.Tests.PartJ
         {
             PartJDb.Create();
             using (var db = new pu6Entities()) { db.MROT.Add(new MROT { Year = 2015, Mrot = 5965m }); db.SaveChanges(); }
-            var edit = NewForm("RSW2_2015_List", out _);
+            var edit = NewForm("RSW2_2015_List", out var list);
             Assert.Equal((short)2015, edit.vm.formData.Year);
 
             var bad = AddMember(edit, "112-233-445 00");
@@ -90,6 +90,21 @@ namespace PU.Tests.PartJ
             dup.vm.formData.NumRec = 1;
             PartJDb.Run(dup.vm.SaveBtn);
             Assert.Contains("Запись с номером 1 уже есть", PartJDb.Message(dup));
+
+            // a 2015 form is written as an ЭДПФР document
+            dup.Close();
+            PartJDb.Run(edit.vm.SaveBtn);
+            list = PartJDb.Menu<RSW2_2014_List>("RSW2_2015_List");
+            list.vm.Table1_Selected = list.vm.Table1.Single();
+            PartJDb.Run(list.vm.CreateXML);
+            var pack = PartJDb.Dialog<CreateXmlPack_RSW2_2014>(list);
+            Assert.False(pack.vm.Format2014Visible);
+            pack.vm.pathBrowser = PartJDb.Dir;
+            PartJDb.Run(pack.vm.SaveBtn);
+            PartJDb.Message(pack);
+            XNamespace ns = "http://пф.рф/ВС/РСВ-2/2015-01-01";
+            var rsw = XDocument.Load(pack.vm.pathBrowserXML).Root.Element(ns + "РСВ-2");
+            Assert.Equal("112-233-445 95", rsw.Descendants(ns + "СтраховойНомер").Single().Value);
         }
     }
 }

@@ -95,6 +95,10 @@ namespace PU.Views.FormsSZV_6_2010.Report
       this.tableCell31 = init.GetControl<DevExpress.XtraReports.UI.XRTableCell>("tableCell31");
       this.tableCell32 = init.GetControl<DevExpress.XtraReports.UI.XRTableCell>("tableCell32");
       this.tableCell33 = init.GetControl<DevExpress.XtraReports.UI.XRTableCell>("tableCell33");
+      // The service-period row (No, dates, conditions) that the builder fills and clones.
+      var tableRow11 = new XRTableRow { Name = "tableRow11" };
+      for (int i = 0; i < 9; i++) tableRow11.Cells.Add(new XRTableCell());
+      this.table2.Rows.Add(tableRow11);
     }
   }
 }

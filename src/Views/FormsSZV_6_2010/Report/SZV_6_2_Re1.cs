@@ -83,6 +83,11 @@ namespace PU.Views.FormsSZV_6_2010.Report
       this.label71 = init.GetControl<DevExpress.XtraReports.UI.XRLabel>("label71");
       this.label72 = init.GetControl<DevExpress.XtraReports.UI.XRLabel>("label72");
       this.table2 = init.GetControl<DevExpress.XtraReports.UI.XRTable>("table2");
+      // The register's data row (No, name, SNILS, category, four sums, period dates) that the
+      // builder fills for the first employee and clones for the others and the totals.
+      var tableRow11 = new XRTableRow { Name = "tableRow11" };
+      for (int i = 0; i < 10; i++) tableRow11.Cells.Add(new XRTableCell());
+      this.table2.Rows.Add(tableRow11);
     }
   }
 }

@@ -1,0 +1,81 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Xml.Linq;
+using Avalonia.Headless.XUnit;
+using PU.Models;
+using PU.ViewModels;
+using PU.Views.FormsSPW2_2014;
+using Xunit;
+
+namespace PU.Tests.PartJ
+{
+    [Collection("PU database")]
+    public class Spw2Tests
+    {
+        private static SPW2_EditViewModel NewForm(SPW2_List list, out SPW2_Edit edit)
+        {
+            PartJDb.Run(list.vm.AddBtn);
+            edit = PartJDb.Dialog<SPW2_Edit>(list);
+            var evm = (SPW2_EditViewModel)edit.DataContext;
+            evm.SelectedYear = evm.Years.First(x => x.Year == 2014);
+            evm.SelectedQuarter = evm.Quarters.First(x => x.Kvartal == 3);
+            evm.DateComposite = new DateTime(2014, 5, 1);
+            evm.ExistsInsurOPS = true;
+            PartJDb.Run(evm.SelectPlatCategoryCommand);
+            PartJDb.PickCategory(edit);
+            return evm;
+        }
+
+        [AvaloniaFact]
+        public void FormIsSavedShownAgainAndWrittenToXml()
+        {
+            PartJDb.Create();
+            var list = PartJDb.Menu<SPW2_List>("SPW2_List");
+            Assert.Equal("Иванов Иван Иванович", list.vm.Table1.Single().FIO);
+            var evm = NewForm(list, out _);
+            PartJDb.Run(evm.SaveCommand);
+            Assert.Single(list.vm.Table2);
+
+            list = PartJDb.Menu<SPW2_List>("SPW2_List");
+            var row = list.vm.Table2.Single();
+            Assert.Equal("НР", row.PlatCategory);
+            list.vm.Table2_Selected = row;
+            list.vm.EditBtn2_Click();
+            evm = (SPW2_EditViewModel)PartJDb.Dialog<SPW2_Edit>(list).DataContext;
+            Assert.True(evm.ExistsInsurOPS);
+            Assert.Equal(new DateTime(2014, 5, 1), evm.DateComposite);
+
+            PartJDb.Run(list.vm.CreateXML);
+            var pack = PartJDb.Dialog<CreateXmlPack_SPW2_2014>(list);
+            pack.vm.pathBrowser = PartJDb.Dir;
+            PartJDb.Run(pack.vm.SaveBtn);
+            Assert.StartsWith("Файл сохранен", PartJDb.Message(pack));
+            Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
+            var doc = XDocument.Parse(File.ReadAllText(pack.vm.pathBrowserXML, Encoding.GetEncoding(1251)));
+            var sv = doc.Descendants("СВЕДЕНИЯ_О_СТРАХОВОМ_СТАЖЕ_ЗЛ_ДЛЯ_УСТАНОВЛЕНИЯ_ПЕНСИИ").Single();
+            Assert.Equal("ИВАНОВ", sv.Element("ФИО").Element("Фамилия").Value);
+            Assert.Equal("ДА", sv.Element("НачисленыСтраховыеВзносыОПС").Value);
+        }
+
+        [AvaloniaFact]
+        public void SameFormTwiceOrWithoutDateIsRefused()
+        {
+            PartJDb.Create();
+            var list = PartJDb.Menu<SPW2_List>("SPW2_List");
+            PartJDb.Run(NewForm(list, out _).SaveCommand);
+
+            var evm = NewForm(list, out var edit);
+            evm.DateComposite = null;
+            PartJDb.Run(evm.SaveCommand);
+            string msgs = "";
+            while (edit.OwnedWindows.OfType<PU.Views.MessageBox.MessageBoxFrm>().Any()) msgs += PartJDb.Message(edit) + "\n";
+            Assert.Contains("Необходимо указать предполагаемую дату установления трудовой пенсии", msgs);
+            Assert.Contains("Нарушение уникальности", msgs);
+            Assert.True(edit.IsVisible);
+            using var db = new pu6Entities();
+            Assert.Single(db.FormsSPW2);
+        }
+    }
+}

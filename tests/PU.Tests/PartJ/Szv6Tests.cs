@@ -1,0 +1,87 @@
+using System.Linq;
+using Avalonia.Headless.XUnit;
+using PU.Models;
+using PU.ViewModels;
+using PU.Views.FormsSZV_6_2010;
+using Xunit;
+
+namespace PU.Tests.PartJ
+{
+    [Collection("PU database")]
+    public class Szv6Tests
+    {
+        [AvaloniaFact]
+        public void FormIsSavedShownAgainAndPrinted()
+        {
+            PartJDb.Create();
+            var list = PartJDb.Menu<SZV_6_List>("SZV_6_List");
+            PartJDb.Run(list.vm.AddBtn);
+            var edit = PartJDb.Dialog<SZV_6_Edit>(list);
+            var evm = (SZV_6_EditViewModel)edit.DataContext;
+            evm.SelectedYear = "2012";
+            evm.SelectedQuarter = evm.QuarterList.First();
+            PartJDb.Run(evm.SelectPlatCat);
+            PartJDb.PickCategory(edit);
+            evm.S10 = 10000m;
+            evm.SumFeePFR_Strah = 1600m;
+            PartJDb.Run(evm.Save);
+            Assert.False(edit.IsVisible);
+            Assert.Single(list.vm.Table2);
+
+            list = PartJDb.Menu<SZV_6_List>("SZV_6_List");
+            var vm = list.vm;
+            vm.Table2_Selected = vm.Table2.Single();
+            vm.EditBtn2_Click();
+            evm = (SZV_6_EditViewModel)PartJDb.Dialog<SZV_6_Edit>(list).DataContext;
+            Assert.Equal("2012", evm.SelectedYear);
+            Assert.Equal(10000m, evm.S10);
+            Assert.Equal(1600m, evm.SumFeePFR_Strah);
+
+            PartJDb.Run(vm.PrintBtn);
+            string text = PartJDb.PdfText("SZV_6_7701234567_2012");
+            Assert.Contains("ИВАНОВ", text.ToUpper());
+            Assert.Contains("1600", text.Replace(" ", ""));
+        }
+
+        [AvaloniaFact]
+        public void CorrectionOf2012IsWrittenToXmlWithTheRsw1Packs()
+        {
+            PartJDb.Create();
+            var list = PartJDb.Menu<SZV_6_List>("SZV_6_List");
+            PartJDb.Run(list.vm.AddBtn);
+            var edit = PartJDb.Dialog<SZV_6_Edit>(list);
+            var evm = (SZV_6_EditViewModel)edit.DataContext;
+            evm.SelectedYear = "2014";
+            evm.SelectedQuarter = evm.QuarterList.First(x => x.Value == 3);
+            evm.SelectedTypeInfo = evm.TypeInfoList[1];
+            evm.SelectedKorrYear = "2012";
+            evm.SelectedKorrQuarter = evm.KorrQuarterList.Last();
+            PartJDb.Run(evm.SelectPlatCat);
+            PartJDb.PickCategory(edit);
+            evm.SumFeePFR_Strah = 700m;
+            PartJDb.Run(evm.Save);
+            Assert.False(edit.IsVisible);
+
+            PartJDb.Run(list.vm.CreateXML);
+            var pack = PartJDb.Dialog<PU.Views.FormsRSW1_2014.CreateXmlPack_RSW2014>(list);
+            var pvm = (PU.ViewModels.FormsRSW1_2014.CreateXmlPack_RSW2014ViewModel)pack.DataContext;
+            pvm.Year_Sel = pvm.Year_Items.First(x => x.Drop == "2014");
+            pvm.Quarter_Sel = pvm.Quarter_Items.First(x => x.ID == 3);
+            pvm.switchStaffListDDL_Ind = 0;
+            pvm.TypeInfoDDL_Ind = 1;
+            pvm.includeRSW2014_1 = false;
+            var korr = pvm.KorrPerGrid.First(x => x.Year == 2012 && x.Kvartal == evm.SelectedKorrQuarter.Value);
+            korr.CheckBox = true;
+            PartJDb.Run(pvm.startBtn);
+            for (int i = 0; i < 300 && !pvm.IsStartEnabled; i++) { Avalonia.Threading.Dispatcher.UIThread.RunJobs(); System.Threading.Thread.Sleep(50); }
+            Assert.Equal("Пачки сформированы", PartJDb.Message(pack));
+            PartJDb.Run(pvm.viewPacksBtn);
+            var kvm = (PU.ViewModels.rsw2014packsViewModel)PartJDb.Dialog<PU.Views.FormsRSW1_2014.rsw2014packs>(pack).DataContext;
+            var doc = System.Xml.Linq.XDocument.Load(kvm.SaveTicked(PartJDb.Dir).Single());
+            string xml = doc.ToString();
+            Assert.Contains("ИВАНОВ", xml);
+            Assert.Contains("<Год>2012</Год>", xml);
+            Assert.Contains("700.00", xml);
+        }
+    }
+}
