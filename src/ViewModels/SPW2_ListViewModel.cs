@@ -21,25 +21,8 @@ namespace PU.ViewModels
     /// </summary>
     public class SPW2_ListViewModel : StaffFormsListViewModel
     {
-        public class Table2Class
-        {
-            public long ID { get; set; }
-            public short Year { get; set; }
-            public byte Quarter { get; set; }
-            public string TypeInfo { get; set; }
-            public string KorrPeriod { get; set; }
-            public string PlatCategory { get; set; }
-            public string DateFilling { get; set; }
-        }
-
-
         /// <summary>IDs of the employees selected in Table1, for the XML file.</summary>
         public List<long> staffList_temp { get; set; }
-
-        public ObservableCollection<Table2Class> Table2 { get; } = new ObservableCollection<Table2Class>();
-
-        private Table2Class _Table2_Selected;
-        public Table2Class Table2_Selected { get => _Table2_Selected; set { _Table2_Selected = value; OnPropertyChanged(nameof(Table2_Selected)); } }
 
         public ReactiveCommand<Unit, Unit> AddBtn { get; }
         public ReactiveCommand<Unit, Unit> EditBtn2 { get; }

@@ -19,21 +19,6 @@ namespace PU.ViewModels
     /// </summary>
     public class SZV_6_ListViewModel : StaffFormsListViewModel
     {
-        public class Table2Class
-        {
-            public long ID { get; set; }
-            public short Year { get; set; }
-            public byte Quarter { get; set; }
-            public string TypeInfo { get; set; }
-            public string KorrPeriod { get; set; }
-            public string PlatCategory { get; set; }
-            public string SumFeePFR { get; set; }
-        }
-
-        public ObservableCollection<Table2Class> Table2 { get; } = new ObservableCollection<Table2Class>();
-        private Table2Class _Table2_Selected;
-        public Table2Class Table2_Selected { get => _Table2_Selected; set { _Table2_Selected = value; OnPropertyChanged(nameof(Table2_Selected)); } }
-
         public ReactiveCommand<Unit, Unit> AddBtn { get; }
         public ReactiveCommand<Unit, Unit> EditBtn2 { get; }
         public ReactiveCommand<Unit, Unit> DelBtn2 { get; }

@@ -27,6 +27,19 @@ namespace PU.ViewModels
             public string Dismissed { get; set; }
         }
 
+        /// <summary>One form of the selected employee (SZV-6 and SZV-6-4 show the contributions, SPW-2 the filling date).</summary>
+        public class Table2Class
+        {
+            public long ID { get; set; }
+            public short Year { get; set; }
+            public byte Quarter { get; set; }
+            public string TypeInfo { get; set; }
+            public string KorrPeriod { get; set; }
+            public string PlatCategory { get; set; }
+            public string SumFeePFR { get; set; }
+            public string DateFilling { get; set; }
+        }
+
         protected IDialogService _dialogService;
         protected Window _mainWindow;
         protected Logging log = new Logging();
@@ -38,6 +51,10 @@ namespace PU.ViewModels
 
         private Table1Class _Table1_Selected;
         public Table1Class Table1_Selected { get => _Table1_Selected; set { _Table1_Selected = value; OnPropertyChanged(nameof(Table1_Selected)); Table2_upd(); } }
+
+        public ObservableCollection<Table2Class> Table2 { get; } = new ObservableCollection<Table2Class>();
+        private Table2Class _Table2_Selected;
+        public Table2Class Table2_Selected { get => _Table2_Selected; set { _Table2_Selected = value; OnPropertyChanged(nameof(Table2_Selected)); } }
 
         public ReactiveCommand<Unit, Unit> SplitInsur { get; }
         public ReactiveCommand<Unit, Unit> CloseBtn { get; }
