@@ -14,7 +14,7 @@ namespace PU.ViewModels
     /// <summary>
     /// Adds or edits one FormsODV_1_4_2017 row (contributions paid for a period) of the ODV-1 form
     /// held in ODV_Stat.ODV2017. FormsOptions.Action says the mode; on "edit" the row is the one at
-    /// ODV_Stat.INDEX. The amounts are bound as text, so they are parsed here.
+    /// ODV_Stat.INDEX.
     /// </summary>
     public class ODV_1_4_editViewModel : ViewModelBase
     {
@@ -40,9 +40,9 @@ namespace PU.ViewModels
                 {
                     odv14 = ODV_Stat.ODV2017.FormsODV_1_4_2017.ToList()[ODV_Stat.INDEX];
                     Year = odv14.Year;
-                    OPS = (odv14.OPS ?? 0).ToString("0.00");
-                    NAKOP = (odv14.NAKOP ?? 0).ToString("0.00");
-                    DopTar = (odv14.DopTar ?? 0).ToString("0.00");
+                    OPS = odv14.OPS;
+                    NAKOP = odv14.NAKOP;
+                    DopTar = odv14.DopTar;
                 }
                 else
                 {
@@ -56,9 +56,6 @@ namespace PU.ViewModels
             }
         }
 
-        private static decimal? Parse(string s) =>
-            decimal.TryParse((s ?? "").Replace(" ", "").Replace("\u00a0", "").Replace(',', '.'), NumberStyles.Number, CultureInfo.InvariantCulture, out decimal d) ? d : (decimal?)null;
-
         private void saveBtn_Click()
         {
             if (Year == null)
@@ -67,9 +64,9 @@ namespace PU.ViewModels
                 return;
             }
             odv14.Year = (short)Year.Value;
-            odv14.OPS = Parse(OPS);
-            odv14.NAKOP = Parse(NAKOP);
-            odv14.DopTar = Parse(DopTar);
+            odv14.OPS = OPS;
+            odv14.NAKOP = NAKOP;
+            odv14.DopTar = DopTar;
             // Edited rows are already in the collection, so only a new row is added.
             if (Action == "add") ODV_Stat.ODV2017.FormsODV_1_4_2017.Add(odv14);
             CloseAction();
@@ -77,9 +74,9 @@ namespace PU.ViewModels
 
         private decimal? _Year;
         public decimal? Year { get => _Year; set { _Year = value; OnPropertyChanged(nameof(Year)); } }
-        private string _OPS, _NAKOP, _DopTar;
-        public string OPS { get => _OPS; set { _OPS = value; OnPropertyChanged(nameof(OPS)); } }
-        public string NAKOP { get => _NAKOP; set { _NAKOP = value; OnPropertyChanged(nameof(NAKOP)); } }
-        public string DopTar { get => _DopTar; set { _DopTar = value; OnPropertyChanged(nameof(DopTar)); } }
+        private decimal? _OPS, _NAKOP, _DopTar;
+        public decimal? OPS { get => _OPS; set { _OPS = value; OnPropertyChanged(nameof(OPS)); } }
+        public decimal? NAKOP { get => _NAKOP; set { _NAKOP = value; OnPropertyChanged(nameof(NAKOP)); } }
+        public decimal? DopTar { get => _DopTar; set { _DopTar = value; OnPropertyChanged(nameof(DopTar)); } }
     }
 }

@@ -477,15 +477,13 @@ namespace PU.Views.FormsODV1
                 ColumnDefinitions = new ColumnDefinitions("220,*"),
                 RowDefinitions = new RowDefinitions("44,44,44,44")
             };
-            // Year is bound through Value, so the view model exchanges a number. The three amounts
-            // below are bound through Text, so their view model properties exchange the displayed
-            // string, formatted with "0.00" in the current culture. For example, 1500 shows as
-            // 1500,00 under a Russian culture. Passing null keeps the control's default format for
-            // Year.
+            // All four are bound through Value, so the view model exchanges numbers. The amounts
+            // are shown with "0.00" in the current culture. For example, 1500 shows as 1500,00
+            // under a Russian culture. Passing null keeps the control's default format for Year.
             AddField(fields, 0, "Год", NumericUpDown.ValueProperty, "Year", null);
-            AddField(fields, 1, "На страховую пенсию", NumericUpDown.TextProperty, "OPS", "0.00");
-            AddField(fields, 2, "На накопительную пенсию", NumericUpDown.TextProperty, "NAKOP", "0.00");
-            AddField(fields, 3, "По тарифу страховых взносов", NumericUpDown.TextProperty, "DopTar", "0.00");
+            AddField(fields, 1, "На страховую пенсию", NumericUpDown.ValueProperty, "OPS", "0.00");
+            AddField(fields, 2, "На накопительную пенсию", NumericUpDown.ValueProperty, "NAKOP", "0.00");
+            AddField(fields, 3, "По тарифу страховых взносов", NumericUpDown.ValueProperty, "DopTar", "0.00");
 
             var card = new Border
             {

@@ -2,7 +2,9 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
+using Avalonia.Controls;
 using Avalonia.Headless.XUnit;
+using Avalonia.LogicalTree;
 using Avalonia.Threading;
 using Microsoft.EntityFrameworkCore;
 using PU.Classes;
@@ -45,7 +47,7 @@ namespace PU.Tests.PartH
             PartHDb.Run(edit.vm.addBtn_4);
             var r4 = (ODV_1_4_editViewModel)PartHDb.Dialog<ODV_1_4_edit>(edit).DataContext;
             r4.Year = 2017;
-            r4.OPS = "1500,50";
+            r4.OPS = 1500.50m;
             PartHDb.Run(r4.saveBtn);
             Assert.Single(edit.vm.Razd4Grid);
             PartHDb.Run(edit.vm.saveBtn);
@@ -55,6 +57,33 @@ namespace PU.Tests.PartH
             var saved = new pu6Entities().FormsODV_1_2017.Include(x => x.FormsODV_1_4_2017).Single();
             Assert.Equal(1500.50m, saved.FormsODV_1_4_2017.Single().OPS);
             Assert.Equal("Петров", saved.ConfirmLastName);
+        }
+
+        [AvaloniaFact]
+        public void Section4RowEditShowsAndKeepsItsAmounts()
+        {
+            PartHDb.Create();
+            var odv = PartHDb.AddOdvWithStaj();
+            using (var db = new pu6Entities())
+            {
+                db.FormsODV_1_4_2017.Add(new FormsODV_1_4_2017 { FormsODV_1_2017_ID = odv.ID, Year = 2019, OPS = 1234.50m, DopTar = 200 });
+                db.SaveChanges();
+            }
+            var list = OpenList();
+            list.vm.SelectedFile = list.vm.Grid.Single();
+            PartHDb.Run(list.vm.ODV1EditBtn);
+            var edit = PartHDb.Dialog<ODV1_Edit>(list);
+            edit.vm.Razd4_Ind = 0;
+            PartHDb.Run(edit.vm.editBtn_4);
+            var r4 = PartHDb.Dialog<ODV_1_4_edit>(edit);
+            var amounts = r4.GetLogicalDescendants().OfType<NumericUpDown>().Skip(1).ToList();   // after Год
+            Assert.Equal(new decimal?[] { 1234.50m, null, 200m }, amounts.Select(x => x.Value));
+            amounts[2].Value = 250;
+            PartHDb.Run(((ODV_1_4_editViewModel)r4.DataContext).saveBtn);
+            PartHDb.Run(edit.vm.saveBtn);
+
+            var row = new pu6Entities().FormsODV_1_4_2017.Single();
+            Assert.Equal(new decimal?[] { 1234.50m, null, 250m }, new[] { row.OPS, row.NAKOP, row.DopTar });
         }
 
         [AvaloniaFact]
