@@ -186,7 +186,6 @@ namespace PU.ViewModels
             if (string.IsNullOrEmpty(LastName)) { val.Add("\"Фамилия\" не заполнена"); result = false; }
             if (string.IsNullOrEmpty(FirstName)) { val.Add("\"Имя\" не заполнено"); result = false; }
             if ((SumSotr ?? 0) == 0 && (SumStrax ?? 0) == 0) { val.Add("\"Сумма доп.взносов, перечисленных\" не заполнена"); result = false; }
-            if (SumSotr > 0 && SumStrax > 0) { val.Add("\"Допустимо заполнить только одну из сумм: перечисленных сотрудником либо страхователем!\""); result = false; }
             return result;
         }
 
@@ -217,14 +216,14 @@ namespace PU.ViewModels
         public bool SumStraxRead { get => _SumStraxRead; set { _SumStraxRead = value; OnPropertyChanged("SumStraxRead"); } }
         private decimal? _SumSotr = 0;
         /// <summary>
-        /// Сумма, перечисленная сотрудником; a positive value locks the insurer's sum.
+        /// Сумма, перечисленная сотрудником.
         /// </summary>
-        public decimal? SumSotr { get => _SumSotr; set { _SumSotr = value; OnPropertyChanged("SumSotr"); SumStraxRead = !(SumSotr > 0); } }
+        public decimal? SumSotr { get => _SumSotr; set { _SumSotr = value; OnPropertyChanged("SumSotr"); } }
         private decimal? _SumStrax = 0;
         /// <summary>
-        /// Сумма, перечисленная страхователем; a positive value locks the employee's sum.
+        /// Сумма, перечисленная страхователем.
         /// </summary>
-        public decimal? SumStrax { get => _SumStrax; set { _SumStrax = value; OnPropertyChanged("SumStrax"); SumSotrRead = !(SumStrax > 0); } }
+        public decimal? SumStrax { get => _SumStrax; set { _SumStrax = value; OnPropertyChanged("SumStrax"); } }
         #endregion
     }
 }

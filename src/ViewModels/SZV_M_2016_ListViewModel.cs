@@ -112,7 +112,8 @@ namespace PU.ViewModels
             if (SelectedM_List != null)
             {
                 // YEAR and MONTH were produced by int.ToString in M_List_upd, so parsing them back
-                // yields the stored numbers.
+                // yields the stored numbers. The copy is a new form, so its save adds every row.
+                PU.Classes.FormsOptions.Action = "add";
                 _dialogService.ShowDialog_SZV_M_2016_Copy(_mainWindow, M_List_upd, int.Parse(SelectedM_List.YEAR), int.Parse(SelectedM_List.MONTH), SelectedM_List.TypeInfo, SelectedM_List.ID);
             }
         }
@@ -369,7 +370,7 @@ namespace PU.ViewModels
             foreach (var item in result)
             {
                 // SNILS is the insurance number with the control number appended as two digits, so
-                // control number 7 adds "07". Sex 0 shows "Ж" and any other value "М". Dismissed 0
+                // control number 7 adds "07". Sex 0 shows "М", another value "Ж", none "". Dismissed 0
                 // shows nothing and any other value "У". A birth date of 5 March 1980 shows as
                 // "05.03.1980" and a missing one as an empty string. A null name part adds nothing
                 // but keeps its separating space.
@@ -381,7 +382,7 @@ namespace PU.ViewModels
                     SNILS =
                         (item.Staff.ControlNumber == null) ? item.Staff.InsuranceNumber : item.Staff.InsuranceNumber + item.Staff.ControlNumber.Value.ToString().PadLeft(2, '0'),
                     TabelNum = (item.Staff.TabelNumber).ToString(),
-                    Sex = (item.Staff.Sex == 0) ? "Ж" : "М",
+                    Sex = item.Staff.Sex == null ? "" : item.Staff.Sex == 0 ? "М" : "Ж",
                     Fired = (item.Staff.Dismissed == 0) ? "" : "У",
                     DateBirth = item.Staff.DateBirth != null ? item.Staff.DateBirth.Value.ToString("dd.MM.yyyy") : ""
 

@@ -94,7 +94,10 @@ namespace PU.Tests.PartF
             foreach (var row in fvm.Grid) row.CheckIT = true;
             PartFDb.Run(fvm.SaveBtn);
             Assert.Equal(2, vm.M_List2.Count);
+            Assert.Equal("М", vm.M_List2.First().Sex);       // Sex 0 is a man
 
+            PartFDb.Run(vm.Edit_Btn);                        // an edit first must not empty the copy
+            PartFDb.Run(((SZV_M_2016_EditViewModel)PartFDb.Dialog<SZV_M_2016_Edit>(list).DataContext).SaveBtn);
             PartFDb.Run(vm.Copy_Btn);
             var copy = PartFDb.Dialog<SZV_M_2016_Copy>(list);
             var cvm = (SZV_M_2016_CopyViewModel)copy.DataContext;

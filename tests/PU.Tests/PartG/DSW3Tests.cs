@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using Avalonia.Headless.XUnit;
+using Avalonia.VisualTree;
 using PU.Classes;
 using PU.Models;
 using PU.ViewModels;
@@ -51,9 +52,16 @@ namespace PU.Tests.PartG
             PartGDb.Run(list.vm.Fill);
             var fill = (DSW3_FillStaffViewModel)PartGDb.Dialog<DSW3_FillStaff>(list).DataContext;
             fill.Grid.Single(x => x.FIO.StartsWith("Сидоров")).CheckIT = true;
+            fill.sumEmp = 100;
             fill.sumPayer = 300;
             PartGDb.Run(fill.Add_Btn);
-            Assert.Equal(300m, list.vm.DSW_ListStaff.Single(x => x.FIO.StartsWith("Сидоров")).SUMFEEPFR_PAYER);
+            list.vm.SelectedDSW_ListStaff = list.vm.DSW_ListStaff.Single(x => x.FIO.StartsWith("Сидоров"));
+            Assert.Equal(300m, list.vm.SelectedDSW_ListStaff.SUMFEEPFR_PAYER);
+            PartGDb.Run(list.vm.Edit_Btn_A);             // both amounts of the filled row stay editable
+            var rowEdit = PartGDb.Dialog<DSW3_EditStaff>(list);
+            Assert.Equal(100m, ((DSW3_EditStaffViewModel)rowEdit.DataContext).SumSotr);
+            Assert.All(rowEdit.GetVisualDescendants().OfType<Avalonia.Controls.NumericUpDown>(), x => Assert.True(x.IsEnabled));
+            rowEdit.Close();
 
             PartGDb.Run(list.vm.Copy_Btn);
             var copy = (DSW3_CopyViewModel)PartGDb.Dialog<DSW3_Copy>(list).DataContext;
@@ -91,10 +99,10 @@ namespace PU.Tests.PartG
 
         /// <summary>
         /// The register needs number and dates and may not repeat a payment order; an employee row
-        /// takes exactly one of the two sums.
+        /// takes at least one of the two sums.
         /// </summary>
         [AvaloniaFact]
-        public void EditsRefuseMissingFieldsDuplicateOrderAndBothSums()
+        public void EditsRefuseMissingFieldsDuplicateOrderAndNoSum()
         {
             PartGDb.Create();
             PartGDb.AddStaff("Петров", "Пётр", "112-233-445");
@@ -118,11 +126,9 @@ namespace PU.Tests.PartG
             var staff = (DSW3_EditStaffViewModel)new DSW3_EditStaff().DataContext;
             staff.Snils = PartGDb.Snils("112-233-445");
             staff.Snils_Leave();
-            staff.SumSotr = 10; staff.SumStrax = 20;
-            Assert.False(staff.validation());
             staff.SumSotr = 0; staff.SumStrax = 0;
             Assert.False(staff.validation());
-            staff.SumStrax = 20;
+            staff.SumSotr = 10; staff.SumStrax = 20;
             Assert.True(staff.validation());
         }
     }
