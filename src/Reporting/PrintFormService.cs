@@ -85,25 +85,32 @@ namespace PU.Reporting
         public Task PrintRSW2014Async(FormsRSW2014_1_1 data, Insurer ins, short yearType, byte wp = 0)
             => Task.Run(() => PrintRSW2014(data, ins, yearType, wp));
 
-        public void PrintStaffList(List<StaffObject> staffList, Insurer ins)
+        /// <summary>
+        /// Сохраняет PDF списка сотрудников, не открывая вьювер. Возвращает путь к файлу
+        /// (null для пустого списка).
+        /// </summary>
+        public string SaveStaffList(List<StaffObject> staffList, Insurer ins)
         {
-            if (staffList == null || staffList.Count == 0) return;
+            if (staffList == null || staffList.Count == 0) return null;
             // ins may be null here. The name is then empty and the file name uses "unknown".
             var insurerName = FormatInsurerName(ins);
             var subtitle = $"Список застрахованных лиц ({staffList.Count} чел.)";
             var builder = new StaffPrintReportBuilder(_renderer);
             var pdf = builder.BuildStaff(staffList, insurerName, subtitle);
-            ReportOpener.SaveAndOpen($"StaffList_{ins?.INN ?? "unknown"}_{staffList.Count}.pdf", pdf, openInViewer: true);
+            return ReportOpener.SaveAndOpen($"StaffList_{ins?.INN ?? "unknown"}_{staffList.Count}.pdf", pdf, openInViewer: false);
         }
 
-        public void PrintStaffLgot(List<StaffLgotObject> staffLgotList, Insurer ins)
+        /// <summary>
+        /// Сохраняет PDF списка льготников, не открывая вьювер. Возвращает путь к файлу.
+        /// </summary>
+        public string SaveStaffLgot(List<StaffLgotObject> staffLgotList, Insurer ins)
         {
-            if (staffLgotList == null || staffLgotList.Count == 0) return;
+            if (staffLgotList == null || staffLgotList.Count == 0) return null;
             var insurerName = FormatInsurerName(ins);
             var subtitle = $"Список льготников ({staffLgotList.Count} чел.)";
             var builder = new StaffPrintReportBuilder(_renderer);
             var pdf = builder.BuildLgot(staffLgotList, insurerName, subtitle);
-            ReportOpener.SaveAndOpen($"StaffLgot_{ins?.INN ?? "unknown"}_{staffLgotList.Count}.pdf", pdf, openInViewer: true);
+            return ReportOpener.SaveAndOpen($"StaffLgot_{ins?.INN ?? "unknown"}_{staffLgotList.Count}.pdf", pdf, openInViewer: false);
         }
 
         private static string FormatInsurerName(Insurer Ins)

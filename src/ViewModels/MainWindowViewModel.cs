@@ -36,7 +36,7 @@ namespace PU.ViewModels
             switch (name)
             {
                 // Файл
-                case "BaseManager": _dialogService.ShowDialog_BaseManager(_mainWindow, null); break;
+                case "BaseManager": _dialogService.ShowDialog_BaseManager(_mainWindow, () => (_mainWindow as Views.MainWindow)?.UpdateActiveDbTitle()); break;
                 case "BackupRestoreDB": _dialogService.ShowDialog_BackupRestoreDB(_mainWindow, null); break;
                 case "UpdateDict": _dialogService.ShowDialog_UpdateDict(_mainWindow, null); break;
                 case "FormSQLScript": _dialogService.ShowDialog_FormSQLScript(_mainWindow, null); break;

@@ -57,6 +57,7 @@ namespace PU.ViewModels
             switch (TypeOfButton)
             {
                 case "YesNo":
+                case "question":
                     YesNoButton = true;
                     OkButton = false;
                     YesNoCanselButton = false;

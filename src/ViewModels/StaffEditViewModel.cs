@@ -152,8 +152,8 @@ namespace PU.ViewModels
         }
 
         /// <summary>
-        /// Surname and first name are required; a СНИЛС, when given, must be complete and unique
-        /// for the insurer.
+        /// Surname and first name are required; a СНИЛС, when given, must be complete, have the
+        /// right check number and be unique for the insurer.
         /// </summary>
         public string Validate()
         {
@@ -162,6 +162,7 @@ namespace PU.ViewModels
             if (string.IsNullOrWhiteSpace(FirstName)) msg += "Поле 'Имя' обязательно к заполнению!\n";
             string digits = new string((Snils ?? "").Where(char.IsDigit).ToArray());
             if (digits.Length != 0 && digits.Length != 11) msg += "СНИЛС должен состоять из 11 цифр!\n";
+            else if (digits.Length == 11 && !Utils.ValidateSSN(digits)) msg += "Некорректный страховой номер!\n";
             else if (digits.Length == 11 && db.Staff.Any(x => x.InsurerID == staff.InsurerID && x.ID != staff.ID
                          && x.InsuranceNumber == digits.Substring(0, 9)))
                 msg += "Сотрудник с таким СНИЛС уже есть у страхователя!\n";

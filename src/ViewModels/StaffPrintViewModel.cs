@@ -17,7 +17,7 @@ namespace PU.ViewModels
     /// Backs StaffPrint (its layout is built in code, StaffPrint.xaml.cs). Action "staff" prints
     /// the list of the current insurer's employees; any other action prints the employees with
     /// special-condition service (RSW-1 section 6.1 periods and 6.7 rows) of the chosen period.
-    /// The PDF is made by PrintFormService (StaffPrintReportBuilder).
+    /// The PDF is made by PrintFormService (StaffPrintReportBuilder) and shown in the PDF viewer.
     /// </summary>
     public class StaffPrintViewModel : ViewModelBase, IDisposable
     {
@@ -242,13 +242,13 @@ namespace PU.ViewModels
                 {
                     var list = GetStaffList();
                     if (list.Count == 0) { _dialogService.ShowDialog_MessageBox(_mainWindow, "Внимание!", "Нет данных для печати!", "Ok"); return; }
-                    service.PrintStaffList(list, ins);
+                    _dialogService.ShowDialog_PDFViewer(_mainWindow, null, service.SaveStaffList(list, ins));
                 }
                 else
                 {
                     var list = GetStaffLgotList();
                     if (list.Count == 0) { _dialogService.ShowDialog_MessageBox(_mainWindow, "Внимание!", "Нет данных для печати!", "Ok"); return; }
-                    service.PrintStaffLgot(list, ins);
+                    _dialogService.ShowDialog_PDFViewer(_mainWindow, null, service.SaveStaffLgot(list, ins));
                 }
             }
             catch (Exception ex)

@@ -38,8 +38,12 @@ namespace PU.ViewModels
                 // Проверяем, существует ли файл
                 if (File.Exists(filePath))
                 {
-                    // Читаем содержимое файла
-                    string content = await File.ReadAllTextAsync(filePath);
+                    // Читаем содержимое файла в кодировке, названной его XML-декларацией
+                    // (пачки прошлых лет пишутся в windows-1251)
+                    System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
+                    System.Text.Encoding encoding;
+                    using (var reader = new System.Xml.XmlTextReader(filePath)) { reader.Read(); encoding = reader.Encoding; }
+                    string content = await File.ReadAllTextAsync(filePath, encoding);
                     XMLContent = content;
                 }
                 else

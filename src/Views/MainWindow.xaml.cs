@@ -252,7 +252,7 @@ namespace PU.Views
 
         }
 
-        private void UpdateActiveDbTitle()
+        public void UpdateActiveDbTitle()
         {
             try
             {

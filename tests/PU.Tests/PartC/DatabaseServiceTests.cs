@@ -12,15 +12,16 @@ namespace PU.Tests.PartC
     [Collection("PartC")]
     public class DatabaseServiceTests
     {
-        // A3: the database manager creates a new working database, registers it and makes it the
-        // active one.
+        // A3: the database manager (Файл menu) creates a new working database, registers it and
+        // makes it the active one; the main window's title names it.
         [AvaloniaFact]
         public void BaseManager_CreatesAndSelectsNewDatabase()
         {
             PartCEnv.NewInstall(withDatabase: false);
-            var owner = PartCEnv.Owner();
-            var manager = new BaseManager();
-            manager.Show(owner);
+            var main = new MainWindow();
+            main.Show();
+            ((MainWindowViewModel)main.DataContext).Open_Click("BaseManager");
+            var manager = PartCEnv.Opened<BaseManager>(main);
             var vm = (BaseManagerViewModel)manager.DataContext;
 
             vm.Add_Btn_Click();
@@ -38,6 +39,7 @@ namespace PU.Tests.PartC
             vm.SelecedDB = vm.DBList[0];
             vm.Select_Btn_Click();
             Assert.Equal(file, Options.DBActual.path);
+            PartCEnv.Until(() => main.Title == "Документы ПУ - [ Новая ]");
             using var db = new PU.Models.pu6Entities();
             Assert.Equal(3, db.TypeInfo.Count());
         }

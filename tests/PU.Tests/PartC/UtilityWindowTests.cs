@@ -122,7 +122,7 @@ namespace PU.Tests.PartC
             Assert.Equal("Проверка завершена успешно. Ошибок нет.", vm.StatusMessage);
         }
 
-        // B5: the XML viewer shows the file's text, or says that there is no such file.
+        // B5: the XML viewer shows the file's text in the encoding it declares, or says that there is no such file.
         [AvaloniaFact]
         public void XmlViewer_ShowsFile()
         {
@@ -132,9 +132,39 @@ namespace PU.Tests.PartC
             var vm = new XMLViewerViewModel(PartCEnv.Owner(), file);
             PartCEnv.Until(() => vm.XMLContent != null);
             Assert.Equal(Efs1, vm.XMLContent);
+            string legacy = Efs1.Replace("utf-8", "windows-1251");                     // the RSW-1 / SZV-6 / SPW-2 packs
+            File.WriteAllText(file, legacy, System.Text.CodePagesEncodingProvider.Instance.GetEncoding(1251));
+            vm = new XMLViewerViewModel(PartCEnv.Owner(), file);
+            PartCEnv.Until(() => vm.XMLContent != null);
+            Assert.Equal(legacy, vm.XMLContent);
             var missing = new XMLViewerViewModel(PartCEnv.Owner(), file + ".нет");
             PartCEnv.Until(() => missing.XMLContent != null);
             Assert.Equal("Файл не найден.", missing.XMLContent);
+        }
+
+        // The "question" box asks «Да» / «Нет», and «Да» goes on: a pre-pension request is deleted.
+        [AvaloniaFact]
+        public void QuestionBox_YesDeletesRequest()
+        {
+            string work = PartCEnv.NewInstall();
+            using (var db = new pu6Entities())
+            {
+                var ins = new Insurer { Name = "ООО Ромашка", RegNum = "0870012345", TypePayer = 0 };
+                db.Insurer.Add(ins);
+                db.SaveChanges();
+                Options.InsID = ins.ID;
+                db.FormsPredPens_Zapros.Add(new FormsPredPens_Zapros { InsurerID = ins.ID, Date = DateTime.Today, Number = "1" });
+                db.SaveChanges();
+            }
+            var list = new PU.Views.FormsPredPens.PredPensZapros_List();
+            list.Show();
+            list.vm.SelectedZapros = list.vm.Zapros_List.Single();
+            ((System.Windows.Input.ICommand)list.vm.Del_Btn).Execute(null);
+            var box = (MessageBoxViewModel)PartCEnv.Opened<PU.Views.MessageBox.MessageBoxFrm>(list).DataContext;
+            Assert.True(box.YesNoButton);
+            box.YES_Click();
+            PartCEnv.Until(() => list.vm.Zapros_List.Count == 0);
+            Assert.Equal(0, PartCEnv.Scalar(work, "SELECT COUNT(*) FROM FormsPredPens_Zapros"));
         }
 
         // B6: the PDF viewer renders every page of the file, in page order.

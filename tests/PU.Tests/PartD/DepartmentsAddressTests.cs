@@ -1,5 +1,6 @@
 using System.Linq;
 using Avalonia.Headless.XUnit;
+using Avalonia.VisualTree;
 using PU.Classes;
 using PU.Models;
 using PU.ViewModels;
@@ -36,6 +37,10 @@ namespace PU.Tests.PartD
             edit.Name = "Расчётный отдел";
             PartDDb.Run(edit.SaveBtn);
             Assert.Equal("Расчётный отдел", frm.vm.Nodes.Single().SubNodes.Single().Title);
+            var tree = frm.GetVisualDescendants().OfType<Avalonia.Controls.TreeView>().Single();
+            var text = (Avalonia.Controls.TextBlock)tree.ItemTemplate.Build(root);           // the tree's node template
+            text.DataContext = root;
+            Assert.Equal("Бухгалтерия", text.Text);
 
             frm.vm.SelectedNodes = frm.vm.Nodes.Single();
             PartDDb.Run(frm.vm.EditBtn);

@@ -197,6 +197,8 @@ namespace PU.Tests.PartD
             vm.FirstName = "Олег";
             vm.Snils = "112-233-4__ __";
             Assert.Contains("11 цифр", vm.Validate());
+            vm.Snils = "123-456-789 00";
+            Assert.Contains("Некорректный страховой номер", vm.Validate());
             vm.Snils = "112-233-445 95";
             Assert.Contains("уже есть", vm.Validate());
             vm.Snils = "";
@@ -234,6 +236,7 @@ namespace PU.Tests.PartD
             int before = Directory.Exists(dir) ? Directory.GetFiles(dir, "StaffList_*.pdf").Length : 0;
             PartDDb.Run(vm.StartCommand);
             Assert.Equal(before + 1, Directory.GetFiles(dir, "StaffList_*.pdf").Length);
+            Assert.Single(w.OwnedWindows.OfType<PU.Views.Viewers.PDFViewer>());          // shown in the program's viewer
         }
     }
 }
