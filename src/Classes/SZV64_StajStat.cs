@@ -7,7 +7,13 @@ namespace PU.Classes
     /// </summary>
     public static class SZV64_StajStat
     {
-        public static FormsSZV_6_4 Form { get; set; }
+        /// <summary>
+        /// The form the periods belong to: its key column in StajOsn (FormsSZV_6_4_ID,
+        /// FormsSZV_6_ID, FormsSPW2_ID ...) and its ID.
+        /// </summary>
+        public static string ParentColumn { get; set; } = nameof(StajOsn.FormsSZV_6_4_ID);
+
+        public static long? ParentID { get; set; }
 
         public static StajOsn CurrentOsn { get; set; }
 

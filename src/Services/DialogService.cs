@@ -52,16 +52,23 @@ internal class DialogService : IDialogService
         // without creating the list window. The box's own close callback does nothing.
         if (szv_6_4 == null)
         { ShowDialog_MessageBox(owner, "Внимание!", "Нет данных для просмотра стажа.", "warning", () => { }); return; }
-        // This overload hands the SZV-6-4 form to the window constructor, so the window works on
-        // the caller's object rather than on a lookup by id.
-        var dlg = new Views.FormsSZV_6_4_2013.DopFunc.SZV_6_4_StajList(szv_6_4);
+        // The list shows and saves the StajOsn rows whose named key column holds the form's ID;
+        // the SZV-6 and SPW-2 overloads open it on their own column.
+        var dlg = new Views.FormsSZV_6_4_2013.DopFunc.SZV_6_4_StajList(nameof(Models.StajOsn.FormsSZV_6_4_ID), szv_6_4.ID);
         dlg.ShowDialog(owner);
     }
 
     // 12.5. StajList
     public void ShowDialog_StajList(Window owner, Models.FormsSZV_6 szv_6, string parentName)
     {
-        var dlg = new Views.Staj.StajList();
+        var dlg = new Views.FormsSZV_6_4_2013.DopFunc.SZV_6_4_StajList(nameof(Models.StajOsn.FormsSZV_6_ID), szv_6?.ID) { Title = "Стаж - Форма СЗВ-6" };
+        dlg.ShowDialog(owner);
+    }
+
+    // StajList of an RSW-1 section 6 record (saved, ID != 0)
+    public void ShowDialog_StajList(Window owner, long razd6_1ID)
+    {
+        var dlg = new Views.FormsSZV_6_4_2013.DopFunc.SZV_6_4_StajList(nameof(Models.StajOsn.FormsRSW2014_1_Razd_6_1_ID), razd6_1ID) { Title = "Стаж - РСВ-1, раздел 6" };
         dlg.ShowDialog(owner);
     }
 
@@ -1543,7 +1550,7 @@ internal class DialogService : IDialogService
 
     public void ShowDialog_StajList(Window owner, System.Action onClosed, Models.FormsSPW2? spw2 = null, string parentName = "")
     {
-        var dlg = new Views.Staj.StajList();
+        var dlg = new Views.FormsSZV_6_4_2013.DopFunc.SZV_6_4_StajList(nameof(Models.StajOsn.FormsSPW2_ID), spw2?.ID) { Title = "Стаж - Форма СПВ-2" };
         dlg.Closed += (_, _) => onClosed?.Invoke();
         dlg.ShowDialog(owner);
     }

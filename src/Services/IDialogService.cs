@@ -15,6 +15,7 @@ public partial interface IDialogService
     void ShowDialog_SZV_6_Edit(Window owner, string action, Models.Staff staff, Models.FormsSZV_6 szv, System.Action<bool> callback);
     void ShowDialog_StajList(Window owner, Models.FormsSZV_6_4 szv_6_4, string parentName);
     void ShowDialog_StajList(Window owner, Models.FormsSZV_6 szv_6, string parentName);
+    void ShowDialog_StajList(Window owner, long razd6_1ID);
     void ShowDialog_RaschDonachSumSZV64(Window owner, System.Action callback);
     void ShowDialog_RSW2014_Print(Window owner, List<Models.FormsSZV_6_4> szvList);
     void ShowConfirmDialog(Window owner, string message, string title, System.Action<bool> callback);

@@ -127,7 +127,7 @@ namespace PU.ViewModels
                     .Include(x => x.StajOsn).First(x => x.ID == Table2_Selected.ID);
                 var ins = db.Insurer.AsNoTracking().First(x => x.ID == Options.InsID);
                 var pdf = new SZV_6_4_ReportBuilder(new DevExpressPdfRenderer()).Build(new List<FormsSZV_6_4> { form }, ins, form.Year);
-                ReportOpener.SaveAndOpen($"SZV_6_4_{ins.INN ?? "unknown"}_{form.Year}_{form.Quarter}.pdf", pdf, openInViewer: true);
+                _dialogService.ShowDialog_PDFViewer(_mainWindow, null, ReportOpener.SaveOnly($"SZV_6_4_{ins.INN ?? "unknown"}_{form.Year}_{form.Quarter}.pdf", pdf));
             }
             catch (Exception ex)
             {

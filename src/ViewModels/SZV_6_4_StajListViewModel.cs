@@ -12,15 +12,17 @@ using System.Reactive;
 namespace PU.ViewModels
 {
     /// <summary>
-    /// Service periods of one SZV-6-4 form (StajOsn) with the special conditions of the selected
-    /// period (StajLgot). They are edited in StajOsn and StajLgot, which take the form and the
-    /// record from SZV64_StajStat and save straight to the database.
+    /// Service periods of one form (StajOsn rows whose parentColumn, e.g. FormsSZV_6_4_ID,
+    /// FormsSZV_6_ID or FormsSPW2_ID, holds the form's ID) with the special conditions of the
+    /// selected period (StajLgot). They are edited in StajOsn and StajLgot, which take the parent
+    /// and the record from SZV64_StajStat and save straight to the database.
     /// </summary>
     public class SZV_6_4_StajListViewModel : ViewModelBase, INotifyPropertyChanged
     {
         private IDialogService _dialogService;
         private Window _mainWindow;
-        private readonly FormsSZV_6_4 form;
+        private readonly string parentColumn;
+        private readonly long? parentID;
 
         public ObservableCollection<StajOsn> OsnList { get; } = new ObservableCollection<StajOsn>();
         public ObservableCollection<StajLgot> LgotList { get; } = new ObservableCollection<StajLgot>();
@@ -37,11 +39,12 @@ namespace PU.ViewModels
         public ReactiveCommand<Unit, Unit> LgotEdit { get; }
         public ReactiveCommand<Unit, Unit> LgotDel { get; }
 
-        public SZV_6_4_StajListViewModel(Window mainWindow, FormsSZV_6_4 szv)
+        public SZV_6_4_StajListViewModel(Window mainWindow, string column, long? id)
         {
             _mainWindow = mainWindow;
             _dialogService = new DialogService();
-            form = szv;
+            parentColumn = column;
+            parentID = id;
             OsnAdd = ReactiveCommand.Create(() => OpenOsn("add", null));
             OsnEdit = ReactiveCommand.Create(OsnEdit_Click);
             OsnDel = ReactiveCommand.Create(() =>
@@ -70,9 +73,9 @@ namespace PU.ViewModels
         {
             long sel = OsnSelected?.ID ?? 0;
             OsnList.Clear();
-            if (form == null) return;
+            if (parentID == null) return;
             using (var db = new pu6Entities())
-                foreach (var o in db.StajOsn.AsNoTracking().Where(x => x.FormsSZV_6_4_ID == form.ID).OrderBy(x => x.Number).ToList())
+                foreach (var o in db.StajOsn.AsNoTracking().Where(x => EF.Property<long?>(x, parentColumn) == parentID).OrderBy(x => x.Number).ToList())
                     OsnList.Add(o);
             OsnSelected = OsnList.FirstOrDefault(x => x.ID == sel) ?? OsnList.FirstOrDefault();
         }
@@ -88,7 +91,8 @@ namespace PU.ViewModels
 
         private void OpenOsn(string action, StajOsn osn)
         {
-            SZV64_StajStat.Form = form;
+            SZV64_StajStat.ParentColumn = parentColumn;
+            SZV64_StajStat.ParentID = parentID;
             SZV64_StajStat.CurrentOsn = osn;
             ODV_Stat.TypeWindow = "SZV64";
             ODV_Stat.Number_Osn = (int)(OsnList.Select(x => x.Number ?? 0).DefaultIfEmpty(0).Max() + 1);
@@ -99,7 +103,8 @@ namespace PU.ViewModels
         private void OpenLgot(string action, StajLgot lgot)
         {
             if (OsnSelected == null) return;
-            SZV64_StajStat.Form = form;
+            SZV64_StajStat.ParentColumn = parentColumn;
+            SZV64_StajStat.ParentID = parentID;
             SZV64_StajStat.CurrentOsn = OsnSelected;
             SZV64_StajStat.CurrentLgot = lgot;
             ODV_Stat.TypeWindow = "SZV64";

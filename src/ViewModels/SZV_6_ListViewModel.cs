@@ -14,7 +14,7 @@ namespace PU.ViewModels
 {
     /// <summary>
     /// SZV-6-1 / SZV-6-2 list: the staff of the current insurer (Table1) and the SZV-6 forms of the
-    /// selected employee (Table2). Forms are edited in SZV_6_Edit, their service periods in StajList;
+    /// selected employee (Table2). Forms are edited in SZV_6_Edit, their service periods in SZV_6_4_StajList;
     /// the packs are written by the RSW-1 / SZV-6 pack window.
     /// </summary>
     public class SZV_6_ListViewModel : StaffFormsListViewModel
@@ -119,7 +119,7 @@ namespace PU.ViewModels
                     .Include(x => x.StajOsn).First(x => x.ID == Table2_Selected.ID);
                 var ins = db.Insurer.AsNoTracking().First(x => x.ID == Options.InsID);
                 var pdf = new SZV_6_ReportBuilder(new DevExpressPdfRenderer()).Build(form, ins);
-                ReportOpener.SaveAndOpen($"SZV_6_{ins.INN ?? "unknown"}_{form.Year}_{form.Quarter}.pdf", pdf, openInViewer: true);
+                _dialogService.ShowDialog_PDFViewer(_mainWindow, null, ReportOpener.SaveOnly($"SZV_6_{ins.INN ?? "unknown"}_{form.Year}_{form.Quarter}.pdf", pdf));
             }
             catch (Exception ex)
             {

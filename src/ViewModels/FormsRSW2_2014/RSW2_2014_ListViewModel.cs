@@ -162,7 +162,7 @@ namespace PU.ViewModels.FormsRSW2_2014
                 var data = db.FormsRSW2014_2_1.AsNoTracking().Include(x => x.FormsRSW2014_2_2).Include(x => x.FormsRSW2014_2_3).First(x => x.ID == Table1_Selected.ID);
                 var ins = db.Insurer.AsNoTracking().First(x => x.ID == data.InsurerID);
                 var pdf = new RSW2_2014_ReportBuilder(new DevExpressPdfRenderer()).Build(data, ins);
-                ReportOpener.SaveAndOpen($"RSW2_{ins.INN ?? "unknown"}_{data.Year}.pdf", pdf, openInViewer: true);
+                _dialogService.ShowDialog_PDFViewer(_mainWindow, null, ReportOpener.SaveOnly($"RSW2_{ins.INN ?? "unknown"}_{data.Year}.pdf", pdf));
             }
             catch (Exception ex)
             {

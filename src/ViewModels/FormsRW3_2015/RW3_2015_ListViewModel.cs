@@ -166,7 +166,7 @@ namespace PU.ViewModels.FormsRW3_2015
                 var data = db.FormsRW3_2015.AsNoTracking().Include(x => x.FormsRW3_2015_Razd_3).First(x => x.ID == Table1_Selected.ID);
                 var ins = db.Insurer.AsNoTracking().First(x => x.ID == data.InsurerID);
                 var pdf = new RW3_2015_ReportBuilder(new DevExpressPdfRenderer()).Build(data, ins, null);
-                ReportOpener.SaveAndOpen($"RW3_2015_{ins.INN ?? "unknown"}_{data.Year}_{data.Quarter}.pdf", pdf, openInViewer: true);
+                _dialogService.ShowDialog_PDFViewer(_mainWindow, null, ReportOpener.SaveOnly($"RW3_2015_{ins.INN ?? "unknown"}_{data.Year}_{data.Quarter}.pdf", pdf));
             }
             catch (Exception ex)
             {

@@ -73,13 +73,13 @@ namespace PU.ViewModels.Staj
                 case "РСВ":
                     return RSW2014_Stat.IndSved?.StajOsn?.ToList() ?? new List<StajOsn>();
                 case "SZV64":
-                    if (SZV64_StajStat.Form == null)
+                    if (SZV64_StajStat.ParentID == null)
                     {
                         return new List<StajOsn>();
                     }
                     using (var db = new pu6Entities())
                     {
-                        return db.StajOsn.Where(x => x.FormsSZV_6_4_ID == SZV64_StajStat.Form.ID).ToList();
+                        return db.StajOsn.Where(x => EF.Property<long?>(x, SZV64_StajStat.ParentColumn) == SZV64_StajStat.ParentID).ToList();
                     }
                 default:
                     return new List<StajOsn>();
@@ -267,12 +267,12 @@ namespace PU.ViewModels.Staj
         {
             using (var db = new pu6Entities())
             {
-                // ID 0 marks a record not yet in the database. It is linked to the current SZV-6-4
-                // form, or to null if there is none.
+                // ID 0 marks a record not yet in the database. It is linked to the current parent
+                // form (SZV64_StajStat.ParentColumn), or to null if there is none.
                 if (StajOsn.ID == 0)
                 {
-                    StajOsn.FormsSZV_6_4_ID = SZV64_StajStat.Form?.ID;
                     db.StajOsn.Add(StajOsn);
+                    db.Entry(StajOsn).Property(SZV64_StajStat.ParentColumn).CurrentValue = SZV64_StajStat.ParentID;
                 }
                 else
                 {

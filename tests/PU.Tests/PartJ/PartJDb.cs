@@ -14,7 +14,7 @@ namespace PU.Tests.PartJ
 {
     /// <summary>
     /// A fresh working database (the program's own "new database") per test, with one insurer
-    /// chosen, one employee and a payer category; the main window's menu opens the part J lists.
+    /// chosen and one employee (payer category НР comes with it); the main window's menu opens the part J lists.
     /// </summary>
     internal static class PartJDb
     {
@@ -33,14 +33,9 @@ namespace PU.Tests.PartJ
             using var db = new pu6Entities();
             var ins = new Insurer { Name = "ООО Ромашка", NameShort = "ООО Ромашка", RegNum = "087001234567", INN = "7701234567", KPP = "770101001", TypePayer = 0 };
             db.Insurer.Add(ins);
-            var per = new PlatCategoryRaschPer { NAME = "2010-2013", DateBegin = new DateTime(2010, 1, 1) };
-            db.PlatCategoryRaschPer.Add(per);
-            db.SaveChanges();
-            var cat = new PlatCategory { Code = "НР", Name = "Общий тариф", DateBegin = new DateTime(2010, 1, 1), PlatCategoryRaschPerID = per.ID };
-            db.PlatCategory.Add(cat);
             db.SaveChanges();
             Options.InsID = ins.ID;
-            CatID = cat.ID;
+            CatID = db.PlatCategory.Single(x => x.Code == "НР").ID;
             Staff = new Staff { InsurerID = ins.ID, LastName = "Иванов", FirstName = "Иван", MiddleName = "Иванович", InsuranceNumber = "112233445", ControlNumber = byte.Parse(Utils.GetControlSumSSN("112-233-445")), Sex = 0, DateBirth = new DateTime(1965, 5, 4), Dismissed = 0 };
             db.Staff.Add(Staff);
             db.SaveChanges();
@@ -85,15 +80,35 @@ namespace PU.Tests.PartJ
         {
             var frm = Dialog<PU.Views.Dictionaries.PlatCategoryFrm>(owner);
             var vm = (PlatCategoryFrmViewModel)frm.DataContext;
+            vm.ComboxItem = 3;   // «Расчетный период с 2010 года»
             vm.SelectedItemGrid = vm.ItemsGrid.Single(x => x.ID == CatID);
             vm.SaveBtn_Click();
             Dispatcher.UIThread.RunJobs();
         }
 
-        /// <summary>Text of the newest PDF in the program's Temp folder whose name starts so.</summary>
-        public static string PdfText(string prefix)
+        /// <summary>Adds a service period with one special condition in the «Стаж» list the last command opened over the owner.</summary>
+        public static PU.Views.FormsSZV_6_4_2013.DopFunc.SZV_6_4_StajList AddPeriod(Window owner, int number, DateTime begin, DateTime end)
         {
-            string pdf = Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Temp"), prefix + "*.pdf", SearchOption.AllDirectories).OrderBy(File.GetLastWriteTime).Last();
+            var staj = Dialog<PU.Views.FormsSZV_6_4_2013.DopFunc.SZV_6_4_StajList>(owner);
+            Run(staj.vm.OsnAdd);
+            var ovm = (PU.ViewModels.Staj.StajOsnViewModel)Dialog<PU.Views.Staj.StajOsn>(staj).DataContext;
+            ovm.Number = number;
+            ovm.DateStart = begin;
+            ovm.DateEnd = end;
+            Run(ovm.SaveBtn);
+            staj.vm.OsnSelected = staj.vm.OsnList.Single(x => x.Number == number);
+            Run(staj.vm.LgotAdd);
+            var lvm = (PU.ViewModels.Staj.StajLgotViewModel)Dialog<PU.Views.Staj.StajLgot>(staj).DataContext;
+            lvm.placeTextBox = "Цех " + number;
+            Run(lvm.SaveBtn);
+            return staj;
+        }
+
+        /// <summary>Text of the PDF the program's viewer, opened by the last command over the owner, shows; its name starts so.</summary>
+        public static string PdfText(Window owner, string prefix)
+        {
+            string pdf = ((PDFViewerViewModel)Dialog<PU.Views.Viewers.PDFViewer>(owner).DataContext).PathFile;
+            Assert.StartsWith(prefix, Path.GetFileName(pdf));
             using var doc = UglyToad.PdfPig.PdfDocument.Open(pdf);
             return string.Join("\n", doc.GetPages().Select(p => p.Text));
         }

@@ -53,7 +53,7 @@ namespace PU.Tests.PartJ
             Assert.Equal("Петров", evm.Table2.Single().LastName);
 
             PartJDb.Run(vm.printBtn);
-            Assert.Contains("Петров", PartJDb.PdfText("RSW2_7701234567_2014"));
+            Assert.Contains("Петров", PartJDb.PdfText(list, "RSW2_7701234567_2014"));
 
             PartJDb.Run(vm.CreateXML);
             var pack = PartJDb.Dialog<CreateXmlPack_RSW2_2014>(list);

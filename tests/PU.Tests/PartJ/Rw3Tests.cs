@@ -53,7 +53,7 @@ namespace PU.Tests.PartJ
             Assert.Equal(77.5m, evm.Table3.Single().SumFee);
 
             PartJDb.Run(vm.PrintBtn);
-            string text = PartJDb.PdfText("RW3_2015_7701234567_2015_6");
+            string text = PartJDb.PdfText(list, "RW3_2015_7701234567_2015_6");
             Assert.Contains("7701234567", text);
 
             PartJDb.Run(vm.ExportBtn);

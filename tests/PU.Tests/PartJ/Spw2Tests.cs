@@ -46,6 +46,8 @@ namespace PU.Tests.PartJ
             evm = (SPW2_EditViewModel)PartJDb.Dialog<SPW2_Edit>(list).DataContext;
             Assert.True(evm.ExistsInsurOPS);
             Assert.Equal(new DateTime(2014, 5, 1), evm.DateComposite);
+            PartJDb.Run(list.vm.StajBtn);
+            PartJDb.AddPeriod(list, 1, new DateTime(2014, 7, 1), new DateTime(2014, 9, 30));
 
             PartJDb.Run(list.vm.CreateXML);
             var pack = PartJDb.Dialog<CreateXmlPack_SPW2_2014>(list);
@@ -57,6 +59,8 @@ namespace PU.Tests.PartJ
             var sv = doc.Descendants("СВЕДЕНИЯ_О_СТРАХОВОМ_СТАЖЕ_ЗЛ_ДЛЯ_УСТАНОВЛЕНИЯ_ПЕНСИИ").Single();
             Assert.Equal("ИВАНОВ", sv.Element("ФИО").Element("Фамилия").Value);
             Assert.Equal("ДА", sv.Element("НачисленыСтраховыеВзносыОПС").Value);
+            Assert.Equal("30.09.2014", sv.Element("СтажевыйПериод").Element("ДатаКонцаПериода").Value);
+            Assert.Equal("1", sv.Element("СтажевыйПериод").Element("КоличествоЛьготныхСоставляющих").Value);
         }
 
         [AvaloniaFact]

@@ -69,7 +69,7 @@ namespace PU.Tests.PartJ
                 Assert.Single(db.StajLgot.Where(x => x.StajOsnID == db.StajOsn.Single(o => o.FormsSZV_6_4_ID == evm.SZV_6_4.ID).ID));
 
             PartJDb.Run(vm.PrintBtn);
-            string text = PartJDb.PdfText("SZV_6_4_7701234567_2013_3");
+            string text = PartJDb.PdfText(list, "SZV_6_4_7701234567_2013_3");
             Assert.Contains("1600", text.Replace(" ", ""));
             Assert.Contains("Иванов", text);
             Assert.Contains("30.09.2013", text.Replace("/", "."));

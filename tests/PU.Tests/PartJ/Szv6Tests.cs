@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using Avalonia.Headless.XUnit;
 using PU.Models;
@@ -38,7 +39,7 @@ namespace PU.Tests.PartJ
             Assert.Equal(1600m, evm.SumFeePFR_Strah);
 
             PartJDb.Run(vm.PrintBtn);
-            string text = PartJDb.PdfText("SZV_6_7701234567_2012");
+            string text = PartJDb.PdfText(list, "SZV_6_7701234567_2012");
             Assert.Contains("ИВАНОВ", text.ToUpper());
             Assert.Contains("1600", text.Replace(" ", ""));
         }
@@ -62,6 +63,13 @@ namespace PU.Tests.PartJ
             PartJDb.Run(evm.Save);
             Assert.False(edit.IsVisible);
 
+            // two service periods through the form's «Стаж» make it an SZV-6-1 form
+            list.vm.Table2_Selected = list.vm.Table2.Single();
+            PartJDb.Run(list.vm.StajBtn);
+            PartJDb.AddPeriod(list, 1, new DateTime(2012, 10, 1), new DateTime(2012, 11, 30));
+            PartJDb.Run(list.vm.StajBtn);
+            Assert.Single(PartJDb.AddPeriod(list, 2, new DateTime(2012, 12, 1), new DateTime(2012, 12, 31)).vm.LgotList);
+
             PartJDb.Run(list.vm.CreateXML);
             var pack = PartJDb.Dialog<PU.Views.FormsRSW1_2014.CreateXmlPack_RSW2014>(list);
             var pvm = (PU.ViewModels.FormsRSW1_2014.CreateXmlPack_RSW2014ViewModel)pack.DataContext;
@@ -82,6 +90,9 @@ namespace PU.Tests.PartJ
             Assert.Contains("ИВАНОВ", xml);
             Assert.Contains("<Год>2012</Год>", xml);
             Assert.Contains("700.00", xml);
+            Assert.Contains("<ВидФормы>СЗВ-6-1</ВидФормы>", xml);
+            Assert.Equal(2, doc.Descendants().Count(x => x.Name.LocalName == "СтажевыйПериод"));
+            Assert.Equal(2, doc.Descendants().Count(x => x.Name.LocalName == "КоличествоЛьготныхСоставляющих" && x.Value == "1"));
         }
     }
 }

@@ -15,10 +15,10 @@ namespace PU.Views.FormsSZV_6_4_2013.DopFunc
             InitializeComponent();
         }
 
-        public SZV_6_4_StajList(PU.Models.FormsSZV_6_4 szv)
+        public SZV_6_4_StajList(string parentColumn, long? parentID)
         {
             InitializeComponent();
-            vm = new SZV_6_4_StajListViewModel(this, szv);
+            vm = new SZV_6_4_StajListViewModel(this, parentColumn, parentID);
             DataContext = vm;
         }
         public void OsnDoubleTapped(object sender, RoutedEventArgs e)
