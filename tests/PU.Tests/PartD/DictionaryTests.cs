@@ -179,11 +179,11 @@ namespace PU.Tests.PartD
         {
             PartDDb.Create();
             var w = Open<TariffCodeFrm>();
-            Edit<TariffCodeEdit>(w, "addBtn", e => { e.code = "01"; e.textRaschet = "Основной тариф"; e.dateBegin = new DateTime(2024, 1, 1); });
-            Assert.Contains("01", Rows(w.vm.DataGridItem, "Code"));
-            w.vm.SelectedDataGridItem = w.vm.DataGridItem.Single(x => x.Code == "01");
-            Edit<TariffCodeEdit>(w, "editBtn", e => e.code = "02");
+            Edit<TariffCodeEdit>(w, "addBtn", e => { e.code = "02"; e.textRaschet = "Основной тариф"; e.dateBegin = new DateTime(2024, 1, 1); });
             Assert.Contains("02", Rows(w.vm.DataGridItem, "Code"));
+            w.vm.SelectedDataGridItem = w.vm.DataGridItem.Single(x => x.Code == "02");
+            Edit<TariffCodeEdit>(w, "editBtn", e => e.code = "03");
+            Assert.Contains("03", Rows(w.vm.DataGridItem, "Code"));
         }
 
         [AvaloniaFact]

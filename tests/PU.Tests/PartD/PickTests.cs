@@ -40,7 +40,6 @@ namespace PU.Tests.PartD
             using (var db = new pu6Entities())
             {
                 db.KodVred_2.Add(new KodVred_2 { SpisokCode = 1, Code = "1010100а", RazdelCode = "I", Name = "Горные работы" });
-                db.DictionaryOKWED.Add(new DictionaryOKWED { Code = "62.01", CodeFull = "62.01", Name = "Разработка программ" });
                 db.OKZ.Add(new OKZ { Code = "2", CheckNumber = 0, Name = "Специалисты" });
                 db.OKZ.Add(new OKZ { Code = "25", CheckNumber = 3, Name = "Специалисты по ИКТ" });
                 db.SaveChanges();
@@ -56,10 +55,10 @@ namespace PU.Tests.PartD
             FormsOptions.DictionarieAction = "DictionaryOKWED";
             var d = new Diction3("");
             d.Show();
-            d.vm.SelectedNodes = d.vm.Dic3.Single();
+            d.vm.SelectedNodes = d.vm.Dic3.Single(x => x.Code == "62");
             PartDDb.Run(d.vm.SlcBtn);
             Assert.True(FormsOptions.isSaveBtn);
-            Assert.Equal(new pu6Entities().DictionaryOKWED.Single().ID, Transport.ID);
+            Assert.Equal(new pu6Entities().DictionaryOKWED.Single(x => x.Code == "62").ID, Transport.ID);
 
             var o = new OKZFrm();
             o.Show();

@@ -36,8 +36,6 @@ namespace PU.Tests.PartH
             var st = new Staff { InsurerID = ins.ID, LastName = "Иванов", FirstName = "Иван", MiddleName = "Иванович", InsuranceNumber = "112233445", ControlNumber = 95 };
             db.Staff.Add(st);
             db.SaveChanges();
-            db.PlatCategory.Add(new PlatCategory { Code = "НР", Name = "Общий тариф" });
-            db.SaveChanges();
             Options.InsID = ins.ID;
             StaffID = st.ID;
             return dir;
