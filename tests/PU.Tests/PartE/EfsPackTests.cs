@@ -75,7 +75,7 @@ namespace PU.Tests.PartE
             PartEDb.Create();
             var list = NewPack();
             AddTdRecord(list);
-            list.vm.StaffGrid_Col.Single().IsSelected = true;
+            PartEDb.Tick(list, "Table2");
             PartEDb.Run(list.vm.CreateXML);
             var xml = (EFS_CreateXmlViewModel)PartEDb.Dialog<EFS_CreateXml>(list).DataContext;
             xml.pathBrowser = PartEDb.Dir;

@@ -45,7 +45,7 @@ namespace PU.Tests.PartE
             Assert.Equal(2m, again.VedList.Single().IsFromStart);
             PartEDb.Dialog<EFS_OSS_Edit>(list).Close();
 
-            list.vm.OssGrid.Single().IsSelected = true;
+            PartEDb.Tick(list, "Table7");
             PartEDb.Run(list.vm.CreateXML);
             var xml = (EFS_CreateXmlViewModel)PartEDb.Dialog<PU.Views.FormsEFS.EFS_CreateXml>(list).DataContext;
             xml.pathBrowser = PartEDb.Dir;
@@ -54,6 +54,27 @@ namespace PU.Tests.PartE
             var ossEl = doc.Descendants().Single(x => x.Name.LocalName == "ОСС");
             Assert.Equal("62.01", ossEl.Descendants().Single(x => x.Name.LocalName == "КодОКВЭД").Value);
         }
+        [AvaloniaFact]
+        public void OssActivityTakesOkvedCodeOfTheNewDatabase()
+        {
+            PartEDb.Create();
+            var list = EfsPackTests.NewPack();
+            list.vm.SelectedTab = 5;
+            PartEDb.Run(list.vm.EFS_OSS_AddFrm);
+            var ossWnd = PartEDb.Dialog<EFS_OSS_Edit>(list);
+            PartEDb.Run(ossWnd.vm.addOved);
+            var vedWnd = PartEDb.Dialog<OVED_Edit>(ossWnd);
+            var ved = (OVED_EditViewModel)vedWnd.DataContext;
+            PartEDb.Run(ved.okwedBtn);
+            var pick = PartEDb.Dialog<PU.Views.Dictionaries.Diction3>(vedWnd);
+            pick.vm.SelectedNodes = pick.vm.Dic3.Single(x => x.Code == "62");
+            PartEDb.Run(pick.vm.SlcBtn);
+            Assert.StartsWith("Разработка компьютерного программного обеспечения", ved.okwedTextBox);
+            ved.depTextBox = "Основное";
+            PartEDb.Run(ved.saveBtn);
+            Assert.Equal("62", ossWnd.vm.VedList.Single().OKWED);
+        }
+
         [AvaloniaFact]
         public void DsvPaymentWithEmployeeIsSavedAndListed()
         {
@@ -81,8 +102,13 @@ namespace PU.Tests.PartE
             var row = list.vm.DswGrid.Single();
             Assert.Equal("77", row.Number);
             Assert.Equal(1500m, new pu6Entities().FormsDSW_2023_Staff.Single().SUMFEEPFR_EMPLOYERS);
+            list.vm.SelectedDswGrid = row;
+            PartEDb.Run(list.vm.EFS_DSW_EditFrmEdit);          // «Изменить» lays the saved employees out
+            var again = PartEDb.Dialog<PU.Views.FormsEFS.Dsw.EFS_DSW_Edit>(list);
+            Assert.Equal(1, PartEDb.RowsShown(again, "Table1"));
+            again.Close();
 
-            row.IsSelected = true;
+            PartEDb.Tick(list, "Table6");
             PartEDb.Run(list.vm.CreateXML);
             var xml = (EFS_CreateXmlViewModel)PartEDb.Dialog<PU.Views.FormsEFS.EFS_CreateXml>(list).DataContext;
             xml.pathBrowser = PartEDb.Dir;
@@ -127,6 +153,10 @@ namespace PU.Tests.PartE
             Assert.Equal(2m, new pu6Entities().FormsDNP_2023.Single().StaffCountShtat);   // totals follow the bases
             var saved = new pu6Entities().FormsDNP_2023_OUT.Single();
             Assert.Equal("27-2", saved.OsobUslTrudaCode);
+
+            list.vm.DnpGrid_Selected = list.vm.DnpGrid.Single();
+            PartEDb.Run(list.vm.EFS_DNP_Edit_Edit_Frm);        // «Изменить» lays the saved professions out
+            Assert.Equal(1, PartEDb.RowsShown(PartEDb.Dialog<PU.Views.FormsEFS.Dnp.EFS_DNP_Edit>(list), "Table1"));
         }
         [AvaloniaFact]
         public void InsurancePeriodWithPreferentialDataIsSavedAndListed()

@@ -2,8 +2,13 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Input;
+using Avalonia;
 using Avalonia.Controls;
+using Avalonia.Headless;
+using Avalonia.Input;
+using Avalonia.Themes.Fluent;
 using Avalonia.Threading;
+using Avalonia.VisualTree;
 using PU.Classes;
 using PU.Models;
 using Xunit;
@@ -17,6 +22,13 @@ namespace PU.Tests.PartE
 
         public static void Create()
         {
+            // The windows get the program's own application styles (App.axaml: the Fluent and grid themes, read-only grids).
+            if (!Application.Current.Styles.OfType<FluentTheme>().Any())
+            {
+                var app = new App();
+                app.Initialize();
+                foreach (var style in app.Styles.ToList()) { app.Styles.Remove(style); Application.Current.Styles.Add(style); }
+            }
             Dir = Path.Combine(Path.GetTempPath(), "pu-parte-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Dir);
             Environment.SetEnvironmentVariable("PU_DATA_DIR", Dir);
@@ -59,6 +71,24 @@ namespace PU.Tests.PartE
         {
             using var doc = UglyToad.PdfPig.PdfDocument.Open(path);
             return string.Join("\n", doc.GetPages().Select(p => p.Text));
+        }
+
+        /// <summary>Lays the window out and returns how many rows the named grid shows.</summary>
+        public static int RowsShown(Window w, string grid)
+        {
+            w.UpdateLayout();
+            return w.FindControl<DataGrid>(grid).GetVisualDescendants().OfType<DataGridRow>().Count();
+        }
+
+        /// <summary>Clicks the tick box of the first row of the named grid, as the user does.</summary>
+        public static void Tick(Window owner, string grid)
+        {
+            RowsShown(owner, grid);
+            var cell = owner.FindControl<DataGrid>(grid).GetVisualDescendants().OfType<DataGridCell>().First(x => x.Content is CheckBox);
+            var p = cell.TranslatePoint(new Point(cell.Bounds.Width / 2, cell.Bounds.Height / 2), owner).Value;
+            owner.MouseDown(p, MouseButton.Left);
+            owner.MouseUp(p, MouseButton.Left);
+            Dispatcher.UIThread.RunJobs();
         }
 
         /// <summary>The dialog the last command opened over the owner.</summary>

@@ -5,6 +5,7 @@ using Avalonia.Controls;
 using Avalonia.Controls.Presenters;
 using Avalonia.Controls.Primitives;
 using Avalonia.Controls.Shapes;
+using Avalonia.Controls.Templates;
 using Avalonia.Data;
 using Avalonia.Interactivity;
 using Avalonia.Layout;
@@ -664,8 +665,8 @@ public partial class EFS_DNP_Edit : Window
         table.Bind(DataGrid.SelectedItemProperty, new Binding("SelectedFile") { Mode = BindingMode.TwoWay });
         listDock.Children.Add(table);
 
-        // This narrow column has no cell template, so its cells are empty.
-        table.Columns.Add(new DataGridTemplateColumn { Width = new DataGridLength(30) });
+        // This narrow column has an empty cell template, so its cells are empty.
+        table.Columns.Add(new DataGridTemplateColumn { Width = new DataGridLength(30), CellTemplate = new FuncDataTemplate<object>((_, _) => null) });
         table.Columns.Add(new DataGridTextColumn
         {
             Width = new DataGridLength(40),

@@ -5,6 +5,7 @@ using Avalonia.Controls;
 using Avalonia.Controls.Presenters;
 using Avalonia.Controls.Primitives;
 using Avalonia.Controls.Shapes;
+using Avalonia.Controls.Templates;
 using Avalonia.Data;
 using Avalonia.Interactivity;
 using Avalonia.Layout;
@@ -859,7 +860,7 @@ public partial class EFS_DSW_Edit : Window
         table.Bind(DataGrid.SelectedIndexProperty, new Binding("Index"));
         table.Bind(DataGrid.SelectedItemProperty, new Binding("SelectedFile"));
 
-        table.Columns.Add(new DataGridTemplateColumn { Width = new DataGridLength(30) });
+        table.Columns.Add(new DataGridTemplateColumn { Width = new DataGridLength(30), CellTemplate = new FuncDataTemplate<object>((_, _) => null) });
         table.Columns.Add(new DataGridTextColumn
         {
             Width = new DataGridLength(40),
