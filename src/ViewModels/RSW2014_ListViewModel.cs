@@ -276,7 +276,7 @@ namespace PU.ViewModels
                 using var db = new pu6Entities();
                 var data = db.FormsRSW2014_1_1.AsNoTracking().First(x => x.ID == Table1_Selected.ID);
                 var ins = db.Insurer.AsNoTracking().First(x => x.ID == data.InsurerID);
-                new PrintFormService().PrintRSW2014(data, ins, YearType(data.Year, data.Quarter));
+                _dialogService.ShowDialog_PDFViewer(_mainWindow, null, new PrintFormService().SaveRSW2014(data, ins, YearType(data.Year, data.Quarter)));
             }
             catch (Exception ex)
             {

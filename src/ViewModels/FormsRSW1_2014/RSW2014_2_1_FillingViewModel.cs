@@ -82,10 +82,10 @@ namespace PU.ViewModels.FormsRSW1_2014
                     var staff = new HashSet<long>(); var staffOver = new HashSet<long>();
                     foreach (var x in g)
                     {
-                        decimal p = Col(x, k, 0), b = Col(x, k, 2), o = Col(x, k, 3);
+                        decimal p = Col(x, k, 0), b = Col(x, k, 1), o = Col(x, k, 3);
                         pay += p; bas += b; over += o;
                         rates.TryGetValue(x.PlatCategoryID, out var tp);
-                        ops += b * ((tp?.StrahPercant1966 ?? 0) + (tp?.StrahPercent1967 ?? 0) + (tp?.NakopPercant ?? 0)) / 100m;
+                        ops += b * (tp?.StrahPercant1966 ?? 0) / 100m; // the whole OPS rate (1967 и моложе: its two parts add up to it)
                         oms += (b + o) * (tp?.FFOMS_Percent ?? 0) / 100m;
                         if (p != 0) staff.Add(x.FormsRSW2014_1_Razd_6_1.StaffID);
                         if (o != 0) staffOver.Add(x.FormsRSW2014_1_Razd_6_1.StaffID);

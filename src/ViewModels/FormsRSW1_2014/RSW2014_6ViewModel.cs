@@ -81,6 +81,7 @@ namespace PU.ViewModels.FormsRSW1_2014
         public ReactiveCommand<Unit, Unit> Add6_7Btn { get; }
         public ReactiveCommand<Unit, Unit> Edit6_7Btn { get; }
         public ReactiveCommand<Unit, Unit> Del6_7Btn { get; }
+        public ReactiveCommand<Unit, Unit> StajBtn { get; }
         public ReactiveCommand<Unit, Unit> SaveBtn { get; }
         public ReactiveCommand<Unit, Unit> CancelBtn { get; }
 
@@ -98,6 +99,7 @@ namespace PU.ViewModels.FormsRSW1_2014
             Add6_7Btn = ReactiveCommand.Create(() => Edit6_7(null));
             Edit6_7Btn = ReactiveCommand.Create(() => Edit6_7(Table6_7Index >= 0 && Table6_7Index < List6_7.Count ? List6_7[Table6_7Index] : null, true));
             Del6_7Btn = ReactiveCommand.Create(() => { if (Table6_7Index >= 0 && Table6_7Index < List6_7.Count) { List6_7.RemoveAt(Table6_7Index); Tables_upd(); } });
+            StajBtn = ReactiveCommand.Create(Staj_Click);
             SaveBtn = ReactiveCommand.Create(SaveBtn_Click);
             CancelBtn = ReactiveCommand.Create(() => { RSW2014_Stat.Saved = false; CloseAction?.Invoke(); });
             try
@@ -163,7 +165,7 @@ namespace PU.ViewModels.FormsRSW1_2014
             Table6_4.Clear(); Table6_6.Clear(); Table6_7.Clear();
             int i = 0;
             foreach (var r in List6_4)
-                Table6_4.Add(new Row64 { Num = ++i, PlatCategory = cats.TryGetValue(r.PlatCategoryID, out var c) ? c : "", Sum = N(r.s_0_0), SumGPD = N(r.s_0_1), Base = N(r.s_0_2), OverBase = N(r.s_0_3) });
+                Table6_4.Add(new Row64 { Num = ++i, PlatCategory = cats.TryGetValue(r.PlatCategoryID, out var c) ? c : "", Sum = N(r.s_0_0), SumGPD = N(r.s_0_2), Base = N(r.s_0_1), OverBase = N(r.s_0_3) });
             i = 0;
             foreach (var r in List6_6)
                 Table6_6.Add(new Row66 { Num = ++i, Period = r.AccountPeriodQuarter + " / " + r.AccountPeriodYear, SumFeePFR_D = N(r.SumFeePFR_D), SumFeePFR_StrahD = N(r.SumFeePFR_StrahD), SumFeePFR_NakopD = N(r.SumFeePFR_NakopD) });
@@ -189,6 +191,8 @@ namespace PU.ViewModels.FormsRSW1_2014
             // Categories already in the list, except the edited row's own, may not be chosen again.
             RSW2014_Stat.PlatCatList = List6_4.Where(x => !ReferenceEquals(x, row)).Select(x => x.PlatCategoryID).ToList();
             RSW2014_Stat.Razd_6_4 = row ?? new FormsRSW2014_1_Razd_6_4();
+            // The 6.4 editor splits the payments against the limit base of the record's year.
+            using (var db = new pu6Entities()) Options.mrot = db.MROT.AsNoTracking().FirstOrDefault(x => x.Year == year);
             _dialogService.ShowDialog_RSW2014_6_4_Edit(_mainWindow, () =>
             {
                 if (RSW2014_Stat.Saved && row == null && RSW2014_Stat.Razd_6_4 != null) List6_4.Add(RSW2014_Stat.Razd_6_4);
@@ -220,6 +224,17 @@ namespace PU.ViewModels.FormsRSW1_2014
                 if (RSW2014_Stat.Saved && row == null && RSW2014_Stat.Razd_6_7 != null) List6_7.Add(RSW2014_Stat.Razd_6_7);
                 Tables_upd();
             });
+        }
+
+        /// <summary>
+        /// 6.8 service periods of the record, kept in StajOsn under its ID: a new record is saved
+        /// first.
+        /// </summary>
+        private void Staj_Click()
+        {
+            var error = indSvedID == 0 ? Save() : null;
+            if (error != null) { _dialogService.ShowDialog_MessageBox(_mainWindow, "Внимание!", error, "Ok"); return; }
+            _dialogService.ShowDialog_StajList(_mainWindow, indSvedID);
         }
 
         /// <summary>Copies the scalar columns of a sub-section row into a new row for the given record.</summary>

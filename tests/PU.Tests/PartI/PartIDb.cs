@@ -14,8 +14,8 @@ namespace PU.Tests.PartI
 {
     /// <summary>
     /// A fresh working database (the program's own "new database") per test, with one insurer
-    /// chosen, two employees and the dictionary rows RSW-1 needs (tariff code 01 for payer
-    /// category НР with its 2014 rates); the main window's menu opens the RSW-1 windows.
+    /// chosen and two employees (the dictionary rows RSW-1 needs, tariff code 01 for payer category
+    /// НР with its rates, come with the new database); the main window's menu opens the RSW-1 windows.
     /// </summary>
     internal static class PartIDb
     {
@@ -35,19 +35,9 @@ namespace PU.Tests.PartI
             using var db = new pu6Entities();
             var ins = new Insurer { Name = "ООО Ромашка", NameShort = "ООО Ромашка", RegNum = "087001234567", INN = "7701234567", KPP = "770101001", TypePayer = 0 };
             db.Insurer.Add(ins);
-            var per = new PlatCategoryRaschPer { NAME = "2014-2016", DateBegin = new DateTime(2014, 1, 1) };
-            db.PlatCategoryRaschPer.Add(per);
-            db.SaveChanges();
-            var cat = new PlatCategory { Code = "НР", Name = "Общий тариф", DateBegin = new DateTime(2014, 1, 1), PlatCategoryRaschPerID = per.ID };
-            db.PlatCategory.Add(cat);
-            var tc = new TariffCode { Code = "01", DateBegin = new DateTime(2014, 1, 1) };
-            db.TariffCode.Add(tc);
-            db.SaveChanges();
-            db.TariffCodePlatCat.Add(new TariffCodePlatCat { PlatCategoryID = cat.ID, TariffCodeID = tc.ID });
-            db.TariffPlat.Add(new TariffPlat { PlatCategoryID = cat.ID, Year = 2014, StrahPercant1966 = 16, NakopPercant = 6, FFOMS_Percent = 5.1m });
             db.SaveChanges();
             Options.InsID = ins.ID;
-            CatID = cat.ID;
+            CatID = db.PlatCategory.Single(x => x.Code == "НР").ID;
             AddStaff("Иванов", "Иван", "112-233-445");
             AddStaff("Сидорова", "Анна", "112-233-446");
             return ins.ID;
@@ -62,7 +52,7 @@ namespace PU.Tests.PartI
             return st;
         }
 
-        /// <summary>Section 6 record of an employee for a 2014 period with one 6.4 row (payments of the three months).</summary>
+        /// <summary>Section 6 record of an employee for a 2014 period with one 6.4 row (payments of the three months, all in the base).</summary>
         public static FormsRSW2014_1_Razd_6_1 AddIndSved(string lastName, byte quarter, decimal m1, decimal m2, decimal m3, long typeInfo = 1)
         {
             using var db = new pu6Entities();
@@ -71,7 +61,7 @@ namespace PU.Tests.PartI
             db.FormsRSW2014_1_Razd_6_1.Add(r);
             db.SaveChanges();
             db.FormsRSW2014_1_Razd_6_4.Add(new FormsRSW2014_1_Razd_6_4 { FormsRSW2014_1_Razd_6_1_ID = r.ID, PlatCategoryID = CatID,
-                s_0_0 = m1 + m2 + m3, s_0_2 = m1 + m2 + m3, s_1_0 = m1, s_1_2 = m1, s_2_0 = m2, s_2_2 = m2, s_3_0 = m3, s_3_2 = m3 });
+                s_0_0 = m1 + m2 + m3, s_0_1 = m1 + m2 + m3, s_1_0 = m1, s_1_1 = m1, s_2_0 = m2, s_2_1 = m2, s_3_0 = m3, s_3_1 = m3 });
             db.SaveChanges();
             return r;
         }

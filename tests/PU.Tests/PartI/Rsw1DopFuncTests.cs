@@ -96,13 +96,11 @@ namespace PU.Tests.PartI
             var q3 = PartIDb.AddIndSved("Иванов", 3, 1m, 1m, 1m);
             var q6 = PartIDb.AddIndSved("Иванов", 6, 1m, 1m, 1m);
             PartIDb.AddIndSved("Сидорова", 6, 1m, 1m, 1m);
-            using (var db = new pu6Entities())
-            {
-                var s = new StajOsn { FormsRSW2014_1_Razd_6_1_ID = q3.ID, Number = 1, DateBegin = new DateTime(2014, 1, 1), DateEnd = new DateTime(2014, 3, 31) };
-                s.StajLgot.Add(new StajLgot { Number = 1 });
-                db.StajOsn.Add(s);
-                db.SaveChanges();
-            }
+            RSW2014_Stat.Action = "edit"; RSW2014_Stat.IndSvedID = q3.ID;     // the first quarter's record: its 6.8 periods
+            var w6 = new PU.Views.FormsRSW1_2014.Razd_6.RSW2014_6();
+            w6.Show();
+            PartIDb.Run(((PU.ViewModels.FormsRSW1_2014.RSW2014_6ViewModel)w6.DataContext).StajBtn);
+            PU.Tests.PartJ.PartJDb.AddPeriod(w6, 1, new DateTime(2014, 1, 1), new DateTime(2014, 3, 31)).Close();
 
             var check = PartIDb.Menu<ProverkaNalStaj>("RSW2014_ProverkaNalStaj", out _);
             Period(check, "Year", "Quarter", 1);
@@ -144,7 +142,8 @@ namespace PU.Tests.PartI
             PartIDb.AddIndSved("Сидорова", 6, 10m, 20m, 30m);
             var w = PartIDb.Menu<ProsmotrVyplat>("RSW2014_ProsmotrVyplat", out _);
             AllStaff(w, "copyRangeDDL");
-            Period(w, "Year2", "Quarter2", 1);
+            Period(w, "Year", "Quarter", 1);
+            Period(w, "Year2", "Quarter2", 0);                  // the second group names no period of this list
             Start(w);
             var rows = PartIDb.Dialog<NachVznosy>(w).GetLogicalDescendants().OfType<DataGrid>().First().ItemsSource.Cast<RSW2014_DopFunc.SumRow>().ToList();
             Assert.Equal(60m, rows.Single().Base);

@@ -1,6 +1,8 @@
 using System.IO;
 using System.Linq;
+using Avalonia.Controls;
 using Avalonia.Headless.XUnit;
+using Avalonia.LogicalTree;
 using PU.Classes;
 using PU.Models;
 using PU.ViewModels;
@@ -96,11 +98,30 @@ namespace PU.Tests.PartI
             var list = AddForm(out var vm);
             vm.Table1_Selected = vm.Table1.Single();
             PartIDb.Run(vm.PrintBtn);
-            string pdf = Directory.GetFiles(Path.Combine(System.AppContext.BaseDirectory, "Temp"), "RSW2014_7701234567_2014_3*.pdf", SearchOption.AllDirectories).OrderBy(File.GetLastWriteTime).Last();
+            string pdf = PartIDb.Dialog<PU.Views.Viewers.PDFViewer>(list).path;      // shown in the program's viewer
+            Assert.StartsWith("RSW2014_7701234567_2014_3", Path.GetFileName(pdf));
             using var doc = UglyToad.PdfPig.PdfDocument.Open(pdf);
             string text = string.Join("\n", doc.GetPages().Select(p => p.Text));
             Assert.Contains("7701234567", text);
             Assert.Contains("РСВ-1", text);
+        }
+
+        [AvaloniaFact]
+        public void Section1LinesAreTypedAndComputedOnesOnManualInput()
+        {
+            PartIDb.Create();
+            var list = PartIDb.Menu<RSW2014_List>("RSW2014_List", out _);
+            PartIDb.Run(list.vm.AddBtn);
+            var edit = PartIDb.Dialog<RSW2014_Edit>(list);
+            var tab = edit.GetLogicalDescendants().OfType<TabItem>().Single(x => x.Header as string == "Раздел 1");
+            var boxes = tab.GetLogicalDescendants().OfType<NumericUpDown>().ToList();
+            Assert.All(boxes.Where(x => Grid.GetRow(x) == 1 || (Grid.GetRow(x) >= 12 && Grid.GetRow(x) <= 15)), x => Assert.True(x.IsEnabled));   // 100, 140-143
+            boxes.First(x => Grid.GetRow(x) == 13).Value = 100m;
+            Assert.Equal(100m, ((RSW2014_EditViewModel)edit.DataContext).s_144_0);
+            var l110 = boxes.First(x => Grid.GetRow(x) == 2);
+            Assert.False(l110.IsEnabled);
+            tab.GetLogicalDescendants().OfType<CheckBox>().Single().IsChecked = true;   // manual input
+            Assert.True(l110.IsEnabled);
         }
 
         [AvaloniaFact]

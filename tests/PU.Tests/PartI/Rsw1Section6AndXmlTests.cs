@@ -1,7 +1,9 @@
 using System.IO;
 using System.Linq;
 using System.Text;
+using Avalonia.Controls;
 using Avalonia.Headless.XUnit;
+using Avalonia.LogicalTree;
 using PU.Classes;
 using PU.Models;
 using PU.ViewModels;
@@ -33,6 +35,7 @@ namespace PU.Tests.PartI
         public void IndividualDataWithSubsectionsAreSavedAndShownAgain()
         {
             PartIDb.Create();
+            using (var db0 = new pu6Entities()) { db0.MROT.Add(new MROT { Year = 2014, NalogBase = 624000m }); db0.SaveChanges(); }
             var ind = PartIDb.AddIndSved("Иванов", 3, 100m, 200m, 300m);
             var list = ListWithForm(out var vm);
             Assert.Equal("Иванов Иван Иванович", vm.Table2.Single().FIO);
@@ -68,9 +71,13 @@ namespace PU.Tests.PartI
             Assert.Equal("НР", vm6.Table6_4.Single().PlatCategory);
             vm6.Table6_4Index = 0;
             PartIDb.Run(vm6.Edit6_4Btn);
-            var vm64 = (RSW2014_6_4_EditViewModel)PartIDb.Dialog<RSW2014_6_4_Edit>(w6).DataContext;
+            var w64 = PartIDb.Dialog<RSW2014_6_4_Edit>(w6);
+            var vm64 = (RSW2014_6_4_EditViewModel)w64.DataContext;
+            Assert.Contains("624000", vm64.PredBaseText);       // the limit base of the record's year
+            Assert.Equal("База не свыше предельной", w64.GetLogicalDescendants().OfType<TextBlock>().Single(x => Grid.GetColumn(x) == 2 && x.Classes.Contains("colhead")).Text);
             vm64.s_1_0 = 1000m;
             PartIDb.Run(vm64.SaveBtn);
+            Assert.Equal((1500m, 0m), (decimal.Parse(vm6.Table6_4.Single().Base), decimal.Parse(vm6.Table6_4.Single().SumGPD)));
             PartIDb.Run(vm6.SaveBtn);
 
             using var db = new pu6Entities();
@@ -100,6 +107,7 @@ namespace PU.Tests.PartI
             var vm64 = (RSW2014_6_4_EditViewModel)w64.DataContext;
             PartIDb.Run(vm64.SelectCategoryBtn);
             var cat = PartIDb.Dialog<PU.Views.Dictionaries.PlatCategoryFrm>(w64);
+            cat.vm.ComboxItem = 3;   // «Расчетный период с 2010 года»
             cat.vm.SelectedItemGrid = cat.vm.ItemsGrid.First(x => x.Code == "НР");
             PartIDb.Run(cat.vm.SaveBtn);
             vm64.s_1_0 = 700m;
@@ -140,6 +148,12 @@ namespace PU.Tests.PartI
             PartIDb.AddIndSved("Иванов", 3, 100m, 200m, 300m);
             PartIDb.AddIndSved("Сидорова", 3, 10m, 20m, 30m);
             var list = ListWithForm(out var vm);
+            vm.Table2_Selected = vm.Table2.First(x => x.FIO.StartsWith("Иванов"));   // a 6.8 period from the record's window
+            PartIDb.Run(vm.Edit2Btn);
+            var w6 = PartIDb.Dialog<RSW2014_6>(list);
+            PartIDb.Run(((RSW2014_6ViewModel)w6.DataContext).StajBtn);
+            PU.Tests.PartJ.PartJDb.AddPeriod(w6, 1, new System.DateTime(2014, 2, 1), new System.DateTime(2014, 3, 31)).Close();
+            w6.Close();
             PartIDb.Run(vm.CreateXML);
             var pack = PartIDb.Dialog<CreateXmlPack_RSW2014>(list);
             var pvm = (CreateXmlPack_RSW2014ViewModel)pack.DataContext;
@@ -169,6 +183,7 @@ namespace PU.Tests.PartI
             Assert.Contains("ФайлПФР", xml);
             Assert.Contains("СИДОРОВА", xml.ToUpper());
             Assert.Contains("112-233-445", xml);
+            Assert.Contains("<ДатаНачалаПериода>" + new System.DateTime(2014, 2, 1).ToShortDateString() + "</ДатаНачалаПериода>", xml);
 
             // section 2.5 of the form lists the pack
             PartIDb.Run(vm.List2_5Btn);
@@ -207,7 +222,7 @@ namespace PU.Tests.PartI
             Assert.Equal(row.OPSLessBase, evm.Table2_1.Single().OPSLessBase);
             using var db = new pu6Entities();
             var r21 = db.FormsRSW2014_1_Razd_2_1.Single();
-            Assert.Equal(660m, r21.s_200_0);
+            Assert.Equal((660m, 660m, 33.66m), (r21.s_200_0, r21.s_204_0, r21.s_215_0));   // payments, base, OMS 5.1 %
             Assert.Equal(2, r21.s_207_0);
 
             // with no individual data for the period nothing is filled

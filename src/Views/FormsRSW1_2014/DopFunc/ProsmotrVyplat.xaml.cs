@@ -54,7 +54,7 @@ namespace PU.Views.FormsRSW1_2014.DopFunc
             buttons.First(x => x.Content as string == "X").Click += (s, e) => { platCatID = null; selectCat.Content = "По всем Категориям плательщика... Или нажмите для выбора"; };
             startBtn.Click += (s, e) =>
             {
-                var p = RSW2014_DopFunc.Period(Year2, Quarter2) ?? RSW2014_DopFunc.Period(Year, Quarter);
+                var p = RSW2014_DopFunc.Period(Year, Quarter);
                 if (p == null) { RSW2014_DopFunc.Message(this, "Не выбран календарный год или отчетный период"); return; }
                 var rows = RSW2014_DopFunc.ProsmotrVyplat(RSW2014_DopFunc.Staff(copyRangeDDL.SelectedIndex), RSW2014_DopFunc.TypeInfoID(copyRangeDDL2, true), p.Year, p.Kvartal, platCatID, includeAll.IsChecked == true);
                 RSW2014_DopFunc.ShowGrid(this, new GridResults.NachVznosy { Title = "Сведения о начисленных выплатах" }, rows);

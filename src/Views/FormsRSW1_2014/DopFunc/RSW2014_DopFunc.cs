@@ -121,7 +121,7 @@ namespace PU.Views.FormsRSW1_2014.DopFunc
         /// <summary>
         /// «Пересчет начисленных взносов в ПФР»: section 6.5 (SumFeePFR) of the records of the
         /// periods from (year, quarter) to (year2, quarter2) becomes the base of the three months
-        /// (6.4, column 2) times the payer category's OPS rates of the year. Returns the records
+        /// (6.4, column 1) times the payer category's OPS rates of the year. Returns the records
         /// with their new sums.
         /// </summary>
         public static List<SumRow> PereschetNachVznos(List<long> staff, long? typeInfoID, short year, byte quarter, short year2, byte quarter2)
@@ -139,9 +139,9 @@ namespace PU.Views.FormsRSW1_2014.DopFunc
                 foreach (var r in rec.FormsRSW2014_1_Razd_6_4)
                 {
                     var tp = rates.FirstOrDefault(x => x.PlatCategoryID == r.PlatCategoryID && x.Year == rec.Year);
-                    decimal b = Col64(r, 1, 2) + Col64(r, 2, 2) + Col64(r, 3, 2);
+                    decimal b = Col64(r, 1, 1) + Col64(r, 2, 1) + Col64(r, 3, 1);
                     bas += b;
-                    fee += b * (D(tp?.StrahPercant1966) + D(tp?.StrahPercent1967) + D(tp?.NakopPercant)) / 100m;
+                    fee += b * D(tp?.StrahPercant1966) / 100m; // the whole OPS rate of the year
                 }
                 rec.SumFeePFR = Math.Round(fee, 2, MidpointRounding.AwayFromZero);
                 result.Add(Row(rec, bas, 0, 0));
@@ -279,7 +279,7 @@ namespace PU.Views.FormsRSW1_2014.DopFunc
             {
                 var rows = rec.FormsRSW2014_1_Razd_6_4.Where(r => platCatID == null || r.PlatCategoryID == platCatID).ToList();
                 decimal Sum(int c) => rows.Sum(r => Col64(r, 1, c) + Col64(r, 2, c) + Col64(r, 3, c));
-                return Row(rec, Sum(2), Sum(0), Sum(3));
+                return Row(rec, Sum(1), Sum(0), Sum(3));
             }).ToList();
         }
 
