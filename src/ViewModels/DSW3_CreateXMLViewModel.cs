@@ -168,13 +168,14 @@ namespace PU.ViewModels
                     doc.Save(writer);
                 }
                 files.Add(path);
-                // The pack is also kept among the made packs (pfrXML.db3), as the RSW-1 packs are,
-                // for "Просмотр пачек".
+                // The pack and its persons are also kept among the made packs (pfrXML.db3), as the
+                // RSW-1 packs are, for "Просмотр пачек".
                 using (pfrXMLEntities dbxml = new pfrXMLEntities())
                 {
                     var pach = new xmlInfo { Num = packNum, CountDoc = 1, CountStaff = pack.Count, DocType = "ДСВ-3", SourceID = dsw3Data.ID, Year = dsw3Data.YEAR, Quarter = 0, DateCreate = DateUnderwrite ?? DateTime.Today, FileName = fileName, UniqGUID = Guid.NewGuid(), InsurerID = dsw3Data.InsurerID, FormatType = "dsw3" };
                     dbxml.xmlInfo.Add(pach);
                     dbxml.xmlFile.Add(new xmlFile { xmlInfo = pach, XmlContent = doc.ToString() });
+                    dbxml.StaffList.AddRange(pack.Select((row, i) => new StaffList { Num = i + 1, FIO = row.Staff.LastName + " " + row.Staff.FirstName + " " + row.Staff.MiddleName, StaffID = row.StaffID, InsuranceNum = Utils.ParseSNILS(row.Staff.InsuranceNumber, row.Staff.ControlNumber), DateCreate = pach.DateCreate, xmlInfo = pach }));
                     dbxml.SaveChanges();
                 }
             }

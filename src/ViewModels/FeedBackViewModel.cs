@@ -317,7 +317,9 @@ namespace PU.ViewModels
                         if (OperatingSystem.IsWindows() || OperatingSystem.IsLinux())
                         {
                             string filepathLog = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "DocumentsPU", "Logs", "log.xml");
-                            builder.Attachments.Add(filepathLog);
+                            // A new install has no log until its first error; then none is attached.
+                            if (File.Exists(filepathLog))
+                                builder.Attachments.Add(filepathLog);
                         }
                     }
 

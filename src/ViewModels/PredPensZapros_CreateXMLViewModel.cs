@@ -69,7 +69,7 @@ namespace PU.ViewModels
         public bool ShowXMLVisible
         {
             get => _ShowXMLVisible;
-            set => this.RaiseAndSetIfChanged(ref _ShowXMLVisible, value);
+            set { _ShowXMLVisible = value; OnPropertyChanged(nameof(ShowXMLVisible)); }
         }
 
         private string _codeTOPFRTextBox = "000000";
@@ -118,12 +118,13 @@ namespace PU.ViewModels
 
                 var regnum = db.Insurer.Where(x => x.ID == Options.InsID).FirstOrDefault().RegNum;
                 // A 10-character reg number is replaced by the parsed old one; the first six
-                // characters of whichever is left prefill the code, and a shorter value keeps
+                // digits of whichever is left prefill the code, and a shorter value keeps
                 // "000000".
                 if (regnum.Length == 10)
                 {
                     regnum = Utils.ParseRegNum(db.Insurer.Where(x => x.ID == Options.InsID).First().RegNumOld);
                 }
+                regnum = regnum.Replace("-", "");
                 if(regnum.Length >= 6)
                 {
                     codeTOPFRTextBox = regnum.Substring(0, 6);

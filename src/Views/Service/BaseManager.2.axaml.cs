@@ -542,9 +542,6 @@ namespace PU.Views.Service
             // changes.
             dbList.Bind(SelectingItemsControl.SelectedIndexProperty, new Binding("SelectedIndex"));
             dbList.Bind(SelectingItemsControl.SelectedItemProperty, new Binding("SelecedDB"));
-            // In Toggle mode, clicking the selected entry again deselects it, so SelectedIndex can
-            // become -1 and SelectedItem null.
-            dbList.SelectionMode = SelectionMode.Toggle;
             grid.Children.Add(dbList);
 
             var infoPanel = new StackPanel

@@ -1,6 +1,11 @@
 using System.IO;
 using System.Linq;
+using Avalonia;
+using Avalonia.Controls;
+using Avalonia.Headless;
 using Avalonia.Headless.XUnit;
+using Avalonia.Input;
+using Avalonia.VisualTree;
 using PU.Classes;
 using PU.ViewModels;
 using PU.Views;
@@ -18,6 +23,7 @@ namespace PU.Tests.PartC
         public void BaseManager_CreatesAndSelectsNewDatabase()
         {
             PartCEnv.NewInstall(withDatabase: false);
+            TestApp.ProgramStyles();
             var main = new MainWindow();
             main.Show();
             ((MainWindowViewModel)main.DataContext).Open_Click("BaseManager");
@@ -36,8 +42,14 @@ namespace PU.Tests.PartC
             string file = Path.Combine(PartCEnv.Dir, "new.db3");
             Assert.True(new FileInfo(file).Length > 0);
             Assert.Single(vm.DBList);
-            vm.SelecedDB = vm.DBList[0];
-            vm.Select_Btn_Click();
+            vm.SelecedDB = null;                         // an entry not yet highlighted: a double-click on it chooses it
+            manager.UpdateLayout();
+            var item = manager.GetVisualDescendants().OfType<ListBoxItem>().Single();
+            var p = item.TranslatePoint(new Point(20, item.Bounds.Height / 2), manager).Value;
+            manager.MouseDown(p, MouseButton.Left);
+            manager.MouseUp(p, MouseButton.Left);
+            manager.MouseDown(p, MouseButton.Left);
+            Assert.False(manager.IsVisible);
             Assert.Equal(file, Options.DBActual.path);
             PartCEnv.Until(() => main.Title == "Документы ПУ - [ Новая ]");
             using var db = new PU.Models.pu6Entities();

@@ -72,13 +72,17 @@ namespace PU.Tests.PartC
             props.Fields.smtpPort = port;
             props.WriteXml();
 
-            var vm = new FeedBackViewModel(PartCEnv.Owner());
+            var owner = PartCEnv.Owner();
+            var vm = new FeedBackViewModel(owner);
             Assert.Equal("087-123-456789", vm.regNom);
             vm.mail = "user@example.ru";
             vm.Selected_error = vm.error.First(x => x.ID == 1);
             vm.TextRaz = "Не загружается файл";
-            vm.Send_Click();
-            Assert.True(received.Wait(TimeSpan.FromSeconds(20)));
+            string dataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", PartCEnv.Dir);   // a new install: no error log to attach yet
+            vm.Send_Click();                             // returns once the exchange is over (QUIT answered) or has failed
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", dataHome);
+            Assert.Equal("Сообщение отправлено", (PartCEnv.Opened<PU.Views.MessageBox.MessageBoxFrm>(owner)?.DataContext as MessageBoxViewModel)?.TextMain);
             Assert.Contains("support@support.example", received.Result);
         }
 

@@ -213,18 +213,20 @@ namespace PU.Tests.PartD
         {
             PartDDb.Create();
             Options.InsID = PartDDb.AddInsurer("ООО Ромашка");
-            long first;
             using (var db = new pu6Entities())
             {
                 db.Staff.Add(new Staff { InsurerID = Options.InsID, LastName = "Яковлев", FirstName = "Ян", TabelNumber = 1 });
                 db.Staff.Add(new Staff { InsurerID = Options.InsID, LastName = "Абрамов", FirstName = "Андрей", TabelNumber = 2 });
                 db.Staff.Add(new Staff { InsurerID = Options.InsID, LastName = "Борисов", FirstName = "Борис", TabelNumber = 3 });
                 db.SaveChanges();
-                first = db.Staff.Single(x => x.LastName == "Яковлев").ID;
             }
-            var all = new pu6Entities().Staff.Select(x => x.ID).ToList();
-            var w = new StaffPrint(0, all.Where(x => x != first).ToList(), all, "staff", "InsurerFrm");
-            w.Show();
+            var frm = new InsurerFrm();
+            frm.Show();
+            Dispatcher.UIThread.RunJobs();
+            foreach (var row in frm.vm.Staff.Where(x => x.LastName != "Яковлев"))
+                PartDDb.Tick(frm, "radGridViewStaff", row);                             // ticked as the user does
+            PartDDb.Run(frm.vm.PrintStaffCmd);
+            var w = PartDDb.Dialog<StaffPrint>(frm);
             var vm = w.vm;
             Assert.Equal(new[] { "Абрамов Андрей", "Борисов Борис", "Яковлев Ян" }, vm.GetStaffList().Select(x => x.FIO));
 

@@ -79,15 +79,18 @@ namespace PU.Tests.PartG
 
             list.vm.SelectedDSW_List = list.vm.DSW_List.First(x => x.NUMBERPAYMENT == "15");
             PartGDb.Run(list.vm.CreateXML);
-            var xmlVm = (DSW3_CreateXMLViewModel)PartGDb.Dialog<DSW3_CreateXML>(list).DataContext;
+            var xmlWnd = PartGDb.Dialog<DSW3_CreateXML>(list);
+            var xmlVm = (DSW3_CreateXMLViewModel)xmlWnd.DataContext;
             string file = Assert.Single(xmlVm.CreateXML(PartGDb.Dir));
             XDocument doc = XDocument.Load(file);
             var worker = doc.Descendants("РЕЕСТР_ДСВ_РАБОТОДАТЕЛЬ").First(x => x.Element("ФИО").Element("Фамилия").Value == "Петров");
             Assert.Equal(PartGDb.Snils("112-233-445"), worker.Element("СтраховойНомер").Value);
             Assert.Equal("1200.50", worker.Element("СуммаДСВРаботника").Value);
             Assert.Equal("15", doc.Descendants("НомерПоручения").Single().Value);
-            long regId = list.vm.SelectedDSW_List.ID;
-            Assert.True(new pfrXMLEntities().xmlInfo.Any(x => x.FormatType == "dsw3" && x.SourceID == regId));
+            PartGDb.Run(xmlVm.Pachka);                   // the made pack lists its persons
+            var packs = (rsw2014packsViewModel)PartGDb.Dialog<PU.Views.FormsRSW1_2014.rsw2014packs>(xmlWnd).DataContext;
+            packs.SelectedTable = packs.packsGrid.MaxBy(x => x.id);    // pfrXML.db3 keeps the packs of earlier runs too
+            Assert.Equal(new[] { "Петров Пётр Иванович", "Сидоров Семён Иванович" }, packs.staffGrid.Select(x => x.fio));
 
             Transport.ID = list.vm.SelectedDSW_List.ID;
             var print = new DSW3_PrintViewModel(list);

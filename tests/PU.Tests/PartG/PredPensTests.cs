@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Xml.Linq;
 using Avalonia.Headless.XUnit;
+using Avalonia.LogicalTree;
 using PU.Classes;
 using PU.Models;
 using PU.ViewModels;
@@ -22,6 +23,13 @@ namespace PU.Tests.PartG
         public void RequestTypedInIsKeptAndWrittenToXml()
         {
             PartGDb.Create();
+            using (var db = new pu6Entities())           // a 10-digit number: the ТО code comes from the old one
+            {
+                var ins = db.Insurer.Single();
+                ins.RegNum = "0870012345";
+                ins.RegNumOld = "087001234567";
+                db.SaveChanges();
+            }
             PartGDb.AddStaff("Петров", "Пётр", "112-233-445", new DateTime(1963, 7, 8));
             var list = new PredPensZapros_List();
             list.Show();
@@ -48,9 +56,12 @@ namespace PU.Tests.PartG
             Assert.Equal(1, Assert.Single(list.vm.Zapros_List).CountStaff);
 
             PartGDb.Run(list.vm.CreateXML);
-            var xml = (PredPensZapros_CreateXMLViewModel)PartGDb.Dialog<PredPensZapros_CreateXML>(list).DataContext;
+            var xmlWnd = PartGDb.Dialog<PredPensZapros_CreateXML>(list);
+            var xml = (PredPensZapros_CreateXMLViewModel)xmlWnd.DataContext;
+            Assert.Equal("087001", xml.codeTOPFRTextBox);
             xml.pathBrowser = PartGDb.Dir;
             PartGDb.Run(xml.CreateXML);
+            Assert.True(xmlWnd.GetLogicalDescendants().OfType<Avalonia.Controls.Button>().Single(x => x.Command == xml.ShowXML).IsVisible);
             string file = Assert.Single(Directory.GetFiles(PartGDb.Dir, "*ЗППВ*"));
             string text = File.ReadAllText(file);
             Assert.Contains("Петров", text);
