@@ -40,7 +40,7 @@ namespace PU.ViewModels
             using var db = new pu6Entities();
             var ins = db.Insurer.First(x => x.ID == Options.InsID);
             var forms = db.FormsSPW2.AsNoTracking().Include(x => x.Staff).Include(x => x.TypeInfo).Include(x => x.PlatCategory)
-                .Include(x => x.StajOsn).ThenInclude(x => x.StajLgot).Where(x => x.InsurerID == ins.ID || x.Staff.InsurerID == ins.ID);
+                .Include(x => x.StajOsn).Where(x => x.InsurerID == ins.ID || x.Staff.InsurerID == ins.ID);
             forms = StaffChoiceIndex switch
             {
                 0 => forms.Where(x => x.StaffID == currentStaffId),
@@ -49,6 +49,7 @@ namespace PU.ViewModels
             };
             var list = forms.OrderBy(x => x.Staff.LastName).ThenBy(x => x.Year).ToList();
             if (!list.Any()) throw new InvalidOperationException("Нет форм СПВ-2 для записи.");
+            var stajWriter = new FormsRSW1_2014.CreateXmlPack_RSW2014ViewModel(list.SelectMany(x => x.StajOsn).Select(x => x.ID).ToList());
 
             string regNum = Utils.ParseRegNum(ins.RegNum);
             short year = list.Max(x => x.Year);
@@ -90,11 +91,7 @@ namespace PU.ViewModels
                         string.IsNullOrEmpty(f.Staff.MiddleName) ? null : new XElement("Отчество", f.Staff.MiddleName.ToUpper())),
                     new XElement("НачисленыСтраховыеВзносыОПС", f.ExistsInsurOPS == 1 ? "ДА" : "НЕТ"),
                     new XElement("УплаченыДополнительныеСтраховыеВзносы", f.ExistsInsurDop == 1 ? "ДА" : "НЕТ"),
-                    f.StajOsn.OrderBy(x => x.Number).Select(o => new XElement("СтажевыйПериод",
-                        new XElement("НомерСтроки", o.Number ?? 0),
-                        new XElement("ДатаНачалаПериода", o.DateBegin?.ToString("dd.MM.yyyy") ?? ""),
-                        new XElement("ДатаКонцаПериода", o.DateEnd?.ToString("dd.MM.yyyy") ?? ""),
-                        new XElement("КоличествоЛьготныхСоставляющих", o.StajLgot.Count))),
+                    f.StajOsn.OrderBy(x => x.Number).Select(o => stajWriter.createStajElement(o, (int)(o.Number ?? 0))),
                     new XElement("ДатаЗаполнения", f.DateFilling.ToString("dd.MM.yyyy"))));
             }
             var doc = new XDocument(new XDeclaration("1.0", "windows-1251", null),

@@ -201,6 +201,7 @@ namespace PU.ViewModels
                         DateTime.TryParse(doc_odv.Element("ДатаЗаполнения").Value.ToString(), out DateFilling);
                     }
                     form_odv_1.DateFilling = DateFilling;
+                    readODV_1_Razd3(doc_odv, form_odv_1);
                     short num = 0;
 
                     // num runs across all ОснованияДНП groups. For example, groups of 3 and 2
@@ -262,7 +263,6 @@ namespace PU.ViewModels
                             }
                             form_odv_1.FormsODV_1_5_2017.Add(fotp1_5);
                         }
-                        form_odv_1.s_0_0 = Utils.strToDec(parent.Element("ЗадолженностьНаНачало"));
                         // The totals are overwritten on each group, so with several groups the
                         // last one wins.
                         form_odv_1.StaffCountOsobUslShtat = Utils.strToDec(gf.Element("ВсегоШтат"));

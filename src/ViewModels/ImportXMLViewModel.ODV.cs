@@ -201,56 +201,7 @@ namespace PU.ViewModels
                         DateTime.TryParse(odv.Element("ДатаЗаполнения").Value.ToString(), out datetime);
                     }
                     forms.DateFilling = datetime;
-                    decimal tmpdec = 0;
-
-                    if (odv.Element("Страховая") != null)
-                    {
-                        tmp = odv.Element("Страховая");
-                        forms.s_0_0 = Utils.strToDec(tmp.Element("ЗадолженностьНаНачало"));
-                        forms.s_0_1 = Utils.strToDec(tmp.Element("Начислено"));
-                        forms.s_0_2 = Utils.strToDec(tmp.Element("Уплачено"));
-                        forms.s_0_3 = Utils.strToDec(tmp.Element("ЗадолженностьНаКонец"));
-                    }
-                    else
-                    {
-                        // Absent sections are stored as zeros.
-                        forms.s_0_0 = tmpdec;
-                        forms.s_0_1 = tmpdec;
-                        forms.s_0_2 = tmpdec;
-                        forms.s_0_3 = tmpdec;
-                    }
-
-                    if (odv.Element("Накопительная") != null)
-                    {
-                        tmp = odv.Element("Накопительная");
-                        forms.s_1_0 = Utils.strToDec(tmp.Element("ЗадолженностьНаНачало"));
-                        forms.s_1_1 = Utils.strToDec(tmp.Element("Начислено"));
-                        forms.s_1_2 = Utils.strToDec(tmp.Element("Уплачено"));
-                        forms.s_1_3 = Utils.strToDec(tmp.Element("ЗадолженностьНаКонец"));
-                    }
-                    else
-                    {
-                        forms.s_1_0 = tmpdec;
-                        forms.s_1_1 = tmpdec;
-                        forms.s_1_2 = tmpdec;
-                        forms.s_1_3 = tmpdec;
-                    }
-
-                    if (odv.Element("ТарифСВ") != null)
-                    {
-                        tmp = odv.Element("ТарифСВ");
-                        forms.s_2_0 = Utils.strToDec(tmp.Element("ЗадолженностьНаНачало"));
-                        forms.s_2_1 = Utils.strToDec(tmp.Element("Начислено"));
-                        forms.s_2_2 = Utils.strToDec(tmp.Element("Уплачено"));
-                        forms.s_2_3 = Utils.strToDec(tmp.Element("ЗадолженностьНаКонец"));
-                    }
-                    else
-                    {
-                        forms.s_2_0 = tmpdec;
-                        forms.s_2_1 = tmpdec;
-                        forms.s_2_2 = tmpdec;
-                        forms.s_2_3 = tmpdec;
-                    }
+                    readODV_1_Razd3(odv, forms);
 
                     // Sections from every ОснованияДНП block are appended. The staff totals are
                     // overwritten by each block, so the last block's totals remain.
@@ -942,6 +893,64 @@ namespace PU.ViewModels
                 import = false;
             }
             return import;
+        }
+
+        /// <summary>
+        /// ODV-1 section 3 (Страховая, Накопительная, ТарифСВ) of the ОДВ-1 element into s_0_* .. s_2_*,
+        /// used by the SZV-ISH and SZV-STAJ imports.
+        /// </summary>
+        private static void readODV_1_Razd3(XElement odv, FormsODV_1_2017 forms)
+        {
+            decimal tmpdec = 0;
+
+            if (odv.Element("Страховая") != null)
+            {
+                XElement tmp = odv.Element("Страховая");
+                forms.s_0_0 = Utils.strToDec(tmp.Element("ЗадолженностьНаНачало"));
+                forms.s_0_1 = Utils.strToDec(tmp.Element("Начислено"));
+                forms.s_0_2 = Utils.strToDec(tmp.Element("Уплачено"));
+                forms.s_0_3 = Utils.strToDec(tmp.Element("ЗадолженностьНаКонец"));
+            }
+            else
+            {
+                // Absent sections are stored as zeros.
+                forms.s_0_0 = tmpdec;
+                forms.s_0_1 = tmpdec;
+                forms.s_0_2 = tmpdec;
+                forms.s_0_3 = tmpdec;
+            }
+
+            if (odv.Element("Накопительная") != null)
+            {
+                XElement tmp = odv.Element("Накопительная");
+                forms.s_1_0 = Utils.strToDec(tmp.Element("ЗадолженностьНаНачало"));
+                forms.s_1_1 = Utils.strToDec(tmp.Element("Начислено"));
+                forms.s_1_2 = Utils.strToDec(tmp.Element("Уплачено"));
+                forms.s_1_3 = Utils.strToDec(tmp.Element("ЗадолженностьНаКонец"));
+            }
+            else
+            {
+                forms.s_1_0 = tmpdec;
+                forms.s_1_1 = tmpdec;
+                forms.s_1_2 = tmpdec;
+                forms.s_1_3 = tmpdec;
+            }
+
+            if (odv.Element("ТарифСВ") != null)
+            {
+                XElement tmp = odv.Element("ТарифСВ");
+                forms.s_2_0 = Utils.strToDec(tmp.Element("ЗадолженностьНаНачало"));
+                forms.s_2_1 = Utils.strToDec(tmp.Element("Начислено"));
+                forms.s_2_2 = Utils.strToDec(tmp.Element("Уплачено"));
+                forms.s_2_3 = Utils.strToDec(tmp.Element("ЗадолженностьНаКонец"));
+            }
+            else
+            {
+                forms.s_2_0 = tmpdec;
+                forms.s_2_1 = tmpdec;
+                forms.s_2_2 = tmpdec;
+                forms.s_2_3 = tmpdec;
+            }
         }
     }
 }

@@ -24,11 +24,26 @@ namespace PU.ViewModels.FormsRSW1_2014
     public partial class CreateXmlPack_RSW2014ViewModel : ViewModelBase, INotifyPropertyChanged
     {
         /// <summary>
+        /// A writer of СтажевыйПериод elements only, for forms written outside this window (SPW-2):
+        /// the lookups and the preferential rows of the given periods are read from its own db.
+        /// </summary>
+        internal CreateXmlPack_RSW2014ViewModel(List<long> stajOsnIDs)
+        {
+            TerrUsl_list = db.TerrUsl.ToList();
+            OsobUslTruda_list = db.OsobUslTruda.ToList();
+            KodVred_2_list = db.KodVred_2.ToList();
+            IschislStrahStajOsn_list = db.IschislStrahStajOsn.ToList();
+            IschislStrahStajDop_list = db.IschislStrahStajDop.ToList();
+            UslDosrNazn_list = db.UslDosrNazn.ToList();
+            stajLgot_list = db.StajLgot.Where(x => stajOsnIDs.Contains(x.StajOsnID)).ToList();
+        }
+
+        /// <summary>
         /// Builds one СтажевыйПериод element, with i as its row number. DateBegin and DateEnd must
         /// be set, since casting a null DateTime? throws. Preferential components are added as
         /// ЛьготныйСтаж children in ascending Number order.
         /// </summary>
-        private XElement createStajElement(StajOsn staj_osn, int i) //пакет по стажу
+        internal XElement createStajElement(StajOsn staj_osn, int i) //пакет по стажу
         {
             // Every preferential row of this period needs a Number, because .Value on a null
             // throws during sorting.

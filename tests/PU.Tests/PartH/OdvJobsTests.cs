@@ -233,10 +233,16 @@ namespace PU.Tests.PartH
         }
 
         [AvaloniaFact]
-        public void Odv1PackIsWrittenToXml()
+        public void Odv1PackIsWrittenToXmlAndImportedBack()
         {
             string dir = PartHDb.Create();
             var odv = PartHDb.AddOdvWithStaj();
+            using (var db = new pu6Entities())
+            {
+                var f = db.FormsODV_1_2017.Single();
+                (f.s_0_1, f.s_0_2) = (8000m, 7500.50m);
+                db.SaveChanges();
+            }
             Options.CurrentInsurerFolders = new InsurerFolder { exportPath = dir };
             var list = OpenList();
             list.vm.SelectedFile = list.vm.Grid.Single();
@@ -252,6 +258,17 @@ namespace PU.Tests.PartH
             Assert.Equal("1", x.Descendants().Single(e => e.Name.LocalName == "КоличествоЗЛ").Value);
             Assert.Equal("2019-12-31", x.Descendants().Single(e => e.Name.LocalName == "По" && e.Parent.Parent.Name.LocalName == "СтажевыйПериод").Value);
             Assert.Single(x.Descendants(), e => e.Name.LocalName == "ОДВ-1");
+
+            // The program's own file, imported into a new database, brings ODV-1 section 3 back.
+            PartHDb.Create();
+            var imp = new ImportXMLViewModel(list);
+            imp.Files = new System.Collections.ObjectModel.ObservableCollection<ImportXMLViewModel.FileViewModel> { new() { path = file, name = Path.GetFileName(file), type = "ОДВ-1 СЗВ-СТАЖ", cntDoc = 1 } };
+            imp.importBtn_Click();
+            for (int i = 0; i < 1500 && imp.StatusText == "загрузка..."; i++) { Dispatcher.UIThread.RunJobs(); System.Threading.Thread.Sleep(20); }
+            Assert.Equal("загрузка окончена", imp.StatusText);
+            using var db2 = new pu6Entities();
+            var back = db2.FormsODV_1_2017.Single();
+            Assert.Equal(new decimal?[] { 8000m, 7500.50m, 0m }, new[] { back.s_0_1, back.s_0_2, back.s_2_3 });
         }
 
         [AvaloniaFact]

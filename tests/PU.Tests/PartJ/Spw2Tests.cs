@@ -48,11 +48,21 @@ namespace PU.Tests.PartJ
             Assert.Equal(new DateTime(2014, 5, 1), evm.DateComposite);
             PartJDb.Run(list.vm.StajBtn);
             PartJDb.AddPeriod(list, 1, new DateTime(2014, 7, 1), new DateTime(2014, 9, 30));
+            using (var db = new pu6Entities())
+            {
+                var lg = db.StajLgot.Single();
+                lg.TerrUsl = new TerrUsl { Code = "РКС", Name = "Районы Крайнего Севера" };
+                (lg.TerrUslKoef, lg.Strah1Param, lg.Strah2Param) = (1.8m, 3, 0);
+                db.SaveChanges();
+            }
 
             PartJDb.Run(list.vm.CreateXML);
             var pack = PartJDb.Dialog<CreateXmlPack_SPW2_2014>(list);
             pack.vm.pathBrowser = PartJDb.Dir;
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("ru-RU");   // as the program runs (App)
             PartJDb.Run(pack.vm.SaveBtn);
+            System.Globalization.CultureInfo.CurrentCulture = culture;
             Assert.StartsWith("Файл сохранен", PartJDb.Message(pack));
             Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
             var doc = XDocument.Parse(File.ReadAllText(pack.vm.pathBrowserXML, Encoding.GetEncoding(1251)));
@@ -61,6 +71,9 @@ namespace PU.Tests.PartJ
             Assert.Equal("ДА", sv.Element("НачисленыСтраховыеВзносыОПС").Value);
             Assert.Equal("30.09.2014", sv.Element("СтажевыйПериод").Element("ДатаКонцаПериода").Value);
             Assert.Equal("1", sv.Element("СтажевыйПериод").Element("КоличествоЛьготныхСоставляющих").Value);
+            var osob = sv.Element("СтажевыйПериод").Element("ЛьготныйСтаж").Element("ОсобенностиУчета");
+            Assert.Equal("1.80", osob.Element("ТерриториальныеУсловия").Element("Коэффициент").Value);
+            Assert.Equal("3", osob.Element("ИсчисляемыйСтаж").Element("ВыработкаКалендарная").Element("ВсеМесяцы").Value);
         }
 
         [AvaloniaFact]
