@@ -248,7 +248,10 @@ namespace PU.ViewModels
                 el.Add(new XElement(pfr + "ИСВ",
                     new XElement(pfr + "РегНомер", isv.RegNum), new XElement(pfr + "ИНН", isv.INN), new XElement(pfr + "КПП", isv.KPP),
                     new XElement(pfr + "КодОКВЭД", isv.OKWED), new XElement(pfr + "Работников", isv.RabAll ?? 0), new XElement(pfr + "Инвалидов", isv.RabInv ?? 0),
-                    new XElement(pfr + "Тариф", Utils.decToStr(isv.Tarif ?? 0))));
+                    new XElement(pfr + "Тариф", Utils.decToStr(isv.Tarif ?? 0)),
+                    new XElement(pfr + "Скидка", Utils.decToStr(isv.Discount)), new XElement(pfr + "Надбавка", Utils.decToStr(isv.Raise)),
+                    row("База", isv.FromStartRab, null, isv.FirstRab, isv.SecondRab, isv.ThirdRab),
+                    row("ВыплатыИнвалидам", isv.FromStartInv, null, isv.FirstInv, isv.SecondInv, isv.ThirdInv)));
             foreach (var rpo in oss.FormsOSS_2023_RPO)
                 el.Add(new XElement(pfr + "РПО",
                     new XElement(pfr + "ВсегоРаботников", rpo.CountAll ?? 0), new XElement(pfr + "ПодлежатМО", rpo.CountMO ?? 0),

@@ -670,7 +670,7 @@ namespace PU.ViewModels
                             FIO = staff.LastName + " " + staff.FirstName + " " + staff.MiddleName,
                             Snils = !string.IsNullOrEmpty(staff.InsuranceNumber) ? Utils.ParseSNILS(staff.InsuranceNumber, (short)staff.ControlNumber) : "",
                             INN = staff.INN != null ? staff.INN : "",
-                            TabelNumber = staff.TabelNumber == null ? null : item.Staff.TabelNumber,
+                            TabelNumber = staff.TabelNumber == null ? null : staff.TabelNumber,
                             SumSotr = item.SUMFEEPFR_EMPLOYERS,
                             SumStrax = item.SUMFEEPFR_PAYER
                         };

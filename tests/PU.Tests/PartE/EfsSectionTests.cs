@@ -33,6 +33,14 @@ namespace PU.Tests.PartE
             ved.FromStart = 1000m;
             PartEDb.Run(ved.saveBtn);
             Assert.Single(oss.VedList);
+            PartEDb.Run(oss.addIsv);
+            var isv = (ISV_EditViewModel)PartEDb.Dialog<ISV_Edit>(ossWnd).DataContext;
+            isv.regnumBox = "087-001-000001";
+            isv.innTextBox = "7700000001";
+            isv.okwedDDL = "62";
+            isv.FromStartRab = 43250.50m;
+            isv.discSpinEditor = 5m;
+            PartEDb.Run(isv.saveBtn);
             PartEDb.Run(oss.SaveBtn);
 
             Assert.Single(list.vm.OssGrid);
@@ -52,7 +60,10 @@ namespace PU.Tests.PartE
             PartEDb.Run(xml.CreateXML);
             var doc = System.Xml.Linq.XDocument.Load(System.IO.Directory.GetFiles(PartEDb.Dir, "*_ЕФС-1_*.XML").Single());
             var ossEl = doc.Descendants().Single(x => x.Name.LocalName == "ОСС");
-            Assert.Equal("62.01", ossEl.Descendants().Single(x => x.Name.LocalName == "КодОКВЭД").Value);
+            Assert.Equal("62.01", ossEl.Elements().Single(x => x.Name.LocalName == "ВЭД").Elements().First().Value);
+            var isvEl = ossEl.Elements().Single(x => x.Name.LocalName == "ИСВ");
+            Assert.Equal("43250.50", isvEl.Elements().Single(x => x.Name.LocalName == "База").Elements().First().Value);
+            Assert.Equal("5.00", isvEl.Elements().Single(x => x.Name.LocalName == "Скидка").Value);
         }
         [AvaloniaFact]
         public void OssActivityTakesOkvedCodeOfTheNewDatabase()
@@ -106,7 +117,8 @@ namespace PU.Tests.PartE
             PartEDb.Run(list.vm.EFS_DSW_EditFrmEdit);          // «Изменить» lays the saved employees out
             var again = PartEDb.Dialog<PU.Views.FormsEFS.Dsw.EFS_DSW_Edit>(list);
             Assert.Equal(1, PartEDb.RowsShown(again, "Table1"));
-            again.Close();
+            PartEDb.Run(again.vm.SaveBtn);                     // and saves it again
+            Assert.False(again.IsVisible);
 
             PartEDb.Tick(list, "Table6");
             PartEDb.Run(list.vm.CreateXML);

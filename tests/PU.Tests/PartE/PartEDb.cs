@@ -45,7 +45,7 @@ namespace PU.Tests.PartE
             if (!db.DictionaryStatusZL.Any()) db.DictionaryStatusZL.Add(new DictionaryStatusZL { Code = "1", Name = "Гражданин РФ" });
             if (!db.Countries.Any()) db.Countries.Add(new Countries { Code = "643", Name = "РОССИЯ" });
             db.SaveChanges();
-            db.Staff.Add(new Staff { InsurerID = ins.ID, LastName = "Иванов", FirstName = "Иван", MiddleName = "Иванович", InsuranceNumber = "112233445", ControlNumber = 95, DateBirth = new DateTime(1980, 5, 1), Sex = 0, DictionaryStatusZLID = db.DictionaryStatusZL.Select(x => (long?)x.ID).FirstOrDefault(), CountriesID = db.Countries.Select(x => (long?)x.ID).FirstOrDefault() });
+            db.Staff.Add(new Staff { InsurerID = ins.ID, LastName = "Иванов", FirstName = "Иван", MiddleName = "Иванович", InsuranceNumber = "112233445", ControlNumber = 95, TabelNumber = 101, DateBirth = new DateTime(1980, 5, 1), Sex = 0, DictionaryStatusZLID = db.DictionaryStatusZL.Select(x => (long?)x.ID).FirstOrDefault(), CountriesID = db.Countries.Select(x => (long?)x.ID).FirstOrDefault() });
             db.SaveChanges();
         }
 
