@@ -6,7 +6,6 @@ using Avalonia;
 using Avalonia.Controls;
 using Avalonia.Headless;
 using Avalonia.Input;
-using Avalonia.Themes.Fluent;
 using Avalonia.Threading;
 using Avalonia.VisualTree;
 using PU.Classes;
@@ -22,13 +21,7 @@ namespace PU.Tests.PartE
 
         public static void Create()
         {
-            // The windows get the program's own application styles (App.axaml: the Fluent and grid themes, read-only grids).
-            if (!Application.Current.Styles.OfType<FluentTheme>().Any())
-            {
-                var app = new App();
-                app.Initialize();
-                foreach (var style in app.Styles.ToList()) { app.Styles.Remove(style); Application.Current.Styles.Add(style); }
-            }
+            TestApp.ProgramStyles();
             Dir = Path.Combine(Path.GetTempPath(), "pu-parte-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Dir);
             Environment.SetEnvironmentVariable("PU_DATA_DIR", Dir);
