@@ -111,6 +111,7 @@ namespace PU.ViewModels
                 .Include(x => x.FormsODV_1_5_2017).ThenInclude(x => x.FormsODV_1_5_2017_OUT).First(x => x.ID == odv1Data.ID);
             Insurer ins = db.Insurer.First(x => x.ID == odv.InsurerID);
             string regNum = Utils.ParseRegNum(ins.RegNum);
+            if (regNum.Length == 10) regNum = Utils.ParseRegNum(ins.RegNumOld);
             byte typeForm = odv.TypeForm ?? 1;
             string formName = typeForm == 2 ? "СЗВ-ИСХ" : typeForm == 3 ? "СЗВ-КОРР" : "СЗВ-СТАЖ";
             XNamespace ns = "http://пф.рф/ВС/" + formName + "/2017-01-09";
@@ -250,7 +251,7 @@ namespace PU.ViewModels
                         zl.Add(new XElement(ns + "Уплата", new XElement(ns + "Период", new XElement(ns + "С", u.DNPO_DateFrom?.ToString("yyyy-MM-dd")), new XElement(ns + "По", u.DNPO_DateTo?.ToString("yyyy-MM-dd"))), new XElement(ns + "Уплачено", u.DNPO_Fee == true ? 1 : 0)));
                     return zl;
                 case FormsSZV_ISH_2017 ish:
-                    el.Add(new XElement(ns + "ОтчетныйПериод", new XElement(ns + "Код", ish.Code), new XElement(ns + "Год", ish.Year)), zl);
+                    el.Add(new XElement(ns + "ОтчетныйПериод", new XElement(ns + "Код", ish.Code), new XElement(ns + "Год", ish.Year)), zl.Element(ns + "ФИО"), zl.Element(ns + "СНИЛС"));
                     if (ish.Dismissed == true) el.Add(DismissDate(ns, ish.StajOsn));
                     el.Add(Contract(ns, ish.ContractType, ish.ContractNum, ish.ContractDate, ish.DopTarCode));
                     el.Add(new XElement(ns + "Выплаты", ish.FormsSZV_ISH_4_2017.Select(p => Payment(ns, p.Month, p.PlatCategory?.Code, p.SumFeePFR, p.BaseALL, p.BaseGPD, p.SumPrevBaseALL, p.SumPrevBaseGPD))));

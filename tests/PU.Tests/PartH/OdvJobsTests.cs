@@ -33,6 +33,17 @@ namespace PU.Tests.PartH
             return list;
         }
 
+        /// <summary>Imports the program's own file into a new database, as «Импорт XML» does.</summary>
+        private static void ImportIntoNewDb(Window owner, string file, string type)
+        {
+            PartHDb.Create();
+            var imp = new ImportXMLViewModel(owner);
+            imp.Files = new System.Collections.ObjectModel.ObservableCollection<ImportXMLViewModel.FileViewModel> { new() { path = file, name = Path.GetFileName(file), type = type, cntDoc = 1 } };
+            imp.importBtn_Click();
+            for (int i = 0; i < 1500 && imp.StatusText == "загрузка..."; i++) { Dispatcher.UIThread.RunJobs(); System.Threading.Thread.Sleep(20); }
+            Assert.Equal("загрузка окончена", imp.StatusText);
+        }
+
         [AvaloniaFact]
         public void Odv1FormWithSection4RowIsSavedAndListed()
         {
@@ -139,7 +150,7 @@ namespace PU.Tests.PartH
         [AvaloniaFact]
         public void SzvIshRecordIsSavedAndListed()
         {
-            PartHDb.Create();
+            string dir = PartHDb.Create();
             using (var db = new pu6Entities())
             {
                 db.FormsODV_1_2017.Add(new FormsODV_1_2017 { InsurerID = Options.InsID, Year = 2016, Code = 3, TypeForm = 2, DateFilling = DateTime.Today });
@@ -151,12 +162,31 @@ namespace PU.Tests.PartH
             var edit = PartHDb.Dialog<SZV_ISH_Edit>(list);
             edit.vm.StaffID = PartHDb.StaffID;
             edit.vm.ContractType_Ind = 1;
+            edit.vm.ContractNum = "7-Д";
             edit.vm.SumFeePFR_Strah = 1000;
+            PartHDb.Run(edit.vm.addBtn_4);
+            var r4 = (SZV_ISH_4_EditViewModel)PartHDb.Dialog<SZV_ISH_4_Edit>(edit).DataContext;
+            Transport.TrasnportID = (int)new pu6Entities().PlatCategory.Single().ID;
+            r4.AfterButton();
+            r4.MonthesDDL_Ind = 2;
+            r4.SumFeePFR = 30000;
+            PartHDb.Run(r4.saveBtn);
             PartHDb.Run(edit.vm.saveBtn);
 
             var row = Assert.Single(list.vm.StajGrid_Col);
             Assert.StartsWith("Иванов Иван", row.FIO);
             Assert.Equal(1000m, new pu6Entities().FormsSZV_ISH_2017.Single().SumFeePFR_Strah);
+
+            // The program's own SZV-ISH file, imported into a new database, brings the record back
+            // with its person, contract and payments.
+            Options.CurrentInsurerFolders = new InsurerFolder { exportPath = dir };
+            string file = new ODV1_CreateXMLViewModel(list, new pu6Entities().FormsODV_1_2017.Single(), 0, null) { codeTOPFRTextBox = "087001" }.CreateXML();
+            ImportIntoNewDb(list, file, "ОДВ-1 СЗВ-ИСХ");
+            var ish = new pu6Entities().FormsSZV_ISH_2017.Include(x => x.Staff).Include(x => x.FormsSZV_ISH_4_2017).Single();
+            Assert.Equal(("ИВАНОВ", "ИВАН", "112233445", (short?)95), (ish.Staff.LastName, ish.Staff.FirstName, ish.Staff.InsuranceNumber, ish.Staff.ControlNumber));
+            Assert.Equal(((byte?)1, "7-Д"), (ish.ContractType, ish.ContractNum));
+            var pay = ish.FormsSZV_ISH_4_2017.Single();
+            Assert.Equal(((byte?)3, (decimal?)30000m), (pay.Month, pay.SumFeePFR));
         }
 
         [AvaloniaFact]
@@ -253,19 +283,16 @@ namespace PU.Tests.PartH
             PartHDb.Run(vm.startBtn);
 
             var file = Assert.Single(Directory.GetFiles(dir, "*.XML"));
+            Assert.StartsWith("ПФР_087-001-123456_087001_ОДВ-1_", Path.GetFileName(file));   // the old number stands for a 10-digit one
             var x = XDocument.Load(file);
+            Assert.Equal("087-001-123456", x.Descendants().First(e => e.Name.LocalName == "РегНомер").Value);
             Assert.Equal("ИВАНОВ", x.Descendants().Single(e => e.Name.LocalName == "Фамилия" && e.Parent.Parent.Name.LocalName == "ЗЛ").Value);
             Assert.Equal("1", x.Descendants().Single(e => e.Name.LocalName == "КоличествоЗЛ").Value);
             Assert.Equal("2019-12-31", x.Descendants().Single(e => e.Name.LocalName == "По" && e.Parent.Parent.Name.LocalName == "СтажевыйПериод").Value);
             Assert.Single(x.Descendants(), e => e.Name.LocalName == "ОДВ-1");
 
             // The program's own file, imported into a new database, brings ODV-1 section 3 back.
-            PartHDb.Create();
-            var imp = new ImportXMLViewModel(list);
-            imp.Files = new System.Collections.ObjectModel.ObservableCollection<ImportXMLViewModel.FileViewModel> { new() { path = file, name = Path.GetFileName(file), type = "ОДВ-1 СЗВ-СТАЖ", cntDoc = 1 } };
-            imp.importBtn_Click();
-            for (int i = 0; i < 1500 && imp.StatusText == "загрузка..."; i++) { Dispatcher.UIThread.RunJobs(); System.Threading.Thread.Sleep(20); }
-            Assert.Equal("загрузка окончена", imp.StatusText);
+            ImportIntoNewDb(list, file, "ОДВ-1 СЗВ-СТАЖ");
             using var db2 = new pu6Entities();
             var back = db2.FormsODV_1_2017.Single();
             Assert.Equal(new decimal?[] { 8000m, 7500.50m, 0m }, new[] { back.s_0_1, back.s_0_2, back.s_2_3 });

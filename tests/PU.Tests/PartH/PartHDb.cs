@@ -30,7 +30,7 @@ namespace PU.Tests.PartH
             Options.DBActual = new DBEntry { name = "test", path = path, actual = true };
             Transport.ID = 0;
             using var db = new pu6Entities();
-            var ins = new Insurer { Name = "ООО Ромашка", NameShort = "ООО Ромашка", RegNum = "0870012345", INN = "7701234567", KPP = "770101001", TypePayer = 0, BossFIO = "Петров Петр Петрович", BossDolgn = "Директор" };
+            var ins = new Insurer { Name = "ООО Ромашка", NameShort = "ООО Ромашка", RegNum = "0870012345", RegNumOld = "087-001-123456", INN = "7701234567", KPP = "770101001", TypePayer = 0, BossFIO = "Петров Петр Петрович", BossDolgn = "Директор" };
             db.Insurer.Add(ins);
             db.SaveChanges();
             var st = new Staff { InsurerID = ins.ID, LastName = "Иванов", FirstName = "Иван", MiddleName = "Иванович", InsuranceNumber = "112233445", ControlNumber = 95 };
