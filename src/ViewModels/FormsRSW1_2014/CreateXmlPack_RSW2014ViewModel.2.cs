@@ -170,12 +170,7 @@ namespace PU.ViewModels.FormsRSW1_2014
             // Reference tables are loaded into lists here, before the worker starts, so
             // createPacks can use them in memory.
             PlatCatList = db.PlatCategory.Where(x => x.PlatCategoryRaschPerID == 4).ToList();
-            TerrUsl_list = db.TerrUsl.ToList();
-            OsobUslTruda_list = db.OsobUslTruda.ToList();
-            KodVred_2_list = db.KodVred_2.ToList();
-            IschislStrahStajOsn_list = db.IschislStrahStajOsn.ToList();
-            IschislStrahStajDop_list = db.IschislStrahStajDop.ToList();
-            UslDosrNazn_list = db.UslDosrNazn.ToList();
+            loadStajLists();
             SpecOcenkaUslTruda_list = db.SpecOcenkaUslTruda.ToList();
             bw = new BackgroundWorker();
             bw.DoWork += createPacks;

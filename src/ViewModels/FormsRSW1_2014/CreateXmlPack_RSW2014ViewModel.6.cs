@@ -29,13 +29,19 @@ namespace PU.ViewModels.FormsRSW1_2014
         /// </summary>
         internal CreateXmlPack_RSW2014ViewModel(List<long> stajOsnIDs)
         {
+            loadStajLists();
+            stajLgot_list = db.StajLgot.Where(x => stajOsnIDs.Contains(x.StajOsnID)).ToList();
+        }
+
+        /// <summary>The lookups a СтажевыйПериод element is written from.</summary>
+        private void loadStajLists()
+        {
             TerrUsl_list = db.TerrUsl.ToList();
             OsobUslTruda_list = db.OsobUslTruda.ToList();
             KodVred_2_list = db.KodVred_2.ToList();
             IschislStrahStajOsn_list = db.IschislStrahStajOsn.ToList();
             IschislStrahStajDop_list = db.IschislStrahStajDop.ToList();
             UslDosrNazn_list = db.UslDosrNazn.ToList();
-            stajLgot_list = db.StajLgot.Where(x => stajOsnIDs.Contains(x.StajOsnID)).ToList();
         }
 
         /// <summary>

@@ -75,14 +75,7 @@ namespace PU.Tests.PartE
             PartEDb.Create();
             var list = NewPack();
             AddTdRecord(list);
-            PartEDb.Tick(list, "Table2");
-            PartEDb.Run(list.vm.CreateXML);
-            var xml = (EFS_CreateXmlViewModel)PartEDb.Dialog<EFS_CreateXml>(list).DataContext;
-            xml.pathBrowser = PartEDb.Dir;
-            PartEDb.Run(xml.CreateXML);
-
-            var file = Directory.GetFiles(PartEDb.Dir, "*_ЕФС-1_*.XML").Single();
-            var doc = XDocument.Load(file);
+            var doc = PartEDb.WriteXml(list, "Table2");
             XNamespace pfr = "http://пф.рф/ЕФС-1/2022-09-22";
             var zl = doc.Descendants(pfr + "ЗЛ").Single();
             Assert.Equal("Иванов", zl.Descendants().First(x => x.Name.LocalName == "Фамилия").Value);

@@ -53,12 +53,7 @@ namespace PU.Tests.PartE
             Assert.Equal(2m, again.VedList.Single().IsFromStart);
             PartEDb.Dialog<EFS_OSS_Edit>(list).Close();
 
-            PartEDb.Tick(list, "Table7");
-            PartEDb.Run(list.vm.CreateXML);
-            var xml = (EFS_CreateXmlViewModel)PartEDb.Dialog<PU.Views.FormsEFS.EFS_CreateXml>(list).DataContext;
-            xml.pathBrowser = PartEDb.Dir;
-            PartEDb.Run(xml.CreateXML);
-            var doc = System.Xml.Linq.XDocument.Load(System.IO.Directory.GetFiles(PartEDb.Dir, "*_ЕФС-1_*.XML").Single());
+            var doc = PartEDb.WriteXml(list, "Table7");
             var ossEl = doc.Descendants().Single(x => x.Name.LocalName == "ОСС");
             Assert.Equal("62.01", ossEl.Elements().Single(x => x.Name.LocalName == "ВЭД").Elements().First().Value);
             var isvEl = ossEl.Elements().Single(x => x.Name.LocalName == "ИСВ");
@@ -120,12 +115,7 @@ namespace PU.Tests.PartE
             PartEDb.Run(again.vm.SaveBtn);                     // and saves it again
             Assert.False(again.IsVisible);
 
-            PartEDb.Tick(list, "Table6");
-            PartEDb.Run(list.vm.CreateXML);
-            var xml = (EFS_CreateXmlViewModel)PartEDb.Dialog<PU.Views.FormsEFS.EFS_CreateXml>(list).DataContext;
-            xml.pathBrowser = PartEDb.Dir;
-            PartEDb.Run(xml.CreateXML);
-            var doc = System.Xml.Linq.XDocument.Load(System.IO.Directory.GetFiles(PartEDb.Dir, "*_ЕФС-1_*.XML").Single());
+            var doc = PartEDb.WriteXml(list, "Table6");
             var dsv = doc.Descendants().Single(x => x.Name.LocalName == "ДСВ");
             Assert.Equal("Иванов", dsv.Descendants().Single(x => x.Name.LocalName == "Фамилия").Value);
         }

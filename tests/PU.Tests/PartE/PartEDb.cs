@@ -84,6 +84,17 @@ namespace PU.Tests.PartE
             Dispatcher.UIThread.RunJobs();
         }
 
+        /// <summary>Ticks the first row of the grid and writes the pack's EFS-1 file, as «Запись в XML» does.</summary>
+        public static System.Xml.Linq.XDocument WriteXml(PU.Views.FormsEFS.EFS_List list, string grid)
+        {
+            Tick(list, grid);
+            Run(list.vm.CreateXML);
+            var xml = (PU.ViewModels.EFS_CreateXmlViewModel)Dialog<PU.Views.FormsEFS.EFS_CreateXml>(list).DataContext;
+            xml.pathBrowser = Dir;
+            Run(xml.CreateXML);
+            return System.Xml.Linq.XDocument.Load(Directory.GetFiles(Dir, "*_ЕФС-1_*.XML").Single());
+        }
+
         /// <summary>The dialog the last command opened over the owner.</summary>
         public static T Dialog<T>(Window owner) where T : Window
         {
