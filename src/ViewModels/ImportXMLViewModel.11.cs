@@ -250,7 +250,7 @@ namespace PU.ViewModels
                         el = eleTag["Страхователь"];
                         gridItem.Type = "ОДВ-1 СЗВ-ИСХ";
                         gridItem.RegNum = el.Element("РегНомер").Value;
-                        gridItem.CntDoc = GetCount("ЗЛ");
+                        gridItem.CntDoc = GetCount("СЗВ-ИСХ");
                         gridItem.Insurer = el.Element("Наименование") != null ? el.Element("Наименование").Value : "";
                         gridItem.Version = "";
                         checkType = 1;

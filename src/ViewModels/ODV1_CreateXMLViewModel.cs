@@ -264,18 +264,19 @@ namespace PU.ViewModels
                     staj = ish.StajOsn;
                     break;
                 case FormsSZV_KORR_2017 korr:
-                    XElement korrPeriod = new XElement(ns + "КорректируемыйПериод", new XElement(ns + "ОтчетныйПериод", new XElement(ns + "Код", korr.CodeKorr), new XElement(ns + "Год", korr.YearKorr)));
-                    if (!string.IsNullOrEmpty(korr.RegNumKorr))
-                        korrPeriod.Add(new XElement(ns + "Страхователь", new XElement(ut + "РегНомер", korr.RegNumKorr), new XElement(ut + "ИНН", korr.INNKorr ?? ""), new XElement(ut + "КПП", korr.KPPKorr ?? ""), new XElement(ut + "Наименование", korr.ShortNameKorr ?? "")));
+                    XElement korrPeriod = new XElement(ns + "КорректируемыйПериод", new XElement(ns + "ОтчетныйПериод", new XElement(ns + "Код", korr.CodeKorr), new XElement(ns + "Год", korr.YearKorr)),
+                        new XElement(ns + "Страхователь", new XElement(ut + "РегНомер", korr.RegNumKorr ?? ""), new XElement(ut + "ИНН", korr.INNKorr ?? ""), new XElement(ut + "КПП", korr.KPPKorr ?? ""), new XElement(ut + "Наименование", korr.ShortNameKorr ?? "")));
                     el.Add(new XElement(ns + "ОтчетныйПериод", new XElement(ns + "Код", korr.Code), new XElement(ns + "Год", korr.Year)), new XElement(ns + "Тип", korr.TypeInfo ?? 0), korrPeriod, zl);
                     if (korr.Dismissed) el.Add(DismissDate(ns, korr.StajOsn));
                     el.Add(new XElement(ns + "ДанныеЗЛ", new XElement(ns + "Категория", korr.PlatCategory?.Code ?? ""), Contract(ns, korr.ContractType, korr.ContractNum, korr.ContractDate, korr.DopTarCode)));
-                    el.Add(new XElement(ns + "Выплаты", korr.FormsSZV_KORR_4_2017.Select(p => Payment(ns, p.Month, korr.PlatCategory?.Code, p.SumFeePFR, p.BaseALL, p.BaseGPD, p.SumPrevBaseALL, p.SumPrevBaseGPD,
-                        new XElement(ns + "СВдо2001Страхователя", Sum(p.SumFeeBefore2001Insurer)), new XElement(ns + "СВдо2001ЗЛ", Sum(p.SumFeeBefore2001Staff)),
-                        new XElement(ns + "СВСтраховая", Sum(p.SumFeeAfter2001STRAH)), new XElement(ns + "СВНакопительная", Sum(p.SumFeeAfter2001NAKOP)),
-                        new XElement(ns + "УплаченоСтраховая", Sum(p.SumPaySTRAH)), new XElement(ns + "УплаченоНакопительная", Sum(p.SumPayNAKOP)), new XElement(ns + "СВпоТарифу", Sum(p.SumFeeTarSV))))));
-                    el.Add(new XElement(ns + "ВыплатыДТ", korr.FormsSZV_KORR_5_2017.Select(p => new XElement(ns + "Период", new XElement(ns + "Месяц", Month(p.Month)),
-                        new XElement(ns + "КодСОУТ", p.SpecOcenkaUslTruda?.Code ?? ""), new XElement(ns + "ДопТарифП1", Sum(p.s_0)), new XElement(ns + "ДопТарифП2_18", Sum(p.s_1))))));
+                    el.Add(korr.FormsSZV_KORR_4_2017.Select(p => new XElement(ns + "Суммы", new XElement(ns + "Месяц", Month(p.Month)),
+                        new XElement(ns + "Выплаты", new XElement(ns + "СуммаВыплат", Sum(p.SumFeePFR)), new XElement(ns + "НеПревышающие", new XElement(ns + "Всего", Sum(p.BaseALL)), new XElement(ns + "ПоГПД", Sum(p.BaseGPD))),
+                            new XElement(ns + "Превышающие", new XElement(ns + "Всего", Sum(p.SumPrevBaseALL)), new XElement(ns + "ПоГПД", Sum(p.SumPrevBaseGPD)))),
+                        new XElement(ns + "ДоначисленоСВ", new XElement(ns + "СВстрахователя", Sum(p.SumFeeBefore2001Insurer)), new XElement(ns + "СВизЗаработка", Sum(p.SumFeeBefore2001Staff)),
+                            new XElement(ns + "Страховая", Sum(p.SumFeeAfter2001STRAH)), new XElement(ns + "Накопительная", Sum(p.SumFeeAfter2001NAKOP)), new XElement(ns + "СВпоТарифу", Sum(p.SumFeeTarSV))),
+                        new XElement(ns + "Уплата", new XElement(ns + "Страховая", Sum(p.SumPaySTRAH)), new XElement(ns + "Накопительная", Sum(p.SumPayNAKOP))))));
+                    el.Add(korr.FormsSZV_KORR_5_2017.Select(p => new XElement(ns + "ВыплатыДТ", new XElement(ns + "Месяц", Month(p.Month)),
+                        new XElement(ns + "КодСОУТ", p.SpecOcenkaUslTruda?.Code ?? ""), new XElement(ns + "ДопТарифП1", Sum(p.s_0)), new XElement(ns + "ДопТарифП2_18", Sum(p.s_1)))));
                     staj = korr.StajOsn;
                     break;
                 default:

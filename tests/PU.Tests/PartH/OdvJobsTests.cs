@@ -33,15 +33,21 @@ namespace PU.Tests.PartH
             return list;
         }
 
-        /// <summary>Imports the program's own file into a new database, as «Импорт XML» does.</summary>
-        private static void ImportIntoNewDb(Window owner, string file, string type)
+        /// <summary>Imports the program's own file into a new database, as «Импорт XML» does; returns the records it listed.</summary>
+        private static int ImportIntoNewDb(Window owner, string file, string type)
         {
             PartHDb.Create();
             var imp = new ImportXMLViewModel(owner);
-            imp.Files = new System.Collections.ObjectModel.ObservableCollection<ImportXMLViewModel.FileViewModel> { new() { path = file, name = Path.GetFileName(file), type = type, cntDoc = 1 } };
+            // The file is listed the way «Импорт XML» lists a chosen file: its type and record count.
+            typeof(ImportXMLViewModel).GetMethod("loadToGrid", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(imp, new object[] { null, new System.ComponentModel.DoWorkEventArgs(new System.Collections.Generic.List<string> { file }) });
+            Dispatcher.UIThread.RunJobs();
+            var row = Assert.Single(imp.Files);
+            Assert.Equal(type, row.type);
             imp.importBtn_Click();
             for (int i = 0; i < 1500 && imp.StatusText == "загрузка..."; i++) { Dispatcher.UIThread.RunJobs(); System.Threading.Thread.Sleep(20); }
             Assert.Equal("загрузка окончена", imp.StatusText);
+            return row.cntDoc;
         }
 
         [AvaloniaFact]
@@ -181,7 +187,7 @@ namespace PU.Tests.PartH
             // with its person, contract and payments.
             Options.CurrentInsurerFolders = new InsurerFolder { exportPath = dir };
             string file = new ODV1_CreateXMLViewModel(list, new pu6Entities().FormsODV_1_2017.Single(), 0, null) { codeTOPFRTextBox = "087001" }.CreateXML();
-            ImportIntoNewDb(list, file, "ОДВ-1 СЗВ-ИСХ");
+            Assert.Equal(1, ImportIntoNewDb(list, file, "ОДВ-1 СЗВ-ИСХ"));     // the records listed before the import
             var ish = new pu6Entities().FormsSZV_ISH_2017.Include(x => x.Staff).Include(x => x.FormsSZV_ISH_4_2017).Single();
             Assert.Equal(("ИВАНОВ", "ИВАН", "112233445", (short?)95), (ish.Staff.LastName, ish.Staff.FirstName, ish.Staff.InsuranceNumber, ish.Staff.ControlNumber));
             Assert.Equal(((byte?)1, "7-Д"), (ish.ContractType, ish.ContractNum));
@@ -192,7 +198,7 @@ namespace PU.Tests.PartH
         [AvaloniaFact]
         public void SzvKorrRecordWithSection4RowIsSavedAndListed()
         {
-            PartHDb.Create();
+            string dir = PartHDb.Create();
             using (var db = new pu6Entities())
             {
                 db.FormsODV_1_2017.Add(new FormsODV_1_2017 { InsurerID = Options.InsID, Year = 2019, Code = 0, TypeForm = 3, DateFilling = DateTime.Today });
@@ -205,17 +211,34 @@ namespace PU.Tests.PartH
             edit.vm.StaffID = PartHDb.StaffID;
             edit.vm.YearKorr = 2017;
             edit.vm.szvKorr.PlatCategoryID = new pu6Entities().PlatCategory.Single().ID;
+            (edit.vm.ShortNameKorr, edit.vm.ContractType_Ind, edit.vm.ContractNum) = ("ООО Лютик", 1, "5-К");   // the insurer of the corrected period without its reg. number
             PartHDb.Run(edit.vm.addBtn_4);
             var r4 = (SZV_KORR_4_EditViewModel)PartHDb.Dialog<SZV_KORR_4_Edit>(edit).DataContext;
             r4.MonthesDDL_Ind = 3;
             r4.SumFeePFR = 25000;
+            r4.SumPaySTRAH = 4000;
             PartHDb.Run(r4.saveBtn);
+            PartHDb.Run(edit.vm.addBtn_5);
+            var r5 = (SZV_KORR_5_EditViewModel)PartHDb.Dialog<SZV_KORR_5_Edit>(edit).DataContext;
+            (r5.MonthesDDL_Ind, r5.s_0) = (2, 700);
+            PartHDb.Run(r5.saveBtn);
             PartHDb.Run(edit.vm.saveBtn);
 
             var row = Assert.Single(list.vm.ZpGrid);
             Assert.Equal("2017", row.GridKorrKorrYear);
-            var korr = new pu6Entities().FormsSZV_KORR_2017.Include(x => x.FormsSZV_KORR_4_2017).Single();
-            Assert.Equal((byte?)3, korr.FormsSZV_KORR_4_2017.Single().Month);
+
+            // The program's own SZV-KORR file, imported into a new database, brings the record back
+            // with its person, corrected period, category, contract, payments and additional tariff.
+            Options.CurrentInsurerFolders = new InsurerFolder { exportPath = dir };
+            string file = new ODV1_CreateXMLViewModel(list, new pu6Entities().FormsODV_1_2017.Single(), 0, null) { codeTOPFRTextBox = "087001" }.CreateXML();
+            ImportIntoNewDb(list, file, "ОДВ-1 СЗВ-КОРР");
+            var korr = new pu6Entities().FormsSZV_KORR_2017.Single();
+            Assert.Equal(("112233445", (short?)2017, "ООО Лютик", "НР"), (korr.Staff.InsuranceNumber, korr.YearKorr, korr.ShortNameKorr, korr.PlatCategory?.Code));
+            Assert.Equal(((byte?)1, "5-К"), (korr.ContractType, korr.ContractNum));
+            var pay = korr.FormsSZV_KORR_4_2017.Single();
+            Assert.Equal(((byte?)3, (decimal?)25000m, (decimal?)4000m), (pay.Month, pay.SumFeePFR, pay.SumPaySTRAH));
+            var dt = korr.FormsSZV_KORR_5_2017.Single();
+            Assert.Equal(((byte?)2, "1", (decimal?)700m), (dt.Month, dt.SpecOcenkaUslTruda.Code, dt.s_0));
         }
 
         [AvaloniaFact]

@@ -11,8 +11,9 @@ using Xunit;
 namespace PU.Tests.PartH
 {
     /// <summary>
-    /// A fresh working database per test (the program's own "new database") with one insurer and
-    /// one employee, and the helpers that press a button and find the dialog it opened.
+    /// A fresh working database per test (the program's own "new database") with one insurer, one
+    /// employee and one working-condition code, and the helpers that press a button and find the
+    /// dialog it opened.
     /// </summary>
     internal static class PartHDb
     {
@@ -32,6 +33,7 @@ namespace PU.Tests.PartH
             using var db = new pu6Entities();
             var ins = new Insurer { Name = "ООО Ромашка", NameShort = "ООО Ромашка", RegNum = "0870012345", RegNumOld = "087-001-123456", INN = "7701234567", KPP = "770101001", TypePayer = 0, BossFIO = "Петров Петр Петрович", BossDolgn = "Директор" };
             db.Insurer.Add(ins);
+            db.SpecOcenkaUslTruda.Add(new SpecOcenkaUslTruda { Code = "1", Name = "Опасный класс" });
             db.SaveChanges();
             var st = new Staff { InsurerID = ins.ID, LastName = "Иванов", FirstName = "Иван", MiddleName = "Иванович", InsuranceNumber = "112233445", ControlNumber = 95 };
             db.Staff.Add(st);
