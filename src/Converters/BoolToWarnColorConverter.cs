@@ -28,10 +28,10 @@ namespace PU.Converters
                         (double.TryParse((values[2] as string), out double dToAcp)))
                 {
                     // With the flag set under DSW3, red shows when dToAcp + 0.5 exceeds dPtoNum.
-                    // E.g. dToAcp 10 gives red at 10.4 and black at 10.5.
+                    // E.g. dToAcp 10 gives red at 10.4, yellow at 10.5 and black at 11.
                     return (values[3]?.ToString()?.ToUpper() == "DSW3") ? 
-                        (useAcp && ((dToAcp +0.5f) > dPtoNum)) ?  
-                        (((dToAcp +1.0f) > dPtoNum)) ?  
+                        (useAcp && ((dToAcp +1.0f) > dPtoNum)) ?  
+                        (((dToAcp +0.5f) > dPtoNum)) ?  
                         redWarn :  yellowWarn : blackWarn : blackWarn;
                 }
             }
