@@ -40,6 +40,7 @@ namespace PU.Models
                 StaffID = this.StaffID,
                 Period_S = this.Period_S,
                 Period_PO = this.Period_PO,
+                Exclude = this.Exclude,
                 FormsZP_Razd_1_ZP = FormsZP_Razd_1_ZP.Select(x => x.Clone()).ToList()
             };
 
