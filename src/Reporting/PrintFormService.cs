@@ -41,6 +41,8 @@ namespace PU.Reporting
         /// </summary>
         public string SaveSZV_6_4_List(List<FormsSZV_6_4> szvList, Insurer ins, short yearType = 2014)
         {
+            // A null or empty list saves nothing and returns null.
+            if (szvList == null || szvList.Count == 0) return null;
             var builder = new SZV_6_4_ReportBuilder(_renderer);
             var pdf = builder.Build(szvList, ins, yearType);
             var year = szvList[0]?.Year.ToString() ?? "unknown";
