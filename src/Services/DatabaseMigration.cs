@@ -23,8 +23,8 @@ namespace PU.Services
         // Метод для полной синхронизации структур таблиц
         public static void SynchronizeDatabases(string sourceConnectionString, string targetConnectionString)
         {
-            // Any error ends the whole run without a message; tables handled before it keep their
-            // changes.
+            // Any error ends the whole run and goes to the caller, so the version is not raised and
+            // the next start runs the upgrade again; tables handled before it keep their changes.
             try
             {
                 using (var sourceConnection = new SQLiteConnection($"Data Source={sourceConnectionString}"))
@@ -59,6 +59,7 @@ namespace PU.Services
             }
             catch (Exception)
             {
+                throw;
             }
         }
 
@@ -273,8 +274,14 @@ namespace PU.Services
             }
             catch (Exception ex)
             {
-                // Выводим ошибку, но не прерываем копирование остальных таблиц
                 Console.WriteLine($"Ошибка при копировании данных таблицы {tableName}: {ex.Message}");
+                // The table was created by this run and is empty, so it is removed and the error
+                // ends the run: the version stays old and the next start creates and fills it again.
+                using (var dropCommand = new SQLiteCommand($"DROP TABLE IF EXISTS {QuoteIdentifier(tableName)}", targetConnection))
+                {
+                    dropCommand.ExecuteNonQuery();
+                }
+                throw;
             }
         }
     }
