@@ -5,7 +5,9 @@ using Avalonia.Input;
 using Avalonia.Input.Platform;
 using Avalonia.Interactivity;
 using Avalonia.Threading;
+using Avalonia.VisualTree;
 using System;
+using System.Linq;
 using System.Globalization;
 using System.Runtime.CompilerServices;
 using System.Text;
@@ -188,6 +190,9 @@ namespace PU.Services
             {
                 _picker = picker;
                 picker.TemplateApplied += OnTemplateApplied;
+                // The template may already be in place when the mask is enabled.
+                Attach(picker.GetVisualDescendants().OfType<TextBox>().FirstOrDefault(
+                    t => t.Name == "PART_TextBox" && t.TemplatedParent == picker));
             }
 
             public void Dispose()
