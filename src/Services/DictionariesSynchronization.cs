@@ -131,11 +131,11 @@ public class DictionariesSynchronization
                                     {
                                         object sourceId = idColumnNames.Select(name => sourceRow.ContainsKey(name) ? sourceRow[name] : null)
                                             .FirstOrDefault(value => value != null);
-										// Target rows must have a column named exactly "ID",
-										// otherwise the indexer throws and the whole sync rolls
-										// back. Equals on boxed values also needs the same runtime
+										// A target row's key is found the same way, from the four
+										// ID spellings. Equals on boxed values also needs the same runtime
 										// type, so an Int64 5 does not match a Double 5.
-										var exists = targetData.FirstOrDefault(t => t["ID"].Equals(sourceId));
+										var exists = targetData.FirstOrDefault(t => idColumnNames.Select(name => t.ContainsKey(name) ? t[name] : null)
+											.FirstOrDefault(value => value != null)?.Equals(sourceId) == true);
 
                                         if (exists == null)
                                         {
@@ -313,7 +313,7 @@ public class DictionariesSynchronization
     }
 
     /// <summary>
-    /// Runs without a transaction and compares whole rows. Every value is written as text, so a
+    /// Runs without a transaction and compares whole rows. Every value is bound as it was read, so a
     /// changed row is inserted anew and the old row deleted, rather than updated.
     /// </summary>
     public static void SynchronizeDatabases(string EMP_DB, string WORK_DB)
@@ -405,9 +405,9 @@ public class DictionariesSynchronization
                             {
                                 var parameters = new List<SQLiteParameter>();
                                 var columns = string.Join(", ", row.Keys);
-                                // string.Format turns DBNull into an empty string, so a NULL value
-                                // is inserted as empty text.
-                                var values = string.Join(", ", row.Values.Select(v => FormatValue(string.Format("{0}", v), "TEXT", parameters)));
+                                // Values are bound as they were read, so a NULL value is inserted
+                                // as NULL.
+                                var values = string.Join(", ", row.Values.Select(v => FormatValue(v, "INTEGER", parameters)));
                                 // Each statement commits on its own, and failures are swallowed by
                                 // the outer catch. Tables handled before an error keep their
                                 // changes.
@@ -426,7 +426,7 @@ public class DictionariesSynchronization
                             if (!sourceData.Any(s => s.SequenceEqual(row)))
                             {
                                 var parameters = new List<SQLiteParameter>();
-                                var condition = string.Join(" AND ", row.Select(kv => string.Format("{0} = {1}", kv.Key, FormatValue(string.Format("{0}", kv.Value), "TEXT", parameters))));
+                                var condition = string.Join(" AND ", row.Select(kv => kv.Value == null || kv.Value is DBNull ? kv.Key + " IS NULL" : string.Format("{0} = {1}", kv.Key, FormatValue(kv.Value, "INTEGER", parameters))));
                                 var deleteCommand = new SQLiteCommand($"DELETE FROM {tableName} WHERE {condition}", targetConnection);
                                 deleteCommand.Parameters.AddRange(parameters.ToArray());
                                 deleteCommand.ExecuteNonQuery();
