@@ -122,7 +122,7 @@ namespace PU.ViewModels
                             if (ADW1_Data.Type_DateBirth.HasValue && ADW1_Data.Type_DateBirth.Value == 1)
                             {
                                 d = ADW1_Data.DateBirthDay_Os.HasValue ? ADW1_Data.DateBirthDay_Os.Value.ToString().PadLeft(2, '0') : "";
-                                m = ADW1_Data.DateBirthMonth_Os.HasValue ? string.Format(new System.Globalization.CultureInfo("ru-RU"), "{0:MMMM}", ADW1_Data.DateBirthMonth_Os.Value) : "";
+                                m = ADW1_Data.DateBirthMonth_Os >= 1 && ADW1_Data.DateBirthMonth_Os <= 12 ? new System.Globalization.CultureInfo("ru-RU").DateTimeFormat.GetMonthName(ADW1_Data.DateBirthMonth_Os.Value) : ADW1_Data.DateBirthMonth_Os?.ToString() ?? "";
                                 y = ADW1_Data.DateBirthYear_Os.HasValue ? ADW1_Data.DateBirthYear_Os.Value.ToString() : "";
                             }
                             else if (staff.DateBirth.HasValue)
