@@ -158,11 +158,12 @@ namespace PU.ViewModels
             // Fields are positional and neither quoted nor escaped. A comma inside any part adds a
             // field and moves every later part one place on reload.
             var p = address.Split(',').ToList();
-            // BuildAddressString writes 17 fields. Prepending one empty field makes street type
-            // through flat land on p[10]..p[17], the same as in an 18-field string.
+            // BuildAddressString writes 17 fields. Inserting one empty postcode field after the
+            // country makes street type through flat land on p[10]..p[17], the same as in an
+            // 18-field string.
             if (p.Count == 17)
             {
-                p.Insert(0, "");
+                p.Insert(1, "");
             }
             // A shorter string cannot be mapped. The dialog opens in manual mode with the fields
             // left at their defaults.
