@@ -86,6 +86,10 @@ namespace PU.ViewModels
                     _mainWindow.Close();
                     break;
                 case "edit":
+                    if (xacccssDB.Users.Any(x => x.Login == loginTextBox && x.ID != id))
+                    {
+                        return;
+                    }
                     Users formEdit = xacccssDB.Users.Where(x => x.ID == id).FirstOrDefault();
                     formEdit.Name = nameTextBox;
                     formEdit.Login = loginTextBox;
