@@ -96,7 +96,15 @@ namespace PU.ViewModels
                 else
                 {
                     db.DictionaryCategory.Add(category);
-                    db.SaveChanges();
+                    try
+                    {
+                        db.SaveChanges();
+                    }
+                    catch
+                    {
+                        db.DictionaryCategory.Remove(category);
+                        throw;
+                    }
                     CloseAction.Invoke();
                 }
 
