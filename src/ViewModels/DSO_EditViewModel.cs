@@ -320,9 +320,8 @@ namespace PU.ViewModels
                     {
                         case "add":
                             {
-                                // Errors on add are swallowed here and the window stays open. As a
-                                // result, the DbUpdateException handler below is reached only from
-                                // the "edit" branch.
+                                // Errors on add are passed on to the handlers below and the window
+                                // stays open.
                                 try
                                 {
                                     db.FormsSZV_DSO.Add(dso);
@@ -332,7 +331,7 @@ namespace PU.ViewModels
                                 }
                                 catch (Exception)
                                 {
-
+                                    throw;
                                 }
                                 break;
                             }
