@@ -308,7 +308,7 @@ namespace PU.ViewModels
 
         public void DSO_Open_Click()
         {
-            if (SelectedFile2 != null)
+            if (SelectedFile2 != null && SelectedFile2.ID != null)
             {
                 // For editing, the dialog gets the staff row's own ID through Transport.ID.
                 Transport.ID = (long)SelectedFile2.ID;
@@ -448,6 +448,8 @@ namespace PU.ViewModels
             Files2.Clear();
             try
             {
+                using (var db = new pu6Entities())
+                {
                 var fileData = (from x in db.FormsSZV_DSO_Staff
                                 where x.FormsSZV_DSO_ID == SelectedFile.ID
                                 select x).ToList();
@@ -470,6 +472,7 @@ namespace PU.ViewModels
                         Dismissed = st.Dismissed == null ? " " : st.Dismissed == 1 ? "У" : " ",
                         DateBirth = dt
                     });
+                }
                 }
 
             }
