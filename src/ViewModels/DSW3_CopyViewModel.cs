@@ -464,7 +464,7 @@ namespace PU.ViewModels
                     x.ID != DSW3source.ID &&
                     x.YEAR == (short)this.Year &&
                     x.NUMBERPAYMENT == numberPaymentNew &&
-                    x.DATEPAYMENT == this.CurrentDATEPAYMENT))
+                    x.DATEPAYMENT == this.DATEPAYMENT))
                 {
                     val.Add("Платежное поручение с №" + ((CurrentNUMBERPAYMENT ?? "").Trim()) + " от " + CurrentDATEPAYMENT + " уже существует!");
                     res = false;
