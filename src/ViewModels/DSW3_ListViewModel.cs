@@ -314,7 +314,7 @@ namespace PU.ViewModels
         /// </summary>
         public async void Del_Btn_Click()
         {
-            if (StaffDelEnabled == false)
+            if (DSW3DelEnabled == false)
             {
                 return;
             }
@@ -807,7 +807,7 @@ namespace PU.ViewModels
         /// </summary>
         public void Add_Btn_Click() //Добавление формы
         {
-            if (StaffAddEnabled == false)
+            if (DSW3AddEnabled == false)
             {
                 return;
             }
