@@ -285,7 +285,7 @@ namespace PU.ViewModels
             //проверка на заполнение "Имя"
             if (string.IsNullOrEmpty(FirstName)) { val.Add("\"Имя\" не заполнено"); result = false; }
             //Проверка заполения хотя бы одного из двух полей
-            if (SumSotr == 0 & SumStrax == 0) { val.Add("\"Сумма доп.взносов, перечисленных\" не заполнена"); result = false; }
+            if ((SumSotr ?? 0) == 0 & (SumStrax ?? 0) == 0) { val.Add("\"Сумма доп.взносов, перечисленных\" не заполнена"); result = false; }
             // Filling in both sums is rejected, which keeps the rule that the amount is paid
             // either by the employee or by the insurer.
             if (SumSotr > 0 & SumStrax > 0) { val.Add("\"Допустимо заполнить только одну из сумм: перечисленных сотрудником либо страхователем!\""); result = false; }
