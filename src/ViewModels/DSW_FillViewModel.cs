@@ -208,14 +208,14 @@ namespace PU.ViewModels
             // Clears messages from a previous attempt so they do not pile up across clicks.
             val.Clear();
             bool success = true;
-            // This check catches both amounts being zero, and the next one catches both being
-            // null. Each case adds the message once.
-            if ((sumEmp == 0) && (sumPayer == 0))
+            // This check catches neither amount being positive, and the next one catches both
+            // being null. Each case adds the message once.
+            if (!(sumEmp > 0) && !(sumPayer > 0))
             {
                 val.Add("\"Сумма доп.взносов, перечисленных\" не заполнена");
                 success = false;
             }
-            if (sumEmp == null && sumPayer == null)
+            else if (sumEmp == null && sumPayer == null)
             {
                 val.Add("\"Сумма доп.взносов, перечисленных\" не заполнена");
                 success = false;
