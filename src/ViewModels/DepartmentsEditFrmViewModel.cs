@@ -113,12 +113,17 @@ namespace PU.ViewModels
                     // filter.
                     Department dep = new Department() { InsurerID = PU.Classes.Options.InsID, ParentID = insurerid, Name = Name, Code = Code, OID = OID };
                     db.Department.Add(dep);
-                    // Errors from this save are discarded, so CloseAction runs either way.
+                    // Errors from this save are logged and the dialog stays open.
                     try
                     {
                         db.SaveChanges();
                     }
-                    catch (Exception) { }
+                    catch (Exception ex)
+                    {
+                        db.Department.Remove(dep);
+                        log.LogError(this.GetType().Name + "_" + MethodInfo.GetCurrentMethod().Name + "_" + ex.Message);
+                        return;
+                    }
                 }
                 else if (Action == "edit")
                 {
