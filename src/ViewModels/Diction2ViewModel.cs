@@ -241,7 +241,7 @@ namespace PU.ViewModels
             {
                 if (DataGridItem.Count() > 0)
                 {
-                    Index = index;
+                    Index = Math.Min(index, DataGridItem.Count - 1);
                     SelectedDataGridItem = DataGridItem[Index];
                     if (SelectedDataGridItem != null && grid != null)
                     {
