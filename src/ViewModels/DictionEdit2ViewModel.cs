@@ -159,6 +159,7 @@ namespace PU.ViewModels
                                 Name = nameTextBox
                             };
                             db.DictionaryOrgType.Add(Org);
+                            dictionaryOrgType = Org;
                         }
                         break;
                     case "DictionaryPost":
@@ -176,6 +177,7 @@ namespace PU.ViewModels
                                 Name = nameTextBox
                             };
                             db.DictionaryPost.Add(Post);
+                            dictionaryPost = Post;
                         }
                         break;
                     case "DictionaryZvUch":
@@ -192,6 +194,7 @@ namespace PU.ViewModels
                                 Name = nameTextBox
                             };
                             db.DictionaryZvUch.Add(DZvUch);
+                            dictionaryZvUch = DZvUch;
                         }
                         break;
                     case "DictionaryCategoryIP":
@@ -208,6 +211,7 @@ namespace PU.ViewModels
                                 Name = nameTextBox
                             };
                             db.DictionaryCategoryIP.Add(CatIP);
+                            dictionaryCategoryIP = CatIP;
                         }
                         break;
                     case "DictionaryZvPoch":
@@ -224,6 +228,7 @@ namespace PU.ViewModels
                                 Name = nameTextBox
                             };
                             db.DictionaryZvPoch.Add(ZvPoch);
+                            dictionaryZvPoch = ZvPoch;
                         }
                         break;
                     case "Countries":
@@ -240,6 +245,7 @@ namespace PU.ViewModels
                                 Name = nameTextBox
                             };
                             db.Countries.Add(Nation);
+                            countries = Nation;
                         }
                         break;
                     case "DictionaryStatusZL":
@@ -256,6 +262,7 @@ namespace PU.ViewModels
                                 Name = nameTextBox
                             };
                             db.DictionaryStatusZL.Add(StatusZL);
+                            dictionaryStatusZL = StatusZL;
                         }
                         break;
                 }
