@@ -213,6 +213,7 @@ namespace PU.ViewModels
                                 DateEnd = dateEnd is null ? null : dateEnd.Value.Date,
                             };
                             db.TerrUsl.Add(add);
+                            terrUsl = add;
                             db.SaveChanges();
                         }
                         break;
