@@ -180,7 +180,11 @@ namespace PU.ViewModels
                             }
                         }, Avalonia.Threading.DispatcherPriority.Normal);
                     }
-                    catch (Exception) {  }
+                    catch (Exception ex)
+                    {
+                        db.Dolgn.Remove(pU);
+                        log.LogError(this.GetType().Name + "_" + MethodBase.GetCurrentMethod().Name + "_" + ex.Message.ToString());
+                    }
                 }
             }
             catch (Exception ex)
@@ -225,6 +229,7 @@ namespace PU.ViewModels
                     }
                     catch (Exception ex)
                     {
+                        this.db.Dolgn.Attach(pU);
                         log.LogError(this.GetType().Name + "_" + MethodBase.GetCurrentMethod().Name + "_" + ex.Message.ToString());
                     }
                 }
