@@ -280,6 +280,9 @@ namespace PU.ViewModels
                             // take it as their foreign key.
                             db.FormsDNP_2023.Add(DNP);
                             db.SaveChanges();
+                            // The header is stored now, so a save repeated after a failed entry
+                            // goes through the edit path instead of adding the header again.
+                            action = "edit";
                             foreach (FormsDNP_2023_OSN Item_Osn in Osn_List)
                             {
                                 Item_Osn.FormsDNP_2023_ID = (DNP.ID);
@@ -292,15 +295,26 @@ namespace PU.ViewModels
                                     db.SaveChanges();
 
                                     result = true;
-                                    _mainWindow.Close();
                                 }
-                                catch (Exception)
+                                catch (Exception ex)
                                 {
+                                    result = false;
+                                    foreach (var entry in db.ChangeTracker.Entries().Where(x => x.State == EntityState.Added).ToList())
+                                        entry.State = EntityState.Detached;
+                                    log.LogError(GetType().Name + "_" + MethodInfo.GetCurrentMethod().Name + "_" + ex.Message);
+                                    val.Clear();
+                                    val.Add(ex.Message);
+                                    val.Show(_mainWindow);
+                                    break;
                                 }
                             }
-                            result = true;
+                            if (!Osn_List.Any())
+                                result = true;
                             if (result)
+                            {
                                 allowClose = true;
+                                _mainWindow.Close();
+                            }
 
                             break;
 
@@ -445,10 +459,16 @@ namespace PU.ViewModels
                                 result = true;
 
                             }
-                            catch (Exception)
+                            catch (Exception ex)
                             {
+                                result = false;
+                                log.LogError(GetType().Name + "_" + MethodInfo.GetCurrentMethod().Name + "_" + ex.Message);
+                                val.Clear();
+                                val.Add(ex.Message);
+                                val.Show(_mainWindow);
                             }
-                            _mainWindow.Close();
+                            if (result)
+                                _mainWindow.Close();
                             break;
                     }
                 }
