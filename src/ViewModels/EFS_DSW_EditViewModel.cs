@@ -328,11 +328,15 @@ namespace PU.ViewModels
                                                     }
                                                     catch (Exception exception)
                                                     {
+                                                        throw;
                                                     }
 
                                                 }
                                                 catch (Exception exception)
                                                 {
+                                                    log.LogError(this.GetType().Name + "_" + System.Reflection.MethodBase.GetCurrentMethod().Name + "_" + exception.Message);
+                                                    _dialogService.ShowDialog_MessageBox(_mainWindow, "Сохранение записи!", exception.Message, "Ok", null);
+                                                    return;
                                                 }
                                             }
                                             k = k + step;
@@ -368,12 +372,13 @@ namespace PU.ViewModels
                                     }
                                     catch (Exception exception)
                                     {
-
+                                        throw;
                                     }
                                 }
                                 catch (Exception exception)
                                 {
-
+                                    log.LogError(this.GetType().Name + "_" + System.Reflection.MethodBase.GetCurrentMethod().Name + "_" + exception.Message);
+                                    _dialogService.ShowDialog_MessageBox(_mainWindow, "Сохранение записи!", exception.Message, "Ok", null);
                                 }
                                 break;
                             }
@@ -406,7 +411,12 @@ namespace PU.ViewModels
                                     var k = dSW_2023.ID;
                                     flag_ok = true;
                                 }
-                                catch (Exception) { }
+                                catch (Exception ex)
+                                {
+                                    flag_ok = false;
+                                    log.LogError(this.GetType().Name + "_" + System.Reflection.MethodBase.GetCurrentMethod().Name + "_" + ex.Message);
+                                    _dialogService.ShowDialog_MessageBox(_mainWindow, "Сохранение записи!", ex.Message, "Ok", null);
+                                }
 
                                 // Staff rows are synchronised only after the header save
                                 // succeeded. flag_ok is cleared first, so a failure below leaves
@@ -474,7 +484,11 @@ namespace PU.ViewModels
                                         flag_ok = true;
                                         _mainWindow.Close();
                                     }
-                                    catch (Exception ex) { }
+                                    catch (Exception ex)
+                                    {
+                                        log.LogError(this.GetType().Name + "_" + System.Reflection.MethodBase.GetCurrentMethod().Name + "_" + ex.Message);
+                                        _dialogService.ShowDialog_MessageBox(_mainWindow, "Сохранение записи!", ex.Message, "Ok", null);
+                                    }
                                 }
 
                             }
