@@ -229,7 +229,7 @@ namespace PU.ViewModels
                         };
                         ListCombo.Add(new_cmb);
                     }
-                    SelectedInsurerIndex = ListCombo.Where(x => x.ID == 0).FirstOrDefault();
+                    SelectedInsurerIndex = ListCombo.Where(x => x.ID == (id ?? 0)).FirstOrDefault() ?? ListCombo.Where(x => x.ID == 0).FirstOrDefault();
                 }
                 else if (action == "edit")
                 {
@@ -308,7 +308,7 @@ namespace PU.ViewModels
                 EFS.ConfirmFirstName = ConfirmFirstName;
                 EFS.ConfirmMiddleName = ConfirmMiddleName;
                 EFS.ConfirmDolgn = ConfirmDolgn;
-                EFS.AssigneeID = SelectedInsurerIndex.ID == 0 ? (long?)null : SelectedInsurerIndex.ID; //ID = 0 - в выпадающем списке это значение присутствует всегда и означает "не выбран"
+                EFS.AssigneeID = SelectedInsurerIndex == null ? EFS.AssigneeID : (SelectedInsurerIndex.ID == 0 ? (long?)null : SelectedInsurerIndex.ID); //ID = 0 - в выпадающем списке это значение присутствует всегда и означает "не выбран"
                 try //сохраняем свмо отчетную форму
                 {
                     switch (action)
@@ -359,6 +359,7 @@ namespace PU.ViewModels
                             }
                             catch (Exception)
                             {
+                                throw;
                             }
                             break;
                         case "edit":
