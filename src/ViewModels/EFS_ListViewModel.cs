@@ -809,9 +809,8 @@ public class EFS_ListViewModel : ViewModelBase, INotifyPropertyChanged
                     // This fixed path is opened whatever OpenPDF returned, so the report has to be
                     // written there.
                     string tempPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Temp", "Reports", "report.pdf");
-                    // Segments with spaces get single quotes here, and the whole path is also
-                    // wrapped in double quotes in Arguments.
-                    tempPath = Shielding(tempPath);
+                    // The process is started without a shell, so Arguments wraps the plain path in
+                    // double quotes.
 
                     ProcessStartInfo psi = new ProcessStartInfo
                     {
@@ -1801,7 +1800,10 @@ public class EFS_ListViewModel : ViewModelBase, INotifyPropertyChanged
         {
             if (EFS1_Insurer.Count > 0)
             {
-                var efsId = SelectedFile == null ? 2 : (int)SelectedFile.ID;
+                if (SelectedFile == null)
+                    return;
+
+                var efsId = (int)SelectedFile.ID;
 
                 // TypeTD is reset to null before each open of the staff events editor.
                 FormsOptions.TypeTD = null;
@@ -1879,7 +1881,7 @@ public class EFS_ListViewModel : ViewModelBase, INotifyPropertyChanged
         {
             var efsId = 0;
             if (EFS1_Insurer.Count > 0)
-                efsId = SelectedFile == null ? 2 : (int)SelectedFile.ID;
+                efsId = SelectedFile == null ? 0 : (int)SelectedFile.ID;
 
             // ToList comes before Select, so the code mapping, the FIO concatenation and the sort
             // by FIO all run in memory.
@@ -1977,7 +1979,7 @@ public class EFS_ListViewModel : ViewModelBase, INotifyPropertyChanged
         {
             var efsId = 0;
             if (EFS1_Insurer.Count > 0)
-                efsId = SelectedFile == null ? 2 : (int)SelectedFile.ID;
+                efsId = SelectedFile == null ? 0 : (int)SelectedFile.ID;
 
             var formsZpRazd_1 = new pu6Entities().FormsZP_Razd_1
                 .Where(x => x.FormsEFS_2023_ID == efsId)
@@ -2080,7 +2082,7 @@ public class EFS_ListViewModel : ViewModelBase, INotifyPropertyChanged
         {
             var efsId = 0;
             if (EFS1_Insurer.Count > 0)
-                efsId = SelectedFile == null ? 2 : (int)SelectedFile.ID;
+                efsId = SelectedFile == null ? 0 : (int)SelectedFile.ID;
 
             var formsDnp = new pu6Entities().FormsDNP_2023
                 .Where(x => x.FormsEFS_2023_ID == efsId)
@@ -2238,7 +2240,7 @@ public class EFS_ListViewModel : ViewModelBase, INotifyPropertyChanged
         {
             var efsId = 0;
             if (EFS1_Insurer.Count > 0)
-                efsId = SelectedFile == null ? 2 : (int)SelectedFile.ID;
+                efsId = SelectedFile == null ? 0 : (int)SelectedFile.ID;
 
             var formsDsw = new pu6Entities().FormsDSW_2023
                 .Include(s => s.FormsDSW_2023_Staff)
@@ -2307,7 +2309,7 @@ public class EFS_ListViewModel : ViewModelBase, INotifyPropertyChanged
 
             var efsId = 0;
             if (EFS1_Insurer.Count > 0)
-                efsId = SelectedFile == null ? 2 : (int)SelectedFile.ID;
+                efsId = SelectedFile == null ? 0 : (int)SelectedFile.ID;
 
             var formsOss = new pu6Entities().FormsOSS_2023
                 .Where(x => x.FormsEFS_2023_ID == efsId)
