@@ -138,8 +138,8 @@ namespace PU.ViewModels
                 // Pages are built from the label texts as they stand now, so all clearing must
                 // come before this call.
                 report_usu.CreateDocument();
+                report_usu.ExportToPdf(filePath);
                 pathpdf = filePath;
-                report_usu.ExportToPdfAsync(filePath);
 
             }
             catch (Exception ex)
