@@ -481,11 +481,12 @@ namespace PU.ViewModels
                                 db.FormsZP_Razd_1.Add(SZV_ZP);
                                 db.SaveChanges();
                                 // The form closes only after a successful insert. An exception
-                                // from SaveChanges is swallowed and the form stays open.
+                                // from SaveChanges is shown to the user and the form stays open.
                                 CloseAction();
                             }
-                            catch (Exception)
+                            catch (Exception e)
                             {
+                                _dialogService.ShowDialog_MessageBox(_mainWindow, "Ошибка", "Произошла ошибка \n " + e.Message, "");
                             }
                             break;
 
@@ -994,8 +995,15 @@ namespace PU.ViewModels
         {
             // The record itself is passed to the dialog. ZP_Edit_Event copies nothing back, so
             // only changes made on this object show up.
-            FormsZP_Razd_1_ZP item = STAFF[SelectedZP_Staff].FormsZP_Razd_1_ZP.ToList()[Table2_Index];
-            _dialogService.ShowDialog_ZP_Edit(_mainWindow, () => ZP_Edit_Event(), "edit", item);
+            try
+            {
+                FormsZP_Razd_1_ZP item = STAFF[SelectedZP_Staff].FormsZP_Razd_1_ZP.ToList()[Table2_Index];
+                _dialogService.ShowDialog_ZP_Edit(_mainWindow, () => ZP_Edit_Event(), "edit", item);
+            }
+            catch (Exception error)
+            {
+                log.LogError(this.GetType().Name + "_" + System.Reflection.MethodBase.GetCurrentMethod().Name + "_" + error.Message);
+            }
         }
 
         private void zpDel_Click()
