@@ -22,7 +22,7 @@ namespace PU.ViewModels
             {
                 // Padding control to 10 characters keeps the type column aligned when control is
                 // shorter.
-                text += "Просмотр журнала ошибок импорта XML-файлов ПФР" + err.name + "\r\nНомер в пачке " + err.control.PadRight(10, ' ') + err.type + "\r\n";
+                text += err.name + "\r\nНомер в пачке " + err.control.PadRight(10, ' ') + err.type + "\r\n";
             }
         }
 
