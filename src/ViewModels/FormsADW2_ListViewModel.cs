@@ -174,9 +174,8 @@ namespace PU.ViewModels
                 currentStaffId = SelectedFile_Staff.ID;
 
             List<long> staffList = new List<long>();
-            // The list of checked employees is replaced only when at least one row is checked.
-            // Otherwise the list from the previous call is passed again, or null if none was ever
-            // built.
+            // The list of checked employees is built only when at least one row is checked.
+            // Otherwise null is passed.
             if (ADW_Insurer_Staff.Any(x => x.checkGrid == true))
             {
                 foreach (StaffObjects item in ADW_Insurer_Staff.Where(x => x.checkGrid == true))
@@ -185,6 +184,8 @@ namespace PU.ViewModels
                 }
                 staffList_temp = staffList;
             }
+            else
+                staffList_temp = null;
 
             _dialogService.ShowDialog_CreateXmlPack_ADW2(_mainWindow, null, currentStaffId, staffList_temp);
         }
@@ -339,7 +340,6 @@ namespace PU.ViewModels
                         // On Linux the viewer gets the fixed report location under the application
                         // base directory, not the path returned by OpenPDF.
                         string actualPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Temp", "Reports", "ADW2.pdf");
-                        actualPath = Shielding(actualPath);
                         ProcessStartInfo startInfo = new ProcessStartInfo();
                         startInfo.FileName = "okular";
                         // With shell execution off, .NET splits the Arguments string itself, and
@@ -452,6 +452,8 @@ namespace PU.ViewModels
                 {
                     SelectedFile = ADW_Insurer.First();
                 }
+                else
+                    SelectedFile = null;
                 // Runs later on the UI thread, so it scrolls to whatever employee is selected at
                 // that time, not necessarily the one set here.
                 Dispatcher.UIThread.InvokeAsync(() =>
