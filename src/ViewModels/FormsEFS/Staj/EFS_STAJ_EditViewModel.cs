@@ -301,6 +301,7 @@ namespace PU.ViewModels.FormsEFS.Staj
                         //Если новая заявка
                         case "add":
 
+                            var transaction = db.Database.BeginTransaction();
                             try
                             {
                                 // The navigation collection is emptied so that Add does not insert
@@ -329,9 +330,8 @@ namespace PU.ViewModels.FormsEFS.Staj
                                     db.FormsSZV_STAJ_2023_StajOsn.Add(osn);
 
                                     // Each period is saved on its own so that osn.ID exists before
-                                    // its detail rows are created. Every SaveChanges commits
-                                    // separately, so a failure partway leaves the rows saved
-                                    // before it.
+                                    // its detail rows are created. All of them run inside one
+                                    // transaction, so a failure partway keeps none of the rows.
                                     db.SaveChanges();
                                     long szvstaj_osn_id = osn.ID;
 
@@ -368,14 +368,21 @@ namespace PU.ViewModels.FormsEFS.Staj
                                     db.SaveChanges();
                                 }
                                 #endregion
+                                transaction.Commit();
                                 isSave = true;
                             }
                             catch (Exception ex)
                             {
+                                foreach (var entry in db.ChangeTracker.Entries().Where(e => e.Entity is FormsSZV_STAJ_2023 || e.Entity is FormsSZV_STAJ_2023_StajOsn || e.Entity is FormsSZV_STAJ_2023_StajLgot).ToList())
+                                {
+                                    entry.State = EntityState.Detached;
+                                }
+                                SZV_STAJ.ID = 0;
                                 log.LogError(GetType().Name + "_" + MethodBase.GetCurrentMethod().Name +"_"+ ex.Message);
                                 _dialogService.ShowDialog_MessageBox(_mainWindow, "Ошибка!", "При сохранении данных произошла ошибка: " + (ex.InnerException?.Message ?? ex.Message), "Ok");
 
                             }
+                            transaction.Dispose();
 
                             // The window closes only on success. After an error it stays open so
                             // the user can retry.
