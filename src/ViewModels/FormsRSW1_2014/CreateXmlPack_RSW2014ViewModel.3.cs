@@ -293,15 +293,15 @@ namespace PU.ViewModels.FormsRSW1_2014
                 {
                     try
                     {
-                        // ind is incremented before the element is built, so a period that throws
-                        // is left out but still uses up its number.
+                        // ind is incremented before the element is built. A period that throws
+                        // stops the whole pack.
                         ind++;
                         XElement innerRow2 = createStajElement(stjo, ind);
                         sved.Add(innerRow2);
                     }
                     catch
                     {
-
+                        throw;
                     }
                 }
                 doc.Element("ФайлПФР").Element("ПачкаВходящихДокументов").Add(sved);
