@@ -369,8 +369,8 @@ namespace PU.ViewModels.FormsRSW1_2014
                         new XElement("СтраховойНомер", !string.IsNullOrEmpty(s1.InsuranceNumber) ? s1.InsuranceNumber.Substring(0, 3) + "-" + s1.InsuranceNumber.Substring(3, 3) + "-" + s1.InsuranceNumber.Substring(6, 3) + " " + kp : ""),
                         new XElement("ФИО",
                             new XElement("Фамилия", s1.LastName.Substring(0, s1.LastName.Length > 40 ? 40 : s1.LastName.Length).ToUpper()),
-                            new XElement("Имя", s1.FirstName.Substring(0, s1.FirstName.Length > 40 ? 40 : s1.FirstName.Length).ToUpper()),
-                            new XElement("Отчество", s1.MiddleName.Substring(0, s1.MiddleName.Length > 40 ? 40 : s1.MiddleName.Length).ToUpper())
+                            new XElement("Имя", (s1.FirstName ?? "").Substring(0, (s1.FirstName ?? "").Length > 40 ? 40 : (s1.FirstName ?? "").Length).ToUpper()),
+                            new XElement("Отчество", (s1.MiddleName ?? "").Substring(0, (s1.MiddleName ?? "").Length > 40 ? 40 : (s1.MiddleName ?? "").Length).ToUpper())
                             )
                     }
                     );
@@ -477,7 +477,7 @@ namespace PU.ViewModels.FormsRSW1_2014
                     }
                     catch
                     {
-
+                        throw;
                     }
                 }
 
