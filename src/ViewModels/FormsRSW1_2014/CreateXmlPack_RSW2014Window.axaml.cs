@@ -745,7 +745,8 @@ namespace PU.ViewModels.FormsRSW1_2014
        #region "форма корректирующая"
        if (isKorr)
        {
-        var rsw61Item2 = rsw61List.FirstOrDefault(x=>x.TypeInfoID==1 && x.StaffID==rsw61Item.StaffID);
+        var rsw61Item2 = rsw61List.FirstOrDefault(x=>x.TypeInfoID==1 && x.StaffID==rsw61Item.StaffID)
+                         ?? db.FormsRSW2014_1_Razd_6_1.FirstOrDefault(x => x.InsurerID == Options.InsID && x.Year == year && x.Quarter == quarter && x.TypeInfoID == 1 && x.StaffID == rsw61Item.StaffID);
         if (rsw61Item2 != null)
         {
          if (rsw61Item2.FormsRSW2014_1_Razd_6_6.Any(x => x.AccountPeriodYear == (int?)rsw61Item.YearKorr && x.AccountPeriodQuarter == rsw61Item.QuarterKorr))
