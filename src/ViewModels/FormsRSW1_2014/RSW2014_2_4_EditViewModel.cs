@@ -71,7 +71,7 @@ namespace PU.ViewModels.FormsRSW1_2014
                     FilledBaseList = new ObservableCollection<string>(Options.FilledBaseArr.Select(x => x.name));
 
                 // Set while _loading is on, so its setter does not call getPrevData yet.
-                FilledBaseSelInd = formData.FilledBase ?? 0;
+                FilledBaseSelInd = FilledBaseIndexOf(formData.FilledBase ?? 0);
 
                 LoadFields();
 
@@ -242,6 +242,16 @@ namespace PU.ViewModels.FormsRSW1_2014
             return (byte)(FilledBaseSelInd < 0 ? 0 : FilledBaseSelInd);
         }
 
+        /// <summary>Maps a stored filled-base code back to its list position.</summary>
+        private int FilledBaseIndexOf(byte code)
+        {
+            if (Options.FilledBaseArr != null)
+                for (int i = 0; i < Options.FilledBaseArr.Count; i++)
+                    if (byte.TryParse(Options.FilledBaseArr[i].id, out var c) && c == code)
+                        return i;
+            return code;
+        }
+
         private void getPrevData()
         {
             // With input type 0 there is never a previous section, and CalcYtd leaves the totals
@@ -260,8 +270,9 @@ namespace PU.ViewModels.FormsRSW1_2014
                 if (kv == 6) quarter = 3; else if (kv == 9) quarter = 6; else if (kv == 0) quarter = 9;
 
                 // The explicit decimal-to-byte conversion truncates fractions and throws
-                // OverflowException outside 0–255. This method has no catch of its own, so the
-                // exception reaches the caller.
+                // OverflowException outside 0–255, so a code base out of that range is treated
+                // as having no previous section.
+                if ((CodeBase ?? 0M) <= -1M || (CodeBase ?? 0M) >= 256M) return;
                 var codeBase = (byte)(CodeBase ?? 0M);
                 var filledBase = CurrentFilledBase();
                 // When several corrections share the same year, quarter, codes and insurer, the
