@@ -594,8 +594,8 @@ namespace PU.ViewModels.FormsRSW1_2014
         }
         /// <summary>
         /// Recalculation after a base edit (column 1 or 2). The totals and s_0_3_tmp are reseeded
-        /// from the previous period only when autoCalc is off; otherwise the loop adds onto the
-        /// current totals.
+        /// from the previous period when autoCalc is off; otherwise they are reseeded from zero
+        /// before the loop adds the rows.
         /// </summary>
         void CalcTextBoxes2(int row)
         {
@@ -621,6 +621,13 @@ namespace PU.ViewModels.FormsRSW1_2014
                     _s_0_2 = 0m;
                     s_0_3_tmp = 0;
                 }
+            }
+            else
+            {
+                _s_0_0 = 0m;
+                _s_0_1 = 0m;
+                _s_0_2 = 0m;
+                s_0_3_tmp = 0;
             }
             for (int i = 1; i <= 3; i++)
             {
