@@ -287,6 +287,7 @@ namespace PU.ViewModels.FormsRSW1_2014
 				if (RSW2014_Stat.RSW_2_1_List == null) return;
 				// The filled rows replace the section's rows entirely rather than merging with
 				// them.
+				db.FormsRSW2014_1_Razd_2_1.RemoveRange(RSW_2_1_List.Where(x => x.ID != 0 && !RSW2014_Stat.RSW_2_1_List.Contains(x)).ToList());
 				RSW_2_1_List.Clear();
 				foreach (var c in RSW2014_Stat.RSW_2_1_List)
 				{
