@@ -211,18 +211,18 @@ namespace PU.ViewModels
                     ISV.KPP = kppTextBox != null ? kppTextBox : "";
                     ISV.OKWED = okwedDDL != null ? okwedDDL : "";
                     ISV.RabAll = allSpin;
-                    // A zero here leaves the field untouched, so the entry keeps whatever it
-                    // already held. The same applies to the discount and surcharge below.
-                    if (invSpin > 0)
+                    // A zero here is stored only when the entry already holds a value, so a new
+                    // entry keeps the field empty. The same applies to the discount and surcharge below.
+                    if (invSpin > 0 || ISV.RabInv != null)
                     {
                         ISV.RabInv = invSpin;
                     }
                     ISV.Tarif = tarifSpinEditor;
-                    if (discSpinEditor > 0)
+                    if (discSpinEditor > 0 || ISV.Discount != null)
                     {
                         ISV.Discount = discSpinEditor;
                     }
-                    if (raiseSpinEditor > 0)
+                    if (raiseSpinEditor > 0 || ISV.Raise != null)
                     {
                         ISV.Raise = raiseSpinEditor;
                     }
