@@ -132,7 +132,8 @@ namespace PU.ViewModels
                     {
                         messages.AppendLine(s);
                     }
-
+                    StatusText += Environment.NewLine + messages.ToString().TrimEnd();
+                    StatusColor = "Red";
                 }
             }
         }
