@@ -430,9 +430,9 @@ namespace PU.ViewModels
                     }
                 }
 
-                // The file is rejected only when both passes reported errors. In that case the
-                // messages from both passes are reported.
-                if (errAr[0] && errAr[1])
+                // The file is rejected only when every pass that ran reported errors. In that case
+                // the messages from those passes are reported.
+                if ((checkType == 1 || errAr[0]) && errAr[1])
                 {
                     erBox = true;
                     foreach (var item in errListTemp) errBox.Add(item);
