@@ -308,12 +308,12 @@ namespace PU.ViewModels
                         {
                             SNILSObject SNILS = Classes.Utils.ParseSNILS_XML(worker.Element("СтраховойНомер").Value.ToString(), true);
                             Staff stf;
-                            if (staff_lst.TryGetValue(SNILS.num, out stf))
+                            if (staff_lst.TryGetValue(SNILS.num.PadLeft(9, '0'), out stf))
                             {
                                 if (updateStaffData && (stf.LastName != fam ||
-                                    stf.FirstName != nam || stf.MiddleName != otc || stf.InsuranceNumber != SNILS.num))
+                                    stf.FirstName != nam || stf.MiddleName != otc || stf.InsuranceNumber != SNILS.num.PadLeft(9, '0')))
                                 {
-                                    stf.InsuranceNumber = SNILS.num;
+                                    stf.InsuranceNumber = SNILS.num.PadLeft(9, '0');
                                     stf.ControlNumber = SNILS.contrNum;
                                     stf.LastName = fam;
                                     stf.FirstName = nam;
@@ -380,7 +380,7 @@ namespace PU.ViewModels
                                 decimal vznW = Classes.Utils.strToDec(worker.Element("СуммаДСВРаботника"));
                                 decimal vznR = Classes.Utils.strToDec(worker.Element("СуммаВзносовРаботодателя"));
                                 SNILSObject SNILS = Classes.Utils.ParseSNILS_XML(worker.Element("СтраховойНомер").Value.ToString(), true);
-                                long ids = staff_lst[SNILS.num].ID;
+                                long ids = staff_lst[SNILS.num.PadLeft(9, '0')].ID;
                                 FormsDSW_3_Staff oldstaff;
                                 if (frm_lst.TryGetValue(ids, out oldstaff))
                                 {
