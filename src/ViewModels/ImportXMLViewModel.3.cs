@@ -288,6 +288,7 @@ namespace PU.ViewModels
                         // The counter rises for every ЗЛ element, including skipped ones, so
                         // progress runs from 1 to mcnt1 whatever was skipped.
                         cntcomproc += 1;
+                        if (rp1.Element("СНИЛС") == null || string.IsNullOrEmpty(rp1.Element("СНИЛС").Value)) continue;
                         // SNILS is parsed in the same way as in the first pass, so the number
                         // matches the keys stored in staffByInsurerMapping.
                         var SNILS3 = Utils.ParseSNILS_XML(rp1.Element("СНИЛС").Value.ToString(), true);
@@ -520,7 +521,10 @@ namespace PU.ViewModels
                                     }
                                 }
                             }
-                            db.FormsSZV_TD_2020_Staff.Add(szv_staff);
+                            if (!(existSZVTD && (updateSZVTD_DDL == 2)))
+                            {
+                                db.FormsSZV_TD_2020_Staff.Add(szv_staff);
+                            }
                             // On cancellation the pending rows are flushed and the transaction is
                             // committed. Workers handled up to this point are kept, and the file
                             // is reported as not imported.
