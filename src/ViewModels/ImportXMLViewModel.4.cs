@@ -244,16 +244,17 @@ namespace PU.ViewModels
                             }
 
                             SNILSObject snils = Utils.ParseSNILS_XML(element.Element("СНИЛС").Value.ToString(), true);
+                            string snilsNum = snils.num.PadLeft(9, '0');
 
-                            xmlSnilsSet.Add(snils.num);
+                            xmlSnilsSet.Add(snilsNum);
 
                             string staffINN = (element.Element("ИНН") != null ? (element.Element("ИНН").Value) : "");
 
-                            if (staffMap.TryGetValue(snils.num, out Staff staff))
+                            if (staffMap.TryGetValue(snilsNum, out Staff staff))
                             {
-                                if (updateStaffData && (staff.LastName != LastName || staff.FirstName != FirstName || staff.MiddleName != MiddleName || staff.InsuranceNumber != snils.num || staff.INN != staffINN))
+                                if (updateStaffData && (staff.LastName != LastName || staff.FirstName != FirstName || staff.MiddleName != MiddleName || staff.InsuranceNumber != snilsNum || staff.INN != staffINN))
                                 {
-                                    staff.InsuranceNumber = snils.num;
+                                    staff.InsuranceNumber = snilsNum;
                                     staff.ControlNumber = snils.contrNum;
                                     staff.INN = staffINN;
                                     staff.LastName = LastName;
