@@ -217,6 +217,7 @@ namespace PU.ViewModels
                     uplata.OPS = strToDec(ееуы.Element("Страховая"));
                     uplata.NAKOP = strToDec(ееуы.Element("Накопительная"));
                     uplata.DopTar = strToDec(ееуы.Element("ТарифСВ"));
+                    formODV_1.FormsODV_1_4_2017.Add(uplata);
                 }
 
                 // Numbering continues across all ОснованияДНП blocks, so entries are numbered 1..n
@@ -429,7 +430,9 @@ namespace PU.ViewModels
                                     {
                                         errList.Add(new ErrList() { name = row.name, control = "", type = staffMatch.LastName + " " + staffMatch.FirstName + " " + staffMatch.MiddleName + ". Ошибка при загрузке данных. Указан Код Категории Плательщика - \"" + platCatList + "\", который отсутствует в списке доступных категорий в справочнике.\r\n" });
                                     }
-                                    break;
+                                    p++;
+                                    ReportRecordProgress(p, l, row);
+                                    continue;
                                 }
                                 var platcat = PlatCatList.FirstOrDefault(x => x.Code == platCatList);
                                 svzKorr.PlatCategoryID = platcat.ID;
