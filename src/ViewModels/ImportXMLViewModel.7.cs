@@ -290,7 +290,11 @@ namespace PU.ViewModels
 
                     foreach (XElement XE in staffElements)
                     {
+                        if (XE.Element("СНИЛС") == null || string.IsNullOrEmpty(XE.Element("СНИЛС").Value))
+                            continue;
                         SNILSObject SObj = Utils.ParseSNILS_XML(XE.Element("СНИЛС").Value.ToString(), true);
+                        if (!cnt.ContainsKey(SObj.num))
+                            continue;
                         long _staffID = cnt[SObj.num];
                         // All twelve sums start at zero, so a month absent from the file is stored
                         // as 0.
