@@ -329,6 +329,7 @@ namespace PU.ViewModels
                             }
                             catch (Exception)
                             {
+                                throw;
 
                             }
                             odv_id = exOdv.ID;
