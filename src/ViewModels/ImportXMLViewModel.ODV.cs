@@ -326,7 +326,7 @@ namespace PU.ViewModels
                             .ToList());
 
                     // Only numbers not yet stored under this insurer are inserted.
-                    staffRows = staffRows.Where(x => !existingSnilsSet.Contains(x.insuranceNum)).ToList();
+                    staffRows = staffRows.Where(x => !existingSnilsSet.Contains(x.insuranceNum.PadLeft(9, '0'))).ToList();
 
                     var newStaffCounter = 0;
                     foreach (var staffRow in staffRows)
@@ -375,7 +375,7 @@ namespace PU.ViewModels
                             // staff stays null when no row matches this number. Later uses of
                             // staff then throw, and the record is logged by the catch below
                             // instead of being imported.
-                            staffBySnils.TryGetValue(xmlSnils.num, out Staff staff);
+                            staffBySnils.TryGetValue(xmlSnils.num.PadLeft(9, '0'), out Staff staff);
 
                             if (updateStaffData && (staff != null))
                             {
