@@ -73,8 +73,11 @@ namespace PU.ViewModels
             // record and in the text field, without a name.
             long ids = Transport.ID;
             var categoryIP = db.DictionaryCategoryIP.Where(x => x.ID == ids).FirstOrDefault();// Код категории страхователя
-            insData.CategoryIP = categoryIP.Code;
-            TextOrgType = categoryIP.Code;
+            if (categoryIP != null)
+            {
+                insData.CategoryIP = categoryIP.Code;
+                TextOrgType = categoryIP.Code;
+            }
         }
 
         public void noipclosed()
@@ -1233,7 +1236,8 @@ namespace PU.ViewModels
         #region Обработка информации для запись
         /// <summary>
         /// Copies the form into insData. It stops early, with NoProblem = false, when a code length
-        /// check fails. An exception is logged and ends the copy at the point where it was thrown.
+        /// check fails. An exception is logged, ends the copy where it was thrown and clears
+        /// NoProblem.
         /// </summary>
         public void GetData()
         {
@@ -1319,7 +1323,7 @@ namespace PU.ViewModels
                 // is stored as it is. Sole proprietors are stored without this check.
                 if (insData.TypePayer == 0)
                 {
-                    if (TextOKOGU.Length > 0)
+                    if (!String.IsNullOrEmpty(TextOKOGU))
                     {
                         if (TextOKOGU.ToCharArray().Length == 7)
                         {
@@ -1351,7 +1355,7 @@ namespace PU.ViewModels
                 insData.OKWED = (TextOKVED == null) ? null : TextOKVED.ToString();
                 // OKPO is checked for both insurer types. Empty passes; otherwise the length must
                 // be 8, 10 or 14 characters.
-                if (TextOKPO.Length > 0)
+                if (!String.IsNullOrEmpty(TextOKPO))
                 {
                     char[] okpo_len = TextOKPO.ToCharArray();
                     if (okpo_len.Length == 8 || okpo_len.Length == 10 || okpo_len.Length == 14)
@@ -1367,7 +1371,7 @@ namespace PU.ViewModels
                 }
                 else
                 {
-                    insData.OKPO = TextOKPO.ToString();
+                    insData.OKPO = TextOKPO;
                 }
                 insData.OrgLegalForm = TextPravoForma;
                 insData.PhoneContact = TextPhone;
@@ -1400,10 +1404,10 @@ namespace PU.ViewModels
                 insData.FirstName = (TypeInsurer == "Индивидуальный предприниматель") ? TextFirstName : null;
                 insData.MiddleName = (TypeInsurer == "Индивидуальный предприниматель") ? TextSurName : null;
 
-                insData.KPP = (TypeInsurer == "Организация") ? TextKPP.ToString() : null;
+                insData.KPP = (TypeInsurer == "Организация") ? TextKPP : null;
                 insData.EGRUL = (TypeInsurer == "Организация") ? (TexEGRUL == null) ? null : TexEGRUL.ToString() : null;
 
-                insData.EGRIP = (TypeInsurer == "Индивидуальный предприниматель") ? TexEGRIP.ToString() : null;
+                insData.EGRIP = (TypeInsurer == "Индивидуальный предприниматель") ? TexEGRIP : null;
 
                 // Only sole proprietors keep an insurance number; for companies it is cleared.
                 if (insData.TypePayer == 1)
@@ -1428,6 +1432,7 @@ namespace PU.ViewModels
             }
             catch (Exception ex)
             {
+                NoProblem = false;
                 log.LogError(this.GetType().Name + "_" + MethodBase.GetCurrentMethod().Name + "_" + ex.Message);
             }
         }
@@ -1442,8 +1447,8 @@ namespace PU.ViewModels
                 // first. msgError is cleared after it is shown, so the next attempt starts empty.
                 if (validation())
                 {
-                    // Both flags are reset before GetData, which clears NoProblem only when an
-                    // OKOGU or OKPO length check fails.
+                    // Both flags are reset before GetData, which clears NoProblem when an
+                    // OKOGU or OKPO length check fails or the copy throws.
                     cleanData = true;
                     NoProblem = true;
                     GetData();
@@ -1491,8 +1496,11 @@ namespace PU.ViewModels
 
                                             #endregion
                                         }
-                                        catch (Exception)
+                                        catch (Exception ex)
                                         {
+                                            db.Entry(insData).State = EntityState.Detached;
+                                            log.LogError(this.GetType().Name + "_" + MethodBase.GetCurrentMethod().Name + "_" + ex.Message);
+                                            _dialogService.ShowDialog_MessageBox(_mainWindow, "Ошибка записи в базу данных", ex.Message, "Ok");
                                         }
                                     }
                                     else
@@ -1544,8 +1552,10 @@ namespace PU.ViewModels
 
                                     #endregion
                                 }
-                                catch (Exception)
+                                catch (Exception ex)
                                 {
+                                    log.LogError(this.GetType().Name + "_" + MethodBase.GetCurrentMethod().Name + "_" + ex.Message);
+                                    _dialogService.ShowDialog_MessageBox(_mainWindow, "Ошибка записи в базу данных", ex.Message, "Ok");
                                 }
                                 break;
                         }
