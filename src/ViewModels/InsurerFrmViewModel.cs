@@ -307,7 +307,7 @@ namespace PU.ViewModels
                 var insData = context.Insurer.FirstOrDefault(x => x.ID == InsID);
 
                 // Folders are matched on the raw RegNum from the database. With no match,
-                // CurrentInsurerFolders keeps the previous insurer's paths.
+                // CurrentInsurerFolders gets the new RegNum and no paths.
                 if (Options.InsurerFolders != null && Options.InsurerFolders.Any(x => x.regnum == insData.RegNum))
                 {
                     var foler = Options.InsurerFolders.FirstOrDefault(x => x.regnum == insData.RegNum);
@@ -315,6 +315,12 @@ namespace PU.ViewModels
                     Options.CurrentInsurerFolders.regnum = foler.regnum;
                     Options.CurrentInsurerFolders.importPath = foler.importPath;
                     Options.CurrentInsurerFolders.exportPath = foler.exportPath;
+                }
+                else
+                {
+                    Options.CurrentInsurerFolders.regnum = insData.RegNum;
+                    Options.CurrentInsurerFolders.importPath = null;
+                    Options.CurrentInsurerFolders.exportPath = null;
                 }
 
 
