@@ -52,7 +52,7 @@ namespace PU.ViewModels {
 		}
 		public void saveBtn_Click () {
 			try {
-				// ky was loaded by this context and is tracked, so SaveChanges writes the changed
+				// ky is tracked by this context, so SaveChanges writes the changed
 				// fields.
 				if (ky != null) {
 					ky.Code = codeTextBox;
@@ -63,6 +63,7 @@ namespace PU.ViewModels {
 				} else if (ky == null) {
 					DictionaryKY model = new DictionaryKY { Code = codeTextBox, KY = kyTextBox, GroupName = groupTextBox, AKT = aktTextBox };
 					db.DictionaryKY.Add (model);
+					ky = model;
 					db.SaveChanges ();
 				}
 				// The window closes only after a successful save. On failure the error is shown
