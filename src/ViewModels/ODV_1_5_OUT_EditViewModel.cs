@@ -96,7 +96,7 @@ namespace PU.ViewModels
                 case "add":
                     {
                         if (ODV_Stat.ODV15 == null) { ODV_Stat.ODV15 = new FormsODV_1_5_2017(); } 
-                        ODV_Stat.ODV15.FormsODV_1_5_2017_OUT.Clear();
+
                         var item = new FormsODV_1_5_2017_OUT
                         {
                             CodePosition = CodePosition ?? "",
