@@ -241,11 +241,15 @@ namespace PU.ViewModels
                     VED.Department = depTextBox;
                     VED.Tarif = tarifSpinEditor;
                     // Discount and surcharge are written only for a non-СКЭ line with a positive
-                    // value.
+                    // value; otherwise they are cleared.
                     if (!VED.SKE && discSpinEditor > 0)
                         VED.Discount = discSpinEditor;
+                    else
+                        VED.Discount = null;
                     if (!VED.SKE && raiseSpinEditor > 0)
                         VED.Raise = raiseSpinEditor;
+                    else
+                        VED.Raise = null;
                     VED.FromStart = decimal.Parse(FromStart.ToString());
                     VED.OnStart = decimal.Parse(OnStart.ToString());
                     VED.First = decimal.Parse(First.ToString());
@@ -377,15 +381,15 @@ namespace PU.ViewModels
         public string okwedDDL { get => _okwedDDL; set { _okwedDDL = value; OnPropertyChanged(nameof(okwedDDL)); if (okwedDDL != null && okwedDDL != "") { okwedDDL_Color = "DimGray"; } } }
         public string depTextBox { get => _depTextBox; set { _depTextBox = value; OnPropertyChanged(nameof(depTextBox)); if (depTextBox != null && depTextBox != "") { depTextBox_Color = "DimGray"; } } }
         public decimal FromStart { get => _FromStart; set { _FromStart = value; OnPropertyChanged(nameof(FromStart)); RecalcIsv(); } }
-        public decimal OnStart { get => _OnStart; set { _OnStart = value; OnPropertyChanged(nameof(OnStart)); } }
-        public decimal First { get => _First; set { _First = value; OnPropertyChanged(nameof(First)); } }
-        public decimal Second { get => _Second; set { _Second = value; OnPropertyChanged(nameof(Second)); } }
-        public decimal Third { get => _Third; set { _Third = value; OnPropertyChanged(nameof(Third)); } }
+        public decimal OnStart { get => _OnStart; set { _OnStart = value; OnPropertyChanged(nameof(OnStart)); RecalcIsv(); } }
+        public decimal First { get => _First; set { _First = value; OnPropertyChanged(nameof(First)); RecalcIsv(); } }
+        public decimal Second { get => _Second; set { _Second = value; OnPropertyChanged(nameof(Second)); RecalcIsv(); } }
+        public decimal Third { get => _Third; set { _Third = value; OnPropertyChanged(nameof(Third)); RecalcIsv(); } }
         public decimal FromStartInv { get => _FromStartInv; set { _FromStartInv = value; OnPropertyChanged(nameof(FromStartInv)); RecalcIsv(); } }
-        public decimal OnStartInv { get => _OnStartInv; set { _OnStartInv = value; OnPropertyChanged(nameof(OnStartInv)); } }
-        public decimal FirstInv { get => _FirstInv; set { _FirstInv = value; OnPropertyChanged(nameof(FirstInv)); } }
-        public decimal SecondInv { get => _SecondInv; set { _SecondInv = value; OnPropertyChanged(nameof(SecondInv)); } }
-        public decimal ThirdInv { get => _ThirdInv; set { _ThirdInv = value; OnPropertyChanged(nameof(ThirdInv)); } }
+        public decimal OnStartInv { get => _OnStartInv; set { _OnStartInv = value; OnPropertyChanged(nameof(OnStartInv)); RecalcIsv(); } }
+        public decimal FirstInv { get => _FirstInv; set { _FirstInv = value; OnPropertyChanged(nameof(FirstInv)); RecalcIsv(); } }
+        public decimal SecondInv { get => _SecondInv; set { _SecondInv = value; OnPropertyChanged(nameof(SecondInv)); RecalcIsv(); } }
+        public decimal ThirdInv { get => _ThirdInv; set { _ThirdInv = value; OnPropertyChanged(nameof(ThirdInv)); RecalcIsv(); } }
         public decimal IsFromStart { get => _IsFromStart; set { _IsFromStart = value; OnPropertyChanged(nameof(IsFromStart)); } }
         public decimal IsOnStart { get => _IsOnStart; set { _IsOnStart = value; OnPropertyChanged(nameof(IsOnStart)); } }
         public decimal IsFirst { get => _IsFirst; set { _IsFirst = value; OnPropertyChanged(nameof(IsFirst)); } }
@@ -397,9 +401,8 @@ namespace PU.ViewModels
         public decimal finalSpinEditor { get => _finalSpinEditor; set { _finalSpinEditor = value; OnPropertyChanged(nameof(finalSpinEditor)); RecalcIsv(); } }
 
         /// <summary>
-        /// This runs only from the FromStart, FromStartInv and finalSpinEditor setters. Setting
-        /// OnStart, First, Second, Third or their Inv amounts does not call it, so their Is values
-        /// update only when one of those three changes.
+        /// This runs from the setters of every period amount, its Inv amount and finalSpinEditor,
+        /// so all Is values update whenever any of them changes.
         /// </summary>
         private void RecalcIsv()
         {
