@@ -233,11 +233,11 @@ namespace PU.ViewModels
                         break;
 
                     case "edit":
-                        // Rows added during this session sit past the stored collection's count,
+                        // Rows added during this session are not in the stored collection,
                         // so only outList is updated for them.
-                        if (INTDEX < StajOsnData[0].FormsDNP_2023_OUT.Count)
+                        if (StajOsnData[0].FormsDNP_2023_OUT.Contains(outList.ElementAt(INTDEX)))
                         {
-                            var outelement_old = StajOsnData[0].FormsDNP_2023_OUT.ToList()[INTDEX];
+                            var outelement_old = outList.ElementAt(INTDEX);
                             outelement_old.OsobUslTrudaCode = OUTFrmViewModelClass.OsobUslTrudaCode;
                             outelement_old.CodePosition = OUTFrmViewModelClass.CodePosition;
                             outelement_old.UslDosrNazn = OUTFrmViewModelClass.UslDosrNazn;
