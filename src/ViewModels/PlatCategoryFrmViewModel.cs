@@ -97,6 +97,7 @@ namespace PU.ViewModels
         {
             // Hands the chosen ID back to the caller through the static Transport, then closes
             // this window.
+            if (SelectedItemGrid == null) { return; }
             Transport.TrasnportID = (int)SelectedItemGrid.ID;
             _mainWindow.Close();
 
