@@ -306,7 +306,7 @@ namespace PU.ViewModels
                 if (hasECP)
                 {
                     //если код по ТОП ФР не 000000
-                    if (codeTOPFRTextBox != "0")
+                    if (codeTOPFRTextBox != "0" && codeTOPFRTextBox != "000000")
                     {
                         //СФР_РегНомер_КодТОФПФР_ЗППВ_дата_GUID.XML
                         if (zapr.TypeORG == 3)
@@ -359,7 +359,7 @@ namespace PU.ViewModels
                 else //без подписи
                 {
                     //если код по ТОП ФР не 000000
-                    if (codeTOPFRTextBox != "0")
+                    if (codeTOPFRTextBox != "0" && codeTOPFRTextBox != "000000")
                     {
                         //ПФР_РегНомер_КодТОФПФР_ЗППВ_дата_GUID.XML
                         if (zapr.TypeORG == 3)
