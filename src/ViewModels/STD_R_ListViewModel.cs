@@ -292,7 +292,7 @@ namespace PU.ViewModels
             }
 
             // Мероприятия из е-ТД
-            foreach (var f in forms.Where(w => w.FormsEFS_2023_ID != null).OrderBy(o => o.FormsEFS_2023.DateFilling))
+            foreach (var f in forms.Where(w => w.FormsSZV_TD_2020 == null && w.FormsEFS_2023_ID != null).OrderBy(o => o.FormsEFS_2023.DateFilling))
             {
                 formsout.AddRange(f.FormsSZV_TD_2020_Staff_Events.OrderByDescending(o => o.DateOfEvent).ToList().Select((ev, i) => new StaffEventGridViewModel(ev)));
             }
