@@ -670,9 +670,9 @@ public class SZV_6_EditViewModel : ViewModelBase, INotifyPropertyChanged
 
     private void Year_SelectedIndexChanged()
     {
+        getBase();
         RebuildQuarterList();
         setPeriod();
-        getBase();
     }
 
     private void KorrYear_SelectedIndexChanged()
@@ -1116,7 +1116,11 @@ public class SZV_6_EditViewModel : ViewModelBase, INotifyPropertyChanged
                 else
                     _dialogService.ShowConfirmDialog(_mainWindow, errMessBox[0].name + "\r\nСохранить \"как есть\"?", "Внимание!", (bool confirmed) =>
                     {
-                        if (confirmed) savingForm();
+                        if (confirmed)
+                        {
+                            updateTextBoxesSetZero(TypeInfoList.IndexOf(SelectedTypeInfo) == 2);
+                            savingForm();
+                        }
                     });
             }
         }
