@@ -24,6 +24,7 @@ namespace PU.ViewModels
         private Window _mainWindow = null;
 
         private bool _fixPlatCatCheckBox;
+        private PlatCategory _platCat = null;
 
         public ReactiveCommand<Unit, Unit> radPanel1 { get; }
         public ReactiveCommand<Unit, Unit> saveBtn { get; }
@@ -128,14 +129,13 @@ namespace PU.ViewModels
 
         /// <summary>
         /// Runs as the callback of the payer-category picker, which leaves its choice in
-        /// Transport.TrasnportID. The ID is written to the row first, so Validation sees it, and
-        /// only then is it resolved for the button caption.
+        /// Transport.TrasnportID. The chosen category is kept until save, so Validation sees it,
+        /// and it is used for the button caption.
         /// </summary>
         public void AfterButton()
         {
-            ish4.PlatCategoryID = Transport.TrasnportID;
-            PlatCategory ind = db.PlatCategory.Where(x => x.ID == ish4.PlatCategoryID).FirstOrDefault();
-            btnName = ind.Code + " " + ind.Name;
+            _platCat = db.PlatCategory.Where(x => x.ID == Transport.TrasnportID).FirstOrDefault();
+            btnName = _platCat.Code + " " + _platCat.Name;
         }
         #endregion
 
@@ -149,6 +149,7 @@ namespace PU.ViewModels
         {
             if (Validation() == true)
             {
+                if (_platCat != null) ish4.PlatCategoryID = _platCat.ID;
                 if (ish4.PlatCategoryID != 0)
                 {
                     // Maps index 0..11 back to month 1..12. For example, index 11 gives month 12.
@@ -180,7 +181,7 @@ namespace PU.ViewModels
             bool valid = true;
             val.Clear();
 
-            if (ish4.PlatCategoryID == 0) { val.Add("Категория плательщика - не определена"); valid = false; }
+            if ((_platCat == null ? ish4.PlatCategoryID : _platCat.ID) == 0) { val.Add("Категория плательщика - не определена"); valid = false; }
 
             return valid;
         }
