@@ -97,8 +97,7 @@ namespace PU.ViewModels
         /// </summary>
         public void AfterButton()
         {
-            ish7.SpecOcenkaUslTrudaID = Zp_EDit_ID.Diction;
-            list = db.SpecOcenkaUslTruda.Where(x => x.ID == ish7.SpecOcenkaUslTrudaID).FirstOrDefault();
+            list = db.SpecOcenkaUslTruda.Where(x => x.ID == Zp_EDit_ID.Diction).FirstOrDefault();
             btnName = list.Code + " " + list.Name;
         }
 
@@ -155,6 +154,7 @@ namespace PU.ViewModels
             {
                 // Index 0..11 maps back to month 1..12. For example, index 0 gives month 1.
                 ish7.Month = byte.Parse((MonthesDDL_Ind + 1).ToString());
+                ish7.SpecOcenkaUslTrudaID = list.ID;
                 ish7.s_0_0 = this.s_0_0;
                 ish7.s_0_1 = this.s_0_1;
                 // Only the first pair is edited in the dialog. Each save copies it into the second
