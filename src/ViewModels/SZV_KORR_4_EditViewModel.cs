@@ -107,21 +107,20 @@ namespace PU.ViewModels
                     // must take it from the same ordering. The element found here is the one held
                     // in the collection, which is why saving does not add it again.
                     korr4 = Classes.ODV_Stat.KORR2017.FormsSZV_KORR_4_2017.ToList()[Classes.ODV_Stat.INDEX];
-                    // Month must have a value. A null Month throws here, the constructor logs it,
-                    // and every sum stays at zero.
-                    MonthesDDL_Ind = korr4.Month.Value;
-                    SumFeePFR = (decimal)korr4.SumFeePFR;
-                    BaseALL = (decimal)korr4.BaseALL;
-                    BaseGPD = (decimal)korr4.BaseGPD;
-                    SumPrevBaseALL = (decimal)korr4.SumPrevBaseALL;
-                    SumPrevBaseGPD = (decimal)korr4.SumPrevBaseGPD;
-                    SumFeeBefore2001Insurer = (decimal)korr4.SumFeeBefore2001Insurer;
-                    SumFeeBefore2001Staff = (decimal)korr4.SumFeeBefore2001Staff;
-                    SumFeeAfter2001STRAH = (decimal)korr4.SumFeeAfter2001STRAH;
-                    SumFeeAfter2001NAKOP = (decimal)korr4.SumFeeAfter2001NAKOP;
-                    SumFeeTarSV = (decimal)korr4.SumFeeTarSV;
-                    SumPaySTRAH = (decimal)korr4.SumPaySTRAH;
-                    SumPayNAKOP = (decimal)korr4.SumPayNAKOP;
+                    // A null Month keeps the default index, and a null sum is shown as zero.
+                    MonthesDDL_Ind = korr4.Month ?? _MonthesDDL_Ind;
+                    SumFeePFR = korr4.SumFeePFR ?? 0;
+                    BaseALL = korr4.BaseALL ?? 0;
+                    BaseGPD = korr4.BaseGPD ?? 0;
+                    SumPrevBaseALL = korr4.SumPrevBaseALL ?? 0;
+                    SumPrevBaseGPD = korr4.SumPrevBaseGPD ?? 0;
+                    SumFeeBefore2001Insurer = korr4.SumFeeBefore2001Insurer ?? 0;
+                    SumFeeBefore2001Staff = korr4.SumFeeBefore2001Staff ?? 0;
+                    SumFeeAfter2001STRAH = korr4.SumFeeAfter2001STRAH ?? 0;
+                    SumFeeAfter2001NAKOP = korr4.SumFeeAfter2001NAKOP ?? 0;
+                    SumFeeTarSV = korr4.SumFeeTarSV ?? 0;
+                    SumPaySTRAH = korr4.SumPaySTRAH ?? 0;
+                    SumPayNAKOP = korr4.SumPayNAKOP ?? 0;
 
                     break;
                 default: break;
