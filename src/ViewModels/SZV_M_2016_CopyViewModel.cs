@@ -152,6 +152,7 @@ namespace PU.ViewModels
             // one.
             db = new pu6Entities();
             SZVM_t.YEAR = Year;
+            if (DateUnderwrite.HasValue) SZVM_t.DateFilling = DateUnderwrite.Value;
             // Month is expected to be 1 to 12, which fits in a byte.
             SZVM_t.MONTH = (byte)Month;
             // TypeInfo is a zero-based selection index, while the stored ID starts at 1, so index
@@ -169,6 +170,7 @@ namespace PU.ViewModels
             }
             catch (Exception)
             {
+                return;
             }
 
 
@@ -231,7 +233,7 @@ namespace PU.ViewModels
             }
 
 
-            // The window closes after the save attempt, whether or not the saves succeeded.
+            // Once the report is saved, the window closes after the staff save attempt, whether or not it succeeded.
             _mainWindow.Close();
         }
      
