@@ -131,11 +131,16 @@ namespace PU.ViewModels
                         {
                             db.SaveChanges();
                             // The dialog closes only after SaveChanges succeeds. If saving throws,
-                            // the window stays open and nothing is logged.
+                            // the window stays open and the error is logged and shown.
                             _mainWindow.Close();
                         }
-                        catch (Exception)
+                        catch (Exception ex)
                         {
+                            db.FormsSZV_M_2016_Staff.Remove(Insert);
+                            log.LogError(this.GetType().Name + "_" + System.Reflection.MethodBase.GetCurrentMethod().Name + "_" + ex.Message);
+                            this.val.Clear();
+                            this.val.Add("Ошибка сохранения: " + ex.Message);
+                            val.Show(_mainWindow);
                         }
                     }
                     else if (action == "edit")
@@ -152,8 +157,12 @@ namespace PU.ViewModels
                             db.SaveChanges();
                             _mainWindow.Close();
                         }
-                        catch (Exception)
+                        catch (Exception ex)
                         {
+                            log.LogError(this.GetType().Name + "_" + System.Reflection.MethodBase.GetCurrentMethod().Name + "_" + ex.Message);
+                            this.val.Clear();
+                            this.val.Add("Ошибка сохранения: " + ex.Message);
+                            val.Show(_mainWindow);
                         }
                     }
 
