@@ -41,9 +41,19 @@ namespace PU.ViewModels
         /// One grid row per employee. Display fields are preformatted strings, and CheckIT decides
         /// whether the row is saved.
         /// </summary>
-        public class Table2
+        public class Table2 : INotifyPropertyChanged
         {
-            public bool CheckIT { get; set; }
+            private bool _CheckIT;
+            public bool CheckIT
+            {
+                get { return _CheckIT; }
+                set
+                {
+                    _CheckIT = value;
+                    PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("CheckIT"));
+                }
+            }
+            public event PropertyChangedEventHandler PropertyChanged;
             public long ID { get; set; }
             public string FIO { get; set; }
             public string SNILS { get; set; }
@@ -167,6 +177,7 @@ namespace PU.ViewModels
                         // the window closes only if that call succeeds. With nothing checked, the
                         // save writes nothing and the window still closes. Outside "add" mode
                         // nothing is saved.
+                        var added = new List<FormsSZV_M_2016_Staff>();
                         foreach (var q in _Grid.Where(x => x.CheckIT == true))
                         {
                             var Insert = new FormsSZV_M_2016_Staff()
@@ -175,14 +186,17 @@ namespace PU.ViewModels
                                 FormsSZV_M_2016_ID = Transport.ID,
                             };
                             db.FormsSZV_M_2016_Staff.Add(Insert);
+                            added.Add(Insert);
                         }
                         try
                         {
                             db.SaveChanges();
                             _mainWindow.Close();
                         }
-                        catch (Exception)
+                        catch (Exception ex)
                         {
+                            db.FormsSZV_M_2016_Staff.RemoveRange(added);
+                            log.LogError(this.GetType().Name + "_" + System.Reflection.MethodBase.GetCurrentMethod().Name + "_" + ex.Message);
                         }
                     }
 
