@@ -252,11 +252,11 @@ namespace PU.ViewModels
 
                     // Among the rows that pass the filter, the one with the latest date is used.
                     // If none pass, ДатаПредоставления is omitted.
-                    var zop = groupStaff.Where(s => s.ZayavOPredostDate != null && (s.ZayavOPredostState != null || s.ZayavOPredostState == 1)).OrderByDescending(o => o.ZayavOPredostDate).FirstOrDefault();
+                    var zop = groupStaff.Where(s => s.ZayavOPredostDate != null && (s.ZayavOPredostState == null || s.ZayavOPredostState == 1)).OrderByDescending(o => o.ZayavOPredostDate).FirstOrDefault();
 
                     if (zop != null) zayav.Add(new XElement(stdrns + "ДатаПредоставления", zop.ZayavOPredostDate.Value.ToString("yyyy-MM-dd")));
 
-                    var zop2 = groupStaff.Where(s => s.ZayavOProdoljDate != null && (s.ZayavOProdoljState != null || s.ZayavOProdoljState == 1)).OrderByDescending(o => o.ZayavOProdoljDate).FirstOrDefault();
+                    var zop2 = groupStaff.Where(s => s.ZayavOProdoljDate != null && (s.ZayavOProdoljState == null || s.ZayavOProdoljState == 1)).OrderByDescending(o => o.ZayavOProdoljDate).FirstOrDefault();
 
                     if (zop2 != null) zayav.Add(new XElement(stdrns + "ДатаПродолжение", zop2.ZayavOProdoljDate.Value.ToString("yyyy-MM-dd")));
 
