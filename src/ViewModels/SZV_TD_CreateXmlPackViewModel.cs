@@ -236,8 +236,10 @@ namespace PU.ViewModels
                         var formSZV_TD = _conn.FormsSZV_TD_2020
                             .Include(x => x.Insurer)
                             .Include(x => x.Assignee)
-                            .Include(x => x.FormsSZV_TD_2020_Staff).ThenInclude(x => x.Staff)
+                            .Include(x => x.FormsSZV_TD_2020_Staff).ThenInclude(x => x.Staff).ThenInclude(x => x.DictionaryStatusZL)
+                            .Include(x => x.FormsSZV_TD_2020_Staff).ThenInclude(x => x.Staff).ThenInclude(x => x.Countries)
                             .Include(x => x.FormsSZV_TD_2020_Staff).ThenInclude(x => x.FormsSZV_TD_2020_Staff_Events).ThenInclude(x => x.FormsSZV_TD_2020_TypesOfEvents)
+                            .Include(x => x.FormsSZV_TD_2020_Staff).ThenInclude(x => x.FormsSZV_TD_2020_Staff_Events).ThenInclude(x => x.DictionaryReasonFired)
                             .First(x => x.ID == szvtdID);
 
                         //определяем, форма ЕФС-1 или ТД
