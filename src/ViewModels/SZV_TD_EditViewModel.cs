@@ -235,7 +235,7 @@ namespace PU.ViewModels
                                     db.SaveChanges();
                                     _mainWindow.Close();
                                 }
-                                catch (Exception) { }
+                                catch (Exception) { throw; }
                                 break;
                             }
                         case "edit":
