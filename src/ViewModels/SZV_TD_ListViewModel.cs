@@ -423,14 +423,14 @@ namespace PU.ViewModels
         {
             // The index has to be taken before the refresh. UpdateTable1 rebuilds List1 with new
             // Table1 objects, so IndexOf(SelectedFile) would return -1 afterwards.
-            int index1 = List1.IndexOf(SelectedFile);
+            int index1 = SelectedFile == null ? -1 : List1.ToList().FindIndex(x => x.ID == SelectedFile.ID);
             UpdateTable1();
             // SelectedFile still refers to the old row object, but its ID is unchanged, so this
             // reloads the same report's employees.
             UpdateTable2();
             Dispatcher.UIThread.InvokeAsync(() =>
                                 {
-                                    if (List1.Count() > 0)
+                                    if (List1.Count() > 0 && index1 >= 0)
                                     {
                                         SelectedFile = List1[index1];
                                         SelectedFileIndex = index1;
@@ -456,7 +456,7 @@ namespace PU.ViewModels
                     if (List1.Count > 0)
                     {
                         // efsID stays 0 when there are no reports.
-                        efsID = (SelectedFile == null) ? 2 : (int)SelectedFile.ID;
+                        efsID = (SelectedFile == null) ? 0 : (int)SelectedFile.ID;
                     }
                     FormsOptions.efsID = efsID;
                     FormsOptions.TypeTD = "Old";
@@ -474,13 +474,13 @@ namespace PU.ViewModels
         /// </summary>
         public void SelectRow2_tab2()
         {
-            int index1 = List1.IndexOf(SelectedFile);
+            int index1 = SelectedFile == null ? -1 : List1.ToList().FindIndex(x => x.ID == SelectedFile.ID);
             int index2 = SelectedFileIndex2;
             UpdateTable1();
             UpdateTable2();
             Dispatcher.UIThread.InvokeAsync(() =>
                                 {
-                                    if (List1.Count() > 0)
+                                    if (List1.Count() > 0 && index1 >= 0)
                                     {
                                         SelectedFile = List1[index1];
                                         SelectedFileIndex = index1;
