@@ -184,7 +184,7 @@ namespace PU.ViewModels
                                 OsnNameFull = OsnNameToString(item2),
                                 OsnName = item2.OsnName1 + (string.IsNullOrEmpty(item2.OsnName2) ? "" : "\r\n\r\n" + item2.OsnName2),
                                 OsnDate = item2.OsnDate1 == null ? "" : item2.OsnDate1.Value.ToShortDateString() + (string.IsNullOrEmpty(item2.OsnName2) ? "" : "\r\n\r\n" + (item2.OsnDate2 == null ? "" : item2.OsnDate2.Value.ToShortDateString())),
-                                OsnNumber = (!string.IsNullOrEmpty(item2.OsnNum1) ? "№" + item2.OsnNum1.Trim() : "") + (!string.IsNullOrEmpty(item2.OsnSer1) ? " Серия: " + item2.OsnSer1.Trim() : "") + (string.IsNullOrEmpty(item2.OsnName2) ? "" : ("\r\n\r\n№ " + item2.OsnNum2.Trim() + (!string.IsNullOrEmpty(item2.OsnSer2) ? " Серия: " + item2.OsnSer2.Trim() : ""))),
+                                OsnNumber = (!string.IsNullOrEmpty(item2.OsnNum1) ? "№" + item2.OsnNum1.Trim() : "") + (!string.IsNullOrEmpty(item2.OsnSer1) ? " Серия: " + item2.OsnSer1.Trim() : "") + (string.IsNullOrEmpty(item2.OsnName2) ? "" : ("\r\n\r\n№ " + item2.OsnNum2?.Trim() + (!string.IsNullOrEmpty(item2.OsnSer2) ? " Серия: " + item2.OsnSer2.Trim() : ""))),
                                 PriznakOtmeni = item2.Annuled == null || !item2.Annuled.Value ? "" : "X" + (item2.AnnuleDate == null ? "" : ("\r\n" + item2.AnnuleDate.Value.ToShortDateString())),
                                 NorthRegion = item2.NorthRegion
 
@@ -196,7 +196,7 @@ namespace PU.ViewModels
                             var Num = item2.OsnDate1 == null ? "" : item2.OsnDate1.Value.ToShortDateString();
                             var Num2 = string.IsNullOrEmpty(item2.OsnName2) ? "" : "\r\n\r\n" + (item2.OsnDate2 == null ? "" : item2.OsnDate2.Value.ToShortDateString());
                             var OsnNumber = (!string.IsNullOrEmpty(item2.OsnNum1) ? "№" + item2.OsnNum1.Trim() : "") + (!string.IsNullOrEmpty(item2.OsnSer1) ? " Серия: " + item2.OsnSer1.Trim() : "");
-                            var OsnNum2 = (string.IsNullOrEmpty(item2.OsnName2) ? "" : ("\r\n\r\n№ " + item2.OsnNum2.Trim() + (!string.IsNullOrEmpty(item2.OsnSer2) ? " Серия: " + item2.OsnSer2.Trim() : "")));
+                            var OsnNum2 = (string.IsNullOrEmpty(item2.OsnName2) ? "" : ("\r\n\r\n№ " + item2.OsnNum2?.Trim() + (!string.IsNullOrEmpty(item2.OsnSer2) ? " Серия: " + item2.OsnSer2.Trim() : "")));
                             // Cells are filled by position: 0 is the number, 1 the date, 2 the
                             // event, 3 the north region, 4 the labour function, 5 the code, 6 the
                             // dismissal reason, and 7 to 9 the basis name, date and number.
