@@ -235,8 +235,9 @@ namespace PU.ViewModels.Service
                 using var process = new Process { StartInfo = start };
                 process.Start();
 
+                var stdErrTask = process.StandardError.ReadToEndAsync();
                 string stdOut = await process.StandardOutput.ReadToEndAsync();
-                string stdErr = await process.StandardError.ReadToEndAsync();
+                string stdErr = await stdErrTask;
                 process.WaitForExit();
 
                 // Exit codes 0 and 1 are both treated as a finished check. Any other code is
