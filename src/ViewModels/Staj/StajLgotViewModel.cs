@@ -28,6 +28,9 @@ namespace PU.ViewModels.Staj
         IDialogService _dialogService;
         private Window _mainWindow;
 
+        // Set when getValues could not read every field from the controls.
+        private bool _getValuesFailed;
+
         // Коллекция для КОДА
         private ObservableCollection<CustomItem> _kod;
 
@@ -519,6 +522,7 @@ namespace PU.ViewModels.Staj
         /// </summary>
         private void getValues()
         {
+            _getValuesFailed = false;
             try
             {
 
@@ -559,9 +563,11 @@ namespace PU.ViewModels.Staj
                         }
 
                         // проверка КомбоБокса Коэффициента
-                        if (StajLgot.TerrUslKoef != decimal.Parse(KoefNumeric))
+                        // A cleared field is stored as null, as in the add path.
+                        decimal? koef = string.IsNullOrEmpty(KoefNumeric) ? null : decimal.Parse(KoefNumeric);
+                        if (StajLgot.TerrUslKoef != koef)
                         {
-                            StajLgot.TerrUslKoef = decimal.Parse(KoefNumeric);
+                            StajLgot.TerrUslKoef = koef;
                         }
 
 
@@ -680,10 +686,10 @@ namespace PU.ViewModels.Staj
 
 
                         // In the add path nothing fills KoefNumeric until the user enters a value.
-                        // When it is null, the coefficient is stored as null. decimal.Parse uses
+                        // When it is null or empty, the coefficient is stored as null. decimal.Parse uses
                         // the current culture, and text it cannot read throws; the catch below
                         // then logs it.
-                        StajLgot.TerrUslKoef = KoefNumeric == null ? null : decimal.Parse(KoefNumeric);
+                        StajLgot.TerrUslKoef = string.IsNullOrEmpty(KoefNumeric) ? null : decimal.Parse(KoefNumeric);
 
 
                         if (SelectedKodComboxTrud != null)
@@ -765,6 +771,7 @@ namespace PU.ViewModels.Staj
 
             catch (Exception ex)
             {
+                _getValuesFailed = true;
                 log.LogError(GetType().Name + "_" + MethodBase.GetCurrentMethod().Name + "_" + ex.Message);
             }
         }
@@ -808,10 +815,13 @@ namespace PU.ViewModels.Staj
             // and nothing is stored.
             if (action == "edit")
             {
-                // getValues catches and logs its own exceptions. A failure partway through still
-                // lets the code below save and close, with only the fields read before the failure
-                // updated.
+                // getValues catches and logs its own exceptions. A failure partway through leaves
+                // the window open and nothing is saved.
                 getValues();
+                if (_getValuesFailed)
+                {
+                    return;
+                }
 
                 // Only SZV64 records live in the database. The other report types were already
                 // changed in place through the shared object.
@@ -825,6 +835,10 @@ namespace PU.ViewModels.Staj
             else if (action == "add")
             {
                 getValues();
+                if (_getValuesFailed)
+                {
+                    return;
+                }
 
                 // Each report type appends the new record to the main period at INDEX_Osn. The
                 // SZV64 type inserts it into the database instead.
