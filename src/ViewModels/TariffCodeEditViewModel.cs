@@ -130,9 +130,13 @@ namespace PU.ViewModels
                     {
                         formData.DateEnd = null;
                     }
-                    // The links are rebuilt from itemsRight alone. A link to a category outside
-                    // the current period shows in neither list, so it is dropped on save.
-                    formData.TariffCodePlatCat.Clear();
+                    // Links to categories shown in either list are rebuilt from itemsRight. A link
+                    // to a category outside the current period shows in neither list, so it is kept.
+                    var shownIds = itemsLeft.Concat(itemsRight).Select(x => x.id).ToList();
+                    foreach (var link in formData.TariffCodePlatCat.Where(x => x.PlatCategoryID.HasValue && shownIds.Contains(x.PlatCategoryID.Value)).ToList())
+                    {
+                        formData.TariffCodePlatCat.Remove(link);
+                    }
                     if (itemsRight.Any())
                     {
                         foreach (var item in itemsRight)
@@ -143,7 +147,7 @@ namespace PU.ViewModels
                     }
 
                     // Only a new record is attached. An edited one is already tracked from
-                    // UpdateFields.
+                    // PreLoad.
                     if (Action == "add")
                     {
                         db.TariffCode.Add(formData);
@@ -223,9 +227,9 @@ namespace PU.ViewModels
                         break;
                     case "edit":
                         code = LoadItem.Code;
-                        // A null DateBegin throws here. The catch then logs it, and UpdateFields
-                        // never runs.
-                        dateBegin = LoadItem.DateBegin.Value;
+                        // The record is loaded here so it is tracked even when no period matches.
+                        formData = db.TariffCode.Include(x => x.TariffCodePlatCat).Where(x => x.ID == LoadItem.id).FirstOrDefault();
+                        dateBegin = LoadItem.DateBegin;
                         if (LoadItem.DateEnd.HasValue)
                         {
                             dateEnd = LoadItem.DateEnd.Value;
@@ -250,9 +254,8 @@ namespace PU.ViewModels
                 itemsLeft?.Clear();
                 itemsRight?.Clear();
 
-                // dateBegin must be set, because .Value throws on null and the catch only logs.
-                // Dates up to 1990 load no categories and leave both lists empty.
-                if (dateBegin.Value.Year > 1990)
+                // No dateBegin, or dates up to 1990, load no categories and leave both lists empty.
+                if (dateBegin.HasValue && dateBegin.Value.Year > 1990)
                 {
                     // Finds the accounting period that contains dateBegin. An open period (no
                     // DateEnd) matches if it began on or before dateBegin. If several periods
