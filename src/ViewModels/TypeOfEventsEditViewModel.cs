@@ -69,6 +69,8 @@ namespace PU.ViewModels
             }
             catch (Exception ex)
             {
+                items = null;
+                Transport.ID = 0;
                 log.LogError(this.GetType().Name + "_" +
                 System.Reflection.MethodBase.GetCurrentMethod().Name + "_" + ex.Message);
             }
@@ -96,6 +98,7 @@ namespace PU.ViewModels
                     if (item != null)
                     {
                         _dialogService.ShowDialog_MessageBox(_mainWindow, "Ошибка!", "Такая запись уже существует", "Ok", null);
+                        return;
                     }
                     else
                     {
@@ -109,7 +112,7 @@ namespace PU.ViewModels
                         db.SaveChanges();
                     }
                 }
-                // Reached only when no exception occurred. After a failed save the window stays
+                // Reached only when the record was saved. After a failed save the window stays
                 // open, with the error message shown.
                 _mainWindow.Close();
             }
