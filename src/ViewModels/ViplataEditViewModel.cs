@@ -84,7 +84,15 @@ try
                         CodeFull = textRules
                     };
                     db.DictionaryViplati.Add(DictionaryViplati);
-                    db.SaveChanges();
+                    try
+                    {
+                        db.SaveChanges();
+                    }
+                    catch
+                    {
+                        db.DictionaryViplati.Remove(DictionaryViplati);
+                        throw;
+                    }
                 }
                 else if (vip != null)
                 {
