@@ -555,6 +555,7 @@ namespace PU.ViewModels
         #region editBtn_ZP_SOUZ
         public void editBtn_ZP_SOUZ_Click()
         {
+            if (ZP_SOUZ_Index < 0 || ZP_SOUZ_Index >= souzList.Count) { return; }
             FormsZP_Razd_1_ZP_souz item = souzList[ZP_SOUZ_Index];
             // The callback reads ZP_SOUZ_Index when the dialog returns, not when it opened. The
             // dialog hands its result back through FormsZP_Razd_1_ZP_Stat.souzList[0].
@@ -602,6 +603,7 @@ namespace PU.ViewModels
         private void delBtn_ZP_SOUZ_Click()
         {
             int indexSousPodr = ZP_SOUZ_Index;
+            if (indexSousPodr < 0 || indexSousPodr >= souzList.Count) { return; }
             souzList.Remove(souzList[ZP_SOUZ_Index]);
             gridUpdate_1();
             Dispatcher.UIThread.InvokeAsync(() =>
@@ -715,6 +717,7 @@ namespace PU.ViewModels
         private void ZP_Schr_DeleteBtn_Click()
         {
             int indexFROSort = Selected_Index_ZP_Schr_EditFrmGrid;
+            if (indexFROSort < 0 || indexFROSort >= schrList.Count) { return; }
             // Remove finds the object by reference and drops its first occurrence.
             schrList.Remove(schrList.ToList()[Selected_Index_ZP_Schr_EditFrmGrid]);
 
@@ -897,6 +900,7 @@ namespace PU.ViewModels
                     FormsZP_Razd_1_ZP_Static.Department = db.Department.First(x => x.ID == ZP.DepartmentID);
                     Stryktyra = ZP.Department.Name;
                 }
+                FormsOptions.isSaveBtn = false;
             }
             catch (Exception ex) { log.LogError(GetType().Name + "_" + MethodBase.GetCurrentMethod().Name + "_" + ex.Message); }
         }
