@@ -248,7 +248,9 @@ namespace PU.ViewModels
         public void staffFrm_Click()
         {
             // Update is passed as the callback, so the fields refresh from FormsOptions.StaffID
-            // once the staff form reports a choice.
+            // once the staff form reports a choice. It is cleared first, so closing the form
+            // without a choice keeps the employee shown.
+            FormsOptions.StaffID = 0;
             _dialogService.ShowDialog_StaffFrm(_mainWindow, Update);
         }
 
@@ -331,7 +333,7 @@ namespace PU.ViewModels
                 // An id of 0 means no employee is chosen, and the fields are left unchanged. The
                 // cast to int assumes the ID fits in an int.
                 int id = 0;
-                if (Action == "add")
+                if (Action == "add" || (Action == "copy" && staff != null))
                 {
                     id = (int)FormsOptions.StaffID;
                 }
