@@ -24,7 +24,7 @@ namespace PU.Views.FormsEFS
         public EFS_ListViewModel vm { get; set; }
         public EFS_List()
         {
-            InitializeComponent();
+            InitializeComponent(true);
             // The view model receives this window, so it is created only after the XAML loads, and
             // DataContext is set after it exists.
             vm = new EFS_ListViewModel(this);
