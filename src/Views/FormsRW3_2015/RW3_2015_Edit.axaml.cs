@@ -21,7 +21,7 @@ namespace PU.Views.FormsRW3_2015
         // Конструктор для работы в дизайнере
         public RW3_2015_Edit()
         {
-            InitializeComponent();
+            InitializeComponent(true);
 
             // Here actionG is still null and rwDataG is a new empty form.
             vm = new RW3_2015_EditViewModel(this, actionG, rwDataG);
@@ -41,7 +41,7 @@ namespace PU.Views.FormsRW3_2015
 
         public RW3_2015_Edit(String action, PU.Models.FormsRW3_2015 rwData)
         {
-            InitializeComponent();
+            InitializeComponent(true);
             this.actionG = action;
             this.rwDataG = rwData;
 
