@@ -11,9 +11,12 @@ namespace PU.Views.FormsSPW2_2014
         public SPW2_Edit()
         {
             InitializeComponent();
-            // DataContext is read once here; later reassignments never reach the Opened handler.
-            var vm = DataContext as PU.ViewModels.SPW2_EditViewModel;
-            Opened += (s, e) => vm.OnShown();
+            // DataContext is read when the window opens, so later reassignments reach the Opened handler.
+            Opened += (s, e) =>
+            {
+                var vm = DataContext as PU.ViewModels.SPW2_EditViewModel;
+                vm.OnShown();
+            };
         }
 
         public SPW2_Edit(PU.Models.Staff staff, string action, PU.Models.FormsSPW2 formData)
