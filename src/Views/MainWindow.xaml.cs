@@ -72,7 +72,14 @@ namespace PU.Views
     private void OnClosing(object sender, System.ComponentModel.CancelEventArgs e)
 {
     // Temporary report files are cleared on every close, whether or not a backup follows.
-    DeleteTemps();
+    try
+    {
+        DeleteTemps();
+    }
+    catch (Exception exTemps)
+    {
+        new Logging().LogError($"{this.GetType().Name}_DeleteTemps_{exTemps.Message}");
+    }
 
     // Выполняем резервное копирование при закрытии программы
     Logging log = new Logging();
@@ -84,10 +91,10 @@ namespace PU.Views
     {
         DateTime? dateAP = !string.IsNullOrWhiteSpace(props.Fields.BU_Date) &&
                            DateTime.TryParse(props.Fields.BU_Date, out DateTime dt) ? dt : null;
-        DateTime dateAP_res = dateAP ?? DateTime.Now.Date;
+        DateTime dateAP_res = dateAP ?? DateTime.MinValue;
         // The backup becomes due autoBackup.value days after the last backup date. For example, a
         // BU_Date of 10.03.2024 with a value of 7 gives 17.03.2024. If BU_Date is empty or
-        // unparsable, today is used, so a backup runs only when the value is zero or negative.
+        // unparsable, the earliest date is used, so a backup is due at once.
         DateTime dateAP_FINAL = dateAP_res.Date.AddDays(double.Parse(props.Fields.Backup.autoBackup.value.ToString()));
 
         if (dateAP_FINAL <= DateTime.Now.Date)
