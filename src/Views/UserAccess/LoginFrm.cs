@@ -28,7 +28,7 @@ namespace PU.Views.UserAccess
             Foreground = Brush.Parse("#0F172A");
             Icon = new WindowIcon(OpenAsset("/Assets/Logo_DORLATO.ico"));
             WindowStartupLocation = WindowStartupLocation.CenterScreen;
-            WindowState = WindowState.Minimized;
+            WindowState = WindowState.Normal;
 
             AddThemeResources();
             AddStyles();
