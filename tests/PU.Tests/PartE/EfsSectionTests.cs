@@ -232,6 +232,32 @@ namespace PU.Tests.PartE
             Assert.Single(list.vm.ZpGrid);
         }
         [AvaloniaFact]
+        public void SzpCopiedEmployeeKeepsExcludeFlag()
+        {
+            PartEDb.Create();
+            var list = EfsPackTests.NewPack();
+            list.vm.SelectedTab = 2;
+            PartEDb.Run(list.vm.EFS_ZP_EditFrm);
+            var zpWnd = PartEDb.Dialog<PU.Views.FormsEFS.ZP.EFS_ZP_Edit>(list);
+            var zp = zpWnd.vm;
+            zp.typeDDL = 1;
+            zp.Year = 2024;
+            zp.Month = 3;
+            PartEDb.Run(zp.staffAdd);
+            var staffWnd = PartEDb.Dialog<PU.Views.FormsEFS.ZP.ZP_Staff_Edit>(zpWnd);
+            var staff = (ZP_Staff_EditViewModel)staffWnd.DataContext;
+            PartEDb.Run(staff.staffFrmFrm);
+            FormsOptions.StaffID = new pu6Entities().Staff.Single().ID;
+            PartEDb.Dialog<PU.Views.StaffFrm>(staffWnd).Close();
+            Dispatcher.UIThread.RunJobs();
+            staff.checkExclude = true;
+            PartEDb.Run(staff.SaveBtn);
+
+            PartEDb.Run(zp.staffCopy);
+            var copy = (ZP_Staff_EditViewModel)PartEDb.Dialog<PU.Views.FormsEFS.ZP.ZP_Staff_Edit>(zpWnd).DataContext;
+            Assert.True(copy.checkExclude);
+        }
+        [AvaloniaFact]
         public void OssIsPrintedOnlyWithExaminationResults()
         {
             PartEDb.Create();
