@@ -105,6 +105,26 @@ namespace PU.Tests.PartC
             Assert.Equal(2, Directory.GetFiles(folder).Length);
         }
 
+        // A5: with the auto backup on and no backup made yet, closing the main window makes the
+        // first one.
+        [AvaloniaFact]
+        public void Backup_OnCloseWithNoLastBackupDate()
+        {
+            PartCEnv.NewInstall();
+            string folder = Path.Combine(PartCEnv.Dir, "backup");
+            Options.BU_Date = null;
+            var vm = new BackupRestoreDBViewModel(PartCEnv.Owner());
+            vm.BackupPath = folder;
+            vm.AutoBackup = true;
+            vm.AutoBackupDays = 7;
+            vm.Save_Btn_Click();
+
+            var main = new MainWindow();
+            main.Show();
+            main.Close();
+            Assert.Single(Directory.GetFiles(folder));
+        }
+
         // A6: the dictionary sync puts back a reference row changed in the working database.
         [AvaloniaFact]
         public void UpdateDict_RestoresReferenceRows()
