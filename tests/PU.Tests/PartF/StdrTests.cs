@@ -56,5 +56,32 @@ namespace PU.Tests.PartF
             Assert.Contains("Иванов", text);
             Assert.Contains("Бухгалтер", text);
         }
+
+        [AvaloniaFact]
+        public void StatementDatesGoToXmlUnlessTheStatementIsWithdrawn()
+        {
+            PartFDb.Create();
+            AddHiring("Иванов");
+            using (var db = new pu6Entities())
+            {
+                var row = db.FormsSZV_TD_2020_Staff.Single();
+                row.ZayavOPredostDate = new DateTime(2023, 1, 20);     // no status chosen: written as «подано» in SZV-TD
+                row.ZayavOProdoljDate = new DateTime(2023, 1, 25);
+                row.ZayavOProdoljState = 2;                            // «отозвано»
+                db.SaveChanges();
+            }
+            var list = PartFDb.Menu<STD_R_List>("STD_R_List", out var main);
+            var vm = list.vm;
+            PartFDb.WaitFor(() => vm.StaffGrid_Col.Count == 1);
+
+            PartFDb.Run(vm.CreateXML);
+            var xvm = (SZV_R_CreateXmlPackViewModel)PartFDb.Dialog<SZV_R_CreateXmlPack>(list).DataContext;
+            xvm.pathBrowser = PartFDb.Dir;
+            PartFDb.Run(xvm.CreateXML);
+            PartFDb.WaitFor(() => Directory.GetFiles(PartFDb.Dir, "*СЗВ-Р*.XML").Length == 1);
+            string xml = File.ReadAllText(Directory.GetFiles(PartFDb.Dir, "*СЗВ-Р*.XML").Single());
+            Assert.Contains("ДатаПредоставления>2023-01-20<", xml);
+            Assert.DoesNotContain("ДатаПродолжение", xml);
+        }
     }
 }
