@@ -80,6 +80,33 @@ namespace PU.Tests.PartH
         }
 
         [AvaloniaFact]
+        public void Section5RowKeepsEveryWorkingConditionCode()
+        {
+            PartHDb.Create();
+            FormsOptions.Action = "add";
+            var edit = new ODV1_Edit();
+            edit.Show();
+            edit.vm.TypeForm_Ind = 3;                                   // ОДВ1 without records
+            PartHDb.Run(edit.vm.razd5_addBtn);
+            var r5win = PartHDb.Dialog<ODV_1_5_Edit>(edit);
+            r5win.vm.Profession = "Сварщик";
+            r5win.vm.StaffCountFakt = 2;
+            foreach (string code in new[] { "27-2", "27-1" })
+            {
+                PartHDb.Run(r5win.vm.OUT_addBtn);
+                var outVm = (ODV_1_5_OUT_EditViewModel)PartHDb.Dialog<ODV_1_5_OUT_Edit>(r5win).DataContext;
+                outVm.OsobUslTrudaCode = code;
+                PartHDb.Run(outVm.SaveBtn);
+            }
+            Assert.Equal(2, r5win.vm.OUTGrid.Count);
+            PartHDb.Run(r5win.vm.saveBtn);
+            PartHDb.Run(edit.vm.saveBtn);
+
+            var odv = new pu6Entities().FormsODV_1_2017.Include(x => x.FormsODV_1_5_2017).ThenInclude(x => x.FormsODV_1_5_2017_OUT).Single();
+            Assert.Equal(new[] { "27-1", "27-2" }, odv.FormsODV_1_5_2017.Single().FormsODV_1_5_2017_OUT.Select(o => o.OsobUslTrudaCode).OrderBy(c => c));
+        }
+
+        [AvaloniaFact]
         public void PackIsRefusedForABadOfficeCodeOrAnEmptyChoiceAndTakesOnlyTheCheckedRecords()
         {
             string dir = PartHDb.Create();
