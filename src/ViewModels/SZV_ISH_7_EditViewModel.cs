@@ -118,10 +118,11 @@ namespace PU.ViewModels
                     btnName = list.Code + " " + list.Name;
 
                     // Month is stored 1-based and the dropdown is 0-based, so month 3 becomes
-                    // index 2. Month, s_0_0 and s_0_1 must have values on an edited row.
+                    // index 2. Month must have a value on an edited row. An imported row holds
+                    // only the copied pair s_1_0/s_1_1, so that pair is shown when s_0_0/s_0_1 is null.
                     MonthesDDL_Ind = (ish7.Month.Value - 1);
-                    this.s_0_0 = ish7.s_0_0.Value;
-                    this.s_0_1 = ish7.s_0_1.Value;
+                    this.s_0_0 = ish7.s_0_0 ?? ish7.s_1_0 ?? 0;
+                    this.s_0_1 = ish7.s_0_1 ?? ish7.s_1_1 ?? 0;
                     break;
             }
         }
