@@ -196,6 +196,47 @@ namespace PU.Tests.PartH
         }
 
         [AvaloniaFact]
+        public void ImportedSzvIshSection7RowKeepsItsSumWhenEdited()
+        {
+            string dir = PartHDb.Create();
+            using (var db = new pu6Entities())
+            {
+                db.FormsODV_1_2017.Add(new FormsODV_1_2017 { InsurerID = Options.InsID, Year = 2016, Code = 3, TypeForm = 2, DateFilling = DateTime.Today });
+                db.SaveChanges();
+            }
+            var list = OpenList();
+            list.vm.SelectedFile = list.vm.Grid.Single();
+            PartHDb.Run(list.vm.ISH_AddFrm);
+            var edit = PartHDb.Dialog<SZV_ISH_Edit>(list);
+            edit.vm.StaffID = PartHDb.StaffID;
+            edit.vm.ContractType_Ind = 1;
+            edit.vm.ContractNum = "7-Д";
+            PartHDb.Run(edit.vm.addBtn_7);
+            var r7 = (SZV_ISH_7_EditViewModel)PartHDb.Dialog<SZV_ISH_7_Edit>(edit).DataContext;
+            Zp_EDit_ID.Diction = new pu6Entities().SpecOcenkaUslTruda.Single().ID;
+            r7.AfterButton();
+            (r7.MonthesDDL_Ind, r7.s_0_0) = (2, 700);
+            PartHDb.Run(r7.saveBtn);
+            PartHDb.Run(edit.vm.saveBtn);
+            Options.CurrentInsurerFolders = new InsurerFolder { exportPath = dir };
+            string file = new ODV1_CreateXMLViewModel(list, new pu6Entities().FormsODV_1_2017.Single(), 0, null) { codeTOPFRTextBox = "087001" }.CreateXML();
+            ImportIntoNewDb(list, file, "ОДВ-1 СЗВ-ИСХ");
+            Assert.Equal(700m, new pu6Entities().FormsSZV_ISH_7_2017.Single().s_1_0);
+
+            // The imported row is opened and saved unchanged; its sum stays.
+            Transport.ID = new pu6Entities().FormsSZV_ISH_2017.Single().ID;
+            FormsOptions.Action = "edit";
+            var edit2 = new SZV_ISH_Edit();
+            edit2.Show();
+            edit2.vm.Razd7_Ind = 0;
+            PartHDb.Run(edit2.vm.editBtn_7);
+            PartHDb.Run(((SZV_ISH_7_EditViewModel)PartHDb.Dialog<SZV_ISH_7_Edit>(edit2).DataContext).saveBtn);
+            PartHDb.Run(edit2.vm.saveBtn);
+            var dt = new pu6Entities().FormsSZV_ISH_7_2017.Single();
+            Assert.Equal(((byte?)3, (decimal?)700m), (dt.Month, dt.s_1_0));
+        }
+
+        [AvaloniaFact]
         public void SzvKorrRecordWithSection4RowIsSavedAndListed()
         {
             string dir = PartHDb.Create();
