@@ -146,21 +146,21 @@ namespace PU.ViewModels
                         if (ad3.Type_DateBirth != null && ad3.Type_DateBirth == 1)
                         {
                             date_birth_d = (ad3.DateBirthDay_Os != null) ? ad3.DateBirthDay_Os.ToString().PadLeft(2, '0') : "";
-                            date_birth_m = (ad3.DateBirthMonth_Os != null) ? string.Format(CultureInfo.CreateSpecificCulture("ru-RU"), "{0:MMMM}", ad3.DateBirthMonth_Os) : "";
+                            date_birth_m = ad3.DateBirthMonth_Os >= 1 && ad3.DateBirthMonth_Os <= 12 ? CultureInfo.CreateSpecificCulture("ru-RU").DateTimeFormat.GetMonthName((int)ad3.DateBirthMonth_Os) : ad3.DateBirthMonth_Os?.ToString() ?? "";
                             date_birth_y = (ad3.DateBirthMonth_Os != null) ? ad3.DateBirthYear_Os.Value.ToString() : "";
                         }
                         // ADW2 Данные дня рождения: полные (1) или по частям (2-частичные, 3-отсутствуют)
                         else if (ADW_2 != null && ADW_2.Type_DateBirth != null && ADW_2.Type_DateBirth == 1)
                         {
                             date_birth_d = (ADW_2.DateBirthDay_Os != null) ? ADW_2.DateBirthDay_Os.ToString().PadLeft(2, '0') : "";
-                            date_birth_m = (ADW_2.DateBirthMonth_Os != null) ? string.Format(CultureInfo.CreateSpecificCulture("ru-RU"), "{0:MMMM}", ADW_2.DateBirthMonth_Os) : "";
+                            date_birth_m = ADW_2.DateBirthMonth_Os >= 1 && ADW_2.DateBirthMonth_Os <= 12 ? CultureInfo.CreateSpecificCulture("ru-RU").DateTimeFormat.GetMonthName((int)ADW_2.DateBirthMonth_Os) : ADW_2.DateBirthMonth_Os?.ToString() ?? "";
                             date_birth_y = (ADW_2.DateBirthMonth_Os != null) ? ADW_2.DateBirthYear_Os.Value.ToString() : "";
                         }
                         // ADW1 Данные дня рождения: полные (1) или по частям (2-частичные, 3-отсутствуют)
                         else if (ADW_1 != null && ADW_1.Type_DateBirth != null && ADW_1.Type_DateBirth == 1)
                         {
                             date_birth_d = (ADW_1.DateBirthDay_Os != null) ? ADW_1.DateBirthDay_Os.ToString().PadLeft(2, '0') : "";
-                            date_birth_m = (ADW_1.DateBirthMonth_Os != null) ? string.Format(CultureInfo.CreateSpecificCulture("ru-RU"), "{0:MMMM}", ADW_1.DateBirthMonth_Os) : "";
+                            date_birth_m = ADW_1.DateBirthMonth_Os >= 1 && ADW_1.DateBirthMonth_Os <= 12 ? CultureInfo.CreateSpecificCulture("ru-RU").DateTimeFormat.GetMonthName((int)ADW_1.DateBirthMonth_Os) : ADW_1.DateBirthMonth_Os?.ToString() ?? "";
                             date_birth_y = (ADW_1.DateBirthMonth_Os != null) ? ADW_1.DateBirthYear_Os.Value.ToString() : "";
                         }
                         else if (staff.DateBirth != null)
