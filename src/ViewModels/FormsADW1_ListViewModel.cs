@@ -379,7 +379,6 @@ namespace PU.ViewModels
                     // The Linux branch builds the fixed path BaseDirectory/Temp/Reports/ADW1.pdf
                     // rather than using PdfFileName, and starts okular directly.
                     string _pdf = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Temp", "Reports", "ADW1.pdf");
-                    _pdf = Shielding(_pdf);                 
 
                     var _si = new ProcessStartInfo()
                     {

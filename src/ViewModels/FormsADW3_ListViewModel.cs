@@ -958,10 +958,9 @@ namespace PU.ViewModels
                     else if ((OperatingSystem.IsLinux()))
                     {
                         // On Linux the path is built from the application base directory and a
-                        // fixed file name, not from the path returned by OpenPDF. It is quoted,
-                        // passed through Shielding, and handed to okular directly without a shell.
+                        // fixed file name, not from the path returned by OpenPDF. It is quoted
+                        // and handed to okular directly without a shell.
                         var temp_path = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Temp", "Reports", "ADW3.pdf");
-                        temp_path = Shielding(temp_path);
                         var processInfo = new System.Diagnostics.ProcessStartInfo("okular", "\"" + temp_path + "\"");
                         processInfo.UseShellExecute = false;
                         System.Diagnostics.Process.Start(processInfo);
