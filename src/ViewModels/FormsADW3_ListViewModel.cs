@@ -804,7 +804,9 @@ namespace PU.ViewModels
                 }
                 staffList_temp = idList;
 
-            };
+            }
+            else
+                staffList_temp = null;
             _dialogService.ShowDialog_CreateXmlPack_ADW3(_mainWindow, null, currentStaffId, staffList_temp);
         }
 
