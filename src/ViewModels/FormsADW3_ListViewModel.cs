@@ -1094,6 +1094,8 @@ namespace PU.ViewModels
                 {
                     SelectedFile = ADW_Insurer.First();
                 }
+                else
+                    SelectedFile = null;
                 Dispatcher.UIThread.InvokeAsync(() =>
                 {
                     if (SelectedFile_Staff != null && grid != null)
