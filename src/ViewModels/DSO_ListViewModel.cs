@@ -258,7 +258,7 @@ namespace PU.ViewModels
 
         public void DSO_Edit_Edit_Click()
         {
-            if (SelectedFile != null)
+            if (SelectedFile != null && SelectedFile.ID != null)
             {
                 Transport.ID = (long)SelectedFile.ID;
 
@@ -325,7 +325,7 @@ namespace PU.ViewModels
         }
         public void Add_Open_Click()
         {
-            if (SelectedFile != null)
+            if (SelectedFile != null && SelectedFile.ID != null)
             {
                 // For adding, the dialog gets the parent form's ID through FormsOptions.ID
                 // instead.
