@@ -68,5 +68,20 @@ namespace PU.Tests.PartF
             Assert.Contains("Сидорова", text);
             Assert.Contains("1234.50", text);
         }
+
+        /// <summary>
+        /// On an empty list nothing is chosen yet: opening, changing or adding opens nothing and
+        /// does not crash.
+        /// </summary>
+        [AvaloniaFact]
+        public void EmptyListButtonsOpenNothing()
+        {
+            PartFDb.Create();
+            var list = PartFDb.Menu<DSO_List>("DSO_List", out var main);
+            PartFDb.Run(list.vm.DSO_Open);
+            PartFDb.Run(list.vm.DSO_Edit_Edit);
+            PartFDb.Run(list.vm.Add_Open);
+            Assert.Empty(list.OwnedWindows);
+        }
     }
 }
