@@ -49,6 +49,30 @@ namespace PU.Tests.PartG
         }
 
         /// <summary>
+        /// АДВ-1: a birth date kept in parts prints its month by name.
+        /// </summary>
+        [AvaloniaFact]
+        public void Adw1PrintNamesTheMonthOfABirthDateInParts()
+        {
+            PartGDb.Create();
+            Staff st = PartGDb.AddStaff("Петров", "Пётр", "112-233-445");
+            using (var db = new pu6Entities())
+            {
+                db.FormsADW_1.Add(new FormsADW_1 { StaffID = st.ID, Type_DateBirth = 1, DateBirthDay_Os = 5, DateBirthMonth_Os = 3, DateBirthYear_Os = 1990, Citizenship = "РОССИЯ" });
+                db.SaveChanges();
+            }
+            var list = new FormsADW1_List();
+            list.Show();
+            list.vm.SelectedFile = Assert.Single(list.vm.ADW_Insurer);
+
+            string pdf = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Temp", "Reports", "ADW1.pdf");
+            File.Delete(pdf);
+            PartGDb.Run(list.vm.PrintEFS);
+            Assert.True(PartGDb.WaitFile(pdf));
+            Assert.Contains("март", PartGDb.PdfText(pdf));
+        }
+
+        /// <summary>
         /// АДВ-2: an application typed in for an employee is listed, written to XML and printed.
         /// </summary>
         [AvaloniaFact]
