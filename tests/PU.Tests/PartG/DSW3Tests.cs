@@ -134,5 +134,33 @@ namespace PU.Tests.PartG
             staff.SumSotr = 10; staff.SumStrax = 20;
             Assert.True(staff.validation());
         }
+
+        /// <summary>
+        /// A copy may not take the number and date of another register of the same year.
+        /// </summary>
+        [AvaloniaFact]
+        public void CopyRefusesTheOrderOfAnotherRegister()
+        {
+            PartGDb.Create();
+            using (var db = new pu6Entities())
+            {
+                db.FormsDSW_3.Add(new FormsDSW_3 { InsurerID = Options.InsID, YEAR = 2024, NUMBERPAYMENT = "15", DATEPAYMENT = new DateTime(2024, 3, 1), DATEEXECUTPAYMENT = new DateTime(2024, 3, 4) });
+                db.FormsDSW_3.Add(new FormsDSW_3 { InsurerID = Options.InsID, YEAR = 2024, NUMBERPAYMENT = "16", DATEPAYMENT = new DateTime(2024, 4, 1), DATEEXECUTPAYMENT = new DateTime(2024, 4, 2) });
+                db.SaveChanges();
+            }
+            var list = new DSW3_List();
+            list.Show();
+            list.vm.SelectedDSW_List = list.vm.DSW_List.Single(x => x.NUMBERPAYMENT == "15");
+
+            PartGDb.Run(list.vm.Copy_Btn);
+            var copy = (DSW3_CopyViewModel)PartGDb.Dialog<DSW3_Copy>(list).DataContext;
+            copy.Year = 2024;
+            copy.NUMBERPAYMENT = "16";
+            copy.DATEPAYMENT = new DateTime(2024, 4, 1);
+            copy.DATEEXECUTPAYMENT = new DateTime(2024, 4, 2);
+            copy.DateFilling = new DateTime(2024, 4, 2);
+            PartGDb.Run(copy.SaveBtn);
+            Assert.Equal(2, new pu6Entities().FormsDSW_3.Count());
+        }
     }
 }
