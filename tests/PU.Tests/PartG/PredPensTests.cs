@@ -69,6 +69,35 @@ namespace PU.Tests.PartG
         }
 
         /// <summary>
+        /// ЗППВ: with the ТО code left at 000000 the file is named without a code.
+        /// </summary>
+        [AvaloniaFact]
+        public void RequestWithZeroCodeIsNamedWithoutTheCode()
+        {
+            PartGDb.Create();
+            Staff st = PartGDb.AddStaff("Петров", "Пётр", "112-233-445", new DateTime(1963, 7, 8));
+            using (var db = new pu6Entities())
+            {
+                var zapr = new FormsPredPens_Zapros { InsurerID = Options.InsID, TypeORG = 3, Date = new DateTime(2024, 5, 6), Number = "12", LastName = "Иванов", FirstName = "Иван" };
+                db.FormsPredPens_Zapros.Add(zapr);
+                db.SaveChanges();
+                db.FormsPredPens_Zapros_Staff.Add(new FormsPredPens_Zapros_Staff { FormsPredPens_ZaprosID = zapr.ID, StaffID = st.ID });
+                db.SaveChanges();
+                Transport.ID = zapr.ID;
+            }
+            var w = new PredPensZapros_CreateXML();
+            w.Show();
+            var xml = (PredPensZapros_CreateXMLViewModel)w.DataContext;
+            xml.codeTOPFRTextBox = "000000";
+            xml.pathBrowser = PartGDb.Dir;
+            PartGDb.Run(xml.CreateXML);
+            string file = Path.GetFileName(Assert.Single(Directory.GetFiles(PartGDb.Dir, "*ЗППВ*")));
+            w.Close();
+            Options.formParams.RemoveAll(x => x.name == w.Title);   // the code typed here is not kept for other tests
+            Assert.DoesNotContain("000000", file);
+        }
+
+        /// <summary>
         /// СППВ: every filled element of the certificate file is printed to the PDF.
         /// </summary>
         [AvaloniaFact]
