@@ -262,15 +262,15 @@ namespace PU.ViewModels.FormsRSW1_2014
                     ));
                 }
                 // The insurance number must have at least nine characters. "123456789" with
-                // control number 4 is written as "123-456-789 04". Last, first and middle names
-                // must all be non-null.
+                // control number 4 is written as "123-456-789 04". The last name must be non-null;
+                // a missing first or middle name is written empty.
                 sved.Add(new object[] {
                              new XElement("СтраховойНомер", !string.IsNullOrEmpty(by.InsuranceNumber)? by.InsuranceNumber.Substring(0, 3) + "-" + by.InsuranceNumber.Substring(3, 3) + "-" + by.InsuranceNumber.Substring(6, 3) + " " + controlNum: "" ),
 
                             new XElement("ФИО",
                                  new XElement("Фамилия", by.LastName.Substring(0, (by.LastName.Length > 40 ? 40 : by.LastName.Length)).ToUpper()),
-                                new XElement("Имя", by.FirstName.Substring(0, (by.FirstName.Length > 40 ? 40 : by.FirstName.Length)).ToUpper()),
-                                new XElement("Отчество", by.MiddleName.Substring(0,(by.MiddleName.Length > 40 ? 40 : by.MiddleName.Length)).ToUpper()))
+                                new XElement("Имя", (by.FirstName ?? "").Substring(0, ((by.FirstName ?? "").Length > 40 ? 40 : (by.FirstName ?? "").Length)).ToUpper()),
+                                new XElement("Отчество", (by.MiddleName ?? "").Substring(0,((by.MiddleName ?? "").Length > 40 ? 40 : (by.MiddleName ?? "").Length)).ToUpper()))
                                  });
                 // Missing individual amounts are written as "0.00".
                 sved.Add( new object[]{

@@ -249,12 +249,12 @@ namespace PU.ViewModels.FormsRSW1_2014
 
                 // The insurance number needs at least 9 characters and is written as "XXX-XXX-XXX
                 // CC". For example, "123456789" with control number 5 becomes "123-456-789 05".
-                // The last and first names below must be non-null; a missing middle name is written empty.
+                // The last name below must be non-null; a missing first or middle name is written empty.
                 doc2.Add(new XElement("СтраховойНомер",
                                      !string.IsNullOrEmpty(s.InsuranceNumber) ? s.InsuranceNumber.Substring(0, 3) + "-" + s.InsuranceNumber.Substring(3, 3) + "-" + s.InsuranceNumber.Substring(6, 3) + " " + contrNum : ""),
                          new XElement("ФИО",
                                     new XElement("Фамилия", s.LastName.Substring(0, s.LastName.Length > 40 ? 40 : s.LastName.Length).ToUpper()),
-                                    new XElement("Имя", s.FirstName.Substring(0, s.FirstName.Length > 40 ? 40 : s.FirstName.Length).ToUpper()),
+                                    new XElement("Имя", (s.FirstName ?? "").Substring(0, (s.FirstName ?? "").Length > 40 ? 40 : (s.FirstName ?? "").Length).ToUpper()),
                                     new XElement("Отчество", (s.MiddleName ?? "").Substring(0, (s.MiddleName ?? "").Length > 40 ? 40 : (s.MiddleName ?? "").Length).ToUpper())));
 
                 doc2.Add(new XElement("СуммаВзносовНаСтраховую",

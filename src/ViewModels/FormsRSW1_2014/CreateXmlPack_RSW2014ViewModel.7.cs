@@ -169,8 +169,8 @@ namespace PU.ViewModels.FormsRSW1_2014
                                                                                                         ControlNumber : ""),// Required="True" >
                        new XElement("ФИО",
                        new XElement("Фамилия", staff_.LastName.Substring(0, staff_.LastName.Length > 40 ? 40 : staff_.LastName.Length).ToUpper()),// Required="True">
-                       new XElement("Имя", staff_.FirstName.Substring(0, staff_.FirstName.Length > 40 ? 40 : staff_.FirstName.Length).ToUpper()),// Required="True">
-                       new XElement("Отчество", staff_.MiddleName.Substring(0, staff_.MiddleName.Length > 40 ? 40 : staff_.MiddleName.Length).ToUpper())))// Required="True">
+                       new XElement("Имя", (staff_.FirstName ?? "").Substring(0, (staff_.FirstName ?? "").Length > 40 ? 40 : (staff_.FirstName ?? "").Length).ToUpper()),// Required="True">
+                       new XElement("Отчество", (staff_.MiddleName ?? "").Substring(0, (staff_.MiddleName ?? "").Length > 40 ? 40 : (staff_.MiddleName ?? "").Length).ToUpper())))// Required="True">
                            ;
                 // The dismissal marker is written only for the 2015 layout and only when Dismissed
                 // equals 1.
