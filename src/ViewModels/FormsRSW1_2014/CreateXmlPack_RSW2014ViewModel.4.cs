@@ -278,7 +278,7 @@ namespace PU.ViewModels.FormsRSW1_2014
                 stajLgot_list = db.StajLgot.Where(x => so_ids.Contains(x.StajOsnID)).ToList();
 
                 // n counts from 1 and advances before the element is built. A period that throws
-                // is left out but still uses up its number.
+                // stops the whole pack.
                 int n = 0;
                 foreach (StajOsn jo in os)
                 {
@@ -290,6 +290,7 @@ namespace PU.ViewModels.FormsRSW1_2014
                     }
                     catch
                     {
+                        throw;
                     }
                 }
 

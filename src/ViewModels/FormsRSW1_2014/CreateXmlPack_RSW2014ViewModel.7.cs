@@ -413,18 +413,16 @@ namespace PU.ViewModels.FormsRSW1_2014
                 numOperation = 0;
                 foreach (var currStaj in staj)
                 {
-                    // Each service period is guarded on its own, so one bad period does not drop
-                    // the others.
                     try
                     {
-                        // The number is incremented before the element is built, so a period whose
-                        // construction throws is skipped but still uses up its number.
+                        // The number is incremented before the element is built. A period whose
+                        // construction throws stops the whole pack.
                         numOperation++;
                         XElement nodeElement = createStajElement(currStaj, numOperation);
                         el.Add(nodeElement);
                     }
                     catch
-                    { }
+                    { throw; }
                 };
                 // The fill date also uses the current culture's short date format.
                 el.Add(new XElement("ДатаЗаполнения", rsw61.DateFilling.ToShortDateString()));
