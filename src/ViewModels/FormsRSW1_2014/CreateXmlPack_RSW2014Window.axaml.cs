@@ -891,7 +891,8 @@ namespace PU.ViewModels.FormsRSW1_2014
        #region "Расчет РСВ-1 2014"
        if (isKorr)
        {
-        var rsw61Item2 = rsw61List.FirstOrDefault(x => x.TypeInfoID == 1 && x.StaffID == szv64Item.StaffID);
+        var rsw61Item2 = rsw61List.FirstOrDefault(x => x.TypeInfoID == 1 && x.StaffID == szv64Item.StaffID)
+                         ?? db.FormsRSW2014_1_Razd_6_1.FirstOrDefault(x => x.InsurerID == Options.InsID && x.Year == year && x.Quarter == quarter && x.TypeInfoID == 1 && x.StaffID == szv64Item.StaffID);
         if (rsw61Item2 != null)
         {
          if (rsw61Item2.FormsRSW2014_1_Razd_6_6.Any(x => x.AccountPeriodYear == (int?)szv64Item.YearKorr && x.AccountPeriodQuarter == szv64Item.QuarterKorr))
@@ -1026,7 +1027,8 @@ namespace PU.ViewModels.FormsRSW1_2014
        #region "Расчет РСВ-1 2014"
        if (isKorr)
        {
-        var rsw61Item2 = rsw61List.FirstOrDefault(x => x.TypeInfoID == 1 && x.StaffID == szv61Item.StaffID);
+        var rsw61Item2 = rsw61List.FirstOrDefault(x => x.TypeInfoID == 1 && x.StaffID == szv61Item.StaffID)
+                         ?? db.FormsRSW2014_1_Razd_6_1.FirstOrDefault(x => x.InsurerID == Options.InsID && x.Year == year && x.Quarter == quarter && x.TypeInfoID == 1 && x.StaffID == szv61Item.StaffID);
         if (rsw61Item2 != null)
         {
          if (rsw61Item2.FormsRSW2014_1_Razd_6_6.Any(x => x.AccountPeriodYear == (int?)szv61Item.YearKorr && x.AccountPeriodQuarter == szv61Item.QuarterKorr))
@@ -1163,7 +1165,8 @@ namespace PU.ViewModels.FormsRSW1_2014
        #region "Расчет РСВ-1 2014"
        if (isKorr)
        {
-        var rsw61Item2 = rsw61List.FirstOrDefault(x => x.TypeInfoID == 1 && x.StaffID == szv62Item.StaffID);
+        var rsw61Item2 = rsw61List.FirstOrDefault(x => x.TypeInfoID == 1 && x.StaffID == szv62Item.StaffID)
+                         ?? db.FormsRSW2014_1_Razd_6_1.FirstOrDefault(x => x.InsurerID == Options.InsID && x.Year == year && x.Quarter == quarter && x.TypeInfoID == 1 && x.StaffID == szv62Item.StaffID);
         if (rsw61Item2 != null)
         {
          if (rsw61Item2.FormsRSW2014_1_Razd_6_6.Any(x => x.AccountPeriodYear == (int?)szv62Item.YearKorr && x.AccountPeriodQuarter == szv62Item.QuarterKorr))
