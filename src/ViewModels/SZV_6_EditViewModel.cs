@@ -677,9 +677,9 @@ public class SZV_6_EditViewModel : ViewModelBase, INotifyPropertyChanged
 
     private void KorrYear_SelectedIndexChanged()
     {
+        getBase();
         RebuildKorrQuarterList();
         setPeriod();
-        getBase();
     }
 
     private void setPeriod()
