@@ -229,5 +229,32 @@ namespace PU.Tests.PartI
             fvm.QuarterSelInd = 1;
             Assert.StartsWith("За выбранный период нет индивидуальных сведений", fvm.Fill());
         }
+
+        [AvaloniaFact]
+        public void Section21FilledAgainInTheOpenFormIsSavedOnce()
+        {
+            PartIDb.Create();
+            PartIDb.AddIndSved("Иванов", 3, 100m, 200m, 300m);
+            var list = PartIDb.Menu<RSW2014_List>("RSW2014_List", out _);
+            var vm = list.vm;
+            PartIDb.Run(vm.FillBtn);
+            var fvm = (RSW2014_FillingViewModel)PartIDb.Dialog<RSW2014_Filling>(list).DataContext;
+            fvm.YearSelInd = fvm.YearsList.IndexOf("2014");
+            fvm.QuarterSelInd = 0;
+            PartIDb.Run(fvm.StartBtn);
+            PartIDb.Message(PartIDb.Dialog<RSW2014_Filling>(list));
+
+            vm.Table1_Selected = vm.Table1.Single();
+            PartIDb.Run(vm.EditBtn);
+            var edit = PartIDb.Dialog<RSW2014_Edit>(list);
+            var evm = (RSW2014_EditViewModel)edit.DataContext;
+            PartIDb.Run(evm.Recalc2_1Btn);
+            PartIDb.Run(((RSW2014_2_1_FillingViewModel)PartIDb.Dialog<PU.Views.FormsRSW1_2014.Razd_2.RSW2014_2_1_Filling>(edit).DataContext).StartBtn);
+            PartIDb.Run(evm.SaveBtn);
+            while (edit.OwnedWindows.OfType<PU.Views.MessageBox.MessageBoxFrm>().Any()) PartIDb.Message(edit);
+
+            using var db = new pu6Entities();
+            Assert.Equal(600m, db.FormsRSW2014_1_Razd_2_1.Single().s_200_0);
+        }
     }
 }
