@@ -45,6 +45,29 @@ namespace PU.Tests.PartJ
         }
 
         [AvaloniaFact]
+        public void CancellingFormSavedAsIsKeepsNoPayouts()
+        {
+            PartJDb.Create();
+            var list = PartJDb.Menu<SZV_6_List>("SZV_6_List");
+            PartJDb.Run(list.vm.AddBtn);
+            var edit = PartJDb.Dialog<SZV_6_Edit>(list);
+            var evm = (SZV_6_EditViewModel)edit.DataContext;
+            evm.SelectedYear = "2014";
+            evm.SelectedQuarter = evm.QuarterList.First(x => x.Value == 3);
+            evm.S10 = 10000m;
+            evm.SelectedTypeInfo = evm.TypeInfoList[2];
+            evm.SelectedKorrYear = "2012";
+            evm.SelectedKorrQuarter = evm.KorrQuarterList.Last();
+            PartJDb.Run(evm.SelectPlatCat);
+            PartJDb.PickCategory(edit);
+            PartJDb.Run(evm.Save);
+            Assert.Equal("Не внесены страховые взносы\r\nСохранить \"как есть\"?", PartJDb.Message(edit));
+            Assert.False(edit.IsVisible);
+            using var db = new pu6Entities();
+            Assert.Equal(0m, db.FormsSZV_6.Single().s_1_0 ?? 0m);
+        }
+
+        [AvaloniaFact]
         public void CorrectionOf2012IsWrittenToXmlWithTheRsw1Packs()
         {
             PartJDb.Create();
