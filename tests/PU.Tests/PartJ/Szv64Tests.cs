@@ -136,5 +136,34 @@ namespace PU.Tests.PartJ
             Assert.Equal("2013", doc.Descendants(ns + "КорректируемыйОтчетныйПериод").First().Element(ns + "Год").Value);
             Assert.Equal("1500.00", doc.Descendants(ns + "СуммаВзносовНаСтраховую").First().Element(ns + "Начислено").Value);
         }
+
+        [AvaloniaFact]
+        public void EmployeeWithNoMiddleNameIsWrittenToXml()
+        {
+            PartJDb.Create();
+            using (var db = new pu6Entities()) { db.Staff.Single().MiddleName = null; db.SaveChanges(); }
+            var list = PartJDb.Menu<SZV_6_4_List>("SZV_6_4_List");
+            AddForm(list, 2014, 1, 1500m);
+            PartJDb.Run(list.vm.CreateXML);
+            var pack = PartJDb.Dialog<PU.Views.FormsRSW1_2014.CreateXmlPack_RSW2014>(list);
+            var pvm = (PU.ViewModels.FormsRSW1_2014.CreateXmlPack_RSW2014ViewModel)pack.DataContext;
+            pvm.Year_Sel = pvm.Year_Items.First(x => x.Drop == "2014");
+            pvm.Quarter_Sel = pvm.Quarter_Items.First(x => x.ID == 3);
+            pvm.switchStaffListDDL_Ind = 0;
+            pvm.TypeInfoDDL_Ind = 1;
+            pvm.includeRSW2014_1 = false;
+            pvm.KorrPerGrid.First(x => x.Year == 2013 && x.Kvartal == 3).CheckBox = true;
+            PartJDb.Run(pvm.startBtn);
+            for (int i = 0; i < 300 && !pvm.IsStartEnabled; i++) { Avalonia.Threading.Dispatcher.UIThread.RunJobs(); System.Threading.Thread.Sleep(50); }
+            string msgs = "";
+            while (pack.OwnedWindows.OfType<PU.Views.MessageBox.MessageBoxFrm>().Any()) msgs += PartJDb.Message(pack) + "\n";
+            Assert.Equal("Пачки сформированы\n", msgs);
+            PartJDb.Run(pvm.viewPacksBtn);
+            var kvm = (PU.ViewModels.rsw2014packsViewModel)PartJDb.Dialog<PU.Views.FormsRSW1_2014.rsw2014packs>(pack).DataContext;
+            var doc = System.Xml.Linq.XDocument.Load(kvm.SaveTicked(PartJDb.Dir).Single());
+            System.Xml.Linq.XNamespace ns = "http://schema.pfr.ru";
+            var fio = doc.Descendants(ns + "ФИО").Single();
+            Assert.Equal(("ИВАНОВ", "ИВАН", ""), (fio.Element(ns + "Фамилия").Value, fio.Element(ns + "Имя").Value, fio.Element(ns + "Отчество").Value));
+        }
     }
 }
