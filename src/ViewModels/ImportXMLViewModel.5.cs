@@ -305,7 +305,7 @@ namespace PU.ViewModels
                 var existingSnilsSet = new HashSet<string>(db.Staff.AsNoTracking().Where(x => x.InsurerID == insurer.ID).Select(x => x.InsuranceNumber).ToList());
                 // Only SNILS values not already stored for this insurer are inserted, so
                 // re-importing a file does not duplicate employees.
-                newStaff = newStaff.Where(x => !existingSnilsSet.Contains(x.insuranceNum)).ToList();
+                newStaff = newStaff.Where(x => !existingSnilsSet.Contains(x.insuranceNum.PadLeft(9, '0'))).ToList();
 
                 int processed = 0;
                 foreach (var staff in newStaff)
@@ -382,7 +382,7 @@ namespace PU.ViewModels
 
                         var staff2 = xxx.Element("ЗЛ");
                         var snilsObj = ParseSNILS_XML(staff2.Element("СНИЛС").Value.ToString(), false);
-                        staffCache.TryGetValue(snilsObj.num, out var staffMatch);
+                        staffCache.TryGetValue(snilsObj.num.PadLeft(9, '0'), out var staffMatch);
                         if (updateStaffData && staffMatch is not null)
                         {
                             var rewrite = false;
