@@ -283,6 +283,37 @@ namespace PU.Tests.PartH
         }
 
         [AvaloniaFact]
+        public void SzvKorrPackBringsOdv1PaymentsAndEveryRecordBack()
+        {
+            string dir = PartHDb.Create();
+            using (var db = new pu6Entities())
+            {
+                var odv = new FormsODV_1_2017 { InsurerID = Options.InsID, Year = 2019, Code = 0, TypeForm = 3, DateFilling = DateTime.Today };
+                odv.FormsODV_1_4_2017.Add(new FormsODV_1_4_2017 { Year = 2017, OPS = 1500m, NAKOP = 0m, DopTar = 200m });
+                // The first record (by name) carries a category the new database lacks.
+                var rp = db.PlatCategory.Single();
+                var other = new PlatCategory { Code = "ЗЗ", Name = "ЗЗ", PlatCategoryRaschPerID = rp.PlatCategoryRaschPerID };
+                var abr = new Staff { InsurerID = Options.InsID, LastName = "Абрамов", FirstName = "Петр", InsuranceNumber = "123456789" };
+                db.Staff.Add(abr);
+                odv.FormsSZV_KORR_2017.Add(new FormsSZV_KORR_2017 { InsurerID = Options.InsID, Staff = abr, PlatCategory = other, Year = 2019, YearKorr = 2017, DateFilling = DateTime.Today, ContractDate = DateTime.Today });
+                odv.FormsSZV_KORR_2017.Add(new FormsSZV_KORR_2017 { InsurerID = Options.InsID, StaffID = PartHDb.StaffID, PlatCategoryID = rp.ID, Year = 2019, YearKorr = 2017, DateFilling = DateTime.Today, ContractDate = DateTime.Today });
+                db.FormsODV_1_2017.Add(odv);
+                db.SaveChanges();
+            }
+            var list = OpenList();
+            Options.CurrentInsurerFolders = new InsurerFolder { exportPath = dir };
+            string file = new ODV1_CreateXMLViewModel(list, new pu6Entities().FormsODV_1_2017.Single(), 0, null) { codeTOPFRTextBox = "087001" }.CreateXML();
+
+            // The program's own SZV-KORR pack brings back ODV-1 section 4, and the record after the
+            // refused one.
+            ImportIntoNewDb(list, file, "ОДВ-1 СЗВ-КОРР");
+            using var db2 = new pu6Entities();
+            var pay = db2.FormsODV_1_4_2017.Single();
+            Assert.Equal(((short)2017, (decimal?)1500m, (decimal?)200m), (pay.Year, pay.OPS, pay.DopTar));
+            Assert.Equal("112233445", db2.FormsSZV_KORR_2017.Include(x => x.Staff).Single().Staff.InsuranceNumber);
+        }
+
+        [AvaloniaFact]
         public void SzvKorrAndSupplementarySzvStajAreGeneratedFromSzvStaj()
         {
             PartHDb.Create();
