@@ -43,12 +43,12 @@ namespace PU.Tests.PartC
   <ДатаЗаполнения>2023-03-10</ДатаЗаполнения>
 </ЕФС-1></ЭДСФР>";
 
-        private static ImportXMLViewModel.FileViewModel Row(string path) =>
-            new ImportXMLViewModel.FileViewModel { path = path, name = Path.GetFileName(path), type = "ЕФС-1", cntDoc = 1 };
+        private static ImportXMLViewModel.FileViewModel Row(string path, string type) =>
+            new ImportXMLViewModel.FileViewModel { path = path, name = Path.GetFileName(path), type = type, cntDoc = 1 };
 
-        private static void Import(ImportXMLViewModel vm, string path)
+        private static void Import(ImportXMLViewModel vm, string path, string type = "ЕФС-1")
         {
-            vm.Files = new System.Collections.ObjectModel.ObservableCollection<ImportXMLViewModel.FileViewModel> { Row(path) };
+            vm.Files = new System.Collections.ObjectModel.ObservableCollection<ImportXMLViewModel.FileViewModel> { Row(path, type) };
             vm.StatusText = "";
             vm.importBtn_Click();
             PartCEnv.Until(() => vm.StatusText == "загрузка окончена" || vm.StatusText == "ошибка загрузки");
@@ -93,6 +93,33 @@ namespace PU.Tests.PartC
                 Assert.Equal(new DateTime(2022, 12, 31), db.FormsSZV_STAJ_2023.Single(x => x.FormsEFS_2023_ID == efs.ID).FormsSZV_STAJ_2023_StajOsn.Single().DateEnd);
                 Assert.Single(db.Staff);
             }
+        }
+
+        private const string SzvTd = @"<ЭДПФР xmlns=""http://пф.рф/СЗВ-ТД/2020-07-01""><СЗВ-ТД>
+  <Работодатель><РегНомер>087-123-456789</РегНомер><НаименованиеОрганизации>ООО Ромашка</НаименованиеОрганизации><ИНН>7700000001</ИНН></Работодатель>
+  <ОтчетныйПериод><Месяц>2</Месяц><КалендарныйГод>2023</КалендарныйГод></ОтчетныйПериод>
+  <ЗЛ><ФИО><Фамилия>Иванов</Фамилия><Имя>Иван</Имя></ФИО><СНИЛС>112-233-445 95</СНИЛС>
+    <ТрудоваяДеятельность><Мероприятие><UUID>{0}</UUID><Дата>2023-02-01</Дата><Вид>1</Вид><Должность>{1}</Должность></Мероприятие></ТрудоваяДеятельность></ЗЛ>
+  <ДатаЗаполнения>2023-02-10</ДатаЗаполнения>
+</СЗВ-ТД></ЭДПФР>";
+
+        // An СЗВ-ТД file imported again with "дополнять" adds its event to the worker's row of
+        // the same report; the report keeps one row for the worker.
+        [AvaloniaFact]
+        public void ImportXml_SzvTdAppendKeepsOneRowPerWorker()
+        {
+            PartCEnv.NewInstall();
+            string file = Path.Combine(PartCEnv.Dir, "szvtd.xml");
+            File.WriteAllText(file, string.Format(SzvTd, "5d1f2c3a-1111-4222-8333-444455556666", "Бухгалтер"));
+            var vm = new ImportXMLViewModel(PartCEnv.Owner());
+            Import(vm, file, "СЗВ-ТД");
+            File.WriteAllText(file, string.Format(SzvTd, "6d1f2c3a-1111-4222-8333-444455556666", "Кассир"));
+            vm.updateSZVTD_DDL = 2;
+            Import(vm, file, "СЗВ-ТД");
+            using var db = new pu6Entities();
+            var td = db.FormsSZV_TD_2020.Single();
+            var row = db.FormsSZV_TD_2020_Staff.Single(x => x.FormsSZV_TD_2020_ID == td.ID);
+            Assert.Equal(new[] { "Бухгалтер", "Кассир" }, row.FormsSZV_TD_2020_Staff_Events.Select(x => x.Dolgn).OrderBy(x => x));
         }
 
         // B4: the checker named in the settings is started on the file; its protocol's errors are
