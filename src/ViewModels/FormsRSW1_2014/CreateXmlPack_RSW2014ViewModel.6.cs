@@ -79,11 +79,10 @@ namespace PU.ViewModels.FormsRSW1_2014
                         var terr_code = TerrUsl_list.First(x => x.ID == staj_lgot.TerrUslID!.Value).Code;
                         el_ocob_ychet.Add(new XElement("ТерриториальныеУсловия", new XElement("ОснованиеТУ", terr_code)));
                         // The code must be non-empty for Substring. Codes starting with "Ч" never
-                        // get a coefficient. Any other code gets one only when it is non-zero, and
-                        // TerrUslKoef must then be set, since .Value throws on null.
+                        // get a coefficient. Any other code gets one only when it is set and non-zero.
                         if (terr_code.Substring(0, 1) != "Ч")
                         {
-                            if (staj_lgot.TerrUslKoef!.Value != 0M)
+                            if ((staj_lgot.TerrUslKoef ?? 0M) != 0M)
                             {
                                 el_ocob_ychet.Element("ТерриториальныеУсловия")!.Add(new XElement("Коэффициент", PU.Classes
                                 .Utils.decToStr(staj_lgot.TerrUslKoef!.Value)));
