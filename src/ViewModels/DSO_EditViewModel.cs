@@ -285,7 +285,7 @@ namespace PU.ViewModels
                 dso.ConfirmMiddleName = ConfirmMiddleName;
                 dso.ConfirmDolgn = ConfirmDolgn;
                 // The placeholder entry (ID 0) is stored as no successor.
-                dso.AssigneeID = SelectedInsurerIndex.ID == 0 ? null : SelectedInsurerIndex.ID as long?;
+                dso.AssigneeID = SelectedInsurerIndex == null ? dso.AssigneeID : (SelectedInsurerIndex.ID == 0 ? null : SelectedInsurerIndex.ID as long?);
                 // year and yearkorr are stored as short.
                 dso.Year = (short)year;
                 // A SelectType outside 0 to 3 leaves Type and YearKor unchanged. On a new record

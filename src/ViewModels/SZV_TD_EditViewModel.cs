@@ -218,7 +218,7 @@ namespace PU.ViewModels
 
                 // The placeholder entry (ID 0) is stored as null, meaning the report has no
                 // successor insurer.
-                form.AssigneeID = SelectedInsurerIndex.ID == 0 ? (long?)null : SelectedInsurerIndex.ID;
+                form.AssigneeID = SelectedInsurerIndex == null ? form.AssigneeID : (SelectedInsurerIndex.ID == 0 ? (long?)null : SelectedInsurerIndex.ID);
 
 
 
