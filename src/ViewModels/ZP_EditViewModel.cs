@@ -679,6 +679,7 @@ namespace PU.ViewModels
         {
             // The callback reads Selected_Index_ZP_Schr_EditFrmGrid when the dialog returns, and
             // the result arrives in FormsZP_Razd_1_ZP_Stat.schrList[0].
+            if (Selected_Index_ZP_Schr_EditFrmGrid < 0 || Selected_Index_ZP_Schr_EditFrmGrid >= schrList.Count) { return; }
             FormsZP_Razd_1_ZP_schr item = schrList[Selected_Index_ZP_Schr_EditFrmGrid];
             _dialogService.ShowDialog_ZP_Schr_Edit(_mainWindow, () =>
             {
