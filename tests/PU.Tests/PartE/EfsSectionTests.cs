@@ -61,6 +61,40 @@ namespace PU.Tests.PartE
             Assert.Equal("5.00", isvEl.Elements().Single(x => x.Name.LocalName == "Скидка").Value);
         }
         [AvaloniaFact]
+        public void OssSeparateUnitDiscountSetBackToZeroIsWritten()
+        {
+            PartEDb.Create();
+            var list = EfsPackTests.NewPack();
+            list.vm.SelectedTab = 5;
+            PartEDb.Run(list.vm.EFS_OSS_AddFrm);
+            var ossWnd = PartEDb.Dialog<EFS_OSS_Edit>(list);
+            ossWnd.vm.OSS.CountSr = 12;
+            PartEDb.Run(ossWnd.vm.addIsv);
+            var isv = (ISV_EditViewModel)PartEDb.Dialog<ISV_Edit>(ossWnd).DataContext;
+            isv.regnumBox = "087-001-000001";
+            isv.innTextBox = "7700000001";
+            isv.okwedDDL = "62";
+            isv.discSpinEditor = 5m;
+            PartEDb.Run(isv.saveBtn);
+            Assert.Single(ossWnd.vm.IsvList);
+            PartEDb.Run(ossWnd.vm.SaveBtn);
+
+            list.vm.OssGrid_Selected = list.vm.OssGrid.Single();
+            PartEDb.Run(list.vm.EFS_OSS_EditFrm);
+            ossWnd = PartEDb.Dialog<EFS_OSS_Edit>(list);
+            ossWnd.vm.SelectedIsv = ossWnd.vm.IsvList.Single();
+            PartEDb.Run(ossWnd.vm.editIsv);
+            isv = (ISV_EditViewModel)PartEDb.Dialog<ISV_Edit>(ossWnd).DataContext;
+            Assert.Equal(5m, isv.discSpinEditor);
+            isv.discSpinEditor = 0m;                           // the discount is taken back
+            PartEDb.Run(isv.saveBtn);
+            PartEDb.Run(ossWnd.vm.SaveBtn);
+
+            var doc = PartEDb.WriteXml(list, "Table7");
+            var isvEl = doc.Descendants().Single(x => x.Name.LocalName == "ИСВ");
+            Assert.Equal("0.00", isvEl.Elements().Single(x => x.Name.LocalName == "Скидка").Value);
+        }
+        [AvaloniaFact]
         public void OssActivityTakesOkvedCodeOfTheNewDatabase()
         {
             PartEDb.Create();
