@@ -195,6 +195,60 @@ namespace PU.Tests.PartE
             Assert.Equal(1, PartEDb.RowsShown(PartEDb.Dialog<PU.Views.FormsEFS.Dnp.EFS_DNP_Edit>(list), "Table1"));
         }
         [AvaloniaFact]
+        public void DnpWorkCodeEditedAfterAnotherWasDeletedKeepsTheRest()
+        {
+            PartEDb.Create();
+            var list = EfsPackTests.NewPack();
+            list.vm.SelectedTab = 3;
+            PartEDb.Run(list.vm.EFS_DNP_EditFrm);
+            var dnpWnd = PartEDb.Dialog<PU.Views.FormsEFS.Dnp.EFS_DNP_Edit>(list);
+            dnpWnd.vm.TypeInfo = 1;
+            dnpWnd.vm.allSpin = 3;
+            dnpWnd.vm.faktSpin = 2;
+            PartEDb.Run(dnpWnd.vm.Add_Btn);
+            var osnWnd = PartEDb.Dialog<PU.Views.FormsEFS.Dnp.OsnFrm>(dnpWnd);
+            var osn = osnWnd.vm;
+            osn.StrukturaText = "Цех 1";
+            osn.ProfText = "Сварщик";
+            osn.XarakRabFakt = "Сварка";
+            osn.NameRab = "Штатное расписание";
+            osn.RabShtat = 2;
+            osn.RabFakt = 1;
+            foreach (var code in new[] { "27-1", "27-2" })
+            {
+                PartEDb.Run(osn.Add_Btn);
+                var outVm = (OUTFrmViewModel)PartEDb.Dialog<PU.Views.FormsEFS.Dnp.OUTFrm>(osnWnd).DataContext;
+                outVm.OsobUslTrudaCode = code;
+                PartEDb.Run(outVm.SaveBtn);
+            }
+            PartEDb.Run(osn.SaveBtn);
+            PartEDb.Run(dnpWnd.vm.SaveBtn);
+
+            list.vm.DnpGrid_Selected = list.vm.DnpGrid.Single();
+            PartEDb.Run(list.vm.EFS_DNP_Edit_Edit_Frm);
+            dnpWnd = PartEDb.Dialog<PU.Views.FormsEFS.Dnp.EFS_DNP_Edit>(list);
+            dnpWnd.vm.EFS_DNP_Index = 0;
+            PartEDb.Run(dnpWnd.vm.Edit_Btn);
+            osnWnd = PartEDb.Dialog<PU.Views.FormsEFS.Dnp.OsnFrm>(dnpWnd);
+            osn = osnWnd.vm;
+            osn.SelectedGridIndex = 0;
+            PartEDb.Run(osn.Del_Btn);                          // 27-1 goes
+            PartEDb.Run(osn.Add_Btn);                          // 27-3 comes in its place
+            var added = (OUTFrmViewModel)PartEDb.Dialog<PU.Views.FormsEFS.Dnp.OUTFrm>(osnWnd).DataContext;
+            added.OsobUslTrudaCode = "27-3";
+            PartEDb.Run(added.SaveBtn);
+            osn.SelectedGridIndex = 1;
+            PartEDb.Run(osn.Edit_Btn);                         // and the new code is changed
+            var edited = (OUTFrmViewModel)PartEDb.Dialog<PU.Views.FormsEFS.Dnp.OUTFrm>(osnWnd).DataContext;
+            edited.OsobUslTrudaCode = "27-4";
+            PartEDb.Run(edited.SaveBtn);
+            PartEDb.Run(osn.SaveBtn);
+            PartEDb.Run(dnpWnd.vm.SaveBtn);
+
+            var codes = new pu6Entities().FormsDNP_2023_OUT.Select(x => x.OsobUslTrudaCode).OrderBy(x => x).ToList();
+            Assert.Equal(new[] { "27-2", "27-4" }, codes);
+        }
+        [AvaloniaFact]
         public void InsurancePeriodWithPreferentialDataIsSavedAndListed()
         {
             PartEDb.Create();
