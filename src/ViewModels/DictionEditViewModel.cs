@@ -236,6 +236,7 @@ namespace PU.ViewModels
                                 DateEnd = dateEnd is null ? null : dateEnd.Value.Date,
                             };
                             db.IschislStrahStajOsn.Add(add);
+                            ischislStrahStajOsn = add;
                             db.SaveChanges();
                         }
                         break;
@@ -258,6 +259,7 @@ namespace PU.ViewModels
                                 DateEnd = dateEnd is null ? null : dateEnd.Value.Date,
                             };
                             db.UslDosrNazn.Add(add);
+                            uslDosrNazn = add;
                             db.SaveChanges();
                         }
                         break;
@@ -280,6 +282,7 @@ namespace PU.ViewModels
                                 DateEnd = dateEnd is null ? null : dateEnd.Value.Date,
                             };
                             db.OsobUslTruda.Add(add);
+                            osobUslTruda = add;
                             db.SaveChanges();
                         }
                         break;
@@ -302,6 +305,7 @@ namespace PU.ViewModels
                                 DateEnd = dateEnd is null ? null : dateEnd.Value.Date,
                             };
                             db.VidTrudDeyat.Add(add);
+                            vidTrudDeyat = add;
                             db.SaveChanges();
                         }
                         break;
@@ -324,6 +328,7 @@ namespace PU.ViewModels
                                 DateEnd = dateEnd is null ? null : dateEnd.Value.Date,
                             };
                             db.SpecOcenkaUslTruda.Add(add);
+                            specOcenkaUslTruda = add;
                             db.SaveChanges();
                         }
                         break;
@@ -347,6 +352,7 @@ namespace PU.ViewModels
                                 DateEnd = dateEnd is null ? null : dateEnd.Value.Date,
                             };
                             db.IschislStrahStajDop.Add(add);
+                            ischislStrahStajDop = add;
                             db.SaveChanges();
                         }
                         break;
