@@ -108,6 +108,25 @@ namespace PU.Tests.PartD
         }
 
         [AvaloniaFact]
+        public void InsurerWithoutOkpoKppOkoguIsEditedAndSaved()
+        {
+            PartDDb.Create();
+            long id = PartDDb.AddInsurer("ООО Ромашка");    // as an import leaves it: OKPO, KPP and OKOGU null
+            FormsOptions.Action = "edit";
+            FormsOptions.FormsInsID = id;
+            var w = new InsurerEdit();
+            w.Show();
+            var vm = (InsurerEditViewModel)w.DataContext;
+            vm.TextNameShort = "ООО Ромашка-2";
+            vm.TextPhone = "84951234567";
+            PartDDb.Run(vm.SaveBtn);
+
+            var ins = new pu6Entities().Insurer.Single();
+            Assert.Equal("ООО Ромашка-2", ins.NameShort);
+            Assert.Equal("84951234567", ins.PhoneContact);
+        }
+
+        [AvaloniaFact]
         public void OrganisationTypeIsPickedFromItsDictionary()
         {
             PartDDb.Create();
