@@ -88,6 +88,7 @@ namespace PU.ViewModels
                         Name = name
                     };
                     db.DocumentTypes.Add(newDT); 
+                    dts = newDT;
                     db.SaveChanges();
                 }
                 // Success closes the window passed to the constructor, while cancel goes through

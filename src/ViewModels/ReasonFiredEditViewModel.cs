@@ -84,6 +84,7 @@ namespace PU.ViewModels
 
                     };
                     db.DictionaryReasonFired.Add(dc_new);
+                    dc = dc_new;
                     db.SaveChanges();
 
                 }

@@ -109,6 +109,7 @@ namespace PU.ViewModels
                         Tar22 = Tar22MaskedEditBox
                     };
                     db.CodeBaseRW3_2015.Add(codeBaseRW);
+                    codeBaseRW3_ = codeBaseRW;
                     db.SaveChanges();
                 }
 
