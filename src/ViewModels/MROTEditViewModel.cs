@@ -65,7 +65,12 @@ namespace PU.ViewModels {
 					case "add":
 						MROT model = new MROT{Year = yearNum, Mrot = mrotNum, NalogBase = nalogNum};
 						db.MROT.Add(model);
-						db.SaveChanges();
+						try {
+							db.SaveChanges();
+						} catch {
+							db.MROT.Remove(model);
+							throw;
+						}
 						_mainWindow.Close ();
 						break;
 					case "edit":

@@ -87,7 +87,16 @@ namespace PU.ViewModels
                 {
                     db.RaschetPeriod.Add(rasch);
                 }
-                db.SaveChanges();
+                try
+                {
+                    db.SaveChanges();
+                }
+                catch
+                {
+                    if (Action != "edit")
+                        db.RaschetPeriod.Remove(rasch);
+                    throw;
+                }
                 CloseAction();
 
             }

@@ -122,7 +122,15 @@ namespace PU.ViewModels
                 else
                 {
                     db.TariffPlat.Add(tariffPlat);
-                    db.SaveChanges();
+                    try
+                    {
+                        db.SaveChanges();
+                    }
+                    catch
+                    {
+                        db.TariffPlat.Remove(tariffPlat);
+                        throw;
+                    }
                     CloseAction.Invoke();
                 }
             }
