@@ -154,8 +154,7 @@ namespace PU.ViewModels
 
         /// <summary>
         /// Reloads the list, then reselects the row at the given position once the grid has
-        /// rebound. The index must still be less than the reloaded row count, or DataGrid[Index]
-        /// throws inside the dispatcher callback.
+        /// rebound, or the last row when the reloaded list is shorter.
         /// </summary>
         public void SelectRow(int index)
         {
@@ -165,7 +164,7 @@ namespace PU.ViewModels
             {
                 if (DataGrid.Count() > 0)
                 {
-                    Index = index;
+                    Index = Math.Min(index, DataGrid.Count - 1);
                     SelectedDataGrid = DataGrid[Index];
                     if (SelectedDataGrid != null)
                     {
