@@ -95,6 +95,26 @@ namespace PU.Tests.PartE
             Assert.Equal("0.00", isvEl.Elements().Single(x => x.Name.LocalName == "Скидка").Value);
         }
         [AvaloniaFact]
+        public void OssActivityContributionFollowsEveryMonthAmount()
+        {
+            PartEDb.Create();
+            var list = EfsPackTests.NewPack();
+            list.vm.SelectedTab = 5;
+            PartEDb.Run(list.vm.EFS_OSS_AddFrm);
+            var ossWnd = PartEDb.Dialog<EFS_OSS_Edit>(list);
+            PartEDb.Run(ossWnd.vm.addOved);
+            var ved = (OVED_EditViewModel)PartEDb.Dialog<OVED_Edit>(ossWnd).DataContext;
+            ved.okwedDDL = "62.01";
+            ved.okwedTextBox = "Разработка программного обеспечения";
+            ved.depTextBox = "Основное";
+            ved.tarifSpinEditor = 0.2m;
+            ved.FromStart = 1000m;
+            ved.First = 500m;                              // typed after the tariff and the year's amount
+            PartEDb.Run(ved.saveBtn);
+            Assert.Equal(1m, ossWnd.vm.VedList.Single().IsFirst);
+        }
+
+        [AvaloniaFact]
         public void OssActivityTakesOkvedCodeOfTheNewDatabase()
         {
             PartEDb.Create();
