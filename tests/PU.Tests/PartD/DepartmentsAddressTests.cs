@@ -86,6 +86,23 @@ namespace PU.Tests.PartD
         }
 
         [AvaloniaFact]
+        public void AddressSavedWithoutPostcodeIsReopenedAndSavedAgain()
+        {
+            PartDDb.Create();
+            AdressEditor_Stat.address = "РОССИЯ,,ТВЕРСКАЯ ОБЛ,,,Г,ТВЕРЬ,,,УЛ,СОВЕТСКАЯ,Д,5,КОРП,,КВ,7";
+            AdressEditor_Stat.index = "";
+            var w = new AddressEditor();
+            w.Show();
+            var vm = (AddressEditorViewModel)w.DataContext;
+            Assert.Equal("ТВЕРЬ", vm.City1);
+            AdressEditor_Stat.address = null;
+            PartDDb.Run(vm.savebtn);
+
+            Assert.Equal("РОССИЯ,,ТВЕРСКАЯ ОБЛ,,,Г,ТВЕРЬ,,,УЛ,СОВЕТСКАЯ,Д,5,КОРП,,КВ,7", AdressEditor_Stat.address);
+            Assert.Equal("", AdressEditor_Stat.index);
+        }
+
+        [AvaloniaFact]
         public void QuestionnaireOfANewPersonIsSavedAndReopened()
         {
             PartDDb.Create();
