@@ -12,7 +12,7 @@ namespace PU.Views.Service;
 public partial class Administration : Window
 {
     public AdministrationViewModel vm { get; set; }
-    // The constructor, which builds the layout and sets vm, is in Administration.2.axaml.cs.
+    // The constructor, which builds the layout and sets vm, is in Administration.Layout.axaml.cs.
     /// <summary>
     /// Any pointer press starts editing the selected entry through the same edit action.
     /// </summary>

@@ -12,7 +12,7 @@ namespace PU.Views.Service
         public AdministrationEdit()
         {
             BuildLayout();
-            // Builds the layout (AdministrationEdit.2.axaml.cs) before passing this window to its view model.
+            // Builds the layout (AdministrationEdit.Layout.axaml.cs) before passing this window to its view model.
             this.DataContext = new AdministrationEditViewModel(this); 
         }
     }

@@ -41,7 +41,7 @@ public partial class POPD : Avalonia.Controls.Window
     }
 
     /// <summary>
-    /// Passing false leaves the window without its layout, which is built in code (POPD.2.cs).
+    /// Passing false leaves the window without its layout, which is built in code (POPD.Layout.cs).
     /// </summary>
     public void InitializeComponent(bool loadXaml = true)
     {
