@@ -15,7 +15,7 @@ namespace PU.ViewModels
 {
     public class AdministrationEditViewModel : ViewModelBase, INotifyPropertyChanged
     {
-        xaccessEntities xacccssDB = new xaccessEntities();
+        xaccessEntities xaccessDB = new xaccessEntities();
         private IDialogService _dialogService;
         public ReactiveCommand<Unit, Unit> Add_Btn { get; }
         private Avalonia.Controls.Window _mainWindow;
@@ -46,7 +46,7 @@ namespace PU.ViewModels
                 case "add":
                     break;
                 case "edit":
-                    Users formEdit = xacccssDB.Users.Where(x => x.ID == id).FirstOrDefault();
+                    Users formEdit = xaccessDB.Users.Where(x => x.ID == id).FirstOrDefault();
                     if (formEdit != null)
                     {
                         nameTextBox = formEdit.Name;
@@ -69,7 +69,7 @@ namespace PU.ViewModels
             switch (action)
             {
                 case "add":
-                    if(xacccssDB.Users.Any(x => x.Login == loginTextBox))
+                    if(xaccessDB.Users.Any(x => x.Login == loginTextBox))
                     {
                         return;
                     }
@@ -81,22 +81,22 @@ namespace PU.ViewModels
                         RoleID = roleDDL + 1,
                         DateCreate = DateTime.Now
                     };                   
-                    xacccssDB.Users.Add(formData);
-                    xacccssDB.SaveChanges();
+                    xaccessDB.Users.Add(formData);
+                    xaccessDB.SaveChanges();
                     _mainWindow.Close();
                     break;
                 case "edit":
-                    if (xacccssDB.Users.Any(x => x.Login == loginTextBox && x.ID != id))
+                    if (xaccessDB.Users.Any(x => x.Login == loginTextBox && x.ID != id))
                     {
                         return;
                     }
-                    Users formEdit = xacccssDB.Users.Where(x => x.ID == id).FirstOrDefault();
+                    Users formEdit = xaccessDB.Users.Where(x => x.ID == id).FirstOrDefault();
                     formEdit.Name = nameTextBox;
                     formEdit.Login = loginTextBox;
                     formEdit.Password = passwordTextBox;
                     formEdit.RoleID = roleDDL + 1;
-                    xacccssDB.Entry(formEdit).State = Microsoft.EntityFrameworkCore.EntityState.Modified;
-                    xacccssDB.SaveChanges();                   
+                    xaccessDB.Entry(formEdit).State = Microsoft.EntityFrameworkCore.EntityState.Modified;
+                    xaccessDB.SaveChanges();                   
                     _mainWindow.Close();
                     break;
                 default:

@@ -21,7 +21,7 @@ namespace PU.ViewModels
         private xaccessEntities xaccessdb = new xaccessEntities();
         private Logging log = new Logging();
         private Props props = new Props();
-        private xaccessEntities xacccssDB = new xaccessEntities();
+        private xaccessEntities xaccessDB = new xaccessEntities();
         public LoginFrmViewModel(Window window)
         {
             Close = ReactiveCommand.Create(Close_Click);
