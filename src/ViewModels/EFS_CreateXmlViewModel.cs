@@ -420,16 +420,16 @@ namespace PU.ViewModels
                     // present. Номер is added before Код.
                     if (fssl.SpecOcenkaUslTrudaID != null || !string.IsNullOrEmpty(fssl.WorkplaceNumber))
                     {
-                        XElement soij = new XElement(ЕФС + "СОУТ");
+                        XElement sout = new XElement(ЕФС + "СОУТ");
                         if (!string.IsNullOrEmpty(fssl.WorkplaceNumber))
                         {
-                            soij.Add(new XElement(ЕФС + "Номер", fssl.WorkplaceNumber));
+                            sout.Add(new XElement(ЕФС + "Номер", fssl.WorkplaceNumber));
                         }
                         if (fssl.SpecOcenkaUslTrudaID != null)
                         {
-                            soij.Add(new XElement(ЕФС + "Код", fssl.SpecOcenkaUslTruda.Code));
+                            sout.Add(new XElement(ЕФС + "Код", fssl.SpecOcenkaUslTruda.Code));
                         }
-                        child.Add(soij);
+                        child.Add(sout);
                     }
 
                     pd.Add(child);
