@@ -593,12 +593,12 @@ namespace PU.ViewModels
                                 // statements reach the ЕФС-1 file only when the employee has at
                                 // least one event. In СЗВ-ТД mode the wrapper stays unused and
                                 // Заявления goes straight under ЗЛ.
-                                var xeSZVnorth = new XElement(aName + "СЗВ-ТД");
+                                var xeEmpSZVTD = new XElement(aName + "СЗВ-ТД");
                                 // Заявления is attached only when at least one statement was
                                 // added, so an empty wrapper never reaches the file.
                                 if (xeZayavs.Elements().Count() > 0)
                                 {
-                                    if (isEFS) xeSZVnorth.Add(xeZayavs);
+                                    if (isEFS) xeEmpSZVTD.Add(xeZayavs);
                                     else xeEMP.Add(xeZayavs);
                                 }
 
@@ -774,8 +774,8 @@ namespace PU.ViewModels
                                     }
                                     if (isEFS)
                                     {
-                                        xeSZVnorth.Add(xeTrudaDeat);
-                                        xeEMP.Add(xeSZVnorth);
+                                        xeEmpSZVTD.Add(xeTrudaDeat);
+                                        xeEMP.Add(xeEmpSZVTD);
                                     }
                                     else xeEMP.Add(xeTrudaDeat);
                                 }
@@ -1135,13 +1135,13 @@ namespace PU.ViewModels
                                     xeZayavs.Add(xeZayavOPredost);
                                 }
 
-                                var xeSZVnorth = new XElement(aName + "СЗВ-ТД");
+                                var xeEmpSZVTD = new XElement(aName + "СЗВ-ТД");
                                 // In ЕФС-1 mode this wrapper is attached only when the employee
                                 // has events, so statements without events are not written in that
                                 // format.
                                 if (xeZayavs.Elements().Count() > 0)
                                 {
-                                    if (isEFS) xeSZVnorth.Add(xeZayavs);
+                                    if (isEFS) xeEmpSZVTD.Add(xeZayavs);
                                     else xeEMP.Add(xeZayavs);
                                 }
 
@@ -1284,8 +1284,8 @@ namespace PU.ViewModels
                                     }
                                     if (isEFS)
                                     {
-                                        xeSZVnorth.Add(xeTrudaDeat);
-                                        xeEMP.Add(xeSZVnorth);
+                                        xeEmpSZVTD.Add(xeTrudaDeat);
+                                        xeEMP.Add(xeEmpSZVTD);
                                     }
                                     else xeEMP.Add(xeTrudaDeat);
                                 }
