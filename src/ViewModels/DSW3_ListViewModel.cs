@@ -302,7 +302,7 @@ namespace PU.ViewModels
             }
             SelectedDSW_ListStaff_Update();
         }
-        private void FormsADW1_List_Load()
+        private void DSW3_List_Load()
         {
             HeaderChange();
         }

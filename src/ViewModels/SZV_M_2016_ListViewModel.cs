@@ -58,7 +58,7 @@ namespace PU.ViewModels
             Print = ReactiveCommand.Create(Print_Click);
             SplitInsur = ReactiveCommand.Create(SplitInsur_Click);
             Copy_Btn = ReactiveCommand.Create(Copy_Btn_Click);
-            SZVZV_M_2016_List_Load();
+            SZV_M_2016_List_Load();
 
 
 
@@ -131,7 +131,7 @@ namespace PU.ViewModels
 
             }
         }
-        void SZVZV_M_2016_List_Load()
+        void SZV_M_2016_List_Load()
         {
             HeaderChange();
         }
