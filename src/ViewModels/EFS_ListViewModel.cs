@@ -191,7 +191,7 @@ public class EFS_ListViewModel : ViewModelBase, INotifyPropertyChanged
 
                 Dispatcher.UIThread.InvokeAsync(() =>
                 {
-                    SVZTD_Grid();
+                    SZVTD_Grid();
                     if (StaffGrid_Col.Count() > 0)
                     {
                         SelectedIDSZV_TD = StaffGrid_Col.Last();
@@ -294,7 +294,7 @@ public class EFS_ListViewModel : ViewModelBase, INotifyPropertyChanged
                     // The index is read before the reload, because the reload clears the
                     // collection and the bound index can move while it is empty.
                     int RowIndex1 = Index2;
-                    SVZTD_Grid();
+                    SZVTD_Grid();
                     if (StaffGrid_Col.Count() > 0)
                     {
                         Index2 = RowIndex1;
@@ -406,7 +406,7 @@ public class EFS_ListViewModel : ViewModelBase, INotifyPropertyChanged
                 {
                     // The target is read before the reload, which clears the grid.
                     int RowIndex1 = Index2 - 1;
-                    SVZTD_Grid();
+                    SZVTD_Grid();
                     if (StaffGrid_Col.Count() > 0)
                     {
                         Index2 = RowIndex1;
@@ -936,7 +936,7 @@ public class EFS_ListViewModel : ViewModelBase, INotifyPropertyChanged
     {
         HeaderChange();
         staffGrid_upd();
-        SVZTD_Grid();
+        SZVTD_Grid();
         stajGrid_upd();
         zpGrid_upd();
         dnpGrid_upd();
@@ -1668,7 +1668,7 @@ public class EFS_ListViewModel : ViewModelBase, INotifyPropertyChanged
                 NewValue();
             }
 
-            SVZTD_Grid();
+            SZVTD_Grid();
             stajGrid_upd();
             zpGrid_upd();
             dnpGrid_upd();
@@ -1736,7 +1736,7 @@ public class EFS_ListViewModel : ViewModelBase, INotifyPropertyChanged
     /// Fills the staff events grid for the selected pack, ordered by last name. With no selected
     /// pack it queries ID 0.
     /// </summary>
-    public void SVZTD_Grid()
+    public void SZVTD_Grid()
     {
         try
         {
@@ -2366,7 +2366,7 @@ public class EFS_ListViewModel : ViewModelBase, INotifyPropertyChanged
 
             #region SVZ-TD
             staffGrid_upd();
-            SVZTD_Grid();
+            SZVTD_Grid();
             SZV_TD_EditStaffFrm = ReactiveCommand.Create(OpenSZV_TD_EditStaffFrm);
             SZV_TD_EditStaffFrmEdit = ReactiveCommand.Create(OpenSZV_TD_EditStaffFrmEdit);
             SZV_TD_EditStaffFrmDel = ReactiveCommand.Create(SZV_TD_EditStaffFrmDel_Click);
