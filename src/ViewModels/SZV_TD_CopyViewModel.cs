@@ -235,13 +235,13 @@ namespace PU.ViewModels
 
 						foreach (var t in k.FormsSZV_TD_2020_Staff_Events)
 						{
-							var annlld = (t.Annuled != null && t.Annuled.Value);
+							var sourceAnnulled = (t.Annuled != null && t.Annuled.Value);
 							// Annuled is this view model's property, not the source form's. When
 							// it is true, each event not already annulled is marked annulled: an
 							// event with Annuled null gets true and AnnulDate's date, or today if
 							// AnnulDate is null. Events that were already annulled keep their own
 							// flag and date.
-							var AnnuledParam = Annuled && !annlld;
+							var AnnuledParam = Annuled && !sourceAnnulled;
 							var items  = f_staff.FormsSZV_TD_2020_Staff_Events;
 							items.Add(new FormsSZV_TD_2020_Staff_Events()
 							{
