@@ -113,8 +113,8 @@ namespace PU.ViewModels
                             // A nonzero TypePayer takes the signer from the insurer's own name.
                             // Zero takes it from BossFIO and BossDolgn. In the first case
                             // ConfirmDolgn stays "".
-                            var ternd = ins.TypePayer;
-                            if (ternd != 0) {
+                            var typePayer = ins.TypePayer;
+                            if (typePayer != 0) {
                                 ConfirmLastName = !string.IsNullOrEmpty(ins.LastName) ? ins.LastName:"";
                                 ConfirmFirstName = !string.IsNullOrEmpty(ins.FirstName) ? ins.FirstName : "";
                                 ConfirmMiddleName = !string.IsNullOrEmpty(ins.MiddleName) ? ins.MiddleName : "";
