@@ -15,10 +15,10 @@ namespace PU.Views.FormsEFS.Dsw
         {
             // Loads XAML so Table1 exists before the view model receives this window.
             this.InitializeComponent();
-            DSW_FillViewModel vmmm = new DSW_FillViewModel(this, infos);
-            this.DataContext = vmmm;
-            if (vmmm.CloseAction == null)
-                vmmm.CloseAction = new Action(Close);
+            DSW_FillViewModel vm = new DSW_FillViewModel(this, infos);
+            this.DataContext = vm;
+            if (vm.CloseAction == null)
+                vm.CloseAction = new Action(Close);
         }
         public DSW_Fill(List<string> info)
         {
@@ -26,10 +26,10 @@ namespace PU.Views.FormsEFS.Dsw
             // Set before building the view model so it gets the caller's list, not the empty
             // default.
             infos = info;
-            DSW_FillViewModel vmm = new DSW_FillViewModel(this, infos);
-            this.DataContext = vmm;
-            if (vmm.CloseAction == null)
-                vmm.CloseAction = new Action(Close);
+            DSW_FillViewModel vm = new DSW_FillViewModel(this, infos);
+            this.DataContext = vm;
+            if (vm.CloseAction == null)
+                vm.CloseAction = new Action(Close);
         }
         public void InitializeComponent(bool loadXaml = true)
         {
