@@ -484,8 +484,8 @@ namespace PU.ViewModels
                                 File.Delete(path);
                             }
                             // No byte order mark is written. The declaration still states UTF-8.
-                            UTF8Encoding utff = new UTF8Encoding(false);
-                            var writer = new XmlTextWriter(path, utff);
+                            UTF8Encoding utf8 = new UTF8Encoding(false);
+                            var writer = new XmlTextWriter(path, utf8);
                             writer.Formatting = Formatting.Indented;
                             // Disposing the writer closes the file before its path is offered for
                             // viewing.
@@ -703,8 +703,8 @@ namespace PU.ViewModels
                             {
                                 File.Delete(path);
                             }
-                            UTF8Encoding utff = new UTF8Encoding(false);
-                            var writer = new XmlTextWriter(path, utff);
+                            UTF8Encoding utf8 = new UTF8Encoding(false);
+                            var writer = new XmlTextWriter(path, utf8);
                             writer.Formatting = Formatting.Indented;
                             using (var fs = writer)
                             {
