@@ -260,7 +260,7 @@ namespace PU.ViewModels
                     // Finds the accounting period that contains dateBegin. An open period (no
                     // DateEnd) matches if it began on or before dateBegin. If several periods
                     // match, only the first returned row is used.
-                    PlatCategoryRaschPer plan = db.PlatCategoryRaschPer.Include(x => x.PlatCategory).FirstOrDefault(x => (!x.DateEnd.HasValue && x.DateBegin.Value <= dateBegin.Value || x.DateBegin.Value <= dateBegin.Value && dateBegin.Value <= x.DateEnd.Value));
+                    PlatCategoryRaschPer period = db.PlatCategoryRaschPer.Include(x => x.PlatCategory).FirstOrDefault(x => (!x.DateEnd.HasValue && x.DateBegin.Value <= dateBegin.Value || x.DateBegin.Value <= dateBegin.Value && dateBegin.Value <= x.DateEnd.Value));
                     if (LoadItem != null)
                     {
                         // In edit mode the record is reloaded and tracked by db. That lets
@@ -269,15 +269,15 @@ namespace PU.ViewModels
                     }
                     // With no matching period, the caption is blanked and both lists stay empty,
                     // since they were cleared above.
-                    if (plan == null)
+                    if (period == null)
                     {
                         textRaschet = "";
                         return;
                     }
-                    textRaschet = plan.NAME;
+                    textRaschet = period.NAME;
 
                     // Categories with an ID of zero or below are never offered.
-                    var platCategory = plan.PlatCategory.Where(y => y.ID > 0).AsEnumerable();
+                    var platCategory = period.PlatCategory.Where(y => y.ID > 0).AsEnumerable();
 
 
                     // Linked categories in this period go to the right list, and the rest of the
@@ -286,30 +286,30 @@ namespace PU.ViewModels
                     {
                         // Each link must have a PlatCategoryID, because a null value throws here.
                         List<long> existList = formData.TariffCodePlatCat.Select(y => y.PlatCategoryID.Value).ToList();
-                        var citozenListExist = platCategory.Where(x => existList.Contains(x.ID)).AsEnumerable();
+                        var linkedCategories = platCategory.Where(x => existList.Contains(x.ID)).AsEnumerable();
 
                         platCategory = platCategory.Where(x => !existList.Contains(x.ID)).AsEnumerable();
                         selectedItems = new List<long>();
-                        foreach (var itm in citozenListExist)
+                        foreach (var itm in linkedCategories)
                         {
-                            DataGridItem itmx = new DataGridItem()
+                            DataGridItem item = new DataGridItem()
                             {
                                 id = itm.ID,
                                 Code = itm.Code,
                             };
-                            itemsRight.Add(itmx);
+                            itemsRight.Add(item);
                             selectedItems.Add(itm.ID);
                         }
                     }
 
                     foreach (PlatCategory dtrow in platCategory)
                     {
-                        DataGridItem itmx = new DataGridItem()
+                        DataGridItem item = new DataGridItem()
                         {
                             id = dtrow.ID,
                             Code = dtrow.Code,
                         };
-                        itemsLeft.Add(itmx);
+                        itemsLeft.Add(item);
                     }
                 }
             }
