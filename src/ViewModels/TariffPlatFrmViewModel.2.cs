@@ -220,10 +220,10 @@ namespace PU.ViewModels
 
                     // A fresh context per operation, so the lookup reads the current database
                     // state rather than entities tracked elsewhere.
-                    var plan = new pu6Entities();
+                    var db = new pu6Entities();
                     {
-                        plan.TariffPlat.Remove(plan.TariffPlat.FirstOrDefault(x => x.ID == SelectedDataGridItem.ID));
-                        plan.SaveChanges();
+                        db.TariffPlat.Remove(db.TariffPlat.FirstOrDefault(x => x.ID == SelectedDataGridItem.ID));
+                        db.SaveChanges();
                     };
 
                     UpdateGrid();

@@ -217,10 +217,10 @@ try
 
                     // A fresh context per delete, so the row is looked up in the current database
                     // state.
-                    var plan = new pu6Entities();
+                    var db = new pu6Entities();
                     {
-                        plan.FormsSZV_TD_2020_TypesOfEvents.Remove(plan.FormsSZV_TD_2020_TypesOfEvents.FirstOrDefault(x => x.ID == SelectedDataGridItem.ID));
-                        plan.SaveChanges();
+                        db.FormsSZV_TD_2020_TypesOfEvents.Remove(db.FormsSZV_TD_2020_TypesOfEvents.FirstOrDefault(x => x.ID == SelectedDataGridItem.ID));
+                        db.SaveChanges();
                     };
 
                     UpdateGrid();
