@@ -712,7 +712,7 @@ namespace PU.ViewModels.FormsRSW1_2014
       //Получим кол-во СЗВ в пачке
       var staffListIDs = tss.Select(x => x.StaffID).ToList();
       var dbStaffList = new pu6Entities();
-      var staffProde = dbStaffList.Staff.Where(x => staffListIDs.Contains(x.ID));
+      var packStaff = dbStaffList.Staff.Where(x => staffListIDs.Contains(x.ID));
       var empList = new List<StaffList> { };
 						#region "Расчет РСВ-1 до освобождения pp3"
 						rsw1302014xml.RSW_2_5_1_3 = tss.Where(x=>x.SumFeePFR.HasValue).Sum(x=>x.SumFeePFR.Value);
@@ -721,7 +721,7 @@ namespace PU.ViewModels.FormsRSW1_2014
       {
        pp1++;
 
-       var ids = staffProde.First(x => x.ID == rsw61Item.StaffID);
+       var ids = packStaff.First(x => x.ID == rsw61Item.StaffID);
        var ss = "";
        string snils = ids.InsuranceNumber;
 
