@@ -362,24 +362,24 @@ namespace PU.ViewModels
                     return;
                 }
 
-                FormsDSW_3 newSving = new FormsDSW_3
+                FormsDSW_3 newDsw3 = new FormsDSW_3
                 {
                     InsurerID = Options.InsID,
                 };
                 // The year is narrowed to short to match the YEAR column. It is stored unchecked,
                 // so a value outside the short range would wrap.
-                newSving.YEAR = (short)this.Year;
+                newDsw3.YEAR = (short)this.Year;
                 // The number is trimmed the same way as in validation, so the stored value is the
                 // one that was checked.
-                newSving.NUMBERPAYMENT = (this.NUMBERPAYMENT ?? "").Trim();
+                newDsw3.NUMBERPAYMENT = (this.NUMBERPAYMENT ?? "").Trim();
                 // These casts cannot throw, because validation rejected null dates.
-                newSving.DATEPAYMENT = (DateTime)this.DATEPAYMENT;
-                newSving.DATEEXECUTPAYMENT = (DateTime)this.DATEEXECUTPAYMENT;
+                newDsw3.DATEPAYMENT = (DateTime)this.DATEPAYMENT;
+                newDsw3.DATEEXECUTPAYMENT = (DateTime)this.DATEEXECUTPAYMENT;
                 // The new register keeps the source's department, including a null department.
-                newSving.DepartmentID = DSW3source.DepartmentID == null ? (long?)null : DSW3source.DepartmentID;
-                newSving.DateFilling = (DateTime)this.DateFilling;
+                newDsw3.DepartmentID = DSW3source.DepartmentID == null ? (long?)null : DSW3source.DepartmentID;
+                newDsw3.DateFilling = (DateTime)this.DateFilling;
 
-                FormsDSW_3 ent = newSving;
+                FormsDSW_3 ent = newDsw3;
                 // Only StaffID and the two sums are carried over to each new row. The new rows
                 // have no link to the source rows.
                 foreach (var o in DSW3source.FormsDSW_3_Staff.ToList())
