@@ -264,7 +264,7 @@ namespace PU.ViewModels
                                 }
                             }
                         }
-                        string Palat = "";                        
+                        string insurerName = "";                        
                         if (showAllStaff)
                         {                            
                             // Reads item.Insurer only when showAllStaff is true. Type 0 shows the
@@ -272,11 +272,11 @@ namespace PU.ViewModels
                             // person's name.
                             if (item.Insurer.TypePayer == 0)
                             {
-                                Palat = (item.Insurer.NameShort != null) ? item.Insurer.NameShort : (item.Insurer.Name != null) ? item.Insurer.Name : "";
+                                insurerName = (item.Insurer.NameShort != null) ? item.Insurer.NameShort : (item.Insurer.Name != null) ? item.Insurer.Name : "";
                             }
                             else
                             {
-                                Palat = item.Insurer.LastName + " " +
+                                insurerName = item.Insurer.LastName + " " +
                                         item.Insurer.FirstName + " " +
                                         ((item.Insurer.MiddleName != null) ? item.Insurer.MiddleName : "");
                             }
