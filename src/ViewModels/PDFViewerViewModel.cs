@@ -166,7 +166,7 @@ namespace PU.ViewModels
             return null; // Нет принтера по умолчанию
         }
         #endregion
-        public void ScalleZoom(string type, int x, int y)
+        public void ScaleZoom(string type, int x, int y)
         {
             switch (type)
             {
@@ -186,11 +186,11 @@ namespace PU.ViewModels
         }
         public void minus_Click()
         {
-            ScalleZoom("minus", 1, 1);
+            ScaleZoom("minus", 1, 1);
         }
         public void plus_Click()
         {
-            ScalleZoom("plus", 1, 1);
+            ScaleZoom("plus", 1, 1);
         }
         public ObservableCollection<ImageDocument> Images
         {
