@@ -390,7 +390,6 @@ namespace PU.ViewModels
                         ConfirmDolgn = ConfirmDolgn ?? "",
                         AssigneeID = ((SelectedInsurerIndex == null) || (SelectedInsurerIndex.ID <= 0)) ? null : SelectedInsurerIndex.ID
                     };
-                    var catt = cat;
                     try
                     {
                         switch (TYPE)
@@ -463,7 +462,7 @@ namespace PU.ViewModels
                                         // refer to the same events in the new form.
                                         staff.FormsSZV_TD_2020_Staff_AnnuledEvents.Add(new FormsSZV_TD_2020_Staff_AnnuledEvents() { UUID_Annuled = item2.UUID_Annuled, Date_Annuled = item2.Date_Annuled });
                                     }
-                                    catt.FormsSZV_TD_2020_Staff.Add(staff);
+                                    cat.FormsSZV_TD_2020_Staff.Add(staff);
                                 }
 
                                 break;
@@ -520,7 +519,7 @@ namespace PU.ViewModels
                                         }
                                     }
 
-                                    catt.FormsZP_Razd_1.Add(zp1);
+                                    cat.FormsZP_Razd_1.Add(zp1);
                                 }
 
                                 break;
@@ -533,7 +532,7 @@ namespace PU.ViewModels
                                     item.ID = 0;
                                     item.FormsEFS_2023_ID = 0;
                                     // The parent navigation is cleared so the row attaches only
-                                    // through catt's collection, not to the source form.
+                                    // through cat's collection, not to the source form.
                                     item.FormsEFS_2023 = null;
                                     item.KorNum = korMaskedEditBox;
                                     item.Year = (short)(ossYear);
@@ -563,13 +562,13 @@ namespace PU.ViewModels
                                         item3.FormsOSS_2023 = null;
                                         item3.ID = 0;
                                     }
-                                    catt.FormsOSS_2023.Add(item);
+                                    cat.FormsOSS_2023.Add(item);
                                 }
                                 break;
                         }
 
 
-                        dbSaving.FormsEFS_2023.Add(catt);
+                        dbSaving.FormsEFS_2023.Add(cat);
                         dbSaving.SaveChanges();
                         // The window closes only after a successful save. On a DbUpdateException
                         // it stays open with the error shown, so the user can retry.
