@@ -78,7 +78,7 @@ namespace PU.Services
 			// Zeros are returned when the file cannot be read. A database whose version was never
 			// set reports 0.
 			DBVer dbVer = new DBVer { app_ver = 0, db_ver = 0, checkResult = false };
-			string sql = "" + "PRAGMA user_version;";
+			string sql = "PRAGMA user_version;";
 
 			try
 			{
@@ -114,7 +114,7 @@ namespace PU.Services
 		public static bool setDBVersion(string dbpath, int ver)
 		{
 			bool res = false;
-			string sql = "" + "PRAGMA user_version=" + ver.ToString() + ";";
+			string sql = "PRAGMA user_version=" + ver.ToString() + ";";
 
 			try
 			{
