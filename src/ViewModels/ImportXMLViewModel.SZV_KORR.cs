@@ -208,54 +208,54 @@ namespace PU.ViewModels
                     formODV_1.s_2_3 = 0;
                 }
 
-                foreach (var ееуы in root.Descendants().Where(x => x.Name.LocalName == "Уплата"))
+                foreach (var uplataElem in root.Descendants().Where(x => x.Name.LocalName == "Уплата"))
                 {
                     FormsODV_1_4_2017 uplata = new();
                     Year = 0;
-                    if (ееуы.Element("Год") != null) short.TryParse(ееуы.Element("Год").Value.ToString(), out Year);
+                    if (uplataElem.Element("Год") != null) short.TryParse(uplataElem.Element("Год").Value.ToString(), out Year);
                     uplata.Year = Year;
-                    uplata.OPS = strToDec(ееуы.Element("Страховая"));
-                    uplata.NAKOP = strToDec(ееуы.Element("Накопительная"));
-                    uplata.DopTar = strToDec(ееуы.Element("ТарифСВ"));
+                    uplata.OPS = strToDec(uplataElem.Element("Страховая"));
+                    uplata.NAKOP = strToDec(uplataElem.Element("Накопительная"));
+                    uplata.DopTar = strToDec(uplataElem.Element("ТарифСВ"));
                     formODV_1.FormsODV_1_4_2017.Add(uplata);
                 }
 
                 // Numbering continues across all ОснованияДНП blocks, so entries are numbered 1..n
                 // for the whole form, not per block.
                 short num = 0;
-                foreach (var ploucl in root.Descendants().Where(x => x.Name.LocalName == "ОснованияДНП"))
+                foreach (var dnpBlock in root.Descendants().Where(x => x.Name.LocalName == "ОснованияДНП"))
                 {
-                    foreach (var porotr in ploucl.Elements("Основание"))
+                    foreach (var basisElem in dnpBlock.Elements("Основание"))
                     {
-                        FormsODV_1_5_2017 rguhrth = new();
+                        FormsODV_1_5_2017 basis = new();
                         num++;
-                        rguhrth.Num = num;
-                        if (porotr.Element("Подразделение") != null) rguhrth.Department = checkStringLength(porotr.Element("Подразделение").Value.ToString(), 200); else rguhrth.Department = "";
-                        if (porotr.Element("ПрофессияДолжность") != null) rguhrth.Profession = checkStringLength(porotr.Element("ПрофессияДолжность").Value.ToString(), 200); else rguhrth.Profession = "";
-                        if (porotr.Element("Описание") != null) rguhrth.VidRabotFakt = checkStringLength(porotr.Element("Описание").Value.ToString(), 200); else rguhrth.VidRabotFakt = "";
-                        if (porotr.Element("Документы") != null) rguhrth.DocsName = checkStringLength(porotr.Element("Документы").Value.ToString(), 200); else rguhrth.DocsName = "";
-                        rguhrth.StaffCountShtat = strToDec(porotr.Element("КоличествоШтат"));
+                        basis.Num = num;
+                        if (basisElem.Element("Подразделение") != null) basis.Department = checkStringLength(basisElem.Element("Подразделение").Value.ToString(), 200); else basis.Department = "";
+                        if (basisElem.Element("ПрофессияДолжность") != null) basis.Profession = checkStringLength(basisElem.Element("ПрофессияДолжность").Value.ToString(), 200); else basis.Profession = "";
+                        if (basisElem.Element("Описание") != null) basis.VidRabotFakt = checkStringLength(basisElem.Element("Описание").Value.ToString(), 200); else basis.VidRabotFakt = "";
+                        if (basisElem.Element("Документы") != null) basis.DocsName = checkStringLength(basisElem.Element("Документы").Value.ToString(), 200); else basis.DocsName = "";
+                        basis.StaffCountShtat = strToDec(basisElem.Element("КоличествоШтат"));
                         var StaffCountFakt = (long)0;
                         // КоличествоФакт must be present. If it is missing, the exception fails
                         // the whole file, not just this entry.
-                        long.TryParse(porotr.Element("КоличествоФакт").Value.ToString(), out StaffCountFakt);
-                        rguhrth.StaffCountFakt = StaffCountFakt;
-                        foreach (var rptjj in porotr.Elements("ОУТ"))
+                        long.TryParse(basisElem.Element("КоличествоФакт").Value.ToString(), out StaffCountFakt);
+                        basis.StaffCountFakt = StaffCountFakt;
+                        foreach (var outElem in basisElem.Elements("ОУТ"))
                         {
-                            FormsODV_1_5_2017_OUT pluiu = new();
+                            FormsODV_1_5_2017_OUT basisOut = new();
                             // Код is required for every ОУТ entry, while ПозицияСписка is
                             // optional.
-                            pluiu.OsobUslTrudaCode = checkStringLength(rptjj.Element("Код").Value.ToString().Trim(), 10);
-                            if (rptjj.Element("ПозицияСписка") != null) pluiu.CodePosition = checkStringLength(rptjj.Element("ПозицияСписка").Value.ToString(), 20);
-                            rguhrth.FormsODV_1_5_2017_OUT.Add(pluiu);
+                            basisOut.OsobUslTrudaCode = checkStringLength(outElem.Element("Код").Value.ToString().Trim(), 10);
+                            if (outElem.Element("ПозицияСписка") != null) basisOut.CodePosition = checkStringLength(outElem.Element("ПозицияСписка").Value.ToString(), 20);
+                            basis.FormsODV_1_5_2017_OUT.Add(basisOut);
                         }
-                        formODV_1.FormsODV_1_5_2017.Add(rguhrth);
+                        formODV_1.FormsODV_1_5_2017.Add(basis);
                     }
                     // These totals are overwritten by each ОснованияДНП block, so with several
                     // blocks the last one wins.
-                    formODV_1.StaffCountOsobUslShtat = strToDec(ploucl.Element("ВсегоШтат"));
+                    formODV_1.StaffCountOsobUslShtat = strToDec(dnpBlock.Element("ВсегоШтат"));
                     var StaffCountOsobUslFakt = (long)0;
-                    long.TryParse(ploucl.Element("ВсегоФакт").Value.ToString(), out StaffCountOsobUslFakt);
+                    long.TryParse(dnpBlock.Element("ВсегоФакт").Value.ToString(), out StaffCountOsobUslFakt);
                     formODV_1.StaffCountOsobUslFakt = StaffCountOsobUslFakt;
                 }
                 db.FormsODV_1_2017.Add(formODV_1);
@@ -460,10 +460,10 @@ namespace PU.ViewModels
                         // The filling date is the import time, not a value from the file.
                         svzKorr.DateFilling = DateTime.Now;
 
-                        foreach (var ffg in xxx.Descendants().Where(x => x.Name.LocalName == "Суммы"))
+                        foreach (var sums in xxx.Descendants().Where(x => x.Name.LocalName == "Суммы"))
                         {
                             FormsSZV_KORR_4_2017 svz_STAJ_SV_KORR_4 = new();
-                            string Month = (ffg.Element("Месяц").Value != null ? ffg.Element("Месяц").Value.ToString() : "");
+                            string Month = (sums.Element("Месяц").Value != null ? sums.Element("Месяц").Value.ToString() : "");
                             svz_STAJ_SV_KORR_4.Month = 0;
                             // The month name is turned into a 1-based number: the first entry of
                             // MonthesList gives 1, and the third gives 3. An unknown name stays 0.
@@ -474,22 +474,22 @@ namespace PU.ViewModels
                                 svz_STAJ_SV_KORR_4.Month = mm;
                             }
 
-                            if (ffg.Element("Выплаты") != null)
+                            if (sums.Element("Выплаты") != null)
                             {
-                                var vpl = ffg.Element("Выплаты");
+                                var vpl = sums.Element("Выплаты");
                                 svz_STAJ_SV_KORR_4.SumFeePFR = strToDec(vpl.Element("СуммаВыплат"));
                                 if (vpl.Element("НеПревышающие") != null)
                                 {
-                                    var hlkjhu = vpl.Element("НеПревышающие");
-                                    svz_STAJ_SV_KORR_4.BaseALL = strToDec(hlkjhu.Element("Всего"));
-                                    svz_STAJ_SV_KORR_4.BaseGPD = strToDec(hlkjhu.Element("ПоГПД"));
+                                    var baseSums = vpl.Element("НеПревышающие");
+                                    svz_STAJ_SV_KORR_4.BaseALL = strToDec(baseSums.Element("Всего"));
+                                    svz_STAJ_SV_KORR_4.BaseGPD = strToDec(baseSums.Element("ПоГПД"));
                                 }
                                 else { svz_STAJ_SV_KORR_4.BaseALL = 0; svz_STAJ_SV_KORR_4.BaseGPD = 0; }
                                 if (vpl.Element("Превышающие") != null)
                                 {
-                                    var hlkjhu = vpl.Element("Превышающие");
-                                    svz_STAJ_SV_KORR_4.SumPrevBaseALL = strToDec(hlkjhu.Element("Всего"));
-                                    svz_STAJ_SV_KORR_4.SumPrevBaseGPD = strToDec(hlkjhu.Element("ПоГПД"));
+                                    var baseSums = vpl.Element("Превышающие");
+                                    svz_STAJ_SV_KORR_4.SumPrevBaseALL = strToDec(baseSums.Element("Всего"));
+                                    svz_STAJ_SV_KORR_4.SumPrevBaseGPD = strToDec(baseSums.Element("ПоГПД"));
                                 }
                                 else { svz_STAJ_SV_KORR_4.SumPrevBaseALL = 0; svz_STAJ_SV_KORR_4.SumPrevBaseGPD = 0; }
                             }
@@ -497,24 +497,24 @@ namespace PU.ViewModels
                             {
                                 svz_STAJ_SV_KORR_4.SumFeePFR = 0; svz_STAJ_SV_KORR_4.BaseALL = 0; svz_STAJ_SV_KORR_4.BaseGPD = 0; svz_STAJ_SV_KORR_4.SumPrevBaseALL = 0; svz_STAJ_SV_KORR_4.SumPrevBaseGPD = 0;
                             }
-                            if (ffg.Element("ДоначисленоСВ") != null)
+                            if (sums.Element("ДоначисленоСВ") != null)
                             {
-                                var poafs = ffg.Element("ДоначисленоСВ");
-                                svz_STAJ_SV_KORR_4.SumFeeBefore2001Insurer = strToDec(poafs.Element("СВстрахователя"));
-                                svz_STAJ_SV_KORR_4.SumFeeBefore2001Staff = strToDec(poafs.Element("СВизЗаработка"));
-                                svz_STAJ_SV_KORR_4.SumFeeAfter2001STRAH = strToDec(poafs.Element("Страховая"));
-                                svz_STAJ_SV_KORR_4.SumFeeAfter2001NAKOP = strToDec(poafs.Element("Накопительная"));
-                                svz_STAJ_SV_KORR_4.SumFeeTarSV = strToDec(poafs.Element("СВпоТарифу"));
+                                var extraFee = sums.Element("ДоначисленоСВ");
+                                svz_STAJ_SV_KORR_4.SumFeeBefore2001Insurer = strToDec(extraFee.Element("СВстрахователя"));
+                                svz_STAJ_SV_KORR_4.SumFeeBefore2001Staff = strToDec(extraFee.Element("СВизЗаработка"));
+                                svz_STAJ_SV_KORR_4.SumFeeAfter2001STRAH = strToDec(extraFee.Element("Страховая"));
+                                svz_STAJ_SV_KORR_4.SumFeeAfter2001NAKOP = strToDec(extraFee.Element("Накопительная"));
+                                svz_STAJ_SV_KORR_4.SumFeeTarSV = strToDec(extraFee.Element("СВпоТарифу"));
                             }
                             else
                             {
                                 svz_STAJ_SV_KORR_4.SumFeeBefore2001Insurer = 0; svz_STAJ_SV_KORR_4.SumFeeBefore2001Staff = 0; svz_STAJ_SV_KORR_4.SumFeeAfter2001STRAH = 0; svz_STAJ_SV_KORR_4.SumFeeAfter2001NAKOP = 0; svz_STAJ_SV_KORR_4.SumFeeTarSV = 0;
                             }
-                            if (ffg.Element("Уплата") != null)
+                            if (sums.Element("Уплата") != null)
                             {
-                                var agfr = ffg.Element("Уплата");
-                                svz_STAJ_SV_KORR_4.SumPaySTRAH = strToDec(agfr.Element("Страховая"));
-                                svz_STAJ_SV_KORR_4.SumPayNAKOP = strToDec(agfr.Element("Накопительная"));
+                                var paidElem = sums.Element("Уплата");
+                                svz_STAJ_SV_KORR_4.SumPaySTRAH = strToDec(paidElem.Element("Страховая"));
+                                svz_STAJ_SV_KORR_4.SumPayNAKOP = strToDec(paidElem.Element("Накопительная"));
                             }
                             else
                             {
@@ -523,12 +523,12 @@ namespace PU.ViewModels
                             svzKorr.FormsSZV_KORR_4_2017.Add(svz_STAJ_SV_KORR_4);
                         }
 
-                        foreach (var sdfs in xxx.Descendants().Where(x => x.Name.LocalName == "ВыплатыДТ"))
+                        foreach (var dtPayments in xxx.Descendants().Where(x => x.Name.LocalName == "ВыплатыДТ"))
                         {
                             // First throws when no КодСОУТ exists, which fails the record. The
                             // directory match is by substring, so the first list entry whose code
                             // occurs in the value is used.
-                            var КодСОУТ = sdfs.Descendants().First(x => x.Name.LocalName == "КодСОУТ").Value.ToString();
+                            var КодСОУТ = dtPayments.Descendants().First(x => x.Name.LocalName == "КодСОУТ").Value.ToString();
                             if (!SpecOcenkaUslTruda_list.Any(x => КодСОУТ.Contains(x.Code)))
                             {
                                 if (string.IsNullOrEmpty(КодСОУТ))
@@ -540,14 +540,14 @@ namespace PU.ViewModels
                                 }
                                 else
                                 {
-                                    errList.Add(new ErrList() { name = row.name, control = "", type = staffMatch.LastName + " " + staffMatch.FirstName + " " + staffMatch.MiddleName + ". Ошибка при загрузке данных Раздела 6.4. Указан Код Категории Плательщика - \"" + sdfs + "\", который отсутствует в списке доступных категорий в справочнике.\r\n" });
+                                    errList.Add(new ErrList() { name = row.name, control = "", type = staffMatch.LastName + " " + staffMatch.FirstName + " " + staffMatch.MiddleName + ". Ошибка при загрузке данных Раздела 6.4. Указан Код Категории Плательщика - \"" + dtPayments + "\", который отсутствует в списке доступных категорий в справочнике.\r\n" });
                                     break;
                                 }
                             }
 
                             var SpecOcenka = SpecOcenkaUslTruda_list.FirstOrDefault(x => КодСОУТ.Contains(x.Code));
                             FormsSZV_KORR_5_2017 svz_STAJ_SV_KORR_5 = new() { SpecOcenkaUslTrudaID = SpecOcenka.ID };
-                            string Month = (sdfs.Element("Месяц").Value != null ? sdfs.Element("Месяц").Value.ToString() : "");
+                            string Month = (dtPayments.Element("Месяц").Value != null ? dtPayments.Element("Месяц").Value.ToString() : "");
                             svz_STAJ_SV_KORR_5.Month = 0;
                             if (MonthesList.Any(x => x == Month))
                             {
@@ -555,8 +555,8 @@ namespace PU.ViewModels
                                 mm++;
                                 svz_STAJ_SV_KORR_5.Month = mm;
                             }
-                            svz_STAJ_SV_KORR_5.s_0 = strToDec(sdfs.Element("ДопТарифП1"));
-                            svz_STAJ_SV_KORR_5.s_1 = strToDec(sdfs.Element("ДопТарифП2_18"));
+                            svz_STAJ_SV_KORR_5.s_0 = strToDec(dtPayments.Element("ДопТарифП1"));
+                            svz_STAJ_SV_KORR_5.s_1 = strToDec(dtPayments.Element("ДопТарифП2_18"));
 
                             svzKorr.FormsSZV_KORR_5_2017.Add(svz_STAJ_SV_KORR_5);
                         }
@@ -585,12 +585,12 @@ namespace PU.ViewModels
                             }
                             var stajLg = stajPer.Descendants().Where(x => x.Name.LocalName == "ЛьготныйСтаж");
                             int num2 = 0;
-                            foreach (var ееуы in stajLg)
+                            foreach (var lgElem in stajLg)
                             {
                                 string code;
                                 num2++;
                                 var lg = new StajLgot() { Number = num2 };
-                                var TU = ееуы.Element("ТУ");
+                                var TU = lgElem.Element("ТУ");
                                 if (TU != null)
                                 {
                                     code = TU.Element("Основание").Value.ToString().ToUpper();
@@ -604,7 +604,7 @@ namespace PU.ViewModels
                                     }
                                 }
 
-                                var OUT = ееуы.Element("ОУТ");
+                                var OUT = lgElem.Element("ОУТ");
                                 if (OUT != null)
                                 {
                                     if (OUT.Element("Код") != null)
@@ -643,7 +643,7 @@ namespace PU.ViewModels
                                     }
                                 }
 
-                                var IS = ееуы.Element("ИС");
+                                var IS = lgElem.Element("ИС");
                                 if (IS != null)
                                 {
                                     if (IS.Element("Основание") != null)
@@ -670,7 +670,7 @@ namespace PU.ViewModels
                                     }
                                 }
 
-                                var ДопСведенияИС = ееуы.Element("ДопСведенияИС");
+                                var ДопСведенияИС = lgElem.Element("ДопСведенияИС");
                                 if (ДопСведенияИС != null)
                                 {
                                     code = ДопСведенияИС.Value.ToString().ToUpper();
@@ -680,7 +680,7 @@ namespace PU.ViewModels
                                     }
                                 }
 
-                                var VL = ееуы.Element("ВЛ");
+                                var VL = lgElem.Element("ВЛ");
                                 if (VL != null)
                                 {
                                     if (VL.Element("Основание") != null)
