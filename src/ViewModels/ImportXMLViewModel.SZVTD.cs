@@ -203,15 +203,15 @@ namespace PU.ViewModels
                     var this_snils = new HashSet<string>(db.Staff.Where(x => x.InsurerID == insurer.ID).AsNoTracking().Select(x => x.InsuranceNumber).ToList());
                     Dictionary<string, staffImpCont> staffExistsByNum = new Dictionary<string, staffImpCont>();
                     List<staffImpCont> staffCreateList = new List<staffImpCont>();
-                    foreach (var tstf1 in imp_staff_data)
+                    foreach (var impStaff in imp_staff_data)
                     {
-                        if (this_snils.Contains(tstf1.num))
+                        if (this_snils.Contains(impStaff.num))
                         {
-                            staffExistsByNum[tstf1.num] = tstf1;   // строка из файла
+                            staffExistsByNum[impStaff.num] = impStaff;   // строка из файла
                         }
                         else
                         {
-                            staffCreateList.Add(tstf1);
+                            staffCreateList.Add(impStaff);
                         }
                     }
                     // Сперва проверим кого нужно обновить только если включено обновление данных в справочнике 'Сотрудники'
@@ -222,22 +222,22 @@ namespace PU.ViewModels
                         // numbers found in the file.
                         var staffExists = db.Staff.Where(x => x.InsurerID == insurer.ID).ToList().Where(x => staffExistsByNum.ContainsKey(x.InsuranceNumber)).ToList();
                         cntcomproc = 0;
-                        foreach (var stexsI in staffExists)
+                        foreach (var staffItem in staffExists)
                         {
-                            var tI = staffExistsByNum[stexsI.InsuranceNumber];
+                            var tI = staffExistsByNum[staffItem.InsuranceNumber];
                             bool changed = false;
                             // Check and update differing properties:
-                            if (stexsI.LastName != tI.LastName) { stexsI.LastName = tI.LastName; changed = true; }
-                            if (stexsI.FirstName != tI.FirstName) { stexsI.FirstName = tI.FirstName; changed = true; }
-                            if (stexsI.MiddleName != tI.MiddleName) { stexsI.MiddleName = tI.MiddleName; changed = true; }
+                            if (staffItem.LastName != tI.LastName) { staffItem.LastName = tI.LastName; changed = true; }
+                            if (staffItem.FirstName != tI.FirstName) { staffItem.FirstName = tI.FirstName; changed = true; }
+                            if (staffItem.MiddleName != tI.MiddleName) { staffItem.MiddleName = tI.MiddleName; changed = true; }
                             // Дата рождения в SZV — опциональна. Обновляем только если в файле она была.
-                            if (tI.DateBirth.HasValue && stexsI.DateBirth != tI.DateBirth) { stexsI.DateBirth = tI.DateBirth; changed = true; }
+                            if (tI.DateBirth.HasValue && staffItem.DateBirth != tI.DateBirth) { staffItem.DateBirth = tI.DateBirth; changed = true; }
 
                             if (changed)
                             {
                                 // Without this the edits above would not be saved, because change
                                 // detection is off.
-                                db.Entry(stexsI).State = EntityState.Modified;
+                                db.Entry(staffItem).State = EntityState.Modified;
                                 cntcomproc += 1;
                                 // Changes are saved every 200 modified workers to keep the tracked
                                 // set small. For example, 450 changes give saves at 200 and 400,
@@ -312,7 +312,7 @@ namespace PU.ViewModels
                                 if (zop.Element("СтатусЗаявленияОПродолжении") != null)
                                 {
                                     byte zops = 0;
-                                    var tokzs1 = byte.TryParse(zop.Element("СтатусЗаявленияОПродолжении").Value.ToString(), out zops);
+                                    byte.TryParse(zop.Element("СтатусЗаявленияОПродолжении").Value.ToString(), out zops);
                                     szv_staff.ZayavOProdoljState = zops;
                                 }
                             }
@@ -327,7 +327,7 @@ namespace PU.ViewModels
                                 if (zop.Element("СтатусЗаявленияОПредоставлении") != null)
                                 {
                                     byte zops = 0;
-                                    var tokzs1 = byte.TryParse(zop.Element("СтатусЗаявленияОПредоставлении").Value.ToString(), out zops);
+                                    byte.TryParse(zop.Element("СтатусЗаявленияОПредоставлении").Value.ToString(), out zops);
                                     szv_staff.ZayavOPredostState = zops;
                                 }
                             }
@@ -341,7 +341,7 @@ namespace PU.ViewModels
                             if (rp1.Element("ТрудоваяДеятельность") != null)
                             {
                                 List<FormsSZV_TD_2020_Staff_Events> setCol = new List<FormsSZV_TD_2020_Staff_Events>();
-                                foreach (XElement czkp in rp1.Element("ТрудоваяДеятельность").Descendants().Where(x => x.Name.LocalName == "Мероприятие"))
+                                foreach (XElement eventElem in rp1.Element("ТрудоваяДеятельность").Descendants().Where(x => x.Name.LocalName == "Мероприятие"))
                                 {
                                     // An event whose UUID, Дата or Вид is missing or cannot be
                                     // parsed throws inside this block and is left out. The
@@ -350,69 +350,69 @@ namespace PU.ViewModels
                                     {
                                         FormsSZV_TD_2020_Staff_Events act = new FormsSZV_TD_2020_Staff_Events
                                         {
-                                            UUID = Guid.Parse(czkp.Element("UUID").Value.ToString()),
-                                            DateOfEvent = DateTime.Parse(czkp.Element("Дата").Value.ToString()),
-                                            TypesOfEvents_ID = Int32.Parse(czkp.Element("Вид").Value.ToString()),
+                                            UUID = Guid.Parse(eventElem.Element("UUID").Value.ToString()),
+                                            DateOfEvent = DateTime.Parse(eventElem.Element("Дата").Value.ToString()),
+                                            TypesOfEvents_ID = Int32.Parse(eventElem.Element("Вид").Value.ToString()),
                                             Annuled = false
                                         };
-                                        if (czkp.Element("РаботаКС") != null)
+                                        if (eventElem.Element("РаботаКС") != null)
                                         {
-                                            act.NorthRegion = czkp.Element("РаботаКС").Value;
+                                            act.NorthRegion = eventElem.Element("РаботаКС").Value;
                                         }
-                                        if (czkp.Element("Сведения") != null)
+                                        if (eventElem.Element("Сведения") != null)
                                         {
-                                            act.Svedenia = czkp.Element("Сведения").Value;
+                                            act.Svedenia = eventElem.Element("Сведения").Value;
                                         }
-                                        if (czkp.Element("Должность") != null)
+                                        if (eventElem.Element("Должность") != null)
                                         {
-                                            act.Dolgn = czkp.Element("Должность").Value;
+                                            act.Dolgn = eventElem.Element("Должность").Value;
                                         }
                                         // When ЯвляетсяСовместителем is absent, the value "0" is
                                         // stored.
-                                        act.Sovmestitel = czkp.Element("ЯвляетсяСовместителем") != null ? czkp.Element("ЯвляетсяСовместителем").Value : "0";
-                                        if (czkp.Element("СтруктурноеПодразделение") != null)
+                                        act.Sovmestitel = eventElem.Element("ЯвляетсяСовместителем") != null ? eventElem.Element("ЯвляетсяСовместителем").Value : "0";
+                                        if (eventElem.Element("СтруктурноеПодразделение") != null)
                                         {
-                                            act.Department = czkp.Element("СтруктурноеПодразделение").Value;
+                                            act.Department = eventElem.Element("СтруктурноеПодразделение").Value;
                                         }
-                                        if (czkp.Element("ВидПР") != null)
+                                        if (eventElem.Element("ВидПР") != null)
                                         {
-                                            act.VydPoruchRaboty = czkp.Element("ВидПР").Value;
+                                            act.VydPoruchRaboty = eventElem.Element("ВидПР").Value;
                                         }
-                                        if (czkp.Element("КодВФ") != null)
+                                        if (eventElem.Element("КодВФ") != null)
                                         {
-                                            act.KodVypFunc = czkp.Element("КодВФ").Value;
+                                            act.KodVypFunc = eventElem.Element("КодВФ").Value;
                                         }
-                                        if (czkp.Element("КодВФпоОКЗ") != null)
+                                        if (eventElem.Element("КодВФпоОКЗ") != null)
                                         {
-                                            act.KodVypFuncOKZ = czkp.Element("КодВФпоОКЗ").Value;
+                                            act.KodVypFuncOKZ = eventElem.Element("КодВФпоОКЗ").Value;
                                         }
                                         // When Статья or Пункт is given at event level, the
                                         // ОснованиеУвольнения block is not read for that event.
-                                        if ((czkp.Element("Статья") != null) || (czkp.Element("Пункт") != null))
+                                        if ((eventElem.Element("Статья") != null) || (eventElem.Element("Пункт") != null))
                                         {
-                                            act.Statya = czkp.Element("Статья") != null ? Utils.checkStrLength(czkp.Element("Статья").Value, 50) : "";
-                                            act.Punkt = czkp.Element("Пункт") != null ? Utils.checkStrLength(czkp.Element("Пункт").Value, 50) : "";
+                                            act.Statya = eventElem.Element("Статья") != null ? Utils.checkStrLength(eventElem.Element("Статья").Value, 50) : "";
+                                            act.Punkt = eventElem.Element("Пункт") != null ? Utils.checkStrLength(eventElem.Element("Пункт").Value, 50) : "";
                                         }
-                                        else if (czkp.Element("ОснованиеУвольнения") != null) //ОснованиеУвольнения
+                                        else if (eventElem.Element("ОснованиеУвольнения") != null) //ОснованиеУвольнения
                                         {
-                                            act.OsnUvolName = czkp.Element("ОснованиеУвольнения").Element("НормативныйДокумент") != null ? czkp.Element("ОснованиеУвольнения").Element("НормативныйДокумент").Value : "";
-                                            act.OsnUvolStartya = czkp.Element("ОснованиеУвольнения").Element("Статья") != null ? Utils.checkStrLength(czkp.Element("ОснованиеУвольнения").Element("Статья").Value, 50) : "";
-                                            act.OsnUvolChyast = czkp.Element("ОснованиеУвольнения").Element("Часть") != null ? Utils.checkStrLength(czkp.Element("ОснованиеУвольнения").Element("Часть").Value, 50) : "";
-                                            act.OsnUvolPunkt = czkp.Element("ОснованиеУвольнения").Element("Пункт") != null ? Utils.checkStrLength(czkp.Element("ОснованиеУвольнения").Element("Пункт").Value, 50) : "";
-                                            act.OsnUvolPodPunkt = czkp.Element("ОснованиеУвольнения").Element("Подпункт") != null ? Utils.checkStrLength(czkp.Element("ОснованиеУвольнения").Element("Подпункт").Value, 50) : "";
-                                            act.OsnUvolParagraph = czkp.Element("ОснованиеУвольнения").Element("Абзац") != null ? Utils.checkStrLength(czkp.Element("ОснованиеУвольнения").Element("Абзац").Value, 50) : "";
+                                            act.OsnUvolName = eventElem.Element("ОснованиеУвольнения").Element("НормативныйДокумент") != null ? eventElem.Element("ОснованиеУвольнения").Element("НормативныйДокумент").Value : "";
+                                            act.OsnUvolStartya = eventElem.Element("ОснованиеУвольнения").Element("Статья") != null ? Utils.checkStrLength(eventElem.Element("ОснованиеУвольнения").Element("Статья").Value, 50) : "";
+                                            act.OsnUvolChyast = eventElem.Element("ОснованиеУвольнения").Element("Часть") != null ? Utils.checkStrLength(eventElem.Element("ОснованиеУвольнения").Element("Часть").Value, 50) : "";
+                                            act.OsnUvolPunkt = eventElem.Element("ОснованиеУвольнения").Element("Пункт") != null ? Utils.checkStrLength(eventElem.Element("ОснованиеУвольнения").Element("Пункт").Value, 50) : "";
+                                            act.OsnUvolPodPunkt = eventElem.Element("ОснованиеУвольнения").Element("Подпункт") != null ? Utils.checkStrLength(eventElem.Element("ОснованиеУвольнения").Element("Подпункт").Value, 50) : "";
+                                            act.OsnUvolParagraph = eventElem.Element("ОснованиеУвольнения").Element("Абзац") != null ? Utils.checkStrLength(eventElem.Element("ОснованиеУвольнения").Element("Абзац").Value, 50) : "";
                                         }
-                                        if (czkp.Element("Причина") != null)
+                                        if (eventElem.Element("Причина") != null)
                                         {
-                                            act.Prichina = czkp.Element("Причина").Value;
+                                            act.Prichina = eventElem.Element("Причина").Value;
                                         }
                                         DateTime dateFrom;
-                                        if (czkp.Element("ДатаС") != null && DateTime.TryParse(czkp.Element("ДатаС").Value.ToString(), out dateFrom))
+                                        if (eventElem.Element("ДатаС") != null && DateTime.TryParse(eventElem.Element("ДатаС").Value.ToString(), out dateFrom))
                                         {
                                             act.DateFrom = dateFrom;
                                         }
                                         DateTime dateTo;
-                                        if (czkp.Element("ДатаПо") != null && DateTime.TryParse(czkp.Element("ДатаПо").Value.ToString(), out dateTo))
+                                        if (eventElem.Element("ДатаПо") != null && DateTime.TryParse(eventElem.Element("ДатаПо").Value.ToString(), out dateTo))
                                         {
                                             act.DateTo = dateTo;
                                         }
@@ -420,7 +420,7 @@ namespace PU.ViewModels
                                         // third and any later ones are read by the loop but left
                                         // out.
                                         var cOsn = 1;
-                                        foreach (XElement xo in czkp.Elements("Основание"))
+                                        foreach (XElement xo in eventElem.Elements("Основание"))
                                         {
                                             if (cOsn == 1)
                                             {
@@ -472,7 +472,7 @@ namespace PU.ViewModels
                                     }
                                 }
                                 // Аннулируемые сведения о трудовой деятельности
-                                foreach (XElement czkp in rp1.Element("ТрудоваяДеятельность").Descendants().Where(x => x.Name.LocalName == "МероприятиеОтменяемое"))
+                                foreach (XElement annulledEventElem in rp1.Element("ТрудоваяДеятельность").Descendants().Where(x => x.Name.LocalName == "МероприятиеОтменяемое"))
                                 {
                                     try
                                     {
@@ -482,13 +482,13 @@ namespace PU.ViewModels
                                         // for it.
                                         FormsSZV_TD_2020_Staff_Events act = new FormsSZV_TD_2020_Staff_Events
                                         {
-                                            UUID = Guid.Parse(czkp.Element("UUID").Value.ToString()),
-                                            DateOfEvent = DateTime.Parse(czkp.Element("ДатаМероприятия").Value.ToString()),
-                                            AnnuleDate = DateTime.Parse(czkp.Element("ДатаОтмены").Value.ToString()),
-                                            TypesOfEvents_ID = Int32.Parse(czkp.Element("Вид").Value.ToString()),
+                                            UUID = Guid.Parse(annulledEventElem.Element("UUID").Value.ToString()),
+                                            DateOfEvent = DateTime.Parse(annulledEventElem.Element("ДатаМероприятия").Value.ToString()),
+                                            AnnuleDate = DateTime.Parse(annulledEventElem.Element("ДатаОтмены").Value.ToString()),
+                                            TypesOfEvents_ID = Int32.Parse(annulledEventElem.Element("Вид").Value.ToString()),
                                             Annuled = true
                                         };
-                                        act.Sovmestitel = czkp.Element("ЯвляетсяСовместителем") != null ? czkp.Element("ЯвляетсяСовместителем").Value : "0";
+                                        act.Sovmestitel = annulledEventElem.Element("ЯвляетсяСовместителем") != null ? annulledEventElem.Element("ЯвляетсяСовместителем").Value : "0";
                                         setCol.Add(act);
                                     }
                                     catch
