@@ -242,58 +242,58 @@ namespace PU.ViewModels
             int orderCol1 = 1;
             // Only entries of the given employee are taken; an employee with none yields a header
             // with an empty data list.
-            foreach (FormsZP_Razd_1_Staff furs in period.FormsZP_Razd_1_Staff.Where(x => x.StaffID == staff.ID))
+            foreach (FormsZP_Razd_1_Staff razdStaff in period.FormsZP_Razd_1_Staff.Where(x => x.StaffID == staff.ID))
             {
-                foreach (FormsZP_Razd_1_ZP furzp in furs.FormsZP_Razd_1_ZP)
+                foreach (FormsZP_Razd_1_ZP zpRow in razdStaff.FormsZP_Razd_1_ZP)
                 {
-                    string strOid = string.IsNullOrEmpty(furzp.Department.OID) ? "" : furzp.Department.OID;
+                    string strOid = string.IsNullOrEmpty(zpRow.Department.OID) ? "" : zpRow.Department.OID;
                     List<string> niz10col = new List<string>();
                     // Only the first rank record is read. Its present parts are joined with ";",
                     // so a rank with both codes gives "rank;code1;code2", and no parts give "".
-                    if (furzp.FormsZP_Razd_1_ZP_zvan.Any())
+                    if (zpRow.FormsZP_Razd_1_ZP_zvan.Any())
                     {
-                        FormsZP_Razd_1_ZP_zvan furzv = furzp.FormsZP_Razd_1_ZP_zvan.First();
-                        if (!string.IsNullOrEmpty(furzv.Zvan))
+                        FormsZP_Razd_1_ZP_zvan zvanRow = zpRow.FormsZP_Razd_1_ZP_zvan.First();
+                        if (!string.IsNullOrEmpty(zvanRow.Zvan))
                         {
-                            niz10col.Add(furzv.Zvan);
+                            niz10col.Add(zvanRow.Zvan);
                         }
-                        if (furzv.UchID != null)
+                        if (zvanRow.UchID != null)
                         {
-                            niz10col.Add(furzv.DictionaryZvUch.Code);
+                            niz10col.Add(zvanRow.DictionaryZvUch.Code);
                         }
-                        if (furzv.PochID != null)
+                        if (zvanRow.PochID != null)
                         {
-                            niz10col.Add(furzv.DictionaryZvPoch.Code);
+                            niz10col.Add(zvanRow.DictionaryZvPoch.Code);
                         }
                     }
                     zpStaffTable zpStaff = new zpStaffTable()
                     {
                         col1 = orderCol1.ToString(),
-                        col2 = furs.Period_S.ToString("yyyy-MM-dd"),
-                        col3 = furs.Period_PO.ToString("yyyy-MM-dd"),
-                        col4_1 = furzp.FormsZP_Razd_1_Staff.Exclude == 1 ? "да" : "",
-                        col4 = String.Join(";", furzp.Department.Name, strOid),
-                        col5 = furzp.DictionaryPost.Code,
-                        col6 = furzp.DictionaryCategory.Code,
+                        col2 = razdStaff.Period_S.ToString("yyyy-MM-dd"),
+                        col3 = razdStaff.Period_PO.ToString("yyyy-MM-dd"),
+                        col4_1 = zpRow.FormsZP_Razd_1_Staff.Exclude == 1 ? "да" : "",
+                        col4 = String.Join(";", zpRow.Department.Name, strOid),
+                        col5 = zpRow.DictionaryPost.Code,
+                        col6 = zpRow.DictionaryCategory.Code,
                         col7 = niz10col.Count() > 0 ? String.Join(";", niz10col) : "",
-                        col8 = furzp.FormsZP_Razd_1_ZP_souz.Any() ? furzp.FormsZP_Razd_1_ZP_souz.Select(x => new singleTable() { str = x.Code }).ToList() : new List<singleTable>() { new singleTable() { str = "0" } },
-                        col9 = furzp.FormsZP_Razd_1_ZP_souz.Any() ? furzp.FormsZP_Razd_1_ZP_souz.Select(x => new singleTable() { str = x.Num.ToString() }).ToList() : new List<singleTable>() { new singleTable() { str = "0" } },
-                        col10 = furzp.Deal_Type.ToString(),
-                        col11 = furzp.Deal_Time.ToString(),
-                        col12 = furzp.DictionaryKY.Code,
-                        col13 = furzp.Level.ToString(),
-                        col14 = furzp.VredID != null ? furzp.SpecOcenkaUslTruda.Code : "",
-                        col15 = furzp.Attestat.ToString(),
-                        col16 = Utils.decToStr(furzp.StatEd),
-                        col17 = furzp.SysOplat.ToString(),
-                        col18 = furzp.FormsZP_Razd_1_ZP_vipl.Any() ? Utils.decToStr(furzp.FormsZP_Razd_1_ZP_vipl.First().Fixed) : "",
-                        col19 = Utils.decToStr(furzp.RabNorm),
-                        col20 = Utils.decToStr(furzp.RabFakt),
-                        col21 = furzp.FormsZP_Razd_1_ZP_schr.Any() ? furzp.FormsZP_Razd_1_ZP_schr.Select(x => new singleTable() { str = x.Code }).ToList() : new List<singleTable>() { new singleTable() { str = "0" } },
-                        col22 = furzp.FormsZP_Razd_1_ZP_schr.Any() ? furzp.FormsZP_Razd_1_ZP_schr.Select(x => new singleTable() { str = x.Count.ToString(CultureInfo.InvariantCulture) }).ToList() : new List<singleTable>() { new singleTable() { str = "0" } },
-                        col23 = furzp.FormsZP_Razd_1_ZP_vipl.Select(x => new singleTable() { str = x.DictionaryViplati.Code }).ToList(),
-                        col24 = furzp.FormsZP_Razd_1_ZP_vipl.Select(x => new singleTable() { str = x.Sum.ToString(CultureInfo.InvariantCulture) }).ToList(),
-                        col25 = furzp.FormsZP_Razd_1_ZP_vipl.Select(x => x.Sum).Sum().ToString(CultureInfo.InvariantCulture)
+                        col8 = zpRow.FormsZP_Razd_1_ZP_souz.Any() ? zpRow.FormsZP_Razd_1_ZP_souz.Select(x => new singleTable() { str = x.Code }).ToList() : new List<singleTable>() { new singleTable() { str = "0" } },
+                        col9 = zpRow.FormsZP_Razd_1_ZP_souz.Any() ? zpRow.FormsZP_Razd_1_ZP_souz.Select(x => new singleTable() { str = x.Num.ToString() }).ToList() : new List<singleTable>() { new singleTable() { str = "0" } },
+                        col10 = zpRow.Deal_Type.ToString(),
+                        col11 = zpRow.Deal_Time.ToString(),
+                        col12 = zpRow.DictionaryKY.Code,
+                        col13 = zpRow.Level.ToString(),
+                        col14 = zpRow.VredID != null ? zpRow.SpecOcenkaUslTruda.Code : "",
+                        col15 = zpRow.Attestat.ToString(),
+                        col16 = Utils.decToStr(zpRow.StatEd),
+                        col17 = zpRow.SysOplat.ToString(),
+                        col18 = zpRow.FormsZP_Razd_1_ZP_vipl.Any() ? Utils.decToStr(zpRow.FormsZP_Razd_1_ZP_vipl.First().Fixed) : "",
+                        col19 = Utils.decToStr(zpRow.RabNorm),
+                        col20 = Utils.decToStr(zpRow.RabFakt),
+                        col21 = zpRow.FormsZP_Razd_1_ZP_schr.Any() ? zpRow.FormsZP_Razd_1_ZP_schr.Select(x => new singleTable() { str = x.Code }).ToList() : new List<singleTable>() { new singleTable() { str = "0" } },
+                        col22 = zpRow.FormsZP_Razd_1_ZP_schr.Any() ? zpRow.FormsZP_Razd_1_ZP_schr.Select(x => new singleTable() { str = x.Count.ToString(CultureInfo.InvariantCulture) }).ToList() : new List<singleTable>() { new singleTable() { str = "0" } },
+                        col23 = zpRow.FormsZP_Razd_1_ZP_vipl.Select(x => new singleTable() { str = x.DictionaryViplati.Code }).ToList(),
+                        col24 = zpRow.FormsZP_Razd_1_ZP_vipl.Select(x => new singleTable() { str = x.Sum.ToString(CultureInfo.InvariantCulture) }).ToList(),
+                        col25 = zpRow.FormsZP_Razd_1_ZP_vipl.Select(x => x.Sum).Sum().ToString(CultureInfo.InvariantCulture)
                     };
                     result.data.Add(zpStaff);
                     orderCol1++;
@@ -317,19 +317,19 @@ namespace PU.ViewModels
                 yearKor = (item.Code == 3 || item.Code == 2) && item.YearKor != null ? item.YearKor.ToString() : ""
             };
             int orderCol = 1;
-            foreach (FormsDNP_2023_OSN furs in item.FormsDNP_2023_OSN)
+            foreach (FormsDNP_2023_OSN dnpBasis in item.FormsDNP_2023_OSN)
             {
                 result.data.Add(new dnpDataTable() 
                 {
                     col1 = orderCol.ToString(),
-                    col2 = furs.Department,
-                    col3 = furs.Profession,
-                    col4 = Utils.decToStr(furs.StaffCountShtat),
-                    col5 = furs.StaffCountFakt.ToString(),
-                    col6 = furs.VidRabotFakt,
-                    col7 = furs.DocsName,
-                    OsobUslTrudaCode = furs.FormsDNP_2023_OUT.Select(x => new singleTable() { str = string.Join(" ", x.OsobUslTrudaCode, x.UslDosrNazn) }).ToList(),
-                    CodePosition = furs.FormsDNP_2023_OUT.Select(x => new singleTable() { str = x.CodePosition }).ToList()
+                    col2 = dnpBasis.Department,
+                    col3 = dnpBasis.Profession,
+                    col4 = Utils.decToStr(dnpBasis.StaffCountShtat),
+                    col5 = dnpBasis.StaffCountFakt.ToString(),
+                    col6 = dnpBasis.VidRabotFakt,
+                    col7 = dnpBasis.DocsName,
+                    OsobUslTrudaCode = dnpBasis.FormsDNP_2023_OUT.Select(x => new singleTable() { str = string.Join(" ", x.OsobUslTrudaCode, x.UslDosrNazn) }).ToList(),
+                    CodePosition = dnpBasis.FormsDNP_2023_OUT.Select(x => new singleTable() { str = x.CodePosition }).ToList()
                 });
                 orderCol++;
             }
@@ -358,15 +358,15 @@ namespace PU.ViewModels
                 Final = Utils.decToStr(db.FormsDSW_2023_Staff.Where(x => x.FormsDSW_2023.YEAR == currentYear13.YEAR && x.FormsDSW_2023.NUMBERPAYMENT == currentYear13.NUMBERPAYMENT && x.FormsDSW_2023.DATEPAYMENT == currentYear13.DATEPAYMENT && x.FormsDSW_2023.DATEEXECUTPAYMENT == currentYear13.DATEEXECUTPAYMENT).AsEnumerable().Sum(x => (x.SUMFEEPFR_EMPLOYERS ?? 0) + (x.SUMFEEPFR_PAYER ?? 0)))
             };
             int orderCol1 = 1;
-            foreach (FormsDSW_2023_Staff furs in item.FormsDSW_2023_Staff)
+            foreach (FormsDSW_2023_Staff dswStaff in item.FormsDSW_2023_Staff)
             {
                 result.data.Add(new dswDataTable()
                 {
                     col1 = orderCol1.ToString(),
-                    col2 = string.Join(" ", furs.Staff.LastName, furs.Staff.FirstName, furs.Staff.MiddleName),
-                    col3 = Utils.ParseSNILS(furs.Staff.InsuranceNumber),
-                    col4 = furs.SUMFEEPFR_EMPLOYERS ?? null,
-                    col5 = furs.SUMFEEPFR_PAYER ?? null
+                    col2 = string.Join(" ", dswStaff.Staff.LastName, dswStaff.Staff.FirstName, dswStaff.Staff.MiddleName),
+                    col3 = Utils.ParseSNILS(dswStaff.Staff.InsuranceNumber),
+                    col4 = dswStaff.SUMFEEPFR_EMPLOYERS ?? null,
+                    col5 = dswStaff.SUMFEEPFR_PAYER ?? null
                 });
                 orderCol1++;
             }
