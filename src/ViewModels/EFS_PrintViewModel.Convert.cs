@@ -347,7 +347,6 @@ namespace PU.ViewModels
         {
             // The query matches on payment details, not on ID. Every form sharing year, payment
             // number, payment date and execution date adds to Final, not only this one.
-            FormsDSW_2023 currentYear13 = item;
             dswTable result = new dswTable()
             {
                 DSW = item.ID,
@@ -355,7 +354,7 @@ namespace PU.ViewModels
                 DatePP = item.DATEPAYMENT.ToShortDateString(),
                 DateEx = item.DATEEXECUTPAYMENT.ToShortDateString(),
                 Year = item.YEAR.ToString(),
-                Final = Utils.decToStr(db.FormsDSW_2023_Staff.Where(x => x.FormsDSW_2023.YEAR == currentYear13.YEAR && x.FormsDSW_2023.NUMBERPAYMENT == currentYear13.NUMBERPAYMENT && x.FormsDSW_2023.DATEPAYMENT == currentYear13.DATEPAYMENT && x.FormsDSW_2023.DATEEXECUTPAYMENT == currentYear13.DATEEXECUTPAYMENT).AsEnumerable().Sum(x => (x.SUMFEEPFR_EMPLOYERS ?? 0) + (x.SUMFEEPFR_PAYER ?? 0)))
+                Final = Utils.decToStr(db.FormsDSW_2023_Staff.Where(x => x.FormsDSW_2023.YEAR == item.YEAR && x.FormsDSW_2023.NUMBERPAYMENT == item.NUMBERPAYMENT && x.FormsDSW_2023.DATEPAYMENT == item.DATEPAYMENT && x.FormsDSW_2023.DATEEXECUTPAYMENT == item.DATEEXECUTPAYMENT).AsEnumerable().Sum(x => (x.SUMFEEPFR_EMPLOYERS ?? 0) + (x.SUMFEEPFR_PAYER ?? 0)))
             };
             int orderCol1 = 1;
             foreach (FormsDSW_2023_Staff dswStaff in item.FormsDSW_2023_Staff)
