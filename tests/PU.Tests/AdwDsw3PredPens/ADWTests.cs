@@ -1,0 +1,217 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Xml.Linq;
+using Avalonia.Headless.XUnit;
+using PU.Classes;
+using PU.Models;
+using PU.ViewModels;
+using PU.Views.FormsADW_1;
+using PU.Views.FormsADW_2;
+using PU.Views.FormsADW_3;
+using Xunit;
+
+namespace PU.Tests.AdwDsw3PredPens
+{
+    [Collection("PU database")]
+    public class ADWTests
+    {
+        private static string[] XmlFiles(string marker) => Directory.GetFiles(PartGDb.Dir, "*.XML").Where(x => x.Contains(marker)).ToArray();
+
+        /// <summary>
+        /// АДВ-1: a questionnaire on file is listed, written to XML and printed from the list.
+        /// </summary>
+        [AvaloniaFact]
+        public void Adw1QuestionnaireIsListedWrittenToXmlAndPrinted()
+        {
+            PartGDb.Create();
+            Staff st = PartGDb.AddStaff("Петров", "Пётр", "112-233-445");
+            using (var db = new pu6Entities())
+            {
+                db.FormsADW_1.Add(new FormsADW_1 { StaffID = st.ID, Citizenship = "РОССИЯ", Reg_Addr = "г. Москва", DateFilling = new DateTime(2024, 2, 1) });
+                db.SaveChanges();
+            }
+            var list = new FormsADW1_List();
+            list.Show();
+            var row = Assert.Single(list.vm.ADW_Insurer);
+            list.vm.SelectedFile = row;
+
+            PartGDb.Run(list.vm.CreateXML);
+            var pack = (CreateXmlPack_ADW1ViewModel)PartGDb.Dialog<CreateXmlPack_ADW1>(list).DataContext;
+            pack.pathBrowser = PartGDb.Dir;
+            PartGDb.Run(pack.startBtn);
+            string file = Assert.Single(XmlFiles("АДВ-1"));
+            Assert.Contains("Петров", File.ReadAllText(file));
+
+            File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Temp", "Reports", "ADW1.pdf"));
+            PartGDb.Run(list.vm.PrintEFS);
+            Assert.True(PartGDb.WaitFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Temp", "Reports", "ADW1.pdf")));
+        }
+
+        /// <summary>
+        /// АДВ-1: a birth date kept in parts prints its month by name.
+        /// </summary>
+        [AvaloniaFact]
+        public void Adw1PrintNamesTheMonthOfABirthDateInParts()
+        {
+            PartGDb.Create();
+            Staff st = PartGDb.AddStaff("Петров", "Пётр", "112-233-445");
+            using (var db = new pu6Entities())
+            {
+                db.FormsADW_1.Add(new FormsADW_1 { StaffID = st.ID, Type_DateBirth = 1, DateBirthDay_Os = 5, DateBirthMonth_Os = 3, DateBirthYear_Os = 1990, Citizenship = "РОССИЯ" });
+                db.SaveChanges();
+            }
+            var list = new FormsADW1_List();
+            list.Show();
+            list.vm.SelectedFile = Assert.Single(list.vm.ADW_Insurer);
+
+            string pdf = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Temp", "Reports", "ADW1.pdf");
+            File.Delete(pdf);
+            PartGDb.Run(list.vm.PrintEFS);
+            Assert.True(PartGDb.WaitFile(pdf));
+            Assert.Contains("март", PartGDb.PdfText(pdf));
+        }
+
+        /// <summary>
+        /// АДВ-2: an application typed in for an employee is listed, written to XML and printed.
+        /// </summary>
+        [AvaloniaFact]
+        public void Adw2ApplicationTypedInIsListedWrittenToXmlAndPrinted()
+        {
+            PartGDb.Create();
+            PartGDb.AddStaff("Петров", "Пётр", "112-233-445");
+            var list = new FormsADW2_List();
+            list.Show();
+            list.vm.SelectedFile_Staff = Assert.Single(list.vm.ADW_Insurer_Staff);
+
+            PartGDb.Run(list.vm.Add_Btn_A);
+            var edit = (FormsADW2_EditViewModel)PartGDb.Dialog<FormsADW2_Edit>(list).DataContext;
+            edit.LastName_ = "Петрова";
+            edit.FirstName_ = "Анна";
+            edit.SexFRadioButton = true;
+            edit.DateBirth_MaskedEditBox = new DateTime(1990, 1, 2);
+            edit.Reg_Addr = "г. Тверь";
+            PartGDb.Run(edit.saveBtn);
+            var form = Assert.Single(list.vm.ADW_Insurer);
+            Assert.Equal("Петрова", new pu6Entities().FormsADW_2.Single().LastName);
+
+            list.vm.SelectedFile = form;
+            PartGDb.Run(list.vm.CreateXML);
+            var pack = (CreateXmlPack_ADW2ViewModel)PartGDb.Dialog<CreateXmlPack_ADW2>(list).DataContext;
+            pack.pathBrowser = PartGDb.Dir;
+            PartGDb.Run(pack.startBtn);
+            Assert.Contains("Петрова", File.ReadAllText(Assert.Single(XmlFiles("АДВ-2"))));
+
+            File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Temp", "Reports", "ADW2.pdf"));
+            PartGDb.Run(list.vm.Print);
+            Assert.True(PartGDb.WaitFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Temp", "Reports", "ADW2.pdf")));
+        }
+
+        /// <summary>
+        /// АДВ-3: an application typed in is listed, changed again under the same employee, written
+        /// to XML and printed.
+        /// </summary>
+        [AvaloniaFact]
+        public void Adw3ApplicationTypedInIsListedEditedWrittenToXmlAndPrinted()
+        {
+            PartGDb.Create();
+            Staff st = PartGDb.AddStaff("Петров", "Пётр", "112-233-445");
+            var list = new FormsADW3_List();
+            list.Show();
+            list.vm.SelectedFile_Staff = Assert.Single(list.vm.ADW_Insurer_Staff);
+
+            PartGDb.Run(list.vm.Add_Btn_A);
+            var edit = (FormsADW3_EditViewModel)PartGDb.Dialog<FormsADW3_Edit>(list).DataContext;
+            edit.LastName_ = "Петров";
+            edit.FirstName_ = "Пётр";
+            edit.Reg_Addr = "г. Тверь";
+            PartGDb.Run(edit.saveBtn);
+            list.vm.SelectedFile = Assert.Single(list.vm.ADW_Insurer);
+
+            PartGDb.Run(list.vm.Edit_Btn_A);
+            edit = (FormsADW3_EditViewModel)PartGDb.Dialog<FormsADW3_Edit>(list).DataContext;
+            Assert.Equal("г. Тверь", edit.Reg_Addr);
+            edit.Phone = "+7 900 000-00-00";
+            PartGDb.Run(edit.saveBtn);
+            var saved = new pu6Entities().FormsADW_3.Single();
+            Assert.Equal(st.ID, saved.StaffID);
+            Assert.Equal("+7 900 000-00-00", saved.Phone);
+
+            list.vm.SelectedFile = Assert.Single(list.vm.ADW_Insurer);
+            PartGDb.Run(list.vm.CreateXML);
+            var pack = (CreateXmlPack_ADW3ViewModel)PartGDb.Dialog<CreateXmlPack_ADW3>(list).DataContext;
+            pack.pathBrowser = PartGDb.Dir;
+            PartGDb.Run(pack.startBtn);
+            Assert.Contains("г. Тверь", File.ReadAllText(Assert.Single(XmlFiles("АДВ-3"))));
+
+            File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Temp", "Reports", "ADW3.pdf"));
+            PartGDb.Run(list.vm.Print);
+            Assert.True(PartGDb.WaitFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Temp", "Reports", "ADW3.pdf")));
+        }
+        /// <summary>
+        /// An application needs surname and name, and an edit may not give a second application
+        /// of the same employee the same number.
+        /// </summary>
+        [AvaloniaFact]
+        public void Adw2EditRefusesMissingNameAndRepeatedNumber()
+        {
+            PartGDb.Create();
+            Staff st = PartGDb.AddStaff("Петров", "Пётр", "112-233-445");
+            Transport.ID = st.ID;
+            FormsOptions.Action = "add";
+            var w = new FormsADW2_Edit(1);
+            w.Show();
+            var vm = (FormsADW2_EditViewModel)w.DataContext;
+            vm.FirstName_ = "Пётр";
+            PartGDb.Run(vm.saveBtn);                        // surname missing
+            Assert.Empty(new pu6Entities().FormsADW_2);
+            vm.LastName_ = "Петров";
+            PartGDb.Run(vm.saveBtn);
+            using (var db = new pu6Entities())
+            {
+                db.FormsADW_2.Add(new FormsADW_2 { StaffID = st.ID, Num = 2, LastName = "Петров", FirstName = "Пётр" });
+                db.SaveChanges();
+            }
+
+            FormsOptions.Action = "edit";
+            Transport.ID = st.ID;
+            long second = new pu6Entities().FormsADW_2.Single(x => x.Num == 2).ID;
+            var e = new FormsADW2_Edit((int)second);
+            e.Show();
+            var evm = (FormsADW2_EditViewModel)e.DataContext;
+            evm.numSpinEditor = 1;
+            PartGDb.Run(evm.saveBtn);
+            Assert.Equal((short?)2, new pu6Entities().FormsADW_2.Single(x => x.ID == second).Num);
+        }
+        /// <summary>
+        /// Deleting an application asks first: "Нет" keeps it, "Да" deletes it.
+        /// </summary>
+        [AvaloniaFact]
+        public void Adw3DeleteKeepsTheApplicationOnNo()
+        {
+            PartGDb.Create();
+            Staff st = PartGDb.AddStaff("Петров", "Пётр", "112-233-445");
+            using (var db = new pu6Entities())
+            {
+                db.FormsADW_3.Add(new FormsADW_3 { StaffID = st.ID, Num = 1, LastName = "Петров", FirstName = "Пётр" });
+                db.SaveChanges();
+            }
+            var list = new FormsADW3_List();
+            list.Show();
+            list.vm.SelectedFile_Staff = Assert.Single(list.vm.ADW_Insurer_Staff);
+            list.vm.SelectedFile = Assert.Single(list.vm.ADW_Insurer);
+
+            PartGDb.Run(list.vm.Del_Btn_A);
+            var box = PartGDb.Dialog<PU.Views.MessageBox.MessageBoxFrm>(list);
+            ((MessageBoxViewModel)box.DataContext).NO_Click();
+            Avalonia.Threading.Dispatcher.UIThread.RunJobs();
+            Assert.Single(new pu6Entities().FormsADW_3);
+
+            PartGDb.Run(list.vm.Del_Btn_A);
+            box = PartGDb.Dialog<PU.Views.MessageBox.MessageBoxFrm>(list);
+            ((MessageBoxViewModel)box.DataContext).YES_Click();
+            Avalonia.Threading.Dispatcher.UIThread.RunJobs();
+            Assert.Empty(new pu6Entities().FormsADW_3);
+        }
+    }
+}

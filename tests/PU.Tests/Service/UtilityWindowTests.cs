@@ -1,0 +1,224 @@
+using System;
+using System.IO;
+using System.Linq;
+using Avalonia.Headless.XUnit;
+using PU.Classes;
+using PU.Models;
+using PU.ViewModels;
+using PU.ViewModels.Service;
+using Xunit;
+
+namespace PU.Tests.Service
+{
+    [Collection("PartC")]
+    public class UtilityWindowTests
+    {
+        private const string Efs1 = @"<?xml version=""1.0"" encoding=""utf-8""?>
+<ЭДПФР xmlns=""http://пф.рф/ЕФС-1/2022-09-22"">
+  <ЕФС-1>
+    <Страхователь><РегНомер>087-123-456789</РегНомер><Наименование>ООО Ромашка</Наименование><ИНН>7700000001</ИНН><КПП>770001001</КПП></Страхователь>
+    <СЗВ-ТД>
+      <ЗЛ>
+        <ФИО><Фамилия>Иванов</Фамилия><Имя>Иван</Имя><Отчество>Иванович</Отчество></ФИО>
+        <СНИЛС>112-233-445 95</СНИЛС>
+        <ТрудоваяДеятельность>
+          <Мероприятие><UUID>5d1f2c3a-1111-4222-8333-444455556666</UUID><Дата>2023-02-01</Дата><Вид>1</Вид><Должность>Бухгалтер</Должность></Мероприятие>
+        </ТрудоваяДеятельность>
+      </ЗЛ>
+    </СЗВ-ТД>
+    <Руководитель><Должность>Директор</Должность><ФИО><Фамилия>Петров</Фамилия><Имя>Петр</Имя></ФИО></Руководитель>
+    <ДатаЗаполнения>2023-02-10</ДатаЗаполнения>
+  </ЕФС-1>
+</ЭДПФР>";
+
+        // The layout EFS_CreateXml writes: the ЗЛ holds its own СЗВ-ТД.
+        private const string Efs1Own = @"<ЭДСФР xmlns=""http://пф.рф/ЕФС-1/2022-09-22""><ЕФС-1>
+  <Страхователь><РегНомер>087123456789</РегНомер><Наименование>ООО Ромашка</Наименование></Страхователь>
+  <СЗВ><ЗЛ><СНИЛС>112-233-445 95</СНИЛС><ФИО><Фамилия>Иванов</Фамилия><Имя>Иван</Имя></ФИО>
+    <СЗВ-ТД><ТД><Мероприятие><UUID>6d1f2c3a-1111-4222-8333-444455556666</UUID><Дата>2023-03-01</Дата><Вид>2</Вид><Должность>Кассир</Должность></Мероприятие></ТД></СЗВ-ТД>
+    <СЗВ-СТАЖ><ОтчетныйПериод>2022</ОтчетныйПериод><Тип>1</Тип><СтажевыйПериод><Период><С>2022-01-01</С><По>2022-12-31</По></Период></СтажевыйПериод></СЗВ-СТАЖ>
+  </ЗЛ></СЗВ>
+  <ДСВ><Год>2023</Год><НомерВГоду>1</НомерВГоду><ПлатежноеПоручение><Номер>77</Номер><Дата>2023-03-05</Дата><ДатаИсполнения>2023-03-06</ДатаИсполнения></ПлатежноеПоручение>
+    <ЗЛ><СНИЛС>112-233-445 95</СНИЛС><ФИО><Фамилия>Иванов</Фамилия><Имя>Иван</Имя></ФИО><ВзносыРаботника>1200.50</ВзносыРаботника></ЗЛ></ДСВ>
+  <ДатаЗаполнения>2023-03-10</ДатаЗаполнения>
+</ЕФС-1></ЭДСФР>";
+
+        private static ImportXMLViewModel.FileViewModel Row(string path, string type) =>
+            new ImportXMLViewModel.FileViewModel { path = path, name = Path.GetFileName(path), type = type, cntDoc = 1 };
+
+        private static void Import(ImportXMLViewModel vm, string path, string type = "ЕФС-1")
+        {
+            vm.Files = new System.Collections.ObjectModel.ObservableCollection<ImportXMLViewModel.FileViewModel> { Row(path, type) };
+            vm.StatusText = "";
+            vm.importBtn_Click();
+            PartCEnv.Until(() => vm.StatusText == "загрузка окончена" || vm.StatusText == "ошибка загрузки");
+        }
+
+        // B1: an ЕФС-1 file gives the insurer, the form, the worker and his labour event; importing
+        // it again with "не загружать" leaves one form, with "заменять" replaces it.
+        [AvaloniaFact]
+        public void ImportXml_Efs1()
+        {
+            PartCEnv.NewInstall();
+            string file = Path.Combine(PartCEnv.Dir, "efs.xml");
+            File.WriteAllText(file, Efs1);
+            var vm = new ImportXMLViewModel(PartCEnv.Owner());
+            Import(vm, file);
+            using (var db = new pu6Entities())
+            {
+                var efs = db.FormsEFS_2023.Single();
+                Assert.Equal("087123456789", efs.Insurer.RegNum);
+                Assert.Equal(new DateTime(2023, 2, 10), efs.DateFilling);
+                var staff = db.Staff.Single();
+                Assert.Equal("112233445", staff.InsuranceNumber);
+                var ev = db.FormsSZV_TD_2020_Staff.Single(x => x.FormsEFS_2023_ID == efs.ID).FormsSZV_TD_2020_Staff_Events.Single();
+                Assert.Equal("Бухгалтер", ev.Dolgn);
+            }
+            vm.updateEFSDDL = 1;
+            Import(vm, file);
+            vm.updateEFSDDL = 0;
+            Import(vm, file);
+            using (var db = new pu6Entities())
+            {
+                Assert.Single(db.FormsEFS_2023);
+                Assert.Single(db.Staff);
+            }
+            File.WriteAllText(file, Efs1Own);
+            Import(vm, file);
+            using (var db = new pu6Entities())
+            {
+                var efs = db.FormsEFS_2023.Single(x => x.DateFilling == new DateTime(2023, 3, 10));
+                Assert.Equal("Кассир", db.FormsSZV_TD_2020_Staff.Single(x => x.FormsEFS_2023_ID == efs.ID).FormsSZV_TD_2020_Staff_Events.Single().Dolgn);
+                Assert.Equal(1200.50m, db.FormsDSW_2023.Single(x => x.FormsEFS_2023_ID == efs.ID).FormsDSW_2023_Staff.Single().SUMFEEPFR_EMPLOYERS);
+                Assert.Equal(new DateTime(2022, 12, 31), db.FormsSZV_STAJ_2023.Single(x => x.FormsEFS_2023_ID == efs.ID).FormsSZV_STAJ_2023_StajOsn.Single().DateEnd);
+                Assert.Single(db.Staff);
+            }
+        }
+
+        private const string SzvTd = @"<ЭДПФР xmlns=""http://пф.рф/СЗВ-ТД/2020-07-01""><СЗВ-ТД>
+  <Работодатель><РегНомер>087-123-456789</РегНомер><НаименованиеОрганизации>ООО Ромашка</НаименованиеОрганизации><ИНН>7700000001</ИНН></Работодатель>
+  <ОтчетныйПериод><Месяц>2</Месяц><КалендарныйГод>2023</КалендарныйГод></ОтчетныйПериод>
+  <ЗЛ><ФИО><Фамилия>Иванов</Фамилия><Имя>Иван</Имя></ФИО><СНИЛС>112-233-445 95</СНИЛС>
+    <ТрудоваяДеятельность><Мероприятие><UUID>{0}</UUID><Дата>2023-02-01</Дата><Вид>1</Вид><Должность>{1}</Должность></Мероприятие></ТрудоваяДеятельность></ЗЛ>
+  <ДатаЗаполнения>2023-02-10</ДатаЗаполнения>
+</СЗВ-ТД></ЭДПФР>";
+
+        // An СЗВ-ТД file imported again with "дополнять" adds its event to the worker's row of
+        // the same report; the report keeps one row for the worker.
+        [AvaloniaFact]
+        public void ImportXml_SzvTdAppendKeepsOneRowPerWorker()
+        {
+            PartCEnv.NewInstall();
+            string file = Path.Combine(PartCEnv.Dir, "szvtd.xml");
+            File.WriteAllText(file, string.Format(SzvTd, "5d1f2c3a-1111-4222-8333-444455556666", "Бухгалтер"));
+            var vm = new ImportXMLViewModel(PartCEnv.Owner());
+            Import(vm, file, "СЗВ-ТД");
+            File.WriteAllText(file, string.Format(SzvTd, "6d1f2c3a-1111-4222-8333-444455556666", "Кассир"));
+            vm.updateSZVTD_DDL = 2;
+            Import(vm, file, "СЗВ-ТД");
+            using var db = new pu6Entities();
+            var td = db.FormsSZV_TD_2020.Single();
+            var row = db.FormsSZV_TD_2020_Staff.Single(x => x.FormsSZV_TD_2020_ID == td.ID);
+            Assert.Equal(new[] { "Бухгалтер", "Кассир" }, row.FormsSZV_TD_2020_Staff_Events.Select(x => x.Dolgn).OrderBy(x => x));
+        }
+
+        // B4: the checker named in the settings is started on the file; its protocol's errors are
+        // listed, a correct file gives none.
+        [AvaloniaFact]
+        public void Popd_RunsCheckerAndListsErrors()
+        {
+            PartCEnv.NewInstall();
+            string checker = Path.Combine(AppContext.BaseDirectory, OperatingSystem.IsWindows() ? "popd-checker.exe" : "popd-checker");
+            string bad = Path.Combine(PartCEnv.Dir, "bad.xml"), good = Path.Combine(PartCEnv.Dir, "good.xml");
+            File.WriteAllText(bad, "<ЕФС-1><Не закрыт></ЕФС-1>");
+            File.WriteAllText(good, Efs1);
+            Options.pathCheckPfr = checker;
+            var vm = new POPDViewModel(PartCEnv.Owner(), bad);
+            Assert.Equal(checker, vm.PopdExecutablePath);
+            bool done = false;
+            vm.CheckCommand.Execute().Subscribe(_ => done = true);
+            PartCEnv.Until(() => done);
+            Assert.NotEmpty(vm.Errors);
+            Assert.True(vm.CanSaveHtml);
+
+            done = false;
+            vm.SetInputPath(good);
+            vm.CheckCommand.Execute().Subscribe(_ => done = true);
+            PartCEnv.Until(() => done);
+            Assert.Empty(vm.Errors);
+            Assert.Equal("Проверка завершена успешно. Ошибок нет.", vm.StatusMessage);
+        }
+
+        // B5: the XML viewer shows the file's text in the encoding it declares, or says that there is no such file.
+        [AvaloniaFact]
+        public void XmlViewer_ShowsFile()
+        {
+            PartCEnv.NewInstall(withDatabase: false);
+            string file = Path.Combine(PartCEnv.Dir, "efs.xml");
+            File.WriteAllText(file, Efs1);
+            var vm = new XMLViewerViewModel(PartCEnv.Owner(), file);
+            PartCEnv.Until(() => vm.XMLContent != null);
+            Assert.Equal(Efs1, vm.XMLContent);
+            string legacy = Efs1.Replace("utf-8", "windows-1251");                     // the RSW-1 / SZV-6 / SPW-2 packs
+            File.WriteAllText(file, legacy, System.Text.CodePagesEncodingProvider.Instance.GetEncoding(1251));
+            vm = new XMLViewerViewModel(PartCEnv.Owner(), file);
+            PartCEnv.Until(() => vm.XMLContent != null);
+            Assert.Equal(legacy, vm.XMLContent);
+            var missing = new XMLViewerViewModel(PartCEnv.Owner(), file + ".нет");
+            PartCEnv.Until(() => missing.XMLContent != null);
+            Assert.Equal("Файл не найден.", missing.XMLContent);
+        }
+
+        // The "question" box asks «Да» / «Нет», and «Да» goes on: a pre-pension request is deleted.
+        [AvaloniaFact]
+        public void QuestionBox_YesDeletesRequest()
+        {
+            string work = PartCEnv.NewInstall();
+            using (var db = new pu6Entities())
+            {
+                var ins = new Insurer { Name = "ООО Ромашка", RegNum = "0870012345", TypePayer = 0 };
+                db.Insurer.Add(ins);
+                db.SaveChanges();
+                Options.InsID = ins.ID;
+                db.FormsPredPens_Zapros.Add(new FormsPredPens_Zapros { InsurerID = ins.ID, Date = DateTime.Today, Number = "1" });
+                db.SaveChanges();
+            }
+            var list = new PU.Views.FormsPredPens.PredPensZapros_List();
+            list.Show();
+            list.vm.SelectedZapros = list.vm.Zapros_List.Single();
+            ((System.Windows.Input.ICommand)list.vm.Del_Btn).Execute(null);
+            var box = (MessageBoxViewModel)PartCEnv.Opened<PU.Views.MessageBox.MessageBoxFrm>(list).DataContext;
+            Assert.True(box.YesNoButton);
+            box.YES_Click();
+            PartCEnv.Until(() => list.vm.Zapros_List.Count == 0);
+            Assert.Equal(0, PartCEnv.Scalar(work, "SELECT COUNT(*) FROM FormsPredPens_Zapros"));
+        }
+
+        // B6: the PDF viewer renders every page of the file, in page order.
+        [AvaloniaFact]
+        public void PdfViewer_ShowsPages()
+        {
+            PartCEnv.NewInstall(withDatabase: false);
+            string pdf = Path.Combine(PartCEnv.Dir, "two.pdf");
+            File.WriteAllBytes(pdf, PartCEnv.TwoPagePdf());
+            var win = new PU.Views.Viewers.PDFViewer(pdf);
+            win.Show(PartCEnv.Owner());
+            var vm = (PDFViewerViewModel)win.DataContext;
+            Assert.Equal(2, vm.TotalPages);
+            Assert.Equal(new[] { 1, 2 }, vm.Images.Select(x => x.PageNumber));
+            Assert.True(vm.Images[0].Image.Size.Width > vm.Images[0].Image.Size.Height);
+        }
+
+        // B8-B10: about box from the assembly, change history and FAQ texts.
+        [AvaloniaFact]
+        public void HelpWindows_ShowTheirTexts()
+        {
+            PartCEnv.NewInstall(withDatabase: false);
+            var about = new AboutBoxViewModel(PartCEnv.Owner());
+            Assert.StartsWith("Версия ", about.Version);
+            Assert.False(string.IsNullOrEmpty(about.Dis));
+            Assert.StartsWith("Документы ПУ", new HistoryBoxViewModel(PartCEnv.Owner()).history);
+            Assert.False(string.IsNullOrWhiteSpace(new FaqBoxViewModel(PartCEnv.Owner()).Faq));
+        }
+    }
+}
