@@ -4,7 +4,7 @@ using Avalonia.Controls;
 namespace PU.Services;
 
 /// <summary>
-/// The methods of IDialogService whose parameters are row types of the dictionary view models (part D);
+/// The methods of IDialogService whose parameters are row types of the dictionary view models;
 /// the file is in the build whenever those view models are.
 /// </summary>
 public partial interface IDialogService

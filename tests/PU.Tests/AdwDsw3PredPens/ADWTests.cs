@@ -16,7 +16,7 @@ namespace PU.Tests.AdwDsw3PredPens
     [Collection("PU database")]
     public class ADWTests
     {
-        private static string[] XmlFiles(string marker) => Directory.GetFiles(PartGDb.Dir, "*.XML").Where(x => x.Contains(marker)).ToArray();
+        private static string[] XmlFiles(string marker) => Directory.GetFiles(AdwDsw3PredPensDb.Dir, "*.XML").Where(x => x.Contains(marker)).ToArray();
 
         /// <summary>
         /// АДВ-1: a questionnaire on file is listed, written to XML and printed from the list.
@@ -24,8 +24,8 @@ namespace PU.Tests.AdwDsw3PredPens
         [AvaloniaFact]
         public void Adw1QuestionnaireIsListedWrittenToXmlAndPrinted()
         {
-            PartGDb.Create();
-            Staff st = PartGDb.AddStaff("Петров", "Пётр", "112-233-445");
+            AdwDsw3PredPensDb.Create();
+            Staff st = AdwDsw3PredPensDb.AddStaff("Петров", "Пётр", "112-233-445");
             using (var db = new pu6Entities())
             {
                 db.FormsADW_1.Add(new FormsADW_1 { StaffID = st.ID, Citizenship = "РОССИЯ", Reg_Addr = "г. Москва", DateFilling = new DateTime(2024, 2, 1) });
@@ -36,16 +36,16 @@ namespace PU.Tests.AdwDsw3PredPens
             var row = Assert.Single(list.vm.ADW_Insurer);
             list.vm.SelectedFile = row;
 
-            PartGDb.Run(list.vm.CreateXML);
-            var pack = (CreateXmlPack_ADW1ViewModel)PartGDb.Dialog<CreateXmlPack_ADW1>(list).DataContext;
-            pack.pathBrowser = PartGDb.Dir;
-            PartGDb.Run(pack.startBtn);
+            AdwDsw3PredPensDb.Run(list.vm.CreateXML);
+            var pack = (CreateXmlPack_ADW1ViewModel)AdwDsw3PredPensDb.Dialog<CreateXmlPack_ADW1>(list).DataContext;
+            pack.pathBrowser = AdwDsw3PredPensDb.Dir;
+            AdwDsw3PredPensDb.Run(pack.startBtn);
             string file = Assert.Single(XmlFiles("АДВ-1"));
             Assert.Contains("Петров", File.ReadAllText(file));
 
             File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Temp", "Reports", "ADW1.pdf"));
-            PartGDb.Run(list.vm.PrintEFS);
-            Assert.True(PartGDb.WaitFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Temp", "Reports", "ADW1.pdf")));
+            AdwDsw3PredPensDb.Run(list.vm.PrintEFS);
+            Assert.True(AdwDsw3PredPensDb.WaitFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Temp", "Reports", "ADW1.pdf")));
         }
 
         /// <summary>
@@ -54,8 +54,8 @@ namespace PU.Tests.AdwDsw3PredPens
         [AvaloniaFact]
         public void Adw1PrintNamesTheMonthOfABirthDateInParts()
         {
-            PartGDb.Create();
-            Staff st = PartGDb.AddStaff("Петров", "Пётр", "112-233-445");
+            AdwDsw3PredPensDb.Create();
+            Staff st = AdwDsw3PredPensDb.AddStaff("Петров", "Пётр", "112-233-445");
             using (var db = new pu6Entities())
             {
                 db.FormsADW_1.Add(new FormsADW_1 { StaffID = st.ID, Type_DateBirth = 1, DateBirthDay_Os = 5, DateBirthMonth_Os = 3, DateBirthYear_Os = 1990, Citizenship = "РОССИЯ" });
@@ -67,9 +67,9 @@ namespace PU.Tests.AdwDsw3PredPens
 
             string pdf = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Temp", "Reports", "ADW1.pdf");
             File.Delete(pdf);
-            PartGDb.Run(list.vm.PrintEFS);
-            Assert.True(PartGDb.WaitFile(pdf));
-            Assert.Contains("март", PartGDb.PdfText(pdf));
+            AdwDsw3PredPensDb.Run(list.vm.PrintEFS);
+            Assert.True(AdwDsw3PredPensDb.WaitFile(pdf));
+            Assert.Contains("март", AdwDsw3PredPensDb.PdfText(pdf));
         }
 
         /// <summary>
@@ -78,33 +78,33 @@ namespace PU.Tests.AdwDsw3PredPens
         [AvaloniaFact]
         public void Adw2ApplicationTypedInIsListedWrittenToXmlAndPrinted()
         {
-            PartGDb.Create();
-            PartGDb.AddStaff("Петров", "Пётр", "112-233-445");
+            AdwDsw3PredPensDb.Create();
+            AdwDsw3PredPensDb.AddStaff("Петров", "Пётр", "112-233-445");
             var list = new FormsADW2_List();
             list.Show();
             list.vm.SelectedFile_Staff = Assert.Single(list.vm.ADW_Insurer_Staff);
 
-            PartGDb.Run(list.vm.Add_Btn_A);
-            var edit = (FormsADW2_EditViewModel)PartGDb.Dialog<FormsADW2_Edit>(list).DataContext;
+            AdwDsw3PredPensDb.Run(list.vm.Add_Btn_A);
+            var edit = (FormsADW2_EditViewModel)AdwDsw3PredPensDb.Dialog<FormsADW2_Edit>(list).DataContext;
             edit.LastName_ = "Петрова";
             edit.FirstName_ = "Анна";
             edit.SexFRadioButton = true;
             edit.DateBirth_MaskedEditBox = new DateTime(1990, 1, 2);
             edit.Reg_Addr = "г. Тверь";
-            PartGDb.Run(edit.saveBtn);
+            AdwDsw3PredPensDb.Run(edit.saveBtn);
             var form = Assert.Single(list.vm.ADW_Insurer);
             Assert.Equal("Петрова", new pu6Entities().FormsADW_2.Single().LastName);
 
             list.vm.SelectedFile = form;
-            PartGDb.Run(list.vm.CreateXML);
-            var pack = (CreateXmlPack_ADW2ViewModel)PartGDb.Dialog<CreateXmlPack_ADW2>(list).DataContext;
-            pack.pathBrowser = PartGDb.Dir;
-            PartGDb.Run(pack.startBtn);
+            AdwDsw3PredPensDb.Run(list.vm.CreateXML);
+            var pack = (CreateXmlPack_ADW2ViewModel)AdwDsw3PredPensDb.Dialog<CreateXmlPack_ADW2>(list).DataContext;
+            pack.pathBrowser = AdwDsw3PredPensDb.Dir;
+            AdwDsw3PredPensDb.Run(pack.startBtn);
             Assert.Contains("Петрова", File.ReadAllText(Assert.Single(XmlFiles("АДВ-2"))));
 
             File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Temp", "Reports", "ADW2.pdf"));
-            PartGDb.Run(list.vm.Print);
-            Assert.True(PartGDb.WaitFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Temp", "Reports", "ADW2.pdf")));
+            AdwDsw3PredPensDb.Run(list.vm.Print);
+            Assert.True(AdwDsw3PredPensDb.WaitFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Temp", "Reports", "ADW2.pdf")));
         }
 
         /// <summary>
@@ -114,39 +114,39 @@ namespace PU.Tests.AdwDsw3PredPens
         [AvaloniaFact]
         public void Adw3ApplicationTypedInIsListedEditedWrittenToXmlAndPrinted()
         {
-            PartGDb.Create();
-            Staff st = PartGDb.AddStaff("Петров", "Пётр", "112-233-445");
+            AdwDsw3PredPensDb.Create();
+            Staff st = AdwDsw3PredPensDb.AddStaff("Петров", "Пётр", "112-233-445");
             var list = new FormsADW3_List();
             list.Show();
             list.vm.SelectedFile_Staff = Assert.Single(list.vm.ADW_Insurer_Staff);
 
-            PartGDb.Run(list.vm.Add_Btn_A);
-            var edit = (FormsADW3_EditViewModel)PartGDb.Dialog<FormsADW3_Edit>(list).DataContext;
+            AdwDsw3PredPensDb.Run(list.vm.Add_Btn_A);
+            var edit = (FormsADW3_EditViewModel)AdwDsw3PredPensDb.Dialog<FormsADW3_Edit>(list).DataContext;
             edit.LastName_ = "Петров";
             edit.FirstName_ = "Пётр";
             edit.Reg_Addr = "г. Тверь";
-            PartGDb.Run(edit.saveBtn);
+            AdwDsw3PredPensDb.Run(edit.saveBtn);
             list.vm.SelectedFile = Assert.Single(list.vm.ADW_Insurer);
 
-            PartGDb.Run(list.vm.Edit_Btn_A);
-            edit = (FormsADW3_EditViewModel)PartGDb.Dialog<FormsADW3_Edit>(list).DataContext;
+            AdwDsw3PredPensDb.Run(list.vm.Edit_Btn_A);
+            edit = (FormsADW3_EditViewModel)AdwDsw3PredPensDb.Dialog<FormsADW3_Edit>(list).DataContext;
             Assert.Equal("г. Тверь", edit.Reg_Addr);
             edit.Phone = "+7 900 000-00-00";
-            PartGDb.Run(edit.saveBtn);
+            AdwDsw3PredPensDb.Run(edit.saveBtn);
             var saved = new pu6Entities().FormsADW_3.Single();
             Assert.Equal(st.ID, saved.StaffID);
             Assert.Equal("+7 900 000-00-00", saved.Phone);
 
             list.vm.SelectedFile = Assert.Single(list.vm.ADW_Insurer);
-            PartGDb.Run(list.vm.CreateXML);
-            var pack = (CreateXmlPack_ADW3ViewModel)PartGDb.Dialog<CreateXmlPack_ADW3>(list).DataContext;
-            pack.pathBrowser = PartGDb.Dir;
-            PartGDb.Run(pack.startBtn);
+            AdwDsw3PredPensDb.Run(list.vm.CreateXML);
+            var pack = (CreateXmlPack_ADW3ViewModel)AdwDsw3PredPensDb.Dialog<CreateXmlPack_ADW3>(list).DataContext;
+            pack.pathBrowser = AdwDsw3PredPensDb.Dir;
+            AdwDsw3PredPensDb.Run(pack.startBtn);
             Assert.Contains("г. Тверь", File.ReadAllText(Assert.Single(XmlFiles("АДВ-3"))));
 
             File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Temp", "Reports", "ADW3.pdf"));
-            PartGDb.Run(list.vm.Print);
-            Assert.True(PartGDb.WaitFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Temp", "Reports", "ADW3.pdf")));
+            AdwDsw3PredPensDb.Run(list.vm.Print);
+            Assert.True(AdwDsw3PredPensDb.WaitFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Temp", "Reports", "ADW3.pdf")));
         }
         /// <summary>
         /// An application needs surname and name, and an edit may not give a second application
@@ -155,18 +155,18 @@ namespace PU.Tests.AdwDsw3PredPens
         [AvaloniaFact]
         public void Adw2EditRefusesMissingNameAndRepeatedNumber()
         {
-            PartGDb.Create();
-            Staff st = PartGDb.AddStaff("Петров", "Пётр", "112-233-445");
+            AdwDsw3PredPensDb.Create();
+            Staff st = AdwDsw3PredPensDb.AddStaff("Петров", "Пётр", "112-233-445");
             Transport.ID = st.ID;
             FormsOptions.Action = "add";
             var w = new FormsADW2_Edit(1);
             w.Show();
             var vm = (FormsADW2_EditViewModel)w.DataContext;
             vm.FirstName_ = "Пётр";
-            PartGDb.Run(vm.saveBtn);                        // surname missing
+            AdwDsw3PredPensDb.Run(vm.saveBtn);                        // surname missing
             Assert.Empty(new pu6Entities().FormsADW_2);
             vm.LastName_ = "Петров";
-            PartGDb.Run(vm.saveBtn);
+            AdwDsw3PredPensDb.Run(vm.saveBtn);
             using (var db = new pu6Entities())
             {
                 db.FormsADW_2.Add(new FormsADW_2 { StaffID = st.ID, Num = 2, LastName = "Петров", FirstName = "Пётр" });
@@ -180,7 +180,7 @@ namespace PU.Tests.AdwDsw3PredPens
             e.Show();
             var evm = (FormsADW2_EditViewModel)e.DataContext;
             evm.numSpinEditor = 1;
-            PartGDb.Run(evm.saveBtn);
+            AdwDsw3PredPensDb.Run(evm.saveBtn);
             Assert.Equal((short?)2, new pu6Entities().FormsADW_2.Single(x => x.ID == second).Num);
         }
         /// <summary>
@@ -189,8 +189,8 @@ namespace PU.Tests.AdwDsw3PredPens
         [AvaloniaFact]
         public void Adw3DeleteKeepsTheApplicationOnNo()
         {
-            PartGDb.Create();
-            Staff st = PartGDb.AddStaff("Петров", "Пётр", "112-233-445");
+            AdwDsw3PredPensDb.Create();
+            Staff st = AdwDsw3PredPensDb.AddStaff("Петров", "Пётр", "112-233-445");
             using (var db = new pu6Entities())
             {
                 db.FormsADW_3.Add(new FormsADW_3 { StaffID = st.ID, Num = 1, LastName = "Петров", FirstName = "Пётр" });
@@ -201,14 +201,14 @@ namespace PU.Tests.AdwDsw3PredPens
             list.vm.SelectedFile_Staff = Assert.Single(list.vm.ADW_Insurer_Staff);
             list.vm.SelectedFile = Assert.Single(list.vm.ADW_Insurer);
 
-            PartGDb.Run(list.vm.Del_Btn_A);
-            var box = PartGDb.Dialog<PU.Views.MessageBox.MessageBoxFrm>(list);
+            AdwDsw3PredPensDb.Run(list.vm.Del_Btn_A);
+            var box = AdwDsw3PredPensDb.Dialog<PU.Views.MessageBox.MessageBoxFrm>(list);
             ((MessageBoxViewModel)box.DataContext).NO_Click();
             Avalonia.Threading.Dispatcher.UIThread.RunJobs();
             Assert.Single(new pu6Entities().FormsADW_3);
 
-            PartGDb.Run(list.vm.Del_Btn_A);
-            box = PartGDb.Dialog<PU.Views.MessageBox.MessageBoxFrm>(list);
+            AdwDsw3PredPensDb.Run(list.vm.Del_Btn_A);
+            box = AdwDsw3PredPensDb.Dialog<PU.Views.MessageBox.MessageBoxFrm>(list);
             ((MessageBoxViewModel)box.DataContext).YES_Click();
             Avalonia.Threading.Dispatcher.UIThread.RunJobs();
             Assert.Empty(new pu6Entities().FormsADW_3);

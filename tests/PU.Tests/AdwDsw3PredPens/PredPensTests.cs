@@ -22,7 +22,7 @@ namespace PU.Tests.AdwDsw3PredPens
         [AvaloniaFact]
         public void RequestTypedInIsKeptAndWrittenToXml()
         {
-            PartGDb.Create();
+            AdwDsw3PredPensDb.Create();
             using (var db = new pu6Entities())           // a 10-digit number: the ТО code comes from the old one
             {
                 var ins = db.Insurer.Single();
@@ -30,24 +30,24 @@ namespace PU.Tests.AdwDsw3PredPens
                 ins.RegNumOld = "087001234567";
                 db.SaveChanges();
             }
-            PartGDb.AddStaff("Петров", "Пётр", "112-233-445", new DateTime(1963, 7, 8));
+            AdwDsw3PredPensDb.AddStaff("Петров", "Пётр", "112-233-445", new DateTime(1963, 7, 8));
             var list = new PredPensZapros_List();
             list.Show();
 
-            PartGDb.Run(list.vm.Add_Btn);
-            var edit = (PredPensZapros_EditViewModel)PartGDb.Dialog<PredPensZapros_Edit>(list).DataContext;
+            AdwDsw3PredPensDb.Run(list.vm.Add_Btn);
+            var edit = (PredPensZapros_EditViewModel)AdwDsw3PredPensDb.Dialog<PredPensZapros_Edit>(list).DataContext;
             edit.NUMBER = "12";
             edit.DateFilling = new DateTime(2024, 5, 6);
             edit.ConfirmLastName = "Иванов";
             edit.ConfirmFirstName = "Иван";
-            PartGDb.Run(edit.SaveBtn);
+            AdwDsw3PredPensDb.Run(edit.SaveBtn);
             Assert.Equal("12", Assert.Single(list.vm.Zapros_List).Number);
 
-            PartGDb.Run(list.vm.Add_Btn_A);
-            var staff = (PredPensZapros_EditStaffViewModel)PartGDb.Dialog<PredPensZapros_EditStaff>(list).DataContext;
-            staff.Snils = PartGDb.Snils("112-233-445");
+            AdwDsw3PredPensDb.Run(list.vm.Add_Btn_A);
+            var staff = (PredPensZapros_EditStaffViewModel)AdwDsw3PredPensDb.Dialog<PredPensZapros_EditStaff>(list).DataContext;
+            staff.Snils = AdwDsw3PredPensDb.Snils("112-233-445");
             staff.Snils_Leave();
-            PartGDb.Run(staff.SaveBtn);
+            AdwDsw3PredPensDb.Run(staff.SaveBtn);
             Assert.Equal("08.07.1963", Assert.Single(list.vm.Staff_List).DateBirth);
             list.Close();
 
@@ -55,14 +55,14 @@ namespace PU.Tests.AdwDsw3PredPens
             list.Show();
             Assert.Equal(1, Assert.Single(list.vm.Zapros_List).CountStaff);
 
-            PartGDb.Run(list.vm.CreateXML);
-            var xmlWnd = PartGDb.Dialog<PredPensZapros_CreateXML>(list);
+            AdwDsw3PredPensDb.Run(list.vm.CreateXML);
+            var xmlWnd = AdwDsw3PredPensDb.Dialog<PredPensZapros_CreateXML>(list);
             var xml = (PredPensZapros_CreateXMLViewModel)xmlWnd.DataContext;
             Assert.Equal("087001", xml.codeTOPFRTextBox);
-            xml.pathBrowser = PartGDb.Dir;
-            PartGDb.Run(xml.CreateXML);
+            xml.pathBrowser = AdwDsw3PredPensDb.Dir;
+            AdwDsw3PredPensDb.Run(xml.CreateXML);
             Assert.True(xmlWnd.GetLogicalDescendants().OfType<Avalonia.Controls.Button>().Single(x => x.Command == xml.ShowXML).IsVisible);
-            string file = Assert.Single(Directory.GetFiles(PartGDb.Dir, "*ЗППВ*"));
+            string file = Assert.Single(Directory.GetFiles(AdwDsw3PredPensDb.Dir, "*ЗППВ*"));
             string text = File.ReadAllText(file);
             Assert.Contains("Петров", text);
             Assert.Contains("1963-07-08", text);
@@ -74,8 +74,8 @@ namespace PU.Tests.AdwDsw3PredPens
         [AvaloniaFact]
         public void RequestWithZeroCodeIsNamedWithoutTheCode()
         {
-            PartGDb.Create();
-            Staff st = PartGDb.AddStaff("Петров", "Пётр", "112-233-445", new DateTime(1963, 7, 8));
+            AdwDsw3PredPensDb.Create();
+            Staff st = AdwDsw3PredPensDb.AddStaff("Петров", "Пётр", "112-233-445", new DateTime(1963, 7, 8));
             using (var db = new pu6Entities())
             {
                 var zapr = new FormsPredPens_Zapros { InsurerID = Options.InsID, TypeORG = 3, Date = new DateTime(2024, 5, 6), Number = "12", LastName = "Иванов", FirstName = "Иван" };
@@ -89,9 +89,9 @@ namespace PU.Tests.AdwDsw3PredPens
             w.Show();
             var xml = (PredPensZapros_CreateXMLViewModel)w.DataContext;
             xml.codeTOPFRTextBox = "000000";
-            xml.pathBrowser = PartGDb.Dir;
-            PartGDb.Run(xml.CreateXML);
-            string file = Path.GetFileName(Assert.Single(Directory.GetFiles(PartGDb.Dir, "*ЗППВ*")));
+            xml.pathBrowser = AdwDsw3PredPensDb.Dir;
+            AdwDsw3PredPensDb.Run(xml.CreateXML);
+            string file = Path.GetFileName(Assert.Single(Directory.GetFiles(AdwDsw3PredPensDb.Dir, "*ЗППВ*")));
             w.Close();
             Options.formParams.RemoveAll(x => x.name == w.Title);   // the code typed here is not kept for other tests
             Assert.DoesNotContain("000000", file);
@@ -103,8 +103,8 @@ namespace PU.Tests.AdwDsw3PredPens
         [AvaloniaFact]
         public void CertificateXmlIsPrintedToPdf()
         {
-            PartGDb.Create();
-            string xmlPath = Path.Combine(PartGDb.Dir, "sppv.xml");
+            AdwDsw3PredPensDb.Create();
+            string xmlPath = Path.Combine(AdwDsw3PredPensDb.Dir, "sppv.xml");
             new XDocument(new XElement("ЭДПФР", new XElement("СППВ",
                 new XElement("ФИО", new XElement("Фамилия", "Петров"), new XElement("Имя", "Пётр")),
                 new XElement("СНИЛС", "112-233-445 95"),
@@ -113,7 +113,7 @@ namespace PU.Tests.AdwDsw3PredPens
             var vm = (PredPensSpravka_ImportXMLViewModel)w.DataContext;
             string pdf = vm.CreatePdf(xmlPath);
             Assert.True(new FileInfo(pdf).Length > 0);
-            Assert.Contains("Петров", PartGDb.PdfText(pdf));
+            Assert.Contains("Петров", AdwDsw3PredPensDb.PdfText(pdf));
         }
 
         /// <summary>
@@ -123,8 +123,8 @@ namespace PU.Tests.AdwDsw3PredPens
         [AvaloniaFact]
         public void EditsRefuseMissingFieldsBadSnilsAndRepeatedEmployee()
         {
-            PartGDb.Create();
-            PartGDb.AddStaff("Петров", "Пётр", "112-233-445", new DateTime(1963, 7, 8));
+            AdwDsw3PredPensDb.Create();
+            AdwDsw3PredPensDb.AddStaff("Петров", "Пётр", "112-233-445", new DateTime(1963, 7, 8));
             FormsOptions.Action = "add";
             var edit = (PredPensZapros_EditViewModel)new PredPensZapros_Edit().DataContext;
             edit.TypeOrgIndex = 0;                           // code 1: the XML writer has no file name for it
@@ -139,11 +139,11 @@ namespace PU.Tests.AdwDsw3PredPens
             staff.Snils = "112-233-445 00";
             Assert.False(staff.validation());
             Assert.Contains("Некорректный страховой номер", staff.val.list);
-            staff.Snils = PartGDb.Snils("112-233-445");
+            staff.Snils = AdwDsw3PredPensDb.Snils("112-233-445");
             staff.Snils_Leave();
             staff.SaveBtn_Click();
             var again = (PredPensZapros_EditStaffViewModel)new PredPensZapros_EditStaff().DataContext;
-            again.Snils = PartGDb.Snils("112-233-445");
+            again.Snils = AdwDsw3PredPensDb.Snils("112-233-445");
             again.Snils_Leave();
             Assert.False(again.validation());
             Assert.Contains("Сотрудник уже добавлен в запрос", again.val.list);

@@ -11,13 +11,13 @@ using Xunit;
 namespace PU.Tests.Data
 {
     /// <summary>
-    /// The databases part B makes and the settings file, through the program's own contexts and
+    /// The databases the program makes and the settings file, through the program's own contexts and
     /// helpers. Settings and the users database go to a scratch folder (PU_DATA_DIR).
     /// </summary>
     [Collection("PU database")]
     public class DataTests
     {
-        private static readonly string Dir = Path.Combine(Path.GetTempPath(), "pu-partb-" + Guid.NewGuid().ToString("N"));
+        private static readonly string Dir = Path.Combine(Path.GetTempPath(), "pu-data-" + Guid.NewGuid().ToString("N"));
 
         public DataTests()
         {

@@ -14,28 +14,28 @@ namespace PU.Tests.Dictionaries
     public class DepartmentsAddressTests
     {
         private static DepartmentsEditFrmViewModel Edit(DepartmentsFrm frm) =>
-            (DepartmentsEditFrmViewModel)PartDDb.Dialog<DepartmentsEdit>(frm).DataContext;
+            (DepartmentsEditFrmViewModel)DictionariesDb.Dialog<DepartmentsEdit>(frm).DataContext;
 
         [AvaloniaFact]
         public void DepartmentTreeIsBuiltEditedAndDeleted()
         {
-            PartDDb.Create();
-            Options.InsID = PartDDb.AddInsurer("ООО Ромашка");
+            DictionariesDb.Create();
+            Options.InsID = DictionariesDb.AddInsurer("ООО Ромашка");
             var frm = new DepartmentsFrm();
             frm.Show();
 
-            PartDDb.Run(frm.vm.AddBtn);
+            DictionariesDb.Run(frm.vm.AddBtn);
             var edit = Edit(frm);
             edit.Code = "01";
             edit.Name = "Бухгалтерия";
-            PartDDb.Run(edit.SaveBtn);
+            DictionariesDb.Run(edit.SaveBtn);
             var root = frm.vm.Nodes.Single();
 
             frm.vm.SelectedNodes = root;
-            PartDDb.Run(frm.vm.AddBtn);                    // a child of the selected department
+            DictionariesDb.Run(frm.vm.AddBtn);                    // a child of the selected department
             edit = Edit(frm);
             edit.Name = "Расчётный отдел";
-            PartDDb.Run(edit.SaveBtn);
+            DictionariesDb.Run(edit.SaveBtn);
             Assert.Equal("Расчётный отдел", frm.vm.Nodes.Single().SubNodes.Single().Title);
             var tree = frm.GetVisualDescendants().OfType<Avalonia.Controls.TreeView>().Single();
             var text = (Avalonia.Controls.TextBlock)tree.ItemTemplate.Build(root);           // the tree's node template
@@ -43,15 +43,15 @@ namespace PU.Tests.Dictionaries
             Assert.Equal("Бухгалтерия", text.Text);
 
             frm.vm.SelectedNodes = frm.vm.Nodes.Single();
-            PartDDb.Run(frm.vm.EditBtn);
+            DictionariesDb.Run(frm.vm.EditBtn);
             edit = Edit(frm);
             Assert.Equal("Бухгалтерия", edit.Name);
             edit.Name = "Финансовый отдел";
-            PartDDb.Run(edit.SaveBtn);
+            DictionariesDb.Run(edit.SaveBtn);
             Assert.Equal("Финансовый отдел", frm.vm.Nodes.Single().Title);
 
             frm.vm.SelectedNodes = frm.vm.Nodes.Single();
-            PartDDb.Run(frm.vm.DelBtn);
+            DictionariesDb.Run(frm.vm.DelBtn);
             Assert.Empty(frm.vm.Nodes);
             Assert.Empty(new pu6Entities().Department);
         }
@@ -59,7 +59,7 @@ namespace PU.Tests.Dictionaries
         [AvaloniaFact]
         public void AddressIsChosenFromTheClassifierAndHandedBack()
         {
-            PartDDb.Create();
+            DictionariesDb.Create();
             using (var k = new pukladr())
             {
                 k.KLADR.Add(new KLADR { NAME = "Тверская", SOCR = "обл", CODE = "6900000000000" });
@@ -78,7 +78,7 @@ namespace PU.Tests.Dictionaries
             vm.TypeStreetSelected = vm.TypeStreet.Single();
             vm.StreetSelected = vm.Street.Single(x => x.NAME.Contains("Советская"));
             vm.NumberHouseSelected = vm.NumberHouse.First();
-            PartDDb.Run(vm.savebtn);
+            DictionariesDb.Run(vm.savebtn);
 
             Assert.Contains("ТВЕРСК", AdressEditor_Stat.address);
             Assert.Contains("ТВЕРЬ", AdressEditor_Stat.address);
@@ -88,7 +88,7 @@ namespace PU.Tests.Dictionaries
         [AvaloniaFact]
         public void AddressSavedWithoutPostcodeIsReopenedAndSavedAgain()
         {
-            PartDDb.Create();
+            DictionariesDb.Create();
             AdressEditor_Stat.address = "РОССИЯ,,ТВЕРСКАЯ ОБЛ,,,Г,ТВЕРЬ,,,УЛ,СОВЕТСКАЯ,Д,5,КОРП,,КВ,7";
             AdressEditor_Stat.index = "";
             var w = new AddressEditor();
@@ -96,7 +96,7 @@ namespace PU.Tests.Dictionaries
             var vm = (AddressEditorViewModel)w.DataContext;
             Assert.Equal("ТВЕРЬ", vm.City1);
             AdressEditor_Stat.address = null;
-            PartDDb.Run(vm.savebtn);
+            DictionariesDb.Run(vm.savebtn);
 
             Assert.Equal("РОССИЯ,,ТВЕРСКАЯ ОБЛ,,,Г,ТВЕРЬ,,,УЛ,СОВЕТСКАЯ,Д,5,КОРП,,КВ,7", AdressEditor_Stat.address);
             Assert.Equal("", AdressEditor_Stat.index);
@@ -105,13 +105,13 @@ namespace PU.Tests.Dictionaries
         [AvaloniaFact]
         public void QuestionnaireOfANewPersonIsSavedAndReopened()
         {
-            PartDDb.Create();
-            Options.InsID = PartDDb.AddInsurer("ООО Ромашка");
+            DictionariesDb.Create();
+            Options.InsID = DictionariesDb.AddInsurer("ООО Ромашка");
             FormsOptions.Action = "add";
             var w = new StaffAnketaEdit();
             w.Show();
             var vm = (StaffAnketaEditViewModel)w.DataContext;
-            PartDDb.Run(vm.saveBtn);                         // surname and name are required
+            DictionariesDb.Run(vm.saveBtn);                         // surname and name are required
             Assert.Empty(new pu6Entities().Staff);
 
             vm.LastName = "Кузнецова";
@@ -121,7 +121,7 @@ namespace PU.Tests.Dictionaries
             vm.ConfirmDocSerRus = "2805";
             vm.ConfirmDocNum = "123456";
             vm.Reg_Addr = "170100, ТВЕРЬ, СОВЕТСКАЯ УЛ, 5";
-            PartDDb.Run(vm.saveBtn);
+            DictionariesDb.Run(vm.saveBtn);
 
             var db = new pu6Entities();
             var staff = db.Staff.Single();

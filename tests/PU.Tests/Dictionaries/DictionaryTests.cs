@@ -22,10 +22,10 @@ namespace PU.Tests.Dictionaries
         private static void Edit<TEdit>(Window list, string button, Action<dynamic> fill, string save = "saveBtn") where TEdit : Window
         {
             dynamic vm = list.DataContext;
-            PartDDb.Run((ICommand)vm.GetType().GetProperty(button).GetValue(vm));
-            dynamic edit = PartDDb.Dialog<TEdit>(list).DataContext;
+            DictionariesDb.Run((ICommand)vm.GetType().GetProperty(button).GetValue(vm));
+            dynamic edit = DictionariesDb.Dialog<TEdit>(list).DataContext;
             fill(edit);
-            PartDDb.Run((ICommand)edit.GetType().GetProperty(save).GetValue(edit));
+            DictionariesDb.Run((ICommand)edit.GetType().GetProperty(save).GetValue(edit));
         }
 
         private static string[] Rows(object items, string column) =>
@@ -41,7 +41,7 @@ namespace PU.Tests.Dictionaries
         [AvaloniaFact]
         public void Category()
         {
-            PartDDb.Create();
+            DictionariesDb.Create();
             var w = Open<CategoryFrm>();
             Edit<CategoryEdit>(w, "create", e => { e.codeTextBox = "01"; e.codeFullTextBox = "ДП"; e.nameTextBox = "Категория"; });
             Assert.Contains("01", Rows(w.vm.DataGridItem, "Code"));
@@ -53,7 +53,7 @@ namespace PU.Tests.Dictionaries
         [AvaloniaFact]
         public void Diction()
         {
-            PartDDb.Create();
+            DictionariesDb.Create();
             var w = new Diction("TerrUsl");
             w.Show();
             Edit<DictionEdit>(w, "addBtn", e => { e.radTextBox1 = "РКС"; e.radTextBox2 = "Районы Крайнего Севера"; e.dateBegin = new DateTime(2002, 1, 1); }, "radButton1");
@@ -67,7 +67,7 @@ namespace PU.Tests.Dictionaries
         [AvaloniaFact]
         public void Diction2()
         {
-            PartDDb.Create();
+            DictionariesDb.Create();
             var w = new Diction2("DictionaryZvUch");
             w.Show();
             Edit<DictionEdit2>(w, "addBtn", e => { e.codeTextBox = "ПР"; e.nameTextBox = "Профессор"; });
@@ -80,7 +80,7 @@ namespace PU.Tests.Dictionaries
         [AvaloniaFact]
         public void DocTypesAndReasonFiredAreEdited()
         {
-            PartDDb.Create();
+            DictionariesDb.Create();
             using (var db = new pu6Entities())
             {
                 db.DocumentTypes.Add(new DocumentTypes { Code = "ПАСПОРТ", Name = "Паспорт" });
@@ -101,7 +101,7 @@ namespace PU.Tests.Dictionaries
         [AvaloniaFact]
         public void DopTariff()
         {
-            PartDDb.Create();
+            DictionariesDb.Create();
             var w = Open<DopTariffFrm>();
             Edit<DopTariffFrmEdit>(w, "AddItem", e => { e.YearNumericUpDown = (short?)2024; e.Ch1NumericUpDown = 9m; e.Ch2NumericUpDown = 6m; }, "SaveEdit");
             Assert.Contains("2024", Rows(w.vm.ItemsGrid, "Year"));
@@ -113,7 +113,7 @@ namespace PU.Tests.Dictionaries
         [AvaloniaFact]
         public void KY()
         {
-            PartDDb.Create();
+            DictionariesDb.Create();
             var w = Open<KYFrm>();
             Edit<KYEdit>(w, "addBtn", e => { e.codeTextBox = "1"; e.kyTextBox = "1"; e.groupTextBox = "Группа"; e.aktTextBox = "Приказ"; });
             Assert.Contains("1", Rows(w.vm.DataGrid, "Code"));
@@ -125,7 +125,7 @@ namespace PU.Tests.Dictionaries
         [AvaloniaFact]
         public void MROT()
         {
-            PartDDb.Create();
+            DictionariesDb.Create();
             var w = Open<MROTFrm>();
             Edit<MROTEdit>(w, "addBtn", e => { e.yearNum = (short)2024; e.mrotNum = 19242m; e.nalogNum = 2225000m; });
             Assert.Contains("2024", Rows(w.vm.DataGrid, "year"));
@@ -137,7 +137,7 @@ namespace PU.Tests.Dictionaries
         [AvaloniaFact]
         public void PlatCategoryIsEdited()
         {
-            PartDDb.Create();
+            DictionariesDb.Create();
             using (var db = new pu6Entities())
             {
                 db.PlatCategory.Add(new PlatCategory { Code = "НР", Name = "Общий тариф", PlatCategoryRaschPerID = 1 });
@@ -152,7 +152,7 @@ namespace PU.Tests.Dictionaries
         [AvaloniaFact]
         public void RaschetPeriod()
         {
-            PartDDb.Create();
+            DictionariesDb.Create();
             var w = Open<RaschetPeriodFrm>();
             int before = ((IList)w.vm.DataGrid).Count;
             Edit<RaschetPeriodFrmEdit>(w, "addBtn", e => { e.yearNum = (short)2031; e.kvartalNum = (short)3; e.name = "9 месяцев"; e.dateBegin = new DateTime(2031, 1, 1); e.dateEnd = new DateTime(2031, 9, 30); });
@@ -165,7 +165,7 @@ namespace PU.Tests.Dictionaries
         [AvaloniaFact]
         public void SpecOcenkaDopTariff()
         {
-            PartDDb.Create();
+            DictionariesDb.Create();
             var w = Open<SpecOcenkaDopTariff>();
             Edit<SpecOcenkaDopTariffEdit>(w, "addBtn", e => { e.tariff = "8"; e.dateBegin = new DateTime(2024, 1, 1); });
             Assert.Contains(w.vm.DataGrid, x => x.tariffGrid == 8m);
@@ -177,7 +177,7 @@ namespace PU.Tests.Dictionaries
         [AvaloniaFact]
         public void TariffCode()
         {
-            PartDDb.Create();
+            DictionariesDb.Create();
             var w = Open<TariffCodeFrm>();
             Edit<TariffCodeEdit>(w, "addBtn", e => { e.code = "02"; e.textRaschet = "Основной тариф"; e.dateBegin = new DateTime(2024, 1, 1); });
             Assert.Contains("02", Rows(w.vm.DataGridItem, "Code"));
@@ -189,7 +189,7 @@ namespace PU.Tests.Dictionaries
         [AvaloniaFact]
         public void TariffCodeRW3()
         {
-            PartDDb.Create();
+            DictionariesDb.Create();
             var w = Open<TariffCodeRW3Frm>();
             Edit<TariffCodeRW3Edit>(w, "addBtn", e => { e.YearSpinEditor = (short)2015; e.Tar21MaskedEditBox = 9m; e.Tar22MaskedEditBox = 6m; });
             Assert.Contains("2015", Rows(w.vm.DataGridItem, "Year"));
@@ -201,7 +201,7 @@ namespace PU.Tests.Dictionaries
         [AvaloniaFact]
         public void TariffPlat()
         {
-            PartDDb.Create();
+            DictionariesDb.Create();
             var w = Open<TariffPlatFrm>();
             Edit<TariffPlatFrmEdit>(w, "addBtn", e => { e.yearNum = (short)2024; e.num1966 = 22m; });
             Assert.Contains("2024", Rows(w.vm.DataGridItem, "Year"));
@@ -213,7 +213,7 @@ namespace PU.Tests.Dictionaries
         [AvaloniaFact]
         public void TypesOfEvents()
         {
-            PartDDb.Create();
+            DictionariesDb.Create();
             var w = Open<TypesOfEventsFrm>();
             Edit<TypeOfEventsEdit>(w, "addBtn", e => { e.numCode = 99L; e.textName = "ТЕСТ"; e.textFullName = "Тестовое событие"; });
             Assert.Contains(w.vm.DataGridItem, x => x.Name.Contains("ТЕСТ"));
@@ -225,7 +225,7 @@ namespace PU.Tests.Dictionaries
         [AvaloniaFact]
         public void Viplati()
         {
-            PartDDb.Create();
+            DictionariesDb.Create();
             var w = Open<ViplatiFrm>();
             Edit<ViplataEdit>(w, "addBtn", e => { e.textCod = "2000"; e.textName = "Зарплата"; });
             Assert.Contains("2000", Rows(w.vm.DataGridItem, "Code"));

@@ -17,18 +17,18 @@ namespace PU.Tests.Dictionaries
         [AvaloniaFact]
         public void ProfessionIsAddedAndPicked()
         {
-            PartDDb.Create();
+            DictionariesDb.Create();
             var w = new DolgnFrm();
             w.Show();
             w.vm.TextBox = "Бухгалтер";
-            PartDDb.Run(w.vm.Add_Btn);
+            DictionariesDb.Run(w.vm.Add_Btn);
             Assert.Equal("Бухгалтер", w.vm.Grid.Single().Name);
 
             IsMainWindow.isMainWindow = false;
             w = new DolgnFrm();
             w.Show();
             w.vm.SelectedItems = w.vm.Grid.Single();
-            PartDDb.Run(w.vm.CheckEdit);
+            DictionariesDb.Run(w.vm.CheckEdit);
             Assert.Equal(w.vm.Grid.Single().ID, Transport.ID);
             Assert.False(w.IsVisible);
         }
@@ -36,7 +36,7 @@ namespace PU.Tests.Dictionaries
         [AvaloniaFact]
         public void HazardListPositionOkvedAndOkzArePicked()
         {
-            PartDDb.Create();
+            DictionariesDb.Create();
             using (var db = new pu6Entities())
             {
                 db.KodVred_2.Add(new KodVred_2 { SpisokCode = 1, Code = "1010100а", RazdelCode = "I", Name = "Горные работы" });
@@ -49,14 +49,14 @@ namespace PU.Tests.Dictionaries
             var k = new KodVred();
             k.Show();
             k.vm.SelectedDataGridItem = k.vm.DataGridItem.Single();
-            PartDDb.Run(k.vm.SlcBtn);
+            DictionariesDb.Run(k.vm.SlcBtn);
             Assert.Equal("1010100а", Transport.NameID);
 
             FormsOptions.DictionarieAction = "DictionaryOKWED";
             var d = new Diction3("");
             d.Show();
             d.vm.SelectedNodes = d.vm.Dic3.Single(x => x.Code == "62");
-            PartDDb.Run(d.vm.SlcBtn);
+            DictionariesDb.Run(d.vm.SlcBtn);
             Assert.True(FormsOptions.isSaveBtn);
             Assert.Equal(new pu6Entities().DictionaryOKWED.Single(x => x.Code == "62").ID, Transport.ID);
 
@@ -64,7 +64,7 @@ namespace PU.Tests.Dictionaries
             o.Show();
             var okz = (PU.ViewModels.OKZFrmViewModel)o.DataContext;
             okz.SelectedNodes = okz.Nodes.Single().SubNodes.Single();
-            PartDDb.Run(okz.SlcBtn);
+            DictionariesDb.Run(okz.SlcBtn);
             Assert.Equal("25.3", Transport.NameID);
         }
     }

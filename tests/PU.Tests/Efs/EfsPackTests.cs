@@ -22,42 +22,42 @@ namespace PU.Tests.Efs
         {
             var list = new EFS_List();
             list.Show();
-            PartEDb.Run(list.vm.EFS_Edit_Open);
-            var edit = (EFS_EditViewModel)PartEDb.Dialog<EFS_Edit>(list).DataContext;
+            EfsDb.Run(list.vm.EFS_Edit_Open);
+            var edit = (EFS_EditViewModel)EfsDb.Dialog<EFS_Edit>(list).DataContext;
             edit.ConfirmDolgn = "Директор";
             edit.ConfirmLastName = "Петров";
             edit.ConfirmFirstName = "Пётр";
-            PartEDb.Run(edit.SaveBtn);
+            EfsDb.Run(edit.SaveBtn);
             return list;
         }
 
         /// <summary>Adds the employee's subsection 1.1 record with one hiring event through the pack window.</summary>
         internal static void AddTdRecord(EFS_List list)
         {
-            PartEDb.Run(list.vm.SZV_TD_EditStaffFrm);
-            var staffWnd = PartEDb.Dialog<SZV_TD_EditStaff>(list);
+            EfsDb.Run(list.vm.SZV_TD_EditStaffFrm);
+            var staffWnd = EfsDb.Dialog<SZV_TD_EditStaff>(list);
             var vm = staffWnd.vm;
-            PartEDb.Run(vm.StaffBtn);
+            EfsDb.Run(vm.StaffBtn);
             FormsOptions.StaffID = new pu6Entities().Staff.Single().ID;
-            PartEDb.Dialog<StaffFrm>(staffWnd).Close();
+            EfsDb.Dialog<StaffFrm>(staffWnd).Close();
             Dispatcher.UIThread.RunJobs();
-            PartEDb.Run(vm.AddEvent);
-            var ev = (SZV_TD_EditStaff_EventViewModel)PartEDb.Dialog<SZV_TD_EditStaff_Event>(staffWnd).DataContext;
+            EfsDb.Run(vm.AddEvent);
+            var ev = (SZV_TD_EditStaff_EventViewModel)EfsDb.Dialog<SZV_TD_EditStaff_Event>(staffWnd).DataContext;
             ev.SelectedType = ev.TypesOfEvents.First();
             ev.DateOfEvent = new DateTime(2024, 3, 1);
             ev.Event.Dolgn = "Инженер";
             ev.Event.OsnName1 = "Приказ";
             ev.Event.OsnDate1 = new DateTime(2024, 2, 28);
             ev.Event.OsnNum1 = "15-к";
-            PartEDb.Run(ev.SaveBtn);
+            EfsDb.Run(ev.SaveBtn);
             Assert.Single(vm.Events);
-            PartEDb.Run(vm.SaveBtn);
+            EfsDb.Run(vm.SaveBtn);
         }
 
         [AvaloniaFact]
         public void PackAddedInEditorIsListedAndReopened()
         {
-            PartEDb.Create();
+            EfsDb.Create();
             var list = NewPack();
             var pack = new pu6Entities().FormsEFS_2023.Single();
             Assert.Equal("Петров", pack.ConfirmLastName);
@@ -72,10 +72,10 @@ namespace PU.Tests.Efs
         [AvaloniaFact]
         public void TickedRecordsAreWrittenToTheEfs1File()
         {
-            PartEDb.Create();
+            EfsDb.Create();
             var list = NewPack();
             AddTdRecord(list);
-            var doc = PartEDb.WriteXml(list, "Table2");
+            var doc = EfsDb.WriteXml(list, "Table2");
             XNamespace pfr = "http://пф.рф/ЕФС-1/2022-09-22";
             var zl = doc.Descendants(pfr + "ЗЛ").Single();
             Assert.Equal("Иванов", zl.Descendants().First(x => x.Name.LocalName == "Фамилия").Value);
@@ -86,27 +86,27 @@ namespace PU.Tests.Efs
         [AvaloniaFact]
         public void PackIsPrintedToPdf()
         {
-            PartEDb.Create();
+            EfsDb.Create();
             var list = NewPack();
             AddTdRecord(list);
             string pdf = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Temp", "Reports", "report.pdf");
             if (File.Exists(pdf)) File.Delete(pdf);
-            PartEDb.Run(list.vm.PrintEFS);
-            Assert.True(PartEDb.WaitFor(() => File.Exists(pdf) && new FileInfo(pdf).Length > 0));
-            Assert.Contains("Иванов", PartEDb.PdfText(pdf));
+            EfsDb.Run(list.vm.PrintEFS);
+            Assert.True(EfsDb.WaitFor(() => File.Exists(pdf) && new FileInfo(pdf).Length > 0));
+            Assert.Contains("Иванов", EfsDb.PdfText(pdf));
         }
         [AvaloniaFact]
         public void CopyWithSubsection11AnnulsTheCopiedEvents()
         {
-            PartEDb.Create();
+            EfsDb.Create();
             var list = NewPack();
             AddTdRecord(list);
-            PartEDb.Run(list.vm.Copy_Btn1);
-            var copy = (EFS_CopyViewModel)PartEDb.Dialog<EFS_Copy>(list).DataContext;
+            EfsDb.Run(list.vm.Copy_Btn1);
+            var copy = (EFS_CopyViewModel)EfsDb.Dialog<EFS_Copy>(list).DataContext;
             Assert.True(copy.type1);
             copy.Annuled_CheckBox = true;
             copy.Annuled_DateTime = new DateTime(2024, 4, 1);
-            PartEDb.Run(copy.SaveBtn);
+            EfsDb.Run(copy.SaveBtn);
 
             var db = new pu6Entities();
             Assert.Equal(2, db.FormsEFS_2023.Count());

@@ -19,74 +19,74 @@ namespace PU.Tests.Efs
         [AvaloniaFact]
         public void EventIsAnnulledAndDeletedFromTheEmployeeRecord()
         {
-            PartEDb.Create();
+            EfsDb.Create();
             var list = EfsPackTests.NewPack();
             EfsPackTests.AddTdRecord(list);
             list.vm.SelectedIDSZV_TD = list.vm.StaffGrid_Col.Single();
-            PartEDb.Run(list.vm.SZV_TD_EditStaffFrmEdit);
-            var staffWnd = PartEDb.Dialog<SZV_TD_EditStaff>(list);
+            EfsDb.Run(list.vm.SZV_TD_EditStaffFrmEdit);
+            var staffWnd = EfsDb.Dialog<SZV_TD_EditStaff>(list);
             staffWnd.vm.SelectedEventIndex = 0;
-            PartEDb.Run(staffWnd.vm.EditEvent);
-            var ev = (SZV_TD_EditStaff_EventViewModel)PartEDb.Dialog<SZV_TD_EditStaff_Event>(staffWnd).DataContext;
+            EfsDb.Run(staffWnd.vm.EditEvent);
+            var ev = (SZV_TD_EditStaff_EventViewModel)EfsDb.Dialog<SZV_TD_EditStaff_Event>(staffWnd).DataContext;
             Assert.Equal("Инженер", ev.Event.Dolgn);
             ev.Annuled = true;
-            PartEDb.Run(ev.SaveBtn);                           // annulled without a date: refused
+            EfsDb.Run(ev.SaveBtn);                           // annulled without a date: refused
             Assert.Null(ev.Event.Annuled);
             ev.AnnuleDate = new DateTime(2024, 5, 1);
-            PartEDb.Run(ev.SaveBtn);
-            PartEDb.Run(staffWnd.vm.SaveBtn);
+            EfsDb.Run(ev.SaveBtn);
+            EfsDb.Run(staffWnd.vm.SaveBtn);
             Assert.True(new pu6Entities().FormsSZV_TD_2020_Staff_Events.Single().Annuled);
 
             list.vm.SelectedIDSZV_TD = list.vm.StaffGrid_Col.Single();
-            PartEDb.Run(list.vm.SZV_TD_EditStaffFrmEdit);
-            staffWnd = PartEDb.Dialog<SZV_TD_EditStaff>(list);
+            EfsDb.Run(list.vm.SZV_TD_EditStaffFrmEdit);
+            staffWnd = EfsDb.Dialog<SZV_TD_EditStaff>(list);
             Assert.StartsWith("Отменено", staffWnd.vm.Events.Single().Annuled);
             staffWnd.vm.SelectedEventIndex = 0;
             ((System.Windows.Input.ICommand)staffWnd.vm.DelEvent).Execute(null);
-            PartEDb.Dialog<PU.Views.MessageBox.MessageBoxFrm>(staffWnd);
+            EfsDb.Dialog<PU.Views.MessageBox.MessageBoxFrm>(staffWnd);
             MessageOptions.Choise = true;                      // "Да" in the confirmation box
             foreach (var box in staffWnd.OwnedWindows.ToList()) ((Avalonia.Controls.Window)box).Close();
             Dispatcher.UIThread.RunJobs();
-            PartEDb.Run(staffWnd.vm.SaveBtn);
+            EfsDb.Run(staffWnd.vm.SaveBtn);
             Assert.Empty(new pu6Entities().FormsSZV_TD_2020_Staff_Events);
         }
 
         [AvaloniaFact]
         public void RecordsAreRefusedWithoutTheirRequiredFields()
         {
-            PartEDb.Create();
+            EfsDb.Create();
             var list = EfsPackTests.NewPack();
 
             // An employee record without an employee, and an event without its type.
-            PartEDb.Run(list.vm.SZV_TD_EditStaffFrm);
-            var staffWnd = PartEDb.Dialog<SZV_TD_EditStaff>(list);
-            PartEDb.Run(staffWnd.vm.AddEvent);
-            var ev = (SZV_TD_EditStaff_EventViewModel)PartEDb.Dialog<SZV_TD_EditStaff_Event>(staffWnd).DataContext;
-            PartEDb.Run(ev.SaveBtn);
+            EfsDb.Run(list.vm.SZV_TD_EditStaffFrm);
+            var staffWnd = EfsDb.Dialog<SZV_TD_EditStaff>(list);
+            EfsDb.Run(staffWnd.vm.AddEvent);
+            var ev = (SZV_TD_EditStaff_EventViewModel)EfsDb.Dialog<SZV_TD_EditStaff_Event>(staffWnd).DataContext;
+            EfsDb.Run(ev.SaveBtn);
             Assert.Empty(staffWnd.vm.Events);
-            PartEDb.Run(staffWnd.vm.SaveBtn);
+            EfsDb.Run(staffWnd.vm.SaveBtn);
             Assert.Empty(new pu6Entities().FormsSZV_TD_2020_Staff);
 
             // An OSS correction number that is not three digits.
             list.vm.SelectedTab = 5;
-            PartEDb.Run(list.vm.EFS_OSS_AddFrm);
-            var oss = PartEDb.Dialog<EFS_OSS_Edit>(list).vm;
+            EfsDb.Run(list.vm.EFS_OSS_AddFrm);
+            var oss = EfsDb.Dialog<EFS_OSS_Edit>(list).vm;
             oss.OSS.KorNum = "1";
-            PartEDb.Run(oss.SaveBtn);
+            EfsDb.Run(oss.SaveBtn);
             Assert.Empty(new pu6Entities().FormsOSS_2023);
 
             // An EFS-1 file with no ticked records.
-            PartEDb.Run(list.vm.CreateXML);
-            var xml = (EFS_CreateXmlViewModel)PartEDb.Dialog<EFS_CreateXml>(list).DataContext;
-            xml.pathBrowser = PartEDb.Dir;
-            PartEDb.Run(xml.CreateXML);
-            Assert.Empty(Directory.GetFiles(PartEDb.Dir, "*.XML"));
+            EfsDb.Run(list.vm.CreateXML);
+            var xml = (EFS_CreateXmlViewModel)EfsDb.Dialog<EFS_CreateXml>(list).DataContext;
+            xml.pathBrowser = EfsDb.Dir;
+            EfsDb.Run(xml.CreateXML);
+            Assert.Empty(Directory.GetFiles(EfsDb.Dir, "*.XML"));
         }
 
         [AvaloniaFact]
         public void EventOpenedReadOnlyFromStdRIsNotSaved()
         {
-            PartEDb.Create();
+            EfsDb.Create();
             var list = EfsPackTests.NewPack();
             EfsPackTests.AddTdRecord(list);
             SZV_TD_Stat.formsSZV = new pu6Entities().FormsSZV_TD_2020_Staff.Single();
@@ -98,7 +98,7 @@ namespace PU.Tests.Efs
             Assert.Equal("Инженер", ev.Event.Dolgn);
             ev.ReadOnlyStart();
             FormsOptions.isSaveBtn = false;
-            PartEDb.Run(ev.SaveBtn);
+            EfsDb.Run(ev.SaveBtn);
             Assert.False(FormsOptions.isSaveBtn);
             Assert.True(wnd.IsVisible);
         }

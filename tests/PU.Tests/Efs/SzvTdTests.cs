@@ -19,50 +19,50 @@ namespace PU.Tests.Efs
         [AvaloniaFact]
         public void FormWithEmployeeEventIsSavedWrittenToXmlAndPrinted()
         {
-            PartEDb.Create();
+            EfsDb.Create();
             var list = new SZV_TD_List();
             list.Show();
-            PartEDb.Run(list.vm.Add_Btn);
-            var edit = (SZV_TD_EditViewModel)PartEDb.Dialog<SZV_TD_Edit>(list).DataContext;
+            EfsDb.Run(list.vm.Add_Btn);
+            var edit = (SZV_TD_EditViewModel)EfsDb.Dialog<SZV_TD_Edit>(list).DataContext;
             edit.ConfirmLastName = "Петров";
             edit.ConfirmFirstName = "Пётр";
-            PartEDb.Run(edit.SaveBtn);
+            EfsDb.Run(edit.SaveBtn);
             Assert.Single(list.vm.List1);
             list.vm.SelectedFile = list.vm.List1.Single();
 
-            PartEDb.Run(list.vm.Add_Btn2);
-            var staffWnd = PartEDb.Dialog<SZV_TD_EditStaff>(list);
-            PartEDb.Run(staffWnd.vm.StaffBtn);
+            EfsDb.Run(list.vm.Add_Btn2);
+            var staffWnd = EfsDb.Dialog<SZV_TD_EditStaff>(list);
+            EfsDb.Run(staffWnd.vm.StaffBtn);
             FormsOptions.StaffID = new pu6Entities().Staff.Single().ID;
-            PartEDb.Dialog<StaffFrm>(staffWnd).Close();
+            EfsDb.Dialog<StaffFrm>(staffWnd).Close();
             Dispatcher.UIThread.RunJobs();
-            PartEDb.Run(staffWnd.vm.AddEvent);
-            var ev = (SZV_TD_EditStaff_EventViewModel)PartEDb.Dialog<SZV_TD_EditStaff_Event>(staffWnd).DataContext;
+            EfsDb.Run(staffWnd.vm.AddEvent);
+            var ev = (SZV_TD_EditStaff_EventViewModel)EfsDb.Dialog<SZV_TD_EditStaff_Event>(staffWnd).DataContext;
             ev.SelectedType = ev.TypesOfEvents.First();
             ev.DateOfEvent = new DateTime(2024, 3, 1);
             ev.Event.Dolgn = "Инженер";
-            PartEDb.Run(ev.SaveBtn);
-            PartEDb.Run(staffWnd.vm.SaveBtn);
+            EfsDb.Run(ev.SaveBtn);
+            EfsDb.Run(staffWnd.vm.SaveBtn);
             Assert.Single(list.vm.List2);
             var record = new pu6Entities().FormsSZV_TD_2020_Staff.Single();
             Assert.Equal(list.vm.SelectedFile.ID, record.FormsSZV_TD_2020_ID);
 
-            PartEDb.Run(list.vm.SZV_TD_XML);
-            var xml = (SZV_TD_CreateXmlPackViewModel)PartEDb.Dialog<SZV_TD_CreateXmlPack>(list).DataContext;
-            xml.pathBrowser = PartEDb.Dir;
-            PartEDb.Run(xml.CreateXML);
-            var doc = XDocument.Load(Directory.GetFiles(PartEDb.Dir, "*СЗВ-ТД*.XML").Single());
+            EfsDb.Run(list.vm.SZV_TD_XML);
+            var xml = (SZV_TD_CreateXmlPackViewModel)EfsDb.Dialog<SZV_TD_CreateXmlPack>(list).DataContext;
+            xml.pathBrowser = EfsDb.Dir;
+            EfsDb.Run(xml.CreateXML);
+            var doc = XDocument.Load(Directory.GetFiles(EfsDb.Dir, "*СЗВ-ТД*.XML").Single());
             Assert.Equal("Инженер", doc.Descendants().Single(x => x.Name.LocalName == "Должность").Value);
 
             string pdf = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Temp", "Reports", "Report", "СЗВ-ТД_" + Utils.ParseRegNum("087-001-234567") + ".pdf");
             if (File.Exists(pdf)) File.Delete(pdf);
-            PartEDb.Run(list.vm.Print);
-            Assert.True(PartEDb.WaitFor(() => File.Exists(pdf) && new FileInfo(pdf).Length > 0));
-            Assert.Contains("Иванов", PartEDb.PdfText(pdf));
+            EfsDb.Run(list.vm.Print);
+            Assert.True(EfsDb.WaitFor(() => File.Exists(pdf) && new FileInfo(pdf).Length > 0));
+            Assert.Contains("Иванов", EfsDb.PdfText(pdf));
 
-            PartEDb.Run(list.vm.Copy_Btn);
-            var copy = (SZV_TD_CopyViewModel)PartEDb.Dialog<SZV_TD_Copy>(list).DataContext;
-            PartEDb.Run(copy.SaveBtn);
+            EfsDb.Run(list.vm.Copy_Btn);
+            var copy = (SZV_TD_CopyViewModel)EfsDb.Dialog<SZV_TD_Copy>(list).DataContext;
+            EfsDb.Run(copy.SaveBtn);
             Assert.Equal(2, list.vm.List1.Count);
             Assert.Equal(2, new pu6Entities().FormsSZV_TD_2020_Staff_Events.Count());
         }

@@ -36,7 +36,7 @@ namespace PU.Tests.Odv
         /// <summary>Imports the program's own file into a new database, as «Импорт XML» does; returns the records it listed.</summary>
         private static int ImportIntoNewDb(Window owner, string file, string type)
         {
-            PartHDb.Create();
+            OdvDb.Create();
             var imp = new ImportXMLViewModel(owner);
             // The file is listed the way «Импорт XML» lists a chosen file: its type and record count.
             typeof(ImportXMLViewModel).GetMethod("loadToGrid", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
@@ -53,21 +53,21 @@ namespace PU.Tests.Odv
         [AvaloniaFact]
         public void Odv1FormWithSection4RowIsSavedAndListed()
         {
-            PartHDb.Create();
+            OdvDb.Create();
             var list = OpenList();
-            PartHDb.Run(list.vm.ODV1AddBtn);
-            var edit = PartHDb.Dialog<ODV1_Edit>(list);
+            OdvDb.Run(list.vm.ODV1AddBtn);
+            var edit = OdvDb.Dialog<ODV1_Edit>(list);
             edit.vm.odv.Year = 2018;
             edit.vm.TypeForm_Ind = 0;
             Assert.Equal("Петров", edit.vm.ConfirmLastName);          // signer taken from the insurer card
 
-            PartHDb.Run(edit.vm.addBtn_4);
-            var r4 = (ODV_1_4_editViewModel)PartHDb.Dialog<ODV_1_4_edit>(edit).DataContext;
+            OdvDb.Run(edit.vm.addBtn_4);
+            var r4 = (ODV_1_4_editViewModel)OdvDb.Dialog<ODV_1_4_edit>(edit).DataContext;
             r4.Year = 2017;
             r4.OPS = 1500.50m;
-            PartHDb.Run(r4.saveBtn);
+            OdvDb.Run(r4.saveBtn);
             Assert.Single(edit.vm.Razd4Grid);
-            PartHDb.Run(edit.vm.saveBtn);
+            OdvDb.Run(edit.vm.saveBtn);
 
             var row = Assert.Single(list.vm.Grid);
             Assert.Equal("СЗВ-СТАЖ", row.TypeFormS);
@@ -79,8 +79,8 @@ namespace PU.Tests.Odv
         [AvaloniaFact]
         public void Section4RowEditShowsAndKeepsItsAmounts()
         {
-            PartHDb.Create();
-            var odv = PartHDb.AddOdvWithStaj();
+            OdvDb.Create();
+            var odv = OdvDb.AddOdvWithStaj();
             using (var db = new pu6Entities())
             {
                 db.FormsODV_1_4_2017.Add(new FormsODV_1_4_2017 { FormsODV_1_2017_ID = odv.ID, Year = 2019, OPS = 1234.50m, DopTar = 200 });
@@ -88,16 +88,16 @@ namespace PU.Tests.Odv
             }
             var list = OpenList();
             list.vm.SelectedFile = list.vm.Grid.Single();
-            PartHDb.Run(list.vm.ODV1EditBtn);
-            var edit = PartHDb.Dialog<ODV1_Edit>(list);
+            OdvDb.Run(list.vm.ODV1EditBtn);
+            var edit = OdvDb.Dialog<ODV1_Edit>(list);
             edit.vm.Razd4_Ind = 0;
-            PartHDb.Run(edit.vm.editBtn_4);
-            var r4 = PartHDb.Dialog<ODV_1_4_edit>(edit);
+            OdvDb.Run(edit.vm.editBtn_4);
+            var r4 = OdvDb.Dialog<ODV_1_4_edit>(edit);
             var amounts = r4.GetLogicalDescendants().OfType<NumericUpDown>().Skip(1).ToList();   // after Год
             Assert.Equal(new decimal?[] { 1234.50m, null, 200m }, amounts.Select(x => x.Value));
             amounts[2].Value = 250;
-            PartHDb.Run(((ODV_1_4_editViewModel)r4.DataContext).saveBtn);
-            PartHDb.Run(edit.vm.saveBtn);
+            OdvDb.Run(((ODV_1_4_editViewModel)r4.DataContext).saveBtn);
+            OdvDb.Run(edit.vm.saveBtn);
 
             var row = new pu6Entities().FormsODV_1_4_2017.Single();
             Assert.Equal(new decimal?[] { 1234.50m, null, 250m }, new[] { row.OPS, row.NAKOP, row.DopTar });
@@ -106,20 +106,20 @@ namespace PU.Tests.Odv
         [AvaloniaFact]
         public void SzvStajRecordWithPaymentPeriodIsSavedAndListed()
         {
-            PartHDb.Create();
-            PartHDb.AddOdvWithStaj();
+            OdvDb.Create();
+            OdvDb.AddOdvWithStaj();
             var list = OpenList();
             list.vm.SelectedFile = list.vm.Grid.Single();
-            PartHDb.Run(list.vm.STAJ_AddFrm);
-            var edit = PartHDb.Dialog<SZV_STAJ_Edit>(list);
-            edit.vm.StaffID = PartHDb.StaffID;
+            OdvDb.Run(list.vm.STAJ_AddFrm);
+            var edit = OdvDb.Dialog<SZV_STAJ_Edit>(list);
+            edit.vm.StaffID = OdvDb.StaffID;
             edit.vm.TypeInfo_Ind = 1;
-            PartHDb.Run(edit.vm.razd5_addBtn);
-            var r5 = (SZV_STAJ_5_EditViewModel)PartHDb.Dialog<SZV_STAJ_5_Edit>(edit).DataContext;
+            OdvDb.Run(edit.vm.razd5_addBtn);
+            var r5 = (SZV_STAJ_5_EditViewModel)OdvDb.Dialog<SZV_STAJ_5_Edit>(edit).DataContext;
             r5.DNPO_DateFromMaskedEditBox = new DateTime(2019, 1, 1);
             r5.DNPO_DateToMaskedEditBox = new DateTime(2019, 3, 31);
-            PartHDb.Run(r5.saveBtn);
-            PartHDb.Run(edit.vm.saveBtn);
+            OdvDb.Run(r5.saveBtn);
+            OdvDb.Run(edit.vm.saveBtn);
 
             Dispatcher.UIThread.RunJobs();
             Assert.Equal(2, list.vm.StaffGrid_Col.Count);
@@ -131,7 +131,7 @@ namespace PU.Tests.Odv
         [AvaloniaFact]
         public void FormIsFilledWithSzvStajForTheInsurersStaff()
         {
-            PartHDb.Create();
+            OdvDb.Create();
             using (var db = new pu6Entities())
             {
                 db.FormsODV_1_2017.Add(new FormsODV_1_2017 { InsurerID = Options.InsID, Year = 2020, TypeForm = 1, DateFilling = DateTime.Today });
@@ -139,11 +139,11 @@ namespace PU.Tests.Odv
             }
             var list = OpenList();
             list.vm.SelectedFile = list.vm.Grid.Single();
-            PartHDb.Run(list.vm.fillSzvStajBtn);
-            var fill = PartHDb.Dialog<SZV_STAJ_FillStaff>(list);
+            OdvDb.Run(list.vm.fillSzvStajBtn);
+            var fill = OdvDb.Dialog<SZV_STAJ_FillStaff>(list);
             fill.vm.OPSFeeNachCheckBox = true;
             fill.vm.updateODV1_DDL_Ind = 1;
-            PartHDb.Run(fill.vm.startBtn);
+            OdvDb.Run(fill.vm.startBtn);
 
             var db2 = new pu6Entities();
             var rec = db2.FormsSZV_STAJ_2017.Single();
@@ -156,7 +156,7 @@ namespace PU.Tests.Odv
         [AvaloniaFact]
         public void SzvIshRecordIsSavedAndListed()
         {
-            string dir = PartHDb.Create();
+            string dir = OdvDb.Create();
             using (var db = new pu6Entities())
             {
                 db.FormsODV_1_2017.Add(new FormsODV_1_2017 { InsurerID = Options.InsID, Year = 2016, Code = 3, TypeForm = 2, DateFilling = DateTime.Today });
@@ -164,20 +164,20 @@ namespace PU.Tests.Odv
             }
             var list = OpenList();
             list.vm.SelectedFile = list.vm.Grid.Single();
-            PartHDb.Run(list.vm.ISH_AddFrm);
-            var edit = PartHDb.Dialog<SZV_ISH_Edit>(list);
-            edit.vm.StaffID = PartHDb.StaffID;
+            OdvDb.Run(list.vm.ISH_AddFrm);
+            var edit = OdvDb.Dialog<SZV_ISH_Edit>(list);
+            edit.vm.StaffID = OdvDb.StaffID;
             edit.vm.ContractType_Ind = 1;
             edit.vm.ContractNum = "7-Д";
             edit.vm.SumFeePFR_Strah = 1000;
-            PartHDb.Run(edit.vm.addBtn_4);
-            var r4 = (SZV_ISH_4_EditViewModel)PartHDb.Dialog<SZV_ISH_4_Edit>(edit).DataContext;
+            OdvDb.Run(edit.vm.addBtn_4);
+            var r4 = (SZV_ISH_4_EditViewModel)OdvDb.Dialog<SZV_ISH_4_Edit>(edit).DataContext;
             Transport.TrasnportID = (int)new pu6Entities().PlatCategory.Single().ID;
             r4.AfterButton();
             r4.MonthesDDL_Ind = 2;
             r4.SumFeePFR = 30000;
-            PartHDb.Run(r4.saveBtn);
-            PartHDb.Run(edit.vm.saveBtn);
+            OdvDb.Run(r4.saveBtn);
+            OdvDb.Run(edit.vm.saveBtn);
 
             var row = Assert.Single(list.vm.StajGrid_Col);
             Assert.StartsWith("Иванов Иван", row.FIO);
@@ -198,7 +198,7 @@ namespace PU.Tests.Odv
         [AvaloniaFact]
         public void ImportedSzvIshSection7RowKeepsItsSumWhenEdited()
         {
-            string dir = PartHDb.Create();
+            string dir = OdvDb.Create();
             using (var db = new pu6Entities())
             {
                 db.FormsODV_1_2017.Add(new FormsODV_1_2017 { InsurerID = Options.InsID, Year = 2016, Code = 3, TypeForm = 2, DateFilling = DateTime.Today });
@@ -206,18 +206,18 @@ namespace PU.Tests.Odv
             }
             var list = OpenList();
             list.vm.SelectedFile = list.vm.Grid.Single();
-            PartHDb.Run(list.vm.ISH_AddFrm);
-            var edit = PartHDb.Dialog<SZV_ISH_Edit>(list);
-            edit.vm.StaffID = PartHDb.StaffID;
+            OdvDb.Run(list.vm.ISH_AddFrm);
+            var edit = OdvDb.Dialog<SZV_ISH_Edit>(list);
+            edit.vm.StaffID = OdvDb.StaffID;
             edit.vm.ContractType_Ind = 1;
             edit.vm.ContractNum = "7-Д";
-            PartHDb.Run(edit.vm.addBtn_7);
-            var r7 = (SZV_ISH_7_EditViewModel)PartHDb.Dialog<SZV_ISH_7_Edit>(edit).DataContext;
+            OdvDb.Run(edit.vm.addBtn_7);
+            var r7 = (SZV_ISH_7_EditViewModel)OdvDb.Dialog<SZV_ISH_7_Edit>(edit).DataContext;
             Zp_EDit_ID.Diction = new pu6Entities().SpecOcenkaUslTruda.Single().ID;
             r7.AfterButton();
             (r7.MonthesDDL_Ind, r7.s_0_0) = (2, 700);
-            PartHDb.Run(r7.saveBtn);
-            PartHDb.Run(edit.vm.saveBtn);
+            OdvDb.Run(r7.saveBtn);
+            OdvDb.Run(edit.vm.saveBtn);
             Options.CurrentInsurerFolders = new InsurerFolder { exportPath = dir };
             string file = new ODV1_CreateXMLViewModel(list, new pu6Entities().FormsODV_1_2017.Single(), 0, null) { codeTOPFRTextBox = "087001" }.CreateXML();
             ImportIntoNewDb(list, file, "ОДВ-1 СЗВ-ИСХ");
@@ -229,9 +229,9 @@ namespace PU.Tests.Odv
             var edit2 = new SZV_ISH_Edit();
             edit2.Show();
             edit2.vm.Razd7_Ind = 0;
-            PartHDb.Run(edit2.vm.editBtn_7);
-            PartHDb.Run(((SZV_ISH_7_EditViewModel)PartHDb.Dialog<SZV_ISH_7_Edit>(edit2).DataContext).saveBtn);
-            PartHDb.Run(edit2.vm.saveBtn);
+            OdvDb.Run(edit2.vm.editBtn_7);
+            OdvDb.Run(((SZV_ISH_7_EditViewModel)OdvDb.Dialog<SZV_ISH_7_Edit>(edit2).DataContext).saveBtn);
+            OdvDb.Run(edit2.vm.saveBtn);
             var dt = new pu6Entities().FormsSZV_ISH_7_2017.Single();
             Assert.Equal(((byte?)3, (decimal?)700m), (dt.Month, dt.s_1_0));
         }
@@ -239,7 +239,7 @@ namespace PU.Tests.Odv
         [AvaloniaFact]
         public void SzvKorrRecordWithSection4RowIsSavedAndListed()
         {
-            string dir = PartHDb.Create();
+            string dir = OdvDb.Create();
             using (var db = new pu6Entities())
             {
                 db.FormsODV_1_2017.Add(new FormsODV_1_2017 { InsurerID = Options.InsID, Year = 2019, Code = 0, TypeForm = 3, DateFilling = DateTime.Today });
@@ -247,23 +247,23 @@ namespace PU.Tests.Odv
             }
             var list = OpenList();
             list.vm.SelectedFile = list.vm.Grid.Single();
-            PartHDb.Run(list.vm.KORR_AddFrm);
-            var edit = PartHDb.Dialog<SZV_KORR_Edit>(list);
-            edit.vm.StaffID = PartHDb.StaffID;
+            OdvDb.Run(list.vm.KORR_AddFrm);
+            var edit = OdvDb.Dialog<SZV_KORR_Edit>(list);
+            edit.vm.StaffID = OdvDb.StaffID;
             edit.vm.YearKorr = 2017;
             edit.vm.szvKorr.PlatCategoryID = new pu6Entities().PlatCategory.Single().ID;
             (edit.vm.ShortNameKorr, edit.vm.ContractType_Ind, edit.vm.ContractNum) = ("ООО Лютик", 1, "5-К");   // the insurer of the corrected period without its reg. number
-            PartHDb.Run(edit.vm.addBtn_4);
-            var r4 = (SZV_KORR_4_EditViewModel)PartHDb.Dialog<SZV_KORR_4_Edit>(edit).DataContext;
+            OdvDb.Run(edit.vm.addBtn_4);
+            var r4 = (SZV_KORR_4_EditViewModel)OdvDb.Dialog<SZV_KORR_4_Edit>(edit).DataContext;
             r4.MonthesDDL_Ind = 3;
             r4.SumFeePFR = 25000;
             r4.SumPaySTRAH = 4000;
-            PartHDb.Run(r4.saveBtn);
-            PartHDb.Run(edit.vm.addBtn_5);
-            var r5 = (SZV_KORR_5_EditViewModel)PartHDb.Dialog<SZV_KORR_5_Edit>(edit).DataContext;
+            OdvDb.Run(r4.saveBtn);
+            OdvDb.Run(edit.vm.addBtn_5);
+            var r5 = (SZV_KORR_5_EditViewModel)OdvDb.Dialog<SZV_KORR_5_Edit>(edit).DataContext;
             (r5.MonthesDDL_Ind, r5.s_0) = (2, 700);
-            PartHDb.Run(r5.saveBtn);
-            PartHDb.Run(edit.vm.saveBtn);
+            OdvDb.Run(r5.saveBtn);
+            OdvDb.Run(edit.vm.saveBtn);
 
             var row = Assert.Single(list.vm.ZpGrid);
             Assert.Equal("2017", row.GridKorrKorrYear);
@@ -285,7 +285,7 @@ namespace PU.Tests.Odv
         [AvaloniaFact]
         public void SzvKorrPackBringsOdv1PaymentsAndEveryRecordBack()
         {
-            string dir = PartHDb.Create();
+            string dir = OdvDb.Create();
             using (var db = new pu6Entities())
             {
                 var odv = new FormsODV_1_2017 { InsurerID = Options.InsID, Year = 2019, Code = 0, TypeForm = 3, DateFilling = DateTime.Today };
@@ -296,7 +296,7 @@ namespace PU.Tests.Odv
                 var abr = new Staff { InsurerID = Options.InsID, LastName = "Абрамов", FirstName = "Петр", InsuranceNumber = "123456789" };
                 db.Staff.Add(abr);
                 odv.FormsSZV_KORR_2017.Add(new FormsSZV_KORR_2017 { InsurerID = Options.InsID, Staff = abr, PlatCategory = other, Year = 2019, YearKorr = 2017, DateFilling = DateTime.Today, ContractDate = DateTime.Today });
-                odv.FormsSZV_KORR_2017.Add(new FormsSZV_KORR_2017 { InsurerID = Options.InsID, StaffID = PartHDb.StaffID, PlatCategoryID = rp.ID, Year = 2019, YearKorr = 2017, DateFilling = DateTime.Today, ContractDate = DateTime.Today });
+                odv.FormsSZV_KORR_2017.Add(new FormsSZV_KORR_2017 { InsurerID = Options.InsID, StaffID = OdvDb.StaffID, PlatCategoryID = rp.ID, Year = 2019, YearKorr = 2017, DateFilling = DateTime.Today, ContractDate = DateTime.Today });
                 db.FormsODV_1_2017.Add(odv);
                 db.SaveChanges();
             }
@@ -316,27 +316,27 @@ namespace PU.Tests.Odv
         [AvaloniaFact]
         public void SzvKorrAndSupplementarySzvStajAreGeneratedFromSzvStaj()
         {
-            PartHDb.Create();
-            var odv = PartHDb.AddOdvWithStaj();
+            OdvDb.Create();
+            var odv = OdvDb.AddOdvWithStaj();
             var list = OpenList();
             list.vm.SelectedFile = list.vm.Grid.Single();
             Dispatcher.UIThread.RunJobs();
-            PartHDb.Run(list.vm.copyToSzvKorrBtn);
-            var korrWin = PartHDb.Dialog<SZV_STAJ_CreateSZVKORR>(list);
+            OdvDb.Run(list.vm.copyToSzvKorrBtn);
+            var korrWin = OdvDb.Dialog<SZV_STAJ_CreateSZVKORR>(list);
             var korrVm = (SZV_STAJ_CreateSZVKORRViewModel)korrWin.DataContext;
             Assert.Equal(1, korrVm.switchStaffListDDL_Ind);          // the current record
             korrVm.Year = 2021;
-            PartHDb.Run(korrVm.startBtn);
-            PartHDb.Dialog<Avalonia.Controls.Window>(korrWin).Close();  // the result message; the window closes with it
+            OdvDb.Run(korrVm.startBtn);
+            OdvDb.Dialog<Avalonia.Controls.Window>(korrWin).Close();  // the result message; the window closes with it
             Dispatcher.UIThread.RunJobs();
             Assert.Equal(2, list.vm.Grid.Count);
 
             list.vm.SelectedFile = list.vm.Grid.Single(r => r.ID == odv.ID);
             Dispatcher.UIThread.RunJobs();
-            PartHDb.Run(list.vm.copyToSzvStajDBtn);
-            var dopVm = (SZV_STAJ_CreateSZVSTAJDViewModel)PartHDb.Dialog<SZV_STAJ_CreateSZVSTAJD>(list).DataContext;
+            OdvDb.Run(list.vm.copyToSzvStajDBtn);
+            var dopVm = (SZV_STAJ_CreateSZVSTAJDViewModel)OdvDb.Dialog<SZV_STAJ_CreateSZVSTAJD>(list).DataContext;
             Assert.Equal(2019m, dopVm.Year);                          // the source form's year
-            PartHDb.Run(dopVm.startBtn);
+            OdvDb.Run(dopVm.startBtn);
 
             var db = new pu6Entities();
             var korr = db.FormsSZV_KORR_2017.Include(x => x.StajOsn).Include(x => x.FormsODV_1_2017).Single();
@@ -350,7 +350,7 @@ namespace PU.Tests.Odv
             Assert.Equal(2, db.StajOsn.Count(x => x.FormsSZV_STAJ_2017_ID != null));
 
             // The generated SZV-KORR form goes into its pack with the corrected period.
-            Options.CurrentInsurerFolders = new InsurerFolder { exportPath = PartHDb.Dir };
+            Options.CurrentInsurerFolders = new InsurerFolder { exportPath = OdvDb.Dir };
             var x = XDocument.Load(new ODV1_CreateXMLViewModel(korrWin, korr.FormsODV_1_2017, 0, null) { codeTOPFRTextBox = "087001" }.CreateXML());
             var corrected = x.Descendants().Single(e => e.Name.LocalName == "КорректируемыйПериод");
             Assert.Equal("2019", corrected.Descendants().Single(e => e.Name.LocalName == "Год").Value);
@@ -360,8 +360,8 @@ namespace PU.Tests.Odv
         [AvaloniaFact]
         public void Odv1PackIsWrittenToXmlAndImportedBack()
         {
-            string dir = PartHDb.Create();
-            var odv = PartHDb.AddOdvWithStaj();
+            string dir = OdvDb.Create();
+            var odv = OdvDb.AddOdvWithStaj();
             using (var db = new pu6Entities())
             {
                 var f = db.FormsODV_1_2017.Single();
@@ -372,10 +372,10 @@ namespace PU.Tests.Odv
             var list = OpenList();
             list.vm.SelectedFile = list.vm.Grid.Single();
             Dispatcher.UIThread.RunJobs();
-            PartHDb.Run(list.vm.CreateXML);
-            var vm = (ODV1_CreateXMLViewModel)PartHDb.Dialog<ODV1_CreateXML>(list).DataContext;
+            OdvDb.Run(list.vm.CreateXML);
+            var vm = (ODV1_CreateXMLViewModel)OdvDb.Dialog<ODV1_CreateXML>(list).DataContext;
             Assert.Equal("087001", vm.codeTOPFRTextBox);
-            PartHDb.Run(vm.startBtn);
+            OdvDb.Run(vm.startBtn);
 
             var file = Assert.Single(Directory.GetFiles(dir, "*.XML"));
             Assert.StartsWith("ПФР_087-001-123456_087001_ОДВ-1_", Path.GetFileName(file));   // the old number stands for a 10-digit one
@@ -396,13 +396,13 @@ namespace PU.Tests.Odv
         [AvaloniaFact]
         public void Odv1IsPrintedToPdf()
         {
-            PartHDb.Create();
-            PartHDb.AddOdvWithStaj();
+            OdvDb.Create();
+            OdvDb.AddOdvWithStaj();
             var list = OpenList();
             list.vm.SelectedFile = list.vm.Grid.Single();
             string pdf = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Temp", "Reports", "Report", "ОДВ-1_0870012345.pdf");
             if (File.Exists(pdf)) File.Delete(pdf);
-            PartHDb.Run(list.vm.printODV1Btn);
+            OdvDb.Run(list.vm.printODV1Btn);
             // The viewer opens once the PDF is written.
             for (int i = 0; i < 400 && !list.OwnedWindows.Any(); i++) { System.Threading.Thread.Sleep(50); Dispatcher.UIThread.RunJobs(); }
             Assert.NotEmpty(list.OwnedWindows);
@@ -412,8 +412,8 @@ namespace PU.Tests.Odv
         [AvaloniaFact]
         public void Odv1WithSzvStajIsCopiedToEfs1()
         {
-            PartHDb.Create();
-            PartHDb.AddOdvWithStaj();
+            OdvDb.Create();
+            OdvDb.AddOdvWithStaj();
             var list = OpenList();
             list.vm.SelectedFile = list.vm.Grid.Single();
             list.vm.Copy_Btn_Click();

@@ -25,24 +25,24 @@ namespace PU.Tests.Odv
         [AvaloniaFact]
         public void RecordsNeedTheirEmployeeAndSzvKorrItsPayerCategory()
         {
-            PartHDb.Create();
-            var odv = PartHDb.AddOdvWithStaj(2);
+            OdvDb.Create();
+            var odv = OdvDb.AddOdvWithStaj(2);
             Transport.ID = odv.ID;
             FormsOptions.Action = "add";
             var w = new PU.Views.FormsSZV_ISH.SZV_ISH_Edit();
             w.Show();
-            PartHDb.Run(w.vm.saveBtn);
+            OdvDb.Run(w.vm.saveBtn);
             Assert.True(w.IsVisible);
             Assert.Empty(new pu6Entities().FormsSZV_ISH_2017);
 
             FormsOptions.Action = "add";
             var k = new PU.Views.FormsSZV_KORR.SZV_KORR_Edit();
             k.Show();
-            k.vm.StaffID = PartHDb.StaffID;
-            PartHDb.Run(k.vm.saveBtn);
+            k.vm.StaffID = OdvDb.StaffID;
+            OdvDb.Run(k.vm.saveBtn);
             Assert.Empty(new pu6Entities().FormsSZV_KORR_2017);
             k.vm.szvKorr.PlatCategoryID = new pu6Entities().PlatCategory.Single().ID;
-            PartHDb.Run(k.vm.saveBtn);
+            OdvDb.Run(k.vm.saveBtn);
             Assert.False(k.IsVisible);
             Assert.Single(new pu6Entities().FormsSZV_KORR_2017);
         }
@@ -50,24 +50,24 @@ namespace PU.Tests.Odv
         [AvaloniaFact]
         public void Section5RowNeedsItsWorkingConditionCodeAndGoesIntoThePack()
         {
-            string dir = PartHDb.Create();
+            string dir = OdvDb.Create();
             FormsOptions.Action = "add";
             var edit = new ODV1_Edit();
             edit.Show();
             edit.vm.TypeForm_Ind = 3;                                   // ОДВ1 without records
-            PartHDb.Run(edit.vm.razd5_addBtn);
-            var r5win = PartHDb.Dialog<ODV_1_5_Edit>(edit);
+            OdvDb.Run(edit.vm.razd5_addBtn);
+            var r5win = OdvDb.Dialog<ODV_1_5_Edit>(edit);
             r5win.vm.Profession = "Сварщик";
             r5win.vm.StaffCountFakt = 2;
-            PartHDb.Run(r5win.vm.OUT_addBtn);
-            var outVm = (ODV_1_5_OUT_EditViewModel)PartHDb.Dialog<ODV_1_5_OUT_Edit>(r5win).DataContext;
-            PartHDb.Run(outVm.SaveBtn);                                 // the code is required
+            OdvDb.Run(r5win.vm.OUT_addBtn);
+            var outVm = (ODV_1_5_OUT_EditViewModel)OdvDb.Dialog<ODV_1_5_OUT_Edit>(r5win).DataContext;
+            OdvDb.Run(outVm.SaveBtn);                                 // the code is required
             Assert.Empty(r5win.vm.OUTGrid);
             outVm.OsobUslTrudaCode = "27-2";
-            PartHDb.Run(outVm.SaveBtn);
+            OdvDb.Run(outVm.SaveBtn);
             Assert.Single(r5win.vm.OUTGrid);
-            PartHDb.Run(r5win.vm.saveBtn);
-            PartHDb.Run(edit.vm.saveBtn);
+            OdvDb.Run(r5win.vm.saveBtn);
+            OdvDb.Run(edit.vm.saveBtn);
 
             var odv = new pu6Entities().FormsODV_1_2017.Include(x => x.FormsODV_1_5_2017).ThenInclude(x => x.FormsODV_1_5_2017_OUT).Single();
             Assert.Equal("27-2", odv.FormsODV_1_5_2017.Single().FormsODV_1_5_2017_OUT.Single().OsobUslTrudaCode);
@@ -82,25 +82,25 @@ namespace PU.Tests.Odv
         [AvaloniaFact]
         public void Section5RowKeepsEveryWorkingConditionCode()
         {
-            PartHDb.Create();
+            OdvDb.Create();
             FormsOptions.Action = "add";
             var edit = new ODV1_Edit();
             edit.Show();
             edit.vm.TypeForm_Ind = 3;                                   // ОДВ1 without records
-            PartHDb.Run(edit.vm.razd5_addBtn);
-            var r5win = PartHDb.Dialog<ODV_1_5_Edit>(edit);
+            OdvDb.Run(edit.vm.razd5_addBtn);
+            var r5win = OdvDb.Dialog<ODV_1_5_Edit>(edit);
             r5win.vm.Profession = "Сварщик";
             r5win.vm.StaffCountFakt = 2;
             foreach (string code in new[] { "27-2", "27-1" })
             {
-                PartHDb.Run(r5win.vm.OUT_addBtn);
-                var outVm = (ODV_1_5_OUT_EditViewModel)PartHDb.Dialog<ODV_1_5_OUT_Edit>(r5win).DataContext;
+                OdvDb.Run(r5win.vm.OUT_addBtn);
+                var outVm = (ODV_1_5_OUT_EditViewModel)OdvDb.Dialog<ODV_1_5_OUT_Edit>(r5win).DataContext;
                 outVm.OsobUslTrudaCode = code;
-                PartHDb.Run(outVm.SaveBtn);
+                OdvDb.Run(outVm.SaveBtn);
             }
             Assert.Equal(2, r5win.vm.OUTGrid.Count);
-            PartHDb.Run(r5win.vm.saveBtn);
-            PartHDb.Run(edit.vm.saveBtn);
+            OdvDb.Run(r5win.vm.saveBtn);
+            OdvDb.Run(edit.vm.saveBtn);
 
             var odv = new pu6Entities().FormsODV_1_2017.Include(x => x.FormsODV_1_5_2017).ThenInclude(x => x.FormsODV_1_5_2017_OUT).Single();
             Assert.Equal(new[] { "27-1", "27-2" }, odv.FormsODV_1_5_2017.Single().FormsODV_1_5_2017_OUT.Select(o => o.OsobUslTrudaCode).OrderBy(c => c));
@@ -109,8 +109,8 @@ namespace PU.Tests.Odv
         [AvaloniaFact]
         public void PackIsRefusedForABadOfficeCodeOrAnEmptyChoiceAndTakesOnlyTheCheckedRecords()
         {
-            string dir = PartHDb.Create();
-            var odv = PartHDb.AddOdvWithStaj();
+            string dir = OdvDb.Create();
+            var odv = OdvDb.AddOdvWithStaj();
             long second;
             using (var db = new pu6Entities())
             {
@@ -128,14 +128,14 @@ namespace PU.Tests.Odv
             var vm = (ODV1_CreateXMLViewModel)w.DataContext;
             Assert.Equal(2, vm.switchStaffListDDL);                      // checked records
             vm.codeTOPFRTextBox = "08700";
-            PartHDb.Run(vm.startBtn);
+            OdvDb.Run(vm.startBtn);
             Assert.Empty(Directory.GetFiles(dir, "*.XML"));
             vm.codeTOPFRTextBox = "087001";
             vm.switchStaffListDDL = 1;                                  // current record, none given
-            PartHDb.Run(vm.startBtn);
+            OdvDb.Run(vm.startBtn);
             Assert.Empty(Directory.GetFiles(dir, "*.XML"));
             vm.switchStaffListDDL = 2;
-            PartHDb.Run(vm.startBtn);
+            OdvDb.Run(vm.startBtn);
             var x = XDocument.Load(Assert.Single(Directory.GetFiles(dir, "*.XML")));
             Assert.Equal("СИДОРОВ", x.Descendants().Single(e => e.Name.LocalName == "Фамилия" && e.Parent.Parent.Name.LocalName == "ЗЛ").Value);
         }
@@ -143,23 +143,23 @@ namespace PU.Tests.Odv
         [AvaloniaFact]
         public void GenerationNeedsChosenRecordsAndTakesOnlyTheCurrentOne()
         {
-            PartHDb.Create();
-            var odv = PartHDb.AddOdvWithStaj();
+            OdvDb.Create();
+            var odv = OdvDb.AddOdvWithStaj();
             long first = new pu6Entities().FormsSZV_STAJ_2017.Single().ID;
-            PartHDb.AddOdvWithStaj();                                   // a record of another form
+            OdvDb.AddOdvWithStaj();                                   // a record of another form
             Transport.ID = odv.ID;
             var w = new SZV_STAJ_CreateSZVKORR(0, new List<long>());
             w.Show();
             var vm = (SZV_STAJ_CreateSZVKORRViewModel)w.DataContext;
             vm.switchStaffListDDL_Ind = 2;
-            PartHDb.Run(vm.startBtn);
+            OdvDb.Run(vm.startBtn);
             Assert.Empty(new pu6Entities().FormsSZV_KORR_2017);
 
             var w2 = new SZV_STAJ_CreateSZVKORR(first, null);
             w2.Show();
             var vm2 = (SZV_STAJ_CreateSZVKORRViewModel)w2.DataContext;
             Assert.Equal(1, vm2.switchStaffListDDL_Ind);
-            PartHDb.Run(vm2.startBtn);
+            OdvDb.Run(vm2.startBtn);
             Assert.Single(new pu6Entities().FormsSZV_KORR_2017);
         }
     }

@@ -25,7 +25,7 @@ namespace PU.Tests.Rsw1
                 db.FormsRSW2014_1_1.Add(new FormsRSW2014_1_1 { InsurerID = Options.InsID, Year = 2014, Quarter = 3, CorrectionNum = 0, ConfirmType = 1 });
                 db.SaveChanges();
             }
-            var list = PartIDb.Menu<RSW2014_List>("RSW2014_List", out _);
+            var list = Rsw1Db.Menu<RSW2014_List>("RSW2014_List", out _);
             vm = list.vm;
             vm.Table1_Selected = vm.Table1.Single();
             return list;
@@ -34,51 +34,51 @@ namespace PU.Tests.Rsw1
         [AvaloniaFact]
         public void IndividualDataWithSubsectionsAreSavedAndShownAgain()
         {
-            PartIDb.Create();
+            Rsw1Db.Create();
             using (var db0 = new pu6Entities()) { db0.MROT.Add(new MROT { Year = 2014, NalogBase = 624000m }); db0.SaveChanges(); }
-            var ind = PartIDb.AddIndSved("Иванов", 3, 100m, 200m, 300m);
+            var ind = Rsw1Db.AddIndSved("Иванов", 3, 100m, 200m, 300m);
             var list = ListWithForm(out var vm);
             Assert.Equal("Иванов Иван Иванович", vm.Table2.Single().FIO);
 
             // the other employee: a new record from the staff table
             vm.Table3_Selected = vm.Table3.First(x => x.FIO.StartsWith("Сидорова"));
-            PartIDb.Run(vm.Edit3Btn);
-            var w6 = PartIDb.Dialog<RSW2014_6>(list);
+            Rsw1Db.Run(vm.Edit3Btn);
+            var w6 = Rsw1Db.Dialog<RSW2014_6>(list);
             var vm6 = (RSW2014_6ViewModel)w6.DataContext;
             Assert.StartsWith("Сидорова", vm6.StaffName);
-            PartIDb.Run(vm6.Add6_7Btn);
-            var vm67 = (RSW2014_6_7_EditViewModel)PartIDb.Dialog<RSW2014_6_7_Edit>(w6).DataContext;
+            Rsw1Db.Run(vm6.Add6_7Btn);
+            var vm67 = (RSW2014_6_7_EditViewModel)Rsw1Db.Dialog<RSW2014_6_7_Edit>(w6).DataContext;
             vm67.s_1_0 = 50m;
             vm67.s_0_0 = 50m;
-            PartIDb.Run(vm67.SaveBtn);
+            Rsw1Db.Run(vm67.SaveBtn);
             Assert.Equal("50.00", vm6.Table6_7.Single().Sum_1.Replace(",", "."));
-            PartIDb.Run(vm6.Add6_6Btn);
-            var vm66 = (RSW2014_6_6_EditViewModel)PartIDb.Dialog<RSW2014_6_6_Edit>(w6).DataContext;
+            Rsw1Db.Run(vm6.Add6_6Btn);
+            var vm66 = (RSW2014_6_6_EditViewModel)Rsw1Db.Dialog<RSW2014_6_6_Edit>(w6).DataContext;
             vm66.YearSelInd = vm66.YearsList.IndexOf("2013");
             vm66.PeriodSelInd = 0;
             vm66.SumFeePFR_D = 12.5m;
-            PartIDb.Run(vm66.SaveBtn);
+            Rsw1Db.Run(vm66.SaveBtn);
             Assert.Single(vm6.Table6_6);
             vm6.SumFeePFR = 132m;
-            PartIDb.Run(vm6.SaveBtn);
+            Rsw1Db.Run(vm6.SaveBtn);
             Assert.Equal(2, vm.Table2.Count);
 
             // the first employee's record: its 6.4 row is changed in the 6.4 editor
             vm.Table2_Selected = vm.Table2.First(x => x.FIO.StartsWith("Иванов"));
-            PartIDb.Run(vm.Edit2Btn);
-            w6 = PartIDb.Dialog<RSW2014_6>(list);
+            Rsw1Db.Run(vm.Edit2Btn);
+            w6 = Rsw1Db.Dialog<RSW2014_6>(list);
             vm6 = (RSW2014_6ViewModel)w6.DataContext;
             Assert.Equal("НР", vm6.Table6_4.Single().PlatCategory);
             vm6.Table6_4Index = 0;
-            PartIDb.Run(vm6.Edit6_4Btn);
-            var w64 = PartIDb.Dialog<RSW2014_6_4_Edit>(w6);
+            Rsw1Db.Run(vm6.Edit6_4Btn);
+            var w64 = Rsw1Db.Dialog<RSW2014_6_4_Edit>(w6);
             var vm64 = (RSW2014_6_4_EditViewModel)w64.DataContext;
             Assert.Contains("624000", vm64.PredBaseText);       // the limit base of the record's year
             Assert.Equal("База не свыше предельной", w64.GetLogicalDescendants().OfType<TextBlock>().Single(x => Grid.GetColumn(x) == 2 && x.Classes.Contains("colhead")).Text);
             vm64.s_1_0 = 1000m;
-            PartIDb.Run(vm64.SaveBtn);
+            Rsw1Db.Run(vm64.SaveBtn);
             Assert.Equal((1500m, 0m), (decimal.Parse(vm6.Table6_4.Single().Base), decimal.Parse(vm6.Table6_4.Single().SumGPD)));
-            PartIDb.Run(vm6.SaveBtn);
+            Rsw1Db.Run(vm6.SaveBtn);
 
             using var db = new pu6Entities();
             Assert.Equal(1000m, db.FormsRSW2014_1_Razd_6_4.Single(x => x.FormsRSW2014_1_Razd_6_1_ID == ind.ID).s_1_0);
@@ -91,29 +91,29 @@ namespace PU.Tests.Rsw1
         [AvaloniaFact]
         public void NewIndividualDataTakeTheEmployeeAndPayerCategoryFromTheDictionaries()
         {
-            PartIDb.Create();
+            Rsw1Db.Create();
             var list = ListWithForm(out var vm);
-            PartIDb.Run(vm.Add2Btn);
-            var w6 = PartIDb.Dialog<RSW2014_6>(list);
+            Rsw1Db.Run(vm.Add2Btn);
+            var w6 = Rsw1Db.Dialog<RSW2014_6>(list);
             var vm6 = (RSW2014_6ViewModel)w6.DataContext;
-            PartIDb.Run(vm6.SelectStaffBtn);
-            var staffFrm = PartIDb.Dialog<PU.Views.StaffFrm>(w6);
+            Rsw1Db.Run(vm6.SelectStaffBtn);
+            var staffFrm = Rsw1Db.Dialog<PU.Views.StaffFrm>(w6);
             staffFrm.vm.SelectedFile = staffFrm.vm.StaffGrid.First(x => x.FIO.StartsWith("Сидорова"));
-            PartIDb.Run(staffFrm.vm.SelectBtnClick);
+            Rsw1Db.Run(staffFrm.vm.SelectBtnClick);
             Assert.StartsWith("Сидорова", vm6.StaffName);
 
-            PartIDb.Run(vm6.Add6_4Btn);
-            var w64 = PartIDb.Dialog<RSW2014_6_4_Edit>(w6);
+            Rsw1Db.Run(vm6.Add6_4Btn);
+            var w64 = Rsw1Db.Dialog<RSW2014_6_4_Edit>(w6);
             var vm64 = (RSW2014_6_4_EditViewModel)w64.DataContext;
-            PartIDb.Run(vm64.SelectCategoryBtn);
-            var cat = PartIDb.Dialog<PU.Views.Dictionaries.PlatCategoryFrm>(w64);
+            Rsw1Db.Run(vm64.SelectCategoryBtn);
+            var cat = Rsw1Db.Dialog<PU.Views.Dictionaries.PlatCategoryFrm>(w64);
             cat.vm.ComboxItem = 3;   // «Расчетный период с 2010 года»
             cat.vm.SelectedItemGrid = cat.vm.ItemsGrid.First(x => x.Code == "НР");
-            PartIDb.Run(cat.vm.SaveBtn);
+            Rsw1Db.Run(cat.vm.SaveBtn);
             vm64.s_1_0 = 700m;
-            PartIDb.Run(vm64.SaveBtn);
+            Rsw1Db.Run(vm64.SaveBtn);
             Assert.Equal("НР", vm6.Table6_4.Single().PlatCategory);
-            PartIDb.Run(vm6.SaveBtn);
+            Rsw1Db.Run(vm6.SaveBtn);
 
             Assert.StartsWith("Сидорова", vm.Table2.Single().FIO);
             using var db = new pu6Entities();
@@ -123,11 +123,11 @@ namespace PU.Tests.Rsw1
         [AvaloniaFact]
         public void IndividualDataRulesRefuseMissingStaffDuplicatesAndMissingCorrectedPeriod()
         {
-            PartIDb.Create();
-            PartIDb.AddIndSved("Иванов", 3, 1m, 1m, 1m);
+            Rsw1Db.Create();
+            Rsw1Db.AddIndSved("Иванов", 3, 1m, 1m, 1m);
             var list = ListWithForm(out var vm);
-            PartIDb.Run(vm.Add2Btn);
-            var vm6 = (RSW2014_6ViewModel)PartIDb.Dialog<RSW2014_6>(list).DataContext;
+            Rsw1Db.Run(vm.Add2Btn);
+            var vm6 = (RSW2014_6ViewModel)Rsw1Db.Dialog<RSW2014_6>(list).DataContext;
             Assert.Equal("Не выбран сотрудник", vm6.Save());
 
             vm.Table3_Selected = vm.Table3.First(x => x.FIO.StartsWith("Иванов"));
@@ -144,18 +144,18 @@ namespace PU.Tests.Rsw1
         [AvaloniaFact]
         public void PacksAreFormedStoredAndWrittenAsXml()
         {
-            PartIDb.Create();
-            PartIDb.AddIndSved("Иванов", 3, 100m, 200m, 300m);
-            PartIDb.AddIndSved("Сидорова", 3, 10m, 20m, 30m);
+            Rsw1Db.Create();
+            Rsw1Db.AddIndSved("Иванов", 3, 100m, 200m, 300m);
+            Rsw1Db.AddIndSved("Сидорова", 3, 10m, 20m, 30m);
             var list = ListWithForm(out var vm);
             vm.Table2_Selected = vm.Table2.First(x => x.FIO.StartsWith("Иванов"));   // a 6.8 period from the record's window
-            PartIDb.Run(vm.Edit2Btn);
-            var w6 = PartIDb.Dialog<RSW2014_6>(list);
-            PartIDb.Run(((RSW2014_6ViewModel)w6.DataContext).StajBtn);
-            PU.Tests.Rsw2Rw3Spw2Szv6.PartJDb.AddPeriod(w6, 1, new System.DateTime(2014, 2, 1), new System.DateTime(2014, 3, 31)).Close();
+            Rsw1Db.Run(vm.Edit2Btn);
+            var w6 = Rsw1Db.Dialog<RSW2014_6>(list);
+            Rsw1Db.Run(((RSW2014_6ViewModel)w6.DataContext).StajBtn);
+            PU.Tests.Rsw2Rw3Spw2Szv6.Rsw2Rw3Spw2Szv6Db.AddPeriod(w6, 1, new System.DateTime(2014, 2, 1), new System.DateTime(2014, 3, 31)).Close();
             w6.Close();
-            PartIDb.Run(vm.CreateXML);
-            var pack = PartIDb.Dialog<CreateXmlPack_RSW2014>(list);
+            Rsw1Db.Run(vm.CreateXML);
+            var pack = Rsw1Db.Dialog<CreateXmlPack_RSW2014>(list);
             var pvm = (CreateXmlPack_RSW2014ViewModel)pack.DataContext;
             pvm.Year_Sel = pvm.Year_Items.First(x => x.Drop == "2014");
             pvm.Quarter_Sel = pvm.Quarter_Items.First(x => x.ID == 3);
@@ -163,21 +163,21 @@ namespace PU.Tests.Rsw1
             pvm.TypeInfoDDL_Ind = 0;
             pvm.includeRSW2014_1 = true;
             pvm.createRazd_2_5 = true;
-            PartIDb.Run(pvm.updateRSWListBtn);
+            Rsw1Db.Run(pvm.updateRSWListBtn);
             pvm.SelectedRSWForm = pvm.RSWFormsGrid.Single();
-            PartIDb.Run(pvm.startBtn);
-            PartIDb.WaitFor(() => pvm.IsStartEnabled);
+            Rsw1Db.Run(pvm.startBtn);
+            Rsw1Db.WaitFor(() => pvm.IsStartEnabled);
             string msgs = "";
-            while (pack.OwnedWindows.OfType<PU.Views.MessageBox.MessageBoxFrm>().Any()) msgs += PartIDb.Message(pack) + "\n";
+            while (pack.OwnedWindows.OfType<PU.Views.MessageBox.MessageBoxFrm>().Any()) msgs += Rsw1Db.Message(pack) + "\n";
             Assert.Equal("Пачки сформированы\n", msgs);
 
-            PartIDb.Run(pvm.viewPacksBtn);
-            var packs = PartIDb.Dialog<rsw2014packs>(pack);
+            Rsw1Db.Run(pvm.viewPacksBtn);
+            var packs = Rsw1Db.Dialog<rsw2014packs>(pack);
             var kvm = (rsw2014packsViewModel)packs.DataContext;
             kvm.SelectedTable = kvm.packsGrid.Single(x => x.type == "ПФР");
             Assert.Equal(2, kvm.SelectedTable.cntStaff);
             Assert.Equal(2, kvm.staffGrid.Count);
-            var files = kvm.SaveTicked(PartIDb.Dir);
+            var files = kvm.SaveTicked(Rsw1Db.Dir);
             Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
             string xml = File.ReadAllText(files.Single(), Encoding.GetEncoding(1251));
             Assert.Contains("ФайлПФР", xml);
@@ -186,39 +186,39 @@ namespace PU.Tests.Rsw1
             Assert.Contains("<ДатаНачалаПериода>" + new System.DateTime(2014, 2, 1).ToShortDateString() + "</ДатаНачалаПериода>", xml);
 
             // section 2.5 of the form lists the pack
-            PartIDb.Run(vm.List2_5Btn);
-            var l25 = (RSW2014_2_5_ListViewModel)PartIDb.Dialog<PU.Views.FormsRSW1_2014.Razd_2.RSW2014_2_5_List>(list).DataContext;
+            Rsw1Db.Run(vm.List2_5Btn);
+            var l25 = (RSW2014_2_5_ListViewModel)Rsw1Db.Dialog<PU.Views.FormsRSW1_2014.Razd_2.RSW2014_2_5_List>(list).DataContext;
             Assert.Equal(2, l25.Table1.Single().Col_4);
         }
 
         [AvaloniaFact]
         public void FormAndSection21AreFilledFromIndividualData()
         {
-            PartIDb.Create();
-            PartIDb.AddIndSved("Иванов", 3, 100m, 200m, 300m);
-            PartIDb.AddIndSved("Сидорова", 3, 10m, 20m, 30m);
-            var list = PartIDb.Menu<RSW2014_List>("RSW2014_List", out _);
+            Rsw1Db.Create();
+            Rsw1Db.AddIndSved("Иванов", 3, 100m, 200m, 300m);
+            Rsw1Db.AddIndSved("Сидорова", 3, 10m, 20m, 30m);
+            var list = Rsw1Db.Menu<RSW2014_List>("RSW2014_List", out _);
             var vm = list.vm;
-            PartIDb.Run(vm.FillBtn);
-            var fvm = (RSW2014_FillingViewModel)PartIDb.Dialog<RSW2014_Filling>(list).DataContext;
+            Rsw1Db.Run(vm.FillBtn);
+            var fvm = (RSW2014_FillingViewModel)Rsw1Db.Dialog<RSW2014_Filling>(list).DataContext;
             fvm.YearSelInd = fvm.YearsList.IndexOf("2014");
             fvm.QuarterSelInd = 0;
-            PartIDb.Run(fvm.StartBtn);
-            PartIDb.Message(PartIDb.Dialog<RSW2014_Filling>(list));
+            Rsw1Db.Run(fvm.StartBtn);
+            Rsw1Db.Message(Rsw1Db.Dialog<RSW2014_Filling>(list));
             Assert.Equal(2014, vm.Table1.Single().Year);
 
             vm.Table1_Selected = vm.Table1.Single();
-            PartIDb.Run(vm.EditBtn);
-            var edit = PartIDb.Dialog<RSW2014_Edit>(list);
+            Rsw1Db.Run(vm.EditBtn);
+            var edit = Rsw1Db.Dialog<RSW2014_Edit>(list);
             var evm = (RSW2014_EditViewModel)edit.DataContext;
             var row = evm.Table2_1.Single();
             Assert.Equal("01", row.TariffCode);
             Assert.Equal((660m * 0.22m).ToString("N2"), row.OPSLessBase);
 
             // the 2.1 filling of the open form gives the same row
-            PartIDb.Run(evm.Recalc2_1Btn);
-            var f21 = (RSW2014_2_1_FillingViewModel)PartIDb.Dialog<PU.Views.FormsRSW1_2014.Razd_2.RSW2014_2_1_Filling>(edit).DataContext;
-            PartIDb.Run(f21.StartBtn);
+            Rsw1Db.Run(evm.Recalc2_1Btn);
+            var f21 = (RSW2014_2_1_FillingViewModel)Rsw1Db.Dialog<PU.Views.FormsRSW1_2014.Razd_2.RSW2014_2_1_Filling>(edit).DataContext;
+            Rsw1Db.Run(f21.StartBtn);
             Assert.Equal(row.OPSLessBase, evm.Table2_1.Single().OPSLessBase);
             using var db = new pu6Entities();
             var r21 = db.FormsRSW2014_1_Razd_2_1.Single();
@@ -233,25 +233,25 @@ namespace PU.Tests.Rsw1
         [AvaloniaFact]
         public void Section21FilledAgainInTheOpenFormIsSavedOnce()
         {
-            PartIDb.Create();
-            PartIDb.AddIndSved("Иванов", 3, 100m, 200m, 300m);
-            var list = PartIDb.Menu<RSW2014_List>("RSW2014_List", out _);
+            Rsw1Db.Create();
+            Rsw1Db.AddIndSved("Иванов", 3, 100m, 200m, 300m);
+            var list = Rsw1Db.Menu<RSW2014_List>("RSW2014_List", out _);
             var vm = list.vm;
-            PartIDb.Run(vm.FillBtn);
-            var fvm = (RSW2014_FillingViewModel)PartIDb.Dialog<RSW2014_Filling>(list).DataContext;
+            Rsw1Db.Run(vm.FillBtn);
+            var fvm = (RSW2014_FillingViewModel)Rsw1Db.Dialog<RSW2014_Filling>(list).DataContext;
             fvm.YearSelInd = fvm.YearsList.IndexOf("2014");
             fvm.QuarterSelInd = 0;
-            PartIDb.Run(fvm.StartBtn);
-            PartIDb.Message(PartIDb.Dialog<RSW2014_Filling>(list));
+            Rsw1Db.Run(fvm.StartBtn);
+            Rsw1Db.Message(Rsw1Db.Dialog<RSW2014_Filling>(list));
 
             vm.Table1_Selected = vm.Table1.Single();
-            PartIDb.Run(vm.EditBtn);
-            var edit = PartIDb.Dialog<RSW2014_Edit>(list);
+            Rsw1Db.Run(vm.EditBtn);
+            var edit = Rsw1Db.Dialog<RSW2014_Edit>(list);
             var evm = (RSW2014_EditViewModel)edit.DataContext;
-            PartIDb.Run(evm.Recalc2_1Btn);
-            PartIDb.Run(((RSW2014_2_1_FillingViewModel)PartIDb.Dialog<PU.Views.FormsRSW1_2014.Razd_2.RSW2014_2_1_Filling>(edit).DataContext).StartBtn);
-            PartIDb.Run(evm.SaveBtn);
-            while (edit.OwnedWindows.OfType<PU.Views.MessageBox.MessageBoxFrm>().Any()) PartIDb.Message(edit);
+            Rsw1Db.Run(evm.Recalc2_1Btn);
+            Rsw1Db.Run(((RSW2014_2_1_FillingViewModel)Rsw1Db.Dialog<PU.Views.FormsRSW1_2014.Razd_2.RSW2014_2_1_Filling>(edit).DataContext).StartBtn);
+            Rsw1Db.Run(evm.SaveBtn);
+            while (edit.OwnedWindows.OfType<PU.Views.MessageBox.MessageBoxFrm>().Any()) Rsw1Db.Message(edit);
 
             using var db = new pu6Entities();
             Assert.Equal(600m, db.FormsRSW2014_1_Razd_2_1.Single().s_200_0);

@@ -14,32 +14,32 @@ namespace PU.Tests.Rsw2Rw3Spw2Szv6
         [AvaloniaFact]
         public void FormIsSavedShownAgainAndPrinted()
         {
-            PartJDb.Create();
-            var list = PartJDb.Menu<SZV_6_List>("SZV_6_List");
-            PartJDb.Run(list.vm.AddBtn);
-            var edit = PartJDb.Dialog<SZV_6_Edit>(list);
+            Rsw2Rw3Spw2Szv6Db.Create();
+            var list = Rsw2Rw3Spw2Szv6Db.Menu<SZV_6_List>("SZV_6_List");
+            Rsw2Rw3Spw2Szv6Db.Run(list.vm.AddBtn);
+            var edit = Rsw2Rw3Spw2Szv6Db.Dialog<SZV_6_Edit>(list);
             var evm = (SZV_6_EditViewModel)edit.DataContext;
             evm.SelectedYear = "2012";
             evm.SelectedQuarter = evm.QuarterList.First();
-            PartJDb.Run(evm.SelectPlatCat);
-            PartJDb.PickCategory(edit);
+            Rsw2Rw3Spw2Szv6Db.Run(evm.SelectPlatCat);
+            Rsw2Rw3Spw2Szv6Db.PickCategory(edit);
             evm.S10 = 10000m;
             evm.SumFeePFR_Strah = 1600m;
-            PartJDb.Run(evm.Save);
+            Rsw2Rw3Spw2Szv6Db.Run(evm.Save);
             Assert.False(edit.IsVisible);
             Assert.Single(list.vm.Table2);
 
-            list = PartJDb.Menu<SZV_6_List>("SZV_6_List");
+            list = Rsw2Rw3Spw2Szv6Db.Menu<SZV_6_List>("SZV_6_List");
             var vm = list.vm;
             vm.Table2_Selected = vm.Table2.Single();
             vm.EditBtn2_Click();
-            evm = (SZV_6_EditViewModel)PartJDb.Dialog<SZV_6_Edit>(list).DataContext;
+            evm = (SZV_6_EditViewModel)Rsw2Rw3Spw2Szv6Db.Dialog<SZV_6_Edit>(list).DataContext;
             Assert.Equal("2012", evm.SelectedYear);
             Assert.Equal(10000m, evm.S10);
             Assert.Equal(1600m, evm.SumFeePFR_Strah);
 
-            PartJDb.Run(vm.PrintBtn);
-            string text = PartJDb.PdfText(list, "SZV_6_7701234567_2012");
+            Rsw2Rw3Spw2Szv6Db.Run(vm.PrintBtn);
+            string text = Rsw2Rw3Spw2Szv6Db.PdfText(list, "SZV_6_7701234567_2012");
             Assert.Contains("ИВАНОВ", text.ToUpper());
             Assert.Contains("1600", text.Replace(" ", ""));
         }
@@ -47,10 +47,10 @@ namespace PU.Tests.Rsw2Rw3Spw2Szv6
         [AvaloniaFact]
         public void CancellingFormSavedAsIsKeepsNoPayouts()
         {
-            PartJDb.Create();
-            var list = PartJDb.Menu<SZV_6_List>("SZV_6_List");
-            PartJDb.Run(list.vm.AddBtn);
-            var edit = PartJDb.Dialog<SZV_6_Edit>(list);
+            Rsw2Rw3Spw2Szv6Db.Create();
+            var list = Rsw2Rw3Spw2Szv6Db.Menu<SZV_6_List>("SZV_6_List");
+            Rsw2Rw3Spw2Szv6Db.Run(list.vm.AddBtn);
+            var edit = Rsw2Rw3Spw2Szv6Db.Dialog<SZV_6_Edit>(list);
             var evm = (SZV_6_EditViewModel)edit.DataContext;
             evm.SelectedYear = "2014";
             evm.SelectedQuarter = evm.QuarterList.First(x => x.Value == 3);
@@ -58,10 +58,10 @@ namespace PU.Tests.Rsw2Rw3Spw2Szv6
             evm.SelectedTypeInfo = evm.TypeInfoList[2];
             evm.SelectedKorrYear = "2012";
             evm.SelectedKorrQuarter = evm.KorrQuarterList.Last();
-            PartJDb.Run(evm.SelectPlatCat);
-            PartJDb.PickCategory(edit);
-            PartJDb.Run(evm.Save);
-            Assert.Equal("Не внесены страховые взносы\r\nСохранить \"как есть\"?", PartJDb.Message(edit));
+            Rsw2Rw3Spw2Szv6Db.Run(evm.SelectPlatCat);
+            Rsw2Rw3Spw2Szv6Db.PickCategory(edit);
+            Rsw2Rw3Spw2Szv6Db.Run(evm.Save);
+            Assert.Equal("Не внесены страховые взносы\r\nСохранить \"как есть\"?", Rsw2Rw3Spw2Szv6Db.Message(edit));
             Assert.False(edit.IsVisible);
             using var db = new pu6Entities();
             Assert.Equal(0m, db.FormsSZV_6.Single().s_1_0 ?? 0m);
@@ -70,31 +70,31 @@ namespace PU.Tests.Rsw2Rw3Spw2Szv6
         [AvaloniaFact]
         public void CorrectionOf2012IsWrittenToXmlWithTheRsw1Packs()
         {
-            PartJDb.Create();
-            var list = PartJDb.Menu<SZV_6_List>("SZV_6_List");
-            PartJDb.Run(list.vm.AddBtn);
-            var edit = PartJDb.Dialog<SZV_6_Edit>(list);
+            Rsw2Rw3Spw2Szv6Db.Create();
+            var list = Rsw2Rw3Spw2Szv6Db.Menu<SZV_6_List>("SZV_6_List");
+            Rsw2Rw3Spw2Szv6Db.Run(list.vm.AddBtn);
+            var edit = Rsw2Rw3Spw2Szv6Db.Dialog<SZV_6_Edit>(list);
             var evm = (SZV_6_EditViewModel)edit.DataContext;
             evm.SelectedYear = "2014";
             evm.SelectedQuarter = evm.QuarterList.First(x => x.Value == 3);
             evm.SelectedTypeInfo = evm.TypeInfoList[1];
             evm.SelectedKorrYear = "2012";
             evm.SelectedKorrQuarter = evm.KorrQuarterList.Last();
-            PartJDb.Run(evm.SelectPlatCat);
-            PartJDb.PickCategory(edit);
+            Rsw2Rw3Spw2Szv6Db.Run(evm.SelectPlatCat);
+            Rsw2Rw3Spw2Szv6Db.PickCategory(edit);
             evm.SumFeePFR_Strah = 700m;
-            PartJDb.Run(evm.Save);
+            Rsw2Rw3Spw2Szv6Db.Run(evm.Save);
             Assert.False(edit.IsVisible);
 
             // two service periods through the form's «Стаж» make it an SZV-6-1 form
             list.vm.Table2_Selected = list.vm.Table2.Single();
-            PartJDb.Run(list.vm.StajBtn);
-            PartJDb.AddPeriod(list, 1, new DateTime(2012, 10, 1), new DateTime(2012, 11, 30));
-            PartJDb.Run(list.vm.StajBtn);
-            Assert.Single(PartJDb.AddPeriod(list, 2, new DateTime(2012, 12, 1), new DateTime(2012, 12, 31)).vm.LgotList);
+            Rsw2Rw3Spw2Szv6Db.Run(list.vm.StajBtn);
+            Rsw2Rw3Spw2Szv6Db.AddPeriod(list, 1, new DateTime(2012, 10, 1), new DateTime(2012, 11, 30));
+            Rsw2Rw3Spw2Szv6Db.Run(list.vm.StajBtn);
+            Assert.Single(Rsw2Rw3Spw2Szv6Db.AddPeriod(list, 2, new DateTime(2012, 12, 1), new DateTime(2012, 12, 31)).vm.LgotList);
 
-            PartJDb.Run(list.vm.CreateXML);
-            var pack = PartJDb.Dialog<PU.Views.FormsRSW1_2014.CreateXmlPack_RSW2014>(list);
+            Rsw2Rw3Spw2Szv6Db.Run(list.vm.CreateXML);
+            var pack = Rsw2Rw3Spw2Szv6Db.Dialog<PU.Views.FormsRSW1_2014.CreateXmlPack_RSW2014>(list);
             var pvm = (PU.ViewModels.FormsRSW1_2014.CreateXmlPack_RSW2014ViewModel)pack.DataContext;
             pvm.Year_Sel = pvm.Year_Items.First(x => x.Drop == "2014");
             pvm.Quarter_Sel = pvm.Quarter_Items.First(x => x.ID == 3);
@@ -103,12 +103,12 @@ namespace PU.Tests.Rsw2Rw3Spw2Szv6
             pvm.includeRSW2014_1 = false;
             var korr = pvm.KorrPerGrid.First(x => x.Year == 2012 && x.Kvartal == evm.SelectedKorrQuarter.Value);
             korr.CheckBox = true;
-            PartJDb.Run(pvm.startBtn);
+            Rsw2Rw3Spw2Szv6Db.Run(pvm.startBtn);
             for (int i = 0; i < 300 && !pvm.IsStartEnabled; i++) { Avalonia.Threading.Dispatcher.UIThread.RunJobs(); System.Threading.Thread.Sleep(50); }
-            Assert.Equal("Пачки сформированы", PartJDb.Message(pack));
-            PartJDb.Run(pvm.viewPacksBtn);
-            var kvm = (PU.ViewModels.rsw2014packsViewModel)PartJDb.Dialog<PU.Views.FormsRSW1_2014.rsw2014packs>(pack).DataContext;
-            var doc = System.Xml.Linq.XDocument.Load(kvm.SaveTicked(PartJDb.Dir).Single());
+            Assert.Equal("Пачки сформированы", Rsw2Rw3Spw2Szv6Db.Message(pack));
+            Rsw2Rw3Spw2Szv6Db.Run(pvm.viewPacksBtn);
+            var kvm = (PU.ViewModels.rsw2014packsViewModel)Rsw2Rw3Spw2Szv6Db.Dialog<PU.Views.FormsRSW1_2014.rsw2014packs>(pack).DataContext;
+            var doc = System.Xml.Linq.XDocument.Load(kvm.SaveTicked(Rsw2Rw3Spw2Szv6Db.Dir).Single());
             string xml = doc.ToString();
             Assert.Contains("ИВАНОВ", xml);
             Assert.Contains("<Год>2012</Год>", xml);

@@ -14,7 +14,7 @@ using Xunit;
 
 namespace PU.Tests.Service
 {
-    [Collection("PartC")]
+    [Collection("Service windows")]
     public class DatabaseServiceTests
     {
         // A3: the database manager (Файл menu) creates a new working database, registers it and
@@ -22,24 +22,24 @@ namespace PU.Tests.Service
         [AvaloniaFact]
         public void BaseManager_CreatesAndSelectsNewDatabase()
         {
-            PartCEnv.NewInstall(withDatabase: false);
+            ServiceEnv.NewInstall(withDatabase: false);
             TestApp.ProgramStyles();
             var main = new MainWindow();
             main.Show();
             ((MainWindowViewModel)main.DataContext).Open_Click("BaseManager");
-            var manager = PartCEnv.Opened<BaseManager>(main);
+            var manager = ServiceEnv.Opened<BaseManager>(main);
             var vm = (BaseManagerViewModel)manager.DataContext;
 
             vm.Add_Btn_Click();
-            var edit = PartCEnv.Opened<BaseManagerEdit>(manager);
+            var edit = ServiceEnv.Opened<BaseManagerEdit>(manager);
             var evm = (BaseManagerEditViewModel)edit.DataContext;
             evm.IsNewDatabaseSelected = true;
             evm.Name = "Новая";
-            evm.Path = PartCEnv.Dir;
+            evm.Path = ServiceEnv.Dir;
             evm.NameDB = "new";
             evm.SaveBtn_Click();
 
-            string file = Path.Combine(PartCEnv.Dir, "new.db3");
+            string file = Path.Combine(ServiceEnv.Dir, "new.db3");
             Assert.True(new FileInfo(file).Length > 0);
             Assert.Single(vm.DBList);
             vm.SelecedDB = null;                         // an entry not yet highlighted: a double-click on it chooses it
@@ -51,7 +51,7 @@ namespace PU.Tests.Service
             manager.MouseDown(p, MouseButton.Left);
             Assert.False(manager.IsVisible);
             Assert.Equal(file, Options.DBActual.path);
-            PartCEnv.Until(() => main.Title == "Документы ПУ - [ Новая ]");
+            ServiceEnv.Until(() => main.Title == "Документы ПУ - [ Новая ]");
             using var db = new PU.Models.pu6Entities();
             Assert.Equal(3, db.TypeInfo.Count());
         }
@@ -61,14 +61,14 @@ namespace PU.Tests.Service
         [AvaloniaFact]
         public void BaseManager_RefusesMissingFile_AndDropsMissingEntries()
         {
-            string work = PartCEnv.NewInstall();
-            var owner = PartCEnv.Owner();
+            string work = ServiceEnv.NewInstall();
+            var owner = ServiceEnv.Owner();
             PU.Classes.FormsOptions.Action = "add";
             var edit = new BaseManagerEdit();
             edit.Show(owner);
             var evm = (BaseManagerEditViewModel)edit.DataContext;
             evm.Name = "нет";
-            evm.Path = Path.Combine(PartCEnv.Dir, "missing.db3");
+            evm.Path = Path.Combine(ServiceEnv.Dir, "missing.db3");
             evm.SaveBtn_Click();
             var props = new Props();
             props.ReadXml();
@@ -87,16 +87,16 @@ namespace PU.Tests.Service
         [AvaloniaFact]
         public void Backup_ManualAndOnClose()
         {
-            string work = PartCEnv.NewInstall();
-            string folder = Path.Combine(PartCEnv.Dir, "backup");
-            var vm = new BackupRestoreDBViewModel(PartCEnv.Owner());
+            string work = ServiceEnv.NewInstall();
+            string folder = Path.Combine(ServiceEnv.Dir, "backup");
+            var vm = new BackupRestoreDBViewModel(ServiceEnv.Owner());
             vm.BackupPath = folder;
             vm.AutoBackup = true;
             vm.AutoBackupDays = 0;
             vm.Save_Btn_Click();
             vm.Create_Btn_Click();
             Assert.Single(Directory.GetFiles(folder));
-            Assert.Equal(3, PartCEnv.Scalar(Directory.GetFiles(folder)[0], "SELECT COUNT(*) FROM TypeInfo"));
+            Assert.Equal(3, ServiceEnv.Scalar(Directory.GetFiles(folder)[0], "SELECT COUNT(*) FROM TypeInfo"));
 
             System.Threading.Thread.Sleep(1100);
             var main = new MainWindow();
@@ -110,10 +110,10 @@ namespace PU.Tests.Service
         [AvaloniaFact]
         public void Backup_OnCloseWithNoLastBackupDate()
         {
-            PartCEnv.NewInstall();
-            string folder = Path.Combine(PartCEnv.Dir, "backup");
+            ServiceEnv.NewInstall();
+            string folder = Path.Combine(ServiceEnv.Dir, "backup");
             Options.BU_Date = null;
-            var vm = new BackupRestoreDBViewModel(PartCEnv.Owner());
+            var vm = new BackupRestoreDBViewModel(ServiceEnv.Owner());
             vm.BackupPath = folder;
             vm.AutoBackup = true;
             vm.AutoBackupDays = 7;
@@ -129,15 +129,15 @@ namespace PU.Tests.Service
         [AvaloniaFact]
         public void UpdateDict_RestoresReferenceRows()
         {
-            string work = PartCEnv.NewInstall();
-            string name = PartCEnv.Text(work, "SELECT Name FROM Countries ORDER BY ID LIMIT 1");
-            PartCEnv.Scalar(work, "UPDATE Countries SET Name = 'испорчено' WHERE ID = (SELECT MIN(ID) FROM Countries)");
+            string work = ServiceEnv.NewInstall();
+            string name = ServiceEnv.Text(work, "SELECT Name FROM Countries ORDER BY ID LIMIT 1");
+            ServiceEnv.Scalar(work, "UPDATE Countries SET Name = 'испорчено' WHERE ID = (SELECT MIN(ID) FROM Countries)");
             var win = new UpdateDict();
-            win.Show(PartCEnv.Owner());
+            win.Show(ServiceEnv.Owner());
             var vm = (UpdateDictViewModel)win.DataContext;
             var task = vm.SaveBtn_Click();
-            PartCEnv.Until(() => task.IsCompleted);
-            Assert.Equal(name, PartCEnv.Text(work, "SELECT Name FROM Countries ORDER BY ID LIMIT 1"));
+            ServiceEnv.Until(() => task.IsCompleted);
+            Assert.Equal(name, ServiceEnv.Text(work, "SELECT Name FROM Countries ORDER BY ID LIMIT 1"));
             Assert.All(vm.GridTable, r => Assert.Equal("✓", r.Status));
         }
 
@@ -145,12 +145,12 @@ namespace PU.Tests.Service
         [AvaloniaFact]
         public void SqlScript_RunsStatement_AndShowsError()
         {
-            string work = PartCEnv.NewInstall();
-            var vm = new FormSQLScriptViewModel(PartCEnv.Owner());
+            string work = ServiceEnv.NewInstall();
+            var vm = new FormSQLScriptViewModel(ServiceEnv.Owner());
             vm.radTextBoxSQL = "UPDATE TypeInfo SET Name = 'Проверка' WHERE ID = 1";
             vm.Sql_Btn_Click();
             Assert.Equal("Команда успешно выполнена!!", vm.radTextBoxResult);
-            Assert.Equal("Проверка", PartCEnv.Text(work, "SELECT Name FROM TypeInfo WHERE ID = 1"));
+            Assert.Equal("Проверка", ServiceEnv.Text(work, "SELECT Name FROM TypeInfo WHERE ID = 1"));
             vm.radTextBoxSQL = "DELETE FROM НетТакойТаблицы";
             vm.Sql_Btn_Click();
             Assert.Contains("НетТакойТаблицы", vm.radTextBoxResult);

@@ -12,7 +12,7 @@ using Xunit;
 
 namespace PU.Tests.Service
 {
-    [Collection("PartC")]
+    [Collection("Service windows")]
     public class KladrAndMenuTests
     {
         /// <summary>A dBase III table of character fields in CP866, as the KLADR files come.</summary>
@@ -45,18 +45,18 @@ namespace PU.Tests.Service
         [AvaloniaFact]
         public void Kladr_LoadsDbfTables()
         {
-            PartCEnv.NewInstall(withDatabase: false);
-            string folder = Path.Combine(PartCEnv.Dir, "kladr");
+            ServiceEnv.NewInstall(withDatabase: false);
+            string folder = Path.Combine(ServiceEnv.Dir, "kladr");
             Directory.CreateDirectory(folder);
             WriteDbf(Path.Combine(folder, "SOCRBASE.DBF"), new[] { "LEVEL", "SCNAME", "SOCRNAME", "KOD_T_ST" }, 20,
                 new[] { "1", "г", "Город", "103" }, new[] { "3", "д", "Деревня", "303" });
-            var vm = new KLADRFrmViewModel(PartCEnv.Owner());
+            var vm = new KLADRFrmViewModel(ServiceEnv.Owner());
             vm.PATH = folder;
             typeof(KLADRFrmViewModel).GetField("fileList", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
                 .SetValue(vm, Directory.GetFiles(folder, "*.DBF").ToList());
             vm.PreImport();
             var task = vm.Sync_Click();
-            PartCEnv.Until(() => task.IsCompleted);
+            ServiceEnv.Until(() => task.IsCompleted);
             Assert.Null(task.Exception);
             using var db = new pukladr();
             Assert.Equal(new[] { "Город", "Деревня" }, db.SOCRBASE.OrderBy(x => x.LEVEL).Select(x => x.SOCRNAME).ToArray());
@@ -66,7 +66,7 @@ namespace PU.Tests.Service
         [AvaloniaFact]
         public void MainMenu_EveryEntryOpensAWindow()
         {
-            PartCEnv.NewInstall();
+            ServiceEnv.NewInstall();
             var main = new MainWindow();
             main.Show();
             var vm = (MainWindowViewModel)main.DataContext;

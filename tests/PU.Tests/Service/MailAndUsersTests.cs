@@ -13,7 +13,7 @@ using Xunit;
 
 namespace PU.Tests.Service
 {
-    [Collection("PartC")]
+    [Collection("Service windows")]
     public class MailAndUsersTests
     {
         /// <summary>One-message SMTP server on 127.0.0.1 that takes any AUTH; returns the DATA text.</summary>
@@ -55,7 +55,7 @@ namespace PU.Tests.Service
         [AvaloniaFact]
         public void FeedBack_SendsMailToConfiguredServer()
         {
-            PartCEnv.NewInstall();
+            ServiceEnv.NewInstall();
             using (var db = new pu6Entities())
             {
                 var ins = new Insurer { RegNum = "087123456789", NameShort = "ООО Ромашка" };
@@ -72,17 +72,17 @@ namespace PU.Tests.Service
             props.Fields.smtpPort = port;
             props.WriteXml();
 
-            var owner = PartCEnv.Owner();
+            var owner = ServiceEnv.Owner();
             var vm = new FeedBackViewModel(owner);
             Assert.Equal("087-123-456789", vm.regNom);
             vm.mail = "user@example.ru";
             vm.Selected_error = vm.error.First(x => x.ID == 1);
             vm.TextRaz = "Не загружается файл";
             string dataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", PartCEnv.Dir);   // a new install: no error log to attach yet
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", ServiceEnv.Dir);   // a new install: no error log to attach yet
             vm.Send_Click();                             // returns once the exchange is over (QUIT answered) or has failed
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", dataHome);
-            Assert.Equal("Сообщение отправлено", (PartCEnv.Opened<PU.Views.MessageBox.MessageBoxFrm>(owner)?.DataContext as MessageBoxViewModel)?.TextMain);
+            Assert.Equal("Сообщение отправлено", (ServiceEnv.Opened<PU.Views.MessageBox.MessageBoxFrm>(owner)?.DataContext as MessageBoxViewModel)?.TextMain);
             Assert.Contains("support@support.example", received.Result);
         }
 
@@ -99,8 +99,8 @@ namespace PU.Tests.Service
         [AvaloniaFact]
         public void Administration_AddsUser_RefusesDuplicateLogin()
         {
-            PartCEnv.NewInstall();
-            var owner = PartCEnv.Owner();
+            ServiceEnv.NewInstall();
+            var owner = ServiceEnv.Owner();
             FormsOptions.Action = "add";
             var add = new AdministrationEditViewModel(owner) { nameTextBox = "Бухгалтер", loginTextBox = "buh", passwordTextBox = "pw", roleDDL = 2 };
             add.Add_Btn_Click();

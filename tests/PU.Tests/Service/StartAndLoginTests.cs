@@ -10,7 +10,7 @@ using Xunit;
 
 namespace PU.Tests.Service
 {
-    [Collection("PartC")]
+    [Collection("Service windows")]
     public class StartAndLoginTests
     {
         // A1 and the start: the main window asks for the login first; a wrong password is refused,
@@ -18,10 +18,10 @@ namespace PU.Tests.Service
         [AvaloniaFact]
         public void MainWindow_StartsWithLogin_RefusesWrongPassword_AcceptsAdmin()
         {
-            PartCEnv.NewInstall();
+            ServiceEnv.NewInstall();
             var main = new MainWindow();
             main.Show();
-            var login = PartCEnv.Opened<LoginFrm>(main);
+            var login = ServiceEnv.Opened<LoginFrm>(main);
             Assert.NotNull(login);
             var vm = (LoginFrmViewModel)login.DataContext;
 
@@ -42,16 +42,16 @@ namespace PU.Tests.Service
         [AvaloniaFact]
         public void FreshInstall_OpensDatabaseManager()
         {
-            PartCEnv.NewInstall(withDatabase: false);
+            ServiceEnv.NewInstall(withDatabase: false);
             var main = new MainWindow();
             main.Show();
-            var vm = (LoginFrmViewModel)PartCEnv.Opened<LoginFrm>(main).DataContext;
+            var vm = (LoginFrmViewModel)ServiceEnv.Opened<LoginFrm>(main).DataContext;
             vm.passwordTextBox = "111";
             vm.EnterApp_Click();
-            var box = PartCEnv.Opened<PU.Views.MessageBox.MessageBoxFrm>(main);
+            var box = ServiceEnv.Opened<PU.Views.MessageBox.MessageBoxFrm>(main);
             Assert.NotNull(box);
             box.Close();
-            Assert.NotNull(PartCEnv.Opened<BaseManager>(main));
+            Assert.NotNull(ServiceEnv.Opened<BaseManager>(main));
         }
 
         // A4: a working database older than the template is brought to the template's version
@@ -59,15 +59,15 @@ namespace PU.Tests.Service
         [AvaloniaFact]
         public void Start_UpgradesOlderDatabaseVersion()
         {
-            string db = PartCEnv.NewInstall();
-            long empVer = PartCEnv.Scalar(PU.Models.MethodsNonStatic.EmpPath, "PRAGMA user_version");
+            string db = ServiceEnv.NewInstall();
+            long empVer = ServiceEnv.Scalar(PU.Models.MethodsNonStatic.EmpPath, "PRAGMA user_version");
             Assert.True(empVer > 0);
-            PartCEnv.Scalar(db, "PRAGMA user_version = 0");
+            ServiceEnv.Scalar(db, "PRAGMA user_version = 0");
             new MainWindow().Show();
-            Assert.Equal(empVer, PartCEnv.Scalar(db, "PRAGMA user_version"));
+            Assert.Equal(empVer, ServiceEnv.Scalar(db, "PRAGMA user_version"));
         }
     }
 
-    [CollectionDefinition("PartC", DisableParallelization = true)]
-    public class PartCCollection { }
+    [CollectionDefinition("Service windows", DisableParallelization = true)]
+    public class ServiceWindowsCollection { }
 }

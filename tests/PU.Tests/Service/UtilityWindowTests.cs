@@ -10,7 +10,7 @@ using Xunit;
 
 namespace PU.Tests.Service
 {
-    [Collection("PartC")]
+    [Collection("Service windows")]
     public class UtilityWindowTests
     {
         private const string Efs1 = @"<?xml version=""1.0"" encoding=""utf-8""?>
@@ -51,7 +51,7 @@ namespace PU.Tests.Service
             vm.Files = new System.Collections.ObjectModel.ObservableCollection<ImportXMLViewModel.FileViewModel> { Row(path, type) };
             vm.StatusText = "";
             vm.importBtn_Click();
-            PartCEnv.Until(() => vm.StatusText == "загрузка окончена" || vm.StatusText == "ошибка загрузки");
+            ServiceEnv.Until(() => vm.StatusText == "загрузка окончена" || vm.StatusText == "ошибка загрузки");
         }
 
         // B1: an ЕФС-1 file gives the insurer, the form, the worker and his labour event; importing
@@ -59,10 +59,10 @@ namespace PU.Tests.Service
         [AvaloniaFact]
         public void ImportXml_Efs1()
         {
-            PartCEnv.NewInstall();
-            string file = Path.Combine(PartCEnv.Dir, "efs.xml");
+            ServiceEnv.NewInstall();
+            string file = Path.Combine(ServiceEnv.Dir, "efs.xml");
             File.WriteAllText(file, Efs1);
-            var vm = new ImportXMLViewModel(PartCEnv.Owner());
+            var vm = new ImportXMLViewModel(ServiceEnv.Owner());
             Import(vm, file);
             using (var db = new pu6Entities())
             {
@@ -108,10 +108,10 @@ namespace PU.Tests.Service
         [AvaloniaFact]
         public void ImportXml_SzvTdAppendKeepsOneRowPerWorker()
         {
-            PartCEnv.NewInstall();
-            string file = Path.Combine(PartCEnv.Dir, "szvtd.xml");
+            ServiceEnv.NewInstall();
+            string file = Path.Combine(ServiceEnv.Dir, "szvtd.xml");
             File.WriteAllText(file, string.Format(SzvTd, "5d1f2c3a-1111-4222-8333-444455556666", "Бухгалтер"));
-            var vm = new ImportXMLViewModel(PartCEnv.Owner());
+            var vm = new ImportXMLViewModel(ServiceEnv.Owner());
             Import(vm, file, "СЗВ-ТД");
             File.WriteAllText(file, string.Format(SzvTd, "6d1f2c3a-1111-4222-8333-444455556666", "Кассир"));
             vm.updateSZVTD_DDL = 2;
@@ -127,24 +127,24 @@ namespace PU.Tests.Service
         [AvaloniaFact]
         public void Popd_RunsCheckerAndListsErrors()
         {
-            PartCEnv.NewInstall();
+            ServiceEnv.NewInstall();
             string checker = Path.Combine(AppContext.BaseDirectory, OperatingSystem.IsWindows() ? "popd-checker.exe" : "popd-checker");
-            string bad = Path.Combine(PartCEnv.Dir, "bad.xml"), good = Path.Combine(PartCEnv.Dir, "good.xml");
+            string bad = Path.Combine(ServiceEnv.Dir, "bad.xml"), good = Path.Combine(ServiceEnv.Dir, "good.xml");
             File.WriteAllText(bad, "<ЕФС-1><Не закрыт></ЕФС-1>");
             File.WriteAllText(good, Efs1);
             Options.pathCheckPfr = checker;
-            var vm = new POPDViewModel(PartCEnv.Owner(), bad);
+            var vm = new POPDViewModel(ServiceEnv.Owner(), bad);
             Assert.Equal(checker, vm.PopdExecutablePath);
             bool done = false;
             vm.CheckCommand.Execute().Subscribe(_ => done = true);
-            PartCEnv.Until(() => done);
+            ServiceEnv.Until(() => done);
             Assert.NotEmpty(vm.Errors);
             Assert.True(vm.CanSaveHtml);
 
             done = false;
             vm.SetInputPath(good);
             vm.CheckCommand.Execute().Subscribe(_ => done = true);
-            PartCEnv.Until(() => done);
+            ServiceEnv.Until(() => done);
             Assert.Empty(vm.Errors);
             Assert.Equal("Проверка завершена успешно. Ошибок нет.", vm.StatusMessage);
         }
@@ -153,19 +153,19 @@ namespace PU.Tests.Service
         [AvaloniaFact]
         public void XmlViewer_ShowsFile()
         {
-            PartCEnv.NewInstall(withDatabase: false);
-            string file = Path.Combine(PartCEnv.Dir, "efs.xml");
+            ServiceEnv.NewInstall(withDatabase: false);
+            string file = Path.Combine(ServiceEnv.Dir, "efs.xml");
             File.WriteAllText(file, Efs1);
-            var vm = new XMLViewerViewModel(PartCEnv.Owner(), file);
-            PartCEnv.Until(() => vm.XMLContent != null);
+            var vm = new XMLViewerViewModel(ServiceEnv.Owner(), file);
+            ServiceEnv.Until(() => vm.XMLContent != null);
             Assert.Equal(Efs1, vm.XMLContent);
             string legacy = Efs1.Replace("utf-8", "windows-1251");                     // the RSW-1 / SZV-6 / SPW-2 packs
             File.WriteAllText(file, legacy, System.Text.CodePagesEncodingProvider.Instance.GetEncoding(1251));
-            vm = new XMLViewerViewModel(PartCEnv.Owner(), file);
-            PartCEnv.Until(() => vm.XMLContent != null);
+            vm = new XMLViewerViewModel(ServiceEnv.Owner(), file);
+            ServiceEnv.Until(() => vm.XMLContent != null);
             Assert.Equal(legacy, vm.XMLContent);
-            var missing = new XMLViewerViewModel(PartCEnv.Owner(), file + ".нет");
-            PartCEnv.Until(() => missing.XMLContent != null);
+            var missing = new XMLViewerViewModel(ServiceEnv.Owner(), file + ".нет");
+            ServiceEnv.Until(() => missing.XMLContent != null);
             Assert.Equal("Файл не найден.", missing.XMLContent);
         }
 
@@ -173,7 +173,7 @@ namespace PU.Tests.Service
         [AvaloniaFact]
         public void QuestionBox_YesDeletesRequest()
         {
-            string work = PartCEnv.NewInstall();
+            string work = ServiceEnv.NewInstall();
             using (var db = new pu6Entities())
             {
                 var ins = new Insurer { Name = "ООО Ромашка", RegNum = "0870012345", TypePayer = 0 };
@@ -187,22 +187,22 @@ namespace PU.Tests.Service
             list.Show();
             list.vm.SelectedZapros = list.vm.Zapros_List.Single();
             ((System.Windows.Input.ICommand)list.vm.Del_Btn).Execute(null);
-            var box = (MessageBoxViewModel)PartCEnv.Opened<PU.Views.MessageBox.MessageBoxFrm>(list).DataContext;
+            var box = (MessageBoxViewModel)ServiceEnv.Opened<PU.Views.MessageBox.MessageBoxFrm>(list).DataContext;
             Assert.True(box.YesNoButton);
             box.YES_Click();
-            PartCEnv.Until(() => list.vm.Zapros_List.Count == 0);
-            Assert.Equal(0, PartCEnv.Scalar(work, "SELECT COUNT(*) FROM FormsPredPens_Zapros"));
+            ServiceEnv.Until(() => list.vm.Zapros_List.Count == 0);
+            Assert.Equal(0, ServiceEnv.Scalar(work, "SELECT COUNT(*) FROM FormsPredPens_Zapros"));
         }
 
         // B6: the PDF viewer renders every page of the file, in page order.
         [AvaloniaFact]
         public void PdfViewer_ShowsPages()
         {
-            PartCEnv.NewInstall(withDatabase: false);
-            string pdf = Path.Combine(PartCEnv.Dir, "two.pdf");
-            File.WriteAllBytes(pdf, PartCEnv.TwoPagePdf());
+            ServiceEnv.NewInstall(withDatabase: false);
+            string pdf = Path.Combine(ServiceEnv.Dir, "two.pdf");
+            File.WriteAllBytes(pdf, ServiceEnv.TwoPagePdf());
             var win = new PU.Views.Viewers.PDFViewer(pdf);
-            win.Show(PartCEnv.Owner());
+            win.Show(ServiceEnv.Owner());
             var vm = (PDFViewerViewModel)win.DataContext;
             Assert.Equal(2, vm.TotalPages);
             Assert.Equal(new[] { 1, 2 }, vm.Images.Select(x => x.PageNumber));
@@ -213,12 +213,12 @@ namespace PU.Tests.Service
         [AvaloniaFact]
         public void HelpWindows_ShowTheirTexts()
         {
-            PartCEnv.NewInstall(withDatabase: false);
-            var about = new AboutBoxViewModel(PartCEnv.Owner());
+            ServiceEnv.NewInstall(withDatabase: false);
+            var about = new AboutBoxViewModel(ServiceEnv.Owner());
             Assert.StartsWith("Версия ", about.Version);
             Assert.False(string.IsNullOrEmpty(about.Dis));
-            Assert.StartsWith("Документы ПУ", new HistoryBoxViewModel(PartCEnv.Owner()).history);
-            Assert.False(string.IsNullOrWhiteSpace(new FaqBoxViewModel(PartCEnv.Owner()).Faq));
+            Assert.StartsWith("Документы ПУ", new HistoryBoxViewModel(ServiceEnv.Owner()).history);
+            Assert.False(string.IsNullOrWhiteSpace(new FaqBoxViewModel(ServiceEnv.Owner()).Faq));
         }
     }
 }

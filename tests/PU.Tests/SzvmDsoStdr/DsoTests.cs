@@ -16,55 +16,55 @@ namespace PU.Tests.SzvmDsoStdr
         [AvaloniaFact]
         public void FormWithDsolRecordIsSavedWrittenToXmlAndPrinted()
         {
-            PartFDb.Create();
-            var list = PartFDb.Menu<DSO_List>("DSO_List", out var main);
+            SzvmDsoStdrDb.Create();
+            var list = SzvmDsoStdrDb.Menu<DSO_List>("DSO_List", out var main);
             var vm = list.vm;
 
-            PartFDb.Run(vm.DSO_Edit_Open);
-            var edit = PartFDb.Dialog<DSO_Edit>(list);
+            SzvmDsoStdrDb.Run(vm.DSO_Edit_Open);
+            var edit = SzvmDsoStdrDb.Dialog<DSO_Edit>(list);
             var evm = (DSO_EditViewModel)edit.DataContext;
             Assert.Equal("Петров", evm.ConfirmLastName);
             evm.year = 2023;
-            PartFDb.Run(evm.SaveBtn);
+            SzvmDsoStdrDb.Run(evm.SaveBtn);
             Assert.Equal("ИСХД", vm.Files.Single().Type);
 
-            PartFDb.Run(vm.Add_Open);
-            var editStaff = PartFDb.Dialog<SZV_DSO_EditStaff>(list);
+            SzvmDsoStdrDb.Run(vm.Add_Open);
+            var editStaff = SzvmDsoStdrDb.Dialog<SZV_DSO_EditStaff>(list);
             var svm = editStaff.vm;
-            PartFDb.Run(svm.StaffFrm);
-            PartFDb.PickStaff(editStaff, "Сидорова");
+            SzvmDsoStdrDb.Run(svm.StaffFrm);
+            SzvmDsoStdrDb.PickStaff(editStaff, "Сидорова");
             svm.Sum1 = 1234.5m;
-            PartFDb.Run(svm.AddBtn_Table1);
-            var dsol = PartFDb.Dialog<DSOLFrm>(editStaff);
+            SzvmDsoStdrDb.Run(svm.AddBtn_Table1);
+            var dsol = SzvmDsoStdrDb.Dialog<DSOLFrm>(editStaff);
             var lvm = (DSOLFrmViewModel)dsol.DataContext;
             lvm.datefrom = new DateTime(2023, 1, 1);
             lvm.dateto = new DateTime(2023, 3, 31);
             lvm.hours = 120;
             lvm.minutes = 30;
-            PartFDb.Run(lvm.SaveToDB);
+            SzvmDsoStdrDb.Run(lvm.SaveToDB);
             Assert.Equal("120 ,30", svm.ItemTable1.Single().Total);
-            PartFDb.Run(svm.SaveToDB);
+            SzvmDsoStdrDb.Run(svm.SaveToDB);
             Assert.StartsWith("Сидорова", vm.Files2.Single().FIO);
 
             // reopened from the menu, the list shows the saved rows
-            list = PartFDb.Menu<DSO_List>("DSO_List", out main);
+            list = SzvmDsoStdrDb.Menu<DSO_List>("DSO_List", out main);
             vm = list.vm;
-            PartFDb.WaitFor(() => vm.Files2.Count == 1);
+            SzvmDsoStdrDb.WaitFor(() => vm.Files2.Count == 1);
 
-            PartFDb.Run(vm.Create_XML);
-            var pack = PartFDb.Dialog<DSO_CreateXml>(list);
+            SzvmDsoStdrDb.Run(vm.Create_XML);
+            var pack = SzvmDsoStdrDb.Dialog<DSO_CreateXml>(list);
             var xvm = (DSO_CreateXmlPackPackViewModel)pack.DataContext;
-            xvm.pathBrowser = PartFDb.Dir;
-            PartFDb.Run(xvm.CreateXML);
-            string xml = File.ReadAllText(Directory.GetFiles(PartFDb.Dir, "*.XML").Single());
+            xvm.pathBrowser = SzvmDsoStdrDb.Dir;
+            SzvmDsoStdrDb.Run(xvm.CreateXML);
+            string xml = File.ReadAllText(Directory.GetFiles(SzvmDsoStdrDb.Dir, "*.XML").Single());
             Assert.Contains("112-233-446 " + Utils.GetControlSumSSN("112-233-446").PadLeft(2, '0'), xml);
             Assert.Contains("1234.50", xml);
 
             string pdf = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Temp", "Reports", "Report", "DSO.pdf");
             if (File.Exists(pdf)) File.Delete(pdf);
-            PartFDb.Run(vm.PrintDSO);
-            PartFDb.WaitFor(() => list.OwnedWindows.OfType<PU.Views.Viewers.PDFViewer>().Any());
-            string text = PartFDb.PdfText(pdf);
+            SzvmDsoStdrDb.Run(vm.PrintDSO);
+            SzvmDsoStdrDb.WaitFor(() => list.OwnedWindows.OfType<PU.Views.Viewers.PDFViewer>().Any());
+            string text = SzvmDsoStdrDb.PdfText(pdf);
             Assert.Contains("Сидорова", text);
             Assert.Contains("1234.50", text);
         }
@@ -76,11 +76,11 @@ namespace PU.Tests.SzvmDsoStdr
         [AvaloniaFact]
         public void EmptyListButtonsOpenNothing()
         {
-            PartFDb.Create();
-            var list = PartFDb.Menu<DSO_List>("DSO_List", out var main);
-            PartFDb.Run(list.vm.DSO_Open);
-            PartFDb.Run(list.vm.DSO_Edit_Edit);
-            PartFDb.Run(list.vm.Add_Open);
+            SzvmDsoStdrDb.Create();
+            var list = SzvmDsoStdrDb.Menu<DSO_List>("DSO_List", out var main);
+            SzvmDsoStdrDb.Run(list.vm.DSO_Open);
+            SzvmDsoStdrDb.Run(list.vm.DSO_Edit_Edit);
+            SzvmDsoStdrDb.Run(list.vm.Add_Open);
             Assert.Empty(list.OwnedWindows);
         }
     }

@@ -28,31 +28,31 @@ namespace PU.Tests.SzvmDsoStdr
         [AvaloniaFact]
         public void EmployeeHistoryIsListedWrittenToXmlAndPrinted()
         {
-            PartFDb.Create();
+            SzvmDsoStdrDb.Create();
             AddHiring("Иванов");
-            var list = PartFDb.Menu<STD_R_List>("STD_R_List", out var main);
+            var list = SzvmDsoStdrDb.Menu<STD_R_List>("STD_R_List", out var main);
             var vm = list.vm;
-            PartFDb.WaitFor(() => vm.StaffGrid_Col.Count == 1);
+            SzvmDsoStdrDb.WaitFor(() => vm.StaffGrid_Col.Count == 1);
             Assert.StartsWith("Иванов", vm.STD_R_List.Single().FIO);
             Assert.Equal("Мероприятия (1)", vm.Tab1_Text);
             Assert.Equal("СЗВ-ТД (1)", vm.Tab3_Text);
 
-            PartFDb.Run(vm.OpenChild);                     // the events tab: the event opens read-only
-            Assert.NotNull(PartFDb.Dialog<PU.Views.FormsSZV_TD.SZV_TD_EditStaff_Event>(list));
+            SzvmDsoStdrDb.Run(vm.OpenChild);                     // the events tab: the event opens read-only
+            Assert.NotNull(SzvmDsoStdrDb.Dialog<PU.Views.FormsSZV_TD.SZV_TD_EditStaff_Event>(list));
 
-            PartFDb.Run(vm.CreateXML);
-            var pack = PartFDb.Dialog<SZV_R_CreateXmlPack>(list);
+            SzvmDsoStdrDb.Run(vm.CreateXML);
+            var pack = SzvmDsoStdrDb.Dialog<SZV_R_CreateXmlPack>(list);
             var xvm = (SZV_R_CreateXmlPackViewModel)pack.DataContext;
-            xvm.pathBrowser = PartFDb.Dir;
-            PartFDb.Run(xvm.CreateXML);
-            PartFDb.WaitFor(() => Directory.GetFiles(PartFDb.Dir, "*СЗВ-Р*.XML").Length == 1);
-            string xml = File.ReadAllText(Directory.GetFiles(PartFDb.Dir, "*СЗВ-Р*.XML").Single());
+            xvm.pathBrowser = SzvmDsoStdrDb.Dir;
+            SzvmDsoStdrDb.Run(xvm.CreateXML);
+            SzvmDsoStdrDb.WaitFor(() => Directory.GetFiles(SzvmDsoStdrDb.Dir, "*СЗВ-Р*.XML").Length == 1);
+            string xml = File.ReadAllText(Directory.GetFiles(SzvmDsoStdrDb.Dir, "*СЗВ-Р*.XML").Single());
             Assert.Contains("Бухгалтер", xml);
             Assert.Contains("<УТ2:Фамилия>Иванов</УТ2:Фамилия>", xml);
 
-            PartFDb.Run(vm.Print);
-            PartFDb.WaitFor(() => list.OwnedWindows.OfType<PU.Views.Viewers.PDFViewer>().Any());
-            string text = PartFDb.PdfText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Temp", "Reports", "report.pdf"));
+            SzvmDsoStdrDb.Run(vm.Print);
+            SzvmDsoStdrDb.WaitFor(() => list.OwnedWindows.OfType<PU.Views.Viewers.PDFViewer>().Any());
+            string text = SzvmDsoStdrDb.PdfText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Temp", "Reports", "report.pdf"));
             Assert.Contains("Иванов", text);
             Assert.Contains("Бухгалтер", text);
         }
@@ -60,7 +60,7 @@ namespace PU.Tests.SzvmDsoStdr
         [AvaloniaFact]
         public void StatementDatesGoToXmlUnlessTheStatementIsWithdrawn()
         {
-            PartFDb.Create();
+            SzvmDsoStdrDb.Create();
             AddHiring("Иванов");
             using (var db = new pu6Entities())
             {
@@ -70,16 +70,16 @@ namespace PU.Tests.SzvmDsoStdr
                 row.ZayavOProdoljState = 2;                            // «отозвано»
                 db.SaveChanges();
             }
-            var list = PartFDb.Menu<STD_R_List>("STD_R_List", out var main);
+            var list = SzvmDsoStdrDb.Menu<STD_R_List>("STD_R_List", out var main);
             var vm = list.vm;
-            PartFDb.WaitFor(() => vm.StaffGrid_Col.Count == 1);
+            SzvmDsoStdrDb.WaitFor(() => vm.StaffGrid_Col.Count == 1);
 
-            PartFDb.Run(vm.CreateXML);
-            var xvm = (SZV_R_CreateXmlPackViewModel)PartFDb.Dialog<SZV_R_CreateXmlPack>(list).DataContext;
-            xvm.pathBrowser = PartFDb.Dir;
-            PartFDb.Run(xvm.CreateXML);
-            PartFDb.WaitFor(() => Directory.GetFiles(PartFDb.Dir, "*СЗВ-Р*.XML").Length == 1);
-            string xml = File.ReadAllText(Directory.GetFiles(PartFDb.Dir, "*СЗВ-Р*.XML").Single());
+            SzvmDsoStdrDb.Run(vm.CreateXML);
+            var xvm = (SZV_R_CreateXmlPackViewModel)SzvmDsoStdrDb.Dialog<SZV_R_CreateXmlPack>(list).DataContext;
+            xvm.pathBrowser = SzvmDsoStdrDb.Dir;
+            SzvmDsoStdrDb.Run(xvm.CreateXML);
+            SzvmDsoStdrDb.WaitFor(() => Directory.GetFiles(SzvmDsoStdrDb.Dir, "*СЗВ-Р*.XML").Length == 1);
+            string xml = File.ReadAllText(Directory.GetFiles(SzvmDsoStdrDb.Dir, "*СЗВ-Р*.XML").Single());
             Assert.Contains("ДатаПредоставления>2023-01-20<", xml);
             Assert.DoesNotContain("ДатаПродолжение", xml);
         }

@@ -14,13 +14,13 @@ namespace PU.Tests.AdwDsw3PredPens
     /// A fresh working database (the program's own "new database"), settings folder and export
     /// folder per test, with one insurer chosen and one employee.
     /// </summary>
-    internal static class PartGDb
+    internal static class AdwDsw3PredPensDb
     {
         public static string Dir;
 
         public static long Create()
         {
-            Dir = Path.Combine(Path.GetTempPath(), "pu-partg-" + Guid.NewGuid().ToString("N"));
+            Dir = Path.Combine(Path.GetTempPath(), "pu-adw-dsw3-predpens-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Dir);
             Environment.SetEnvironmentVariable("PU_DATA_DIR", Dir);
             string path = Path.Combine(Dir, "pu6.db3");

@@ -13,13 +13,13 @@ namespace PU.Tests.Service
     /// A fresh install for one test: its own settings folder (PU_DATA_DIR) and a working database
     /// made by the database manager's code and registered as the active one.
     /// </summary>
-    internal static class PartCEnv
+    internal static class ServiceEnv
     {
         public static string Dir;
 
         public static string NewInstall(bool withDatabase = true)
         {
-            Dir = Path.Combine(Path.GetTempPath(), "pu-c-" + Guid.NewGuid().ToString("N"));
+            Dir = Path.Combine(Path.GetTempPath(), "pu-service-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Dir);
             Environment.SetEnvironmentVariable("PU_DATA_DIR", Dir);
             Options.DBActual = null;

@@ -15,14 +15,14 @@ using Xunit;
 namespace PU.Tests.Efs
 {
     /// <summary>A fresh working database (the program's own "new database") with one insurer and one employee.</summary>
-    internal static class PartEDb
+    internal static class EfsDb
     {
         public static string Dir;
 
         public static void Create()
         {
             TestApp.ProgramStyles();
-            Dir = Path.Combine(Path.GetTempPath(), "pu-parte-" + Guid.NewGuid().ToString("N"));
+            Dir = Path.Combine(Path.GetTempPath(), "pu-efs-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Dir);
             Environment.SetEnvironmentVariable("PU_DATA_DIR", Dir);
             string path = Path.Combine(Dir, "pu6.db3");

@@ -17,12 +17,12 @@ namespace PU.Tests.Dictionaries
     /// <summary>
     /// A fresh working database (the program's own "new database") and settings folder per test.
     /// </summary>
-    internal static class PartDDb
+    internal static class DictionariesDb
     {
         public static string Create()
         {
             TestApp.ProgramStyles();
-            string dir = Path.Combine(Path.GetTempPath(), "pu-partd-" + Guid.NewGuid().ToString("N"));
+            string dir = Path.Combine(Path.GetTempPath(), "pu-dictionaries-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             Environment.SetEnvironmentVariable("PU_DATA_DIR", dir);
             string path = Path.Combine(dir, "pu6.db3");

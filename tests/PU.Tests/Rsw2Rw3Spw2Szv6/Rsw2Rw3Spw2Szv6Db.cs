@@ -14,9 +14,10 @@ namespace PU.Tests.Rsw2Rw3Spw2Szv6
 {
     /// <summary>
     /// A fresh working database (the program's own "new database") per test, with one insurer
-    /// chosen and one employee (payer category НР comes with it); the main window's menu opens the part J lists.
+    /// chosen and one employee (payer category НР comes with it); the main window's menu opens the
+    /// RSW-2, RW-3, SPW-2, SZV-6 and SZV-6-4 lists.
     /// </summary>
-    internal static class PartJDb
+    internal static class Rsw2Rw3Spw2Szv6Db
     {
         public static string Dir;
         public static long CatID;
@@ -24,7 +25,7 @@ namespace PU.Tests.Rsw2Rw3Spw2Szv6
 
         public static long Create()
         {
-            Dir = Path.Combine(Path.GetTempPath(), "pu-partj-" + Guid.NewGuid().ToString("N"));
+            Dir = Path.Combine(Path.GetTempPath(), "pu-rsw2-rw3-spw2-szv6-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Dir);
             Environment.SetEnvironmentVariable("PU_DATA_DIR", Dir);
             string path = Path.Combine(Dir, "pu6.db3");

@@ -16,13 +16,13 @@ namespace PU.Tests.SzvmDsoStdr
     /// A fresh working database (the program's own "new database") and settings folder per test,
     /// with one insurer chosen and two employees; the main window's menu opens the forms.
     /// </summary>
-    internal static class PartFDb
+    internal static class SzvmDsoStdrDb
     {
         public static string Dir;
 
         public static long Create()
         {
-            Dir = Path.Combine(Path.GetTempPath(), "pu-partf-" + Guid.NewGuid().ToString("N"));
+            Dir = Path.Combine(Path.GetTempPath(), "pu-szvm-dso-stdr-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Dir);
             Environment.SetEnvironmentVariable("PU_DATA_DIR", Dir);
             string path = Path.Combine(Dir, "pu6.db3");

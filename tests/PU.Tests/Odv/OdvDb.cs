@@ -15,14 +15,14 @@ namespace PU.Tests.Odv
     /// employee and one working-condition code, and the helpers that press a button and find the
     /// dialog it opened.
     /// </summary>
-    internal static class PartHDb
+    internal static class OdvDb
     {
         public static long StaffID;
         public static string Dir;
 
         public static string Create()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "pu-parth-" + Guid.NewGuid().ToString("N"));
+            string dir = Path.Combine(Path.GetTempPath(), "pu-odv-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             Dir = dir;
             Environment.SetEnvironmentVariable("PU_DATA_DIR", dir);

@@ -17,14 +17,14 @@ namespace PU.Tests.Rsw1
     /// chosen and two employees (the dictionary rows RSW-1 needs, tariff code 01 for payer category
     /// НР with its rates, come with the new database); the main window's menu opens the RSW-1 windows.
     /// </summary>
-    internal static class PartIDb
+    internal static class Rsw1Db
     {
         public static string Dir;
         public static long CatID;
 
         public static long Create()
         {
-            Dir = Path.Combine(Path.GetTempPath(), "pu-parti-" + Guid.NewGuid().ToString("N"));
+            Dir = Path.Combine(Path.GetTempPath(), "pu-rsw1-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Dir);
             Environment.SetEnvironmentVariable("PU_DATA_DIR", Dir);
             string path = Path.Combine(Dir, "pu6.db3");
