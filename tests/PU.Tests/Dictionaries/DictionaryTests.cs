@@ -127,10 +127,10 @@ namespace PU.Tests.Dictionaries
         {
             DictionariesDb.Create();
             var w = Open<MROTFrm>();
-            Edit<MROTEdit>(w, "addBtn", e => { e.yearNum = (short)2024; e.mrotNum = 19242m; e.nalogNum = 2225000m; });
+            Edit<MROTEdit>(w, "addBtn", e => { e.yearNum = 2024; e.mrotNum = 19242m; e.nalogNum = 2225000m; });
             Assert.Contains("2024", Rows(w.vm.DataGrid, "year"));
             w.vm.SelectedDataGrid = w.vm.DataGrid.Single(x => x.year == 2024);
-            Edit<MROTEdit>(w, "editBtn", e => e.yearNum = (short)2025);
+            Edit<MROTEdit>(w, "editBtn", e => e.yearNum = 2025);
             Assert.Contains("2025", Rows(w.vm.DataGrid, "year"));
         }
 
@@ -155,7 +155,7 @@ namespace PU.Tests.Dictionaries
             DictionariesDb.Create();
             var w = Open<RaschetPeriodFrm>();
             int before = ((IList)w.vm.DataGrid).Count;
-            Edit<RaschetPeriodFrmEdit>(w, "addBtn", e => { e.yearNum = (short)2031; e.kvartalNum = (short)3; e.name = "9 месяцев"; e.dateBegin = new DateTime(2031, 1, 1); e.dateEnd = new DateTime(2031, 9, 30); });
+            Edit<RaschetPeriodFrmEdit>(w, "addBtn", e => { e.yearNum = 2031; e.kvartalNum = 3; e.name = "9 месяцев"; e.dateBegin = new DateTime(2031, 1, 1); e.dateEnd = new DateTime(2031, 9, 30); });
             Assert.Equal(before + 1, ((IList)w.vm.DataGrid).Count);
             w.vm.SelectedDataGrid = w.vm.DataGrid.Single(x => x.year == 2031);
             Edit<RaschetPeriodFrmEdit>(w, "editBtn", e => { Assert.Equal("9 месяцев", e.name); e.name = "Девять месяцев"; });
@@ -191,10 +191,10 @@ namespace PU.Tests.Dictionaries
         {
             DictionariesDb.Create();
             var w = Open<TariffCodeRW3Frm>();
-            Edit<TariffCodeRW3Edit>(w, "addBtn", e => { e.YearSpinEditor = (short)2015; e.Tar21MaskedEditBox = 9m; e.Tar22MaskedEditBox = 6m; });
+            Edit<TariffCodeRW3Edit>(w, "addBtn", e => { e.YearSpinEditor = 2015; e.Tar21MaskedEditBox = 9m; e.Tar22MaskedEditBox = 6m; });
             Assert.Contains("2015", Rows(w.vm.DataGridItem, "Year"));
             w.vm.SelectedDataGridItem = w.vm.DataGridItem.Single(x => x.Year == 2015);
-            Edit<TariffCodeRW3Edit>(w, "editBtn", e => e.YearSpinEditor = (short)2016);
+            Edit<TariffCodeRW3Edit>(w, "editBtn", e => e.YearSpinEditor = 2016);
             Assert.Contains("2016", Rows(w.vm.DataGridItem, "Year"));
         }
 
@@ -203,10 +203,10 @@ namespace PU.Tests.Dictionaries
         {
             DictionariesDb.Create();
             var w = Open<TariffPlatFrm>();
-            Edit<TariffPlatFrmEdit>(w, "addBtn", e => { e.yearNum = (short)2024; e.num1966 = 22m; });
+            Edit<TariffPlatFrmEdit>(w, "addBtn", e => { e.yearNum = 2024; e.num1966 = 22m; });
             Assert.Contains("2024", Rows(w.vm.DataGridItem, "Year"));
             w.vm.SelectedDataGridItem = w.vm.DataGridItem.Single(x => x.Year == 2024);
-            Edit<TariffPlatFrmEdit>(w, "editBtn", e => { Assert.Equal((short)2024, e.yearNum); e.yearNum = (short)2025; });
+            Edit<TariffPlatFrmEdit>(w, "editBtn", e => { Assert.Equal((short)2024, e.yearNum); e.yearNum = 2025; });
             Assert.Contains("2025", Rows(w.vm.DataGridItem, "Year"));
         }
 
