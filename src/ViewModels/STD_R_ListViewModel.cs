@@ -662,7 +662,21 @@ namespace PU.ViewModels
         }
         public void OpenSZV_TD()
         {
-            OpenStatement();
+            // The forms grid holds form IDs, so the employee's row in the selected form is looked up
+            // (an e-TD form only where the row has no old-format form, as the grid lists them) and
+            // opened read-only, as a statement is.
+            if (SelectedSZV_TD3 == null || SelectedFile == null) return;
+            var id = SelectedSZV_TD3.ID;
+            var staffId = SelectedFile.ID;
+            var formsszveFS = db.FormsSZV_TD_2020_Staff.Where(x => x.StaffID == staffId && (x.FormsSZV_TD_2020_ID == id || (x.FormsSZV_TD_2020_ID == null && x.FormsEFS_2023_ID == id))).FirstOrDefault();
+            if (formsszveFS == null) return;
+            PU.Classes.FormsOptions.Action = "edit";
+            PU.Classes.FormsOptions.efsID = formsszveFS.ID;
+            PU.Classes.FormsOptions.TypeTD = formsszveFS.FormsSZV_TD_2020_ID.HasValue ? "Old" : null;
+
+            var dialog = new SZV_TD_EditStaff();
+            if (dialog.vm != null) dialog.vm.IsReadOnlyForm = true;
+            dialog.ShowDialog(_mainWindow);
         }
         public void OpenChild_Click()
         {

@@ -39,6 +39,11 @@ namespace PU.Tests.SzvmDsoStdr
 
             SzvmDsoStdrDb.Run(vm.OpenChild);                     // the events tab: the event opens read-only
             Assert.NotNull(SzvmDsoStdrDb.Dialog<PU.Views.FormsSZV_TD.SZV_TD_EditStaff_Event>(list));
+            vm.SelectedTab = 2;                                  // the forms tab: the employee's row in the chosen form opens
+            SzvmDsoStdrDb.Run(vm.OpenChild);
+            var row = SzvmDsoStdrDb.Dialog<PU.Views.FormsSZV_TD.SZV_TD_EditStaff>(list).vm.Staff_TD;
+            Assert.Equal(vm.SelectedSZV_TD3.ID, row.FormsSZV_TD_2020_ID);
+            Assert.StartsWith("Иванов", row.Staff.LastName);
 
             SzvmDsoStdrDb.Run(vm.CreateXML);
             var pack = SzvmDsoStdrDb.Dialog<SZV_R_CreateXmlPack>(list);
