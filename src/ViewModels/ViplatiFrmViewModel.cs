@@ -200,6 +200,9 @@ namespace PU.ViewModels
         private void addBtn_Click()
         {
             Action = "add";
+            // The edit window loads the row whose ID is in Transport.ID, so a new row starts with
+            // none rather than the one edited last.
+            Transport.ID = 0;
 
             _dialogService.ShowDialog_ViplataEdit(_mainWindow,() =>
             {

@@ -232,6 +232,8 @@ namespace PU.Tests.Dictionaries
             w.vm.SelectedDataGridItem = w.vm.DataGridItem.Single(x => x.Code == "2000");
             Edit<ViplataEdit>(w, "editBtn", e => e.textCod = "2010");
             Assert.Contains("2010", Rows(w.vm.DataGridItem, "Code"));
+            Edit<ViplataEdit>(w, "addBtn", e => { e.textCod = "2020"; e.textName = "Премия"; });   // a new row, the edited one kept
+            Assert.Equal(new[] { "2010", "2020" }, Rows(w.vm.DataGridItem, "Code"));
         }
     }
 }
