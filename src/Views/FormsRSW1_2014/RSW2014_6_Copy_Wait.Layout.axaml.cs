@@ -4,6 +4,7 @@ using Avalonia.Controls;
 using Avalonia.Controls.Presenters;
 using Avalonia.Controls.Primitives;
 using Avalonia.Controls.Shapes;
+using Avalonia.Data;
 using Avalonia.Layout;
 using Avalonia.Media;
 using Avalonia.Platform;
@@ -625,12 +626,13 @@ namespace PU.Views.FormsRSW1_2014
             counterPanel.Children.Add(processedLabel);
 
             // The local FontSize of 12 and the SemiBold weight override the "value" class, which
-            // sets 13 and no weight.
+            // sets 13 and no weight. The two counters follow the progress bar, whose Value and
+            // Maximum the copy sets to the record being processed and the record count.
             var processedValue = new TextBlock
             {
                 FontSize = 12,
                 FontWeight = FontWeight.SemiBold,
-                Text = "1",
+                [!TextBlock.TextProperty] = new Binding(nameof(RangeBase.Value)) { Source = radProgressBar1 },
                 VerticalAlignment = VerticalAlignment.Center
             };
             processedValue.Classes.Add("value");
@@ -649,7 +651,7 @@ namespace PU.Views.FormsRSW1_2014
             {
                 FontSize = 12,
                 FontWeight = FontWeight.SemiBold,
-                Text = "1000",
+                [!TextBlock.TextProperty] = new Binding(nameof(RangeBase.Maximum)) { Source = radProgressBar1 },
                 VerticalAlignment = VerticalAlignment.Center
             };
             totalValue.Classes.Add("value");

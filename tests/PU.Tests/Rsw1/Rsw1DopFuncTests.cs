@@ -163,9 +163,12 @@ namespace PU.Tests.Rsw1
             var copy = Rsw1Db.Menu<RSW2014_6_Copy>("RSW2014_6_Copy", out _);
             Period(copy, "Year2", "Quarter2", 0);
             Period(copy, "Year3", "Quarter3", 1);
-            Start(copy);
+            copy.FindControl<Button>("startBtn").RaiseEvent(new RoutedEventArgs(Button.ClickEvent));
+            var wait = copy.OwnedWindows.OfType<RSW2014_6_Copy_Wait>().Single();      // shown while the copy runs
             Rsw1Db.WaitFor(() => copy.OwnedWindows.OfType<PU.Views.MessageBox.MessageBoxFrm>().Any());
             Assert.Equal("Скопировано записей: 2", Rsw1Db.Message(copy));
+            Assert.Equal(new[] { "2", "из", "2" }, wait.GetLogicalDescendants().OfType<TextBlock>().Select(x => x.Text)
+                .SkipWhile(x => x != "Обработано записей ").Skip(1).Take(3));
             using (var db = new pu6Entities())
                 Assert.Equal(2, db.FormsRSW2014_1_Razd_6_4.Count(x => x.FormsRSW2014_1_Razd_6_1.Quarter == 6));
             Start(copy);                                    // a second run finds the records there already
