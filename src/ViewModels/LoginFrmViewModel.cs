@@ -48,7 +48,7 @@ namespace PU.ViewModels
         {
             var login = loginTextBox;
             var pass = passwordTextBox;
-            bool HaveAccess = xaccessdb.Users.ToList().Any(x => x.Login == login && x.Password == pass);
+            bool HaveAccess = xaccessdb.Users.ToList().Any(x => x.Login == login && PasswordHash.Verify(pass, x.Password));
 
             if (HaveAccess == false)
             {
@@ -57,7 +57,7 @@ namespace PU.ViewModels
             }
             if (HaveAccess == true)
             {
-                Options.User = xaccessdb.Users.Where(x => x.Login == login && x.Password == pass && (x.Blocked == null || x.Blocked != null && x.Blocked.Value == 1)).FirstOrDefault();
+                Options.User = xaccessdb.Users.ToList().Where(x => x.Login == login && PasswordHash.Verify(pass, x.Password) && (x.Blocked == null || x.Blocked != null && x.Blocked.Value == 1)).FirstOrDefault();
                 try
                 {
                     if (Options.User != null)
