@@ -39,7 +39,7 @@ namespace PU.UserAccess
                 Roles.Add(new Roles { ID = 3, Name = "Пользователь" });
             }
             if (!Users.Any())
-                Users.Add(new Users { Name = "Администратор", Login = "Администратор", Password = "111", RoleID = 1, SysAdmin = 1, DateCreate = DateTime.Now, Counter = 0 });
+                Users.Add(new Users { Name = "Администратор", Login = "Администратор", Password = PasswordHash.Hash("111"), RoleID = 1, SysAdmin = 1, DateCreate = DateTime.Now, Counter = 0 });
             SaveChanges();
             ChangeTracker.Clear();
         }

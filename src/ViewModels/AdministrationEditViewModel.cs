@@ -51,7 +51,6 @@ namespace PU.ViewModels
                     {
                         nameTextBox = formEdit.Name;
                         loginTextBox = formEdit.Login;
-                        passwordTextBox = formEdit.Password;
                         roleDDL = ((int)formEdit.RoleID - 1);
                     }
                     break;
@@ -77,7 +76,7 @@ namespace PU.ViewModels
                     {
                         Name = nameTextBox,
                         Login = loginTextBox,
-                        Password = passwordTextBox,
+                        Password = PasswordHash.Hash(passwordTextBox),
                         RoleID = roleDDL + 1,
                         DateCreate = DateTime.Now
                     };                   
@@ -93,7 +92,9 @@ namespace PU.ViewModels
                     Users formEdit = xaccessDB.Users.Where(x => x.ID == id).FirstOrDefault();
                     formEdit.Name = nameTextBox;
                     formEdit.Login = loginTextBox;
-                    formEdit.Password = passwordTextBox;
+                    // The stored password is not shown; an empty box keeps it.
+                    if (!string.IsNullOrEmpty(passwordTextBox))
+                        formEdit.Password = PasswordHash.Hash(passwordTextBox);
                     formEdit.RoleID = roleDDL + 1;
                     xaccessDB.Entry(formEdit).State = Microsoft.EntityFrameworkCore.EntityState.Modified;
                     xaccessDB.SaveChanges();                   

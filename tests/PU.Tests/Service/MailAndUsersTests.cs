@@ -115,5 +115,40 @@ namespace PU.Tests.Service
             login.EnterApp_Click();
             Assert.Equal("buh", NameOfUser.Name);
         }
+
+        // A2: passwords are kept hashed, not as typed; the editor shows none and an empty box keeps
+        // it; the login takes the right password, refuses a wrong one and still takes a password
+        // that an older users database holds as typed.
+        [AvaloniaFact]
+        public void Administration_StoresPasswordHashed_LoginChecksIt()
+        {
+            ServiceEnv.NewInstall();
+            var owner = ServiceEnv.Owner();
+            FormsOptions.Action = "add";
+            new AdministrationEditViewModel(owner) { nameTextBox = "Бухгалтер", loginTextBox = "buh", passwordTextBox = "pw", roleDDL = 2 }.Add_Btn_Click();
+            string users = PU.UserAccess.xaccessEntities.DefaultPath;
+            Assert.NotEqual("pw", ServiceEnv.Text(users, "SELECT Password FROM Users WHERE Login = 'buh'"));
+            Assert.NotEqual("111", ServiceEnv.Text(users, "SELECT Password FROM Users WHERE Login = 'Администратор'"));
+
+            FormsOptions.Action = "edit";
+            FormsOptions.ID = ServiceEnv.Scalar(users, "SELECT ID FROM Users WHERE Login = 'buh'");
+            var edit = new AdministrationEditViewModel(owner);
+            Assert.Null(edit.passwordTextBox);
+            edit.nameTextBox = "Главный бухгалтер";
+            edit.Add_Btn_Click();
+
+            bool LogIn(string password)
+            {
+                var login = new LoginFrmViewModel(owner) { CloseAction = () => { } };
+                login.loginTextBox = "buh";
+                login.passwordTextBox = password;
+                login.EnterApp_Click();
+                return !login.IsVisibleErr;
+            }
+            Assert.False(LogIn("wrong"));
+            Assert.True(LogIn("pw"));
+            ServiceEnv.Scalar(users, "UPDATE Users SET Password = 'old' WHERE Login = 'buh'");
+            Assert.True(LogIn("old"));
+        }
     }
 }
