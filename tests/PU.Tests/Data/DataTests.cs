@@ -60,7 +60,9 @@ namespace PU.Tests.Data
         public void UsersDatabaseIsMadeWithTheAdministrator()
         {
             using var db = new xaccessEntities(Path.Combine(Dir, Guid.NewGuid().ToString("N") + ".db3"));
-            var admin = db.Users.Single(x => x.Login == "Администратор" && x.Password == "111");
+            var admin = db.Users.Single(x => x.Login == "Администратор");
+            Assert.NotEqual("111", admin.Password);
+            Assert.True(PasswordHash.Verify("111", admin.Password));
             Assert.Equal("Администратор", admin.Role.Name);
             Assert.Equal(new[] { "Администратор", "Менеджер", "Пользователь" }, db.Roles.OrderBy(x => x.ID).Select(x => x.Name).ToArray());
         }
