@@ -292,12 +292,14 @@ namespace PU.ViewModels
 
         private void OnScrollChanged(object sender, ScrollChangedEventArgs e)
         {
-            if (_scrollViewer == null)
+            if (_scrollViewer == null || Images.Count == 0)
                 return;
 
             int newPage = (int)(_scrollViewer.Offset.Y / ItemHeight);
 
-            CurrentPage = Math.Clamp(newPage + 1, 1, Images.Count);
+            // The page number follows the scroll; setting CurrentPage would scroll back to the page top.
+            _currentPage = Math.Clamp(newPage + 1, 1, Images.Count);
+            OnPropertyChanged(nameof(CurrentPage));
         }
 
         private void LoadPdf(string pdfPath)

@@ -1,7 +1,10 @@
 using System;
 using System.IO;
 using System.Linq;
+using Avalonia;
+using Avalonia.Controls;
 using Avalonia.Headless.XUnit;
+using Avalonia.Threading;
 using PU.Classes;
 using PU.Models;
 using PU.ViewModels;
@@ -207,6 +210,57 @@ namespace PU.Tests.Service
             Assert.Equal(2, vm.TotalPages);
             Assert.Equal(new[] { 1, 2 }, vm.Images.Select(x => x.PageNumber));
             Assert.True(vm.Images[0].Image.Size.Width > vm.Images[0].Image.Size.Height);
+        }
+
+        // Scrolling a little within a page keeps the offset where the user left it, and the page
+        // number follows the scroll; the page box and the next-page button still scroll to the page top.
+        [AvaloniaFact]
+        public void PdfViewer_ScrollWithinPageStays()
+        {
+            ServiceEnv.NewInstall(withDatabase: false);
+            string pdf = Path.Combine(ServiceEnv.Dir, "two.pdf");
+            File.WriteAllBytes(pdf, ServiceEnv.TwoPagePdf());
+            TestApp.ProgramStyles();
+            var win = new PU.Views.Viewers.PDFViewer(pdf);
+            win.Show(ServiceEnv.Owner());
+            Dispatcher.UIThread.RunJobs();
+            var vm = (PDFViewerViewModel)win.DataContext;
+            var sv = win.FindControl<ScrollViewer>("MainScrollViewer");
+            sv.Offset = new Vector(0, 100);
+            Dispatcher.UIThread.RunJobs();
+            Assert.Equal(100, sv.Offset.Y);
+            Assert.Equal(1, vm.CurrentPage);
+            sv.Offset = new Vector(0, vm.ItemHeight + 100);
+            Dispatcher.UIThread.RunJobs();
+            Assert.Equal(vm.ItemHeight + 100, sv.Offset.Y);
+            Assert.Equal(2, vm.CurrentPage);
+            vm.CurrentPage = 1;
+            Dispatcher.UIThread.RunJobs();
+            Assert.Equal(0, sv.Offset.Y);
+            ((System.Windows.Input.ICommand)vm.NextPageCommand).Execute(null);
+            Dispatcher.UIThread.RunJobs();
+            Assert.Equal(vm.ItemHeight, sv.Offset.Y);
+            Assert.Equal(2, vm.CurrentPage);
+        }
+
+        // A file that gives no pages opens an empty viewer; its scroll events (the first layout, a
+        // resize) don't throw.
+        [AvaloniaFact]
+        public void PdfViewer_NoPagesScrollDoesNotThrow()
+        {
+            ServiceEnv.NewInstall(withDatabase: false);
+            string pdf = Path.Combine(ServiceEnv.Dir, "broken.pdf");
+            File.WriteAllText(pdf, "not a pdf");
+            TestApp.ProgramStyles();
+            var win = new PU.Views.Viewers.PDFViewer(pdf);
+            win.Show(ServiceEnv.Owner());
+            Dispatcher.UIThread.RunJobs();
+            var vm = (PDFViewerViewModel)win.DataContext;
+            Assert.Equal(0, vm.TotalPages);
+            win.Height = 500;                          // the viewport changes: one more scroll event
+            win.WindowState = WindowState.Normal;
+            Dispatcher.UIThread.RunJobs();
+            Assert.Equal(0, vm.CurrentPage);
         }
 
         // B8-B10: about box from the assembly, change history and FAQ texts.
