@@ -93,11 +93,11 @@ public partial class FormsADW3_List : Window
     /// "31" means a double-tap. The row-count checks below decide whether that caller may edit in
     /// the current state.
     /// </summary>
-    private void handlerEditOrAdd(string a, string b = "")
+    private async void handlerEditOrAdd(string a, string b = "")
     {
         // Code "32" is always replaced by "33" here, so the editor never receives "32" as a.
         if (a == "32") a = "33";
-        handlerNullList(b, out List<IDictionary<string, object>>? listPup);
+        var listPup = await handlerNullList(b);
         // The employee check applies only to the double-tap routes. The button route (b empty)
         // skips it.
         if (b != "")
@@ -118,7 +118,7 @@ public partial class FormsADW3_List : Window
 
         if (val.Contains("46"))
         {
-            if (_selectedFile2 == null) handlerNullList(a, out _);
+            if (_selectedFile2 == null) await handlerNullList(a);
             if (_selectedFile2 != null)
             {
                 // Null and 0 are treated alike. Only the double-tap routes reset the state to 44
@@ -195,21 +195,22 @@ public partial class FormsADW3_List : Window
     
     /// <summary>
     /// Opens the editor with code a and no staff list, then loads the staff rows of the chosen
-    /// application. listPup comes back null both when nothing is chosen and when the application
-    /// has no staff rows.
+    /// application once the editor is closed. The list comes back null both when nothing is chosen
+    /// and when the application has no staff rows.
     /// </summary>
-    private void handlerNullList(string a, out List<IDictionary<string, object>>? listPup)
+    private async Task<List<IDictionary<string, object>>?> handlerNullList(string a)
     {
+        List<IDictionary<string, object>>? listPup;
         if (_selectedFile != null)
         {
             var parameters = new Dictionary<string, object>
                 { { "_selectedFile", _selectedFile }, { "_selectedFile2", _selectedFile2! }, { "listPup", null! } };
             var insurerAdw3Window = new EditADW3_List(a, parameters);
-            insurerAdw3Window.ShowDialog(this);
+            await insurerAdw3Window.ShowDialog(this);
             var val = _selectedFile.Parameters_P7L.ADW3_Stat;
             if (val != null)
             {
-                if (val.ToString()!.Contains("46")) _selectedFile2 = insurerAdw3Window.SelectedRows!.First();
+                if (val.ToString()!.Contains("46")) _selectedFile2 = insurerAdw3Window.SelectedRows!.FirstOrDefault();
             }
         }
         
@@ -251,6 +252,7 @@ public partial class FormsADW3_List : Window
         }
         else listPup = null;
         
+        return listPup;
     }
 
     /// <summary>
