@@ -73,6 +73,31 @@ namespace PU.Tests.AdwDsw3PredPens
         }
 
         /// <summary>
+        /// АДВ-3: a birth date kept in parts prints its month by name.
+        /// </summary>
+        [AvaloniaFact]
+        public void Adw3PrintNamesTheMonthOfABirthDateInParts()
+        {
+            AdwDsw3PredPensDb.Create();
+            Staff st = AdwDsw3PredPensDb.AddStaff("Петров", "Пётр", "112-233-445");
+            using (var db = new pu6Entities())
+            {
+                db.FormsADW_3.Add(new FormsADW_3 { StaffID = st.ID, Num = 1, LastName = "Петров", FirstName = "Пётр", Type_DateBirth = 1, DateBirthDay_Os = 5, DateBirthMonth_Os = 3, DateBirthYear_Os = 1990 });
+                db.SaveChanges();
+            }
+            var list = new FormsADW3_List();
+            list.Show();
+            list.vm.SelectedFile_Staff = Assert.Single(list.vm.ADW_Insurer_Staff);
+            list.vm.SelectedFile = Assert.Single(list.vm.ADW_Insurer);
+
+            string pdf = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Temp", "Reports", "ADW3.pdf");
+            File.Delete(pdf);
+            AdwDsw3PredPensDb.Run(list.vm.Print);
+            Assert.True(AdwDsw3PredPensDb.WaitFile(pdf));
+            Assert.Contains("март", AdwDsw3PredPensDb.PdfText(pdf));
+        }
+
+        /// <summary>
         /// АДВ-2: an application typed in for an employee is listed, written to XML and printed.
         /// </summary>
         [AvaloniaFact]
