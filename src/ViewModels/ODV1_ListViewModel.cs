@@ -304,9 +304,9 @@ namespace PU.ViewModels
                                 {
                                     messages.Add($"[{fio}][Период №{sz_osn.Number}] Дата начала периода не может быть раньше 2023. Преобразован в 2023 год.");
                                     // Only the year is replaced; month and day are kept, so
-                                    // 15.03.2021 becomes 15.03.2023. The same rule applies to the
-                                    // end date below.
-                                    szv_osn.DateBegin = new DateTime(2023, sz_osn.DateBegin.Value.Month, sz_osn.DateBegin.Value.Day);
+                                    // 15.03.2021 becomes 15.03.2023, but 29.02 becomes 28.02.2023.
+                                    // The same rule applies to the end date below.
+                                    szv_osn.DateBegin = sz_osn.DateBegin.Value.AddYears(2023 - sz_osn.DateBegin.Value.Year);
                                 }
                                 else
                                 {
@@ -320,7 +320,7 @@ namespace PU.ViewModels
                                 else if (sz_osn.DateEnd.Value.Year < 2023)
                                 {
                                     messages.Add($"[{fio}][Период №{sz_osn.Number}] Дата окончания периода не может быть раньше 2023. Преобразован в 2023 год.");
-                                    szv_osn.DateEnd = new DateTime(2023, sz_osn.DateEnd.Value.Month, sz_osn.DateEnd.Value.Day);
+                                    szv_osn.DateEnd = sz_osn.DateEnd.Value.AddYears(2023 - sz_osn.DateEnd.Value.Year);
                                 }
                                 else
                                 {

@@ -414,6 +414,12 @@ namespace PU.Tests.Odv
         {
             OdvDb.Create();
             OdvDb.AddOdvWithStaj();
+            using (var db = new pu6Entities())
+            {
+                // A second period in February of a leap year.
+                db.StajOsn.Add(new StajOsn { FormsSZV_STAJ_2017_ID = db.FormsSZV_STAJ_2017.Single().ID, Number = 2, DateBegin = new DateTime(2020, 2, 1), DateEnd = new DateTime(2020, 2, 29) });
+                db.SaveChanges();
+            }
             var list = OpenList();
             list.vm.SelectedFile = list.vm.Grid.Single();
             list.vm.Copy_Btn_Click();
@@ -422,7 +428,10 @@ namespace PU.Tests.Odv
             var efs = new pu6Entities().FormsEFS_2023.Include(x => x.FormsSZV_STAJ_2023).ThenInclude(x => x.FormsSZV_STAJ_2023_StajOsn).Single();
             var szv = efs.FormsSZV_STAJ_2023.Single();
             Assert.Equal((short)2023, szv.Year);
-            Assert.Equal(new DateTime(2023, 12, 31), szv.FormsSZV_STAJ_2023_StajOsn.Single().DateEnd);
+            var periods = szv.FormsSZV_STAJ_2023_StajOsn.OrderBy(x => x.Number).ToList();
+            Assert.Equal(new DateTime(2023, 12, 31), periods[0].DateEnd);
+            // 29 February has no place in 2023 and becomes its last day of February.
+            Assert.Equal((new DateTime(2023, 2, 1), new DateTime(2023, 2, 28)), (periods[1].DateBegin, periods[1].DateEnd));
         }
     }
 }
