@@ -840,7 +840,7 @@ namespace PU.ViewModels
                     ODV1_ListViewModel.Table_KORR ev = new ODV1_ListViewModel.Table_KORR
                     {
                         ID = item.ID,
-                        GridKorrFIO = db2.Staff.FirstOrDefault(x => x.ID == item.StaffID).LastName.ToString() + " " + db2.Staff.FirstOrDefault(x => x.ID == item.StaffID).FirstName.ToString() + " " + db2.Staff.FirstOrDefault(x => x.ID == item.StaffID).MiddleName.ToString(),
+                        GridKorrFIO = db2.Staff.FirstOrDefault(x => x.ID == item.StaffID).LastName + " " + db2.Staff.FirstOrDefault(x => x.ID == item.StaffID).FirstName + " " + db2.Staff.FirstOrDefault(x => x.ID == item.StaffID).MiddleName,
                         GridKorrSNILS = Utils.ParseSNILS(db2.Staff.FirstOrDefault(x => x.ID == item.StaffID).InsuranceNumber, db2.Staff.FirstOrDefault(x => x.ID == item.StaffID).ControlNumber),
                         GridKorrTypeInfo = type,
                         GridKorrKorrYear = item.YearKorr == null ? "" : item.YearKorr.Value.ToString(),
