@@ -121,7 +121,8 @@ namespace PU.ViewModels
                     // The entry is matched by ID. A stored ID that is not in the table leaves
                     // SpecOcenka null, with the same effect on save.
                     SpecOcenka = SpecOcenka_Ind.Where(x => x.ID == korr5.SpecOcenkaUslTrudaID).FirstOrDefault();
-                    MonthesDDL_Ind = korr5.Month.Value;
+                    // A null Month keeps the default index.
+                    MonthesDDL_Ind = korr5.Month ?? _MonthesDDL_Ind;
                     // s_0 and s_1 are nullable and copied as they are, so an empty sum stays null.
                     s_0 = korr5.s_0;
                     s_1 = korr5.s_1;

@@ -314,6 +314,37 @@ namespace PU.Tests.Odv
         }
 
         [AvaloniaFact]
+        public void SzvKorrOfPersonWithoutMiddleNameIsListedAndItsSection5RowWithoutMonthKeepsItsSums()
+        {
+            OdvDb.Create();
+            using (var db = new pu6Entities())
+            {
+                var odv = new FormsODV_1_2017 { InsurerID = Options.InsID, Year = 2019, Code = 0, TypeForm = 3, DateFilling = DateTime.Today };
+                var abr = new Staff { InsurerID = Options.InsID, LastName = "Абрамов", FirstName = "Петр", InsuranceNumber = "123456789" };
+                var korr = new FormsSZV_KORR_2017 { InsurerID = Options.InsID, Staff = abr, PlatCategoryID = db.PlatCategory.Single().ID, Year = 2019, YearKorr = 2017, DateFilling = DateTime.Today };
+                // A section 5 row stored without its month.
+                korr.FormsSZV_KORR_5_2017.Add(new FormsSZV_KORR_5_2017 { SpecOcenkaUslTrudaID = db.SpecOcenkaUslTruda.Single().ID, s_0 = 700m, s_1 = 300m });
+                odv.FormsSZV_KORR_2017.Add(korr);
+                db.FormsODV_1_2017.Add(odv);
+                db.SaveChanges();
+            }
+            var list = OpenList();
+            list.vm.SelectedFile = list.vm.Grid.Single();
+            Dispatcher.UIThread.RunJobs();
+            Assert.Equal("Абрамов Петр ", Assert.Single(list.vm.ZpGrid).GridKorrFIO);
+
+            // The row is opened and saved unchanged: its sums stay as stored.
+            OdvDb.Run(list.vm.KORR_EditFrm);
+            var edit = OdvDb.Dialog<SZV_KORR_Edit>(list);
+            edit.vm.Razd5_Ind = 0;
+            OdvDb.Run(edit.vm.editBtn_5);
+            OdvDb.Run(((SZV_KORR_5_EditViewModel)OdvDb.Dialog<SZV_KORR_5_Edit>(edit).DataContext).saveBtn);
+            OdvDb.Run(edit.vm.saveBtn);
+            var dt = new pu6Entities().FormsSZV_KORR_5_2017.Single();
+            Assert.Equal(((decimal?)700m, (decimal?)300m), (dt.s_0, dt.s_1));
+        }
+
+        [AvaloniaFact]
         public void SzvKorrAndSupplementarySzvStajAreGeneratedFromSzvStaj()
         {
             OdvDb.Create();
