@@ -16,10 +16,17 @@ internal class DialogService : IDialogService
         // None of the methods in this class await ShowDialog. Each method returns as soon as the
         // window is shown, and the caller hears of the close only through the handler attached to
         // Closed. Every call creates a new window instance, and none is reused.
+        // The editor reads its task from FormsOptions when it is built: the action, and for an edit
+        // the staff member's ID. A new staff member goes to the given insurer.
+        Classes.FormsOptions.Action = action;
+        Classes.FormsOptions.FormsInsID = staffData?.ID ?? 0;
         var dlg = new Views.StaffEdit();
+        var vm = (ViewModels.StaffEditViewModel)dlg.DataContext;
+        if (action != "edit") vm.staff.InsurerID = insId;
         // The handler is attached before ShowDialog, so it is already in place however soon the
-        // window closes. The null-conditional call allows the caller to pass no callback.
-        dlg.Closed += (_, _) => callback?.Invoke(null);
+        // window closes. The null-conditional call allows the caller to pass no callback. The
+        // callback gets the edited staff record, or null when a new one was not saved.
+        dlg.Closed += (_, _) => callback?.Invoke(vm.staff.ID != 0 ? vm.staff : null);
         dlg.ShowDialog(owner);
     }
 
