@@ -1330,6 +1330,10 @@ internal class DialogService : IDialogService
 
     public void ShowDialog_DictionEdit(Window owner, System.Action onClosed, string name = "", string action = "")
     {
+        // The editor takes its table from FormsOptions.DictionarieAction and edits the row whose ID
+        // is in Transport.ID; "add" starts from no row, whatever ID another window left there.
+        if (name != "") Classes.FormsOptions.DictionarieAction = name;
+        if (action == "add") Classes.Transport.ID = 0;
         var dlg = new Views.Dictionaries.DictionEdit();
         dlg.Closed += (_, _) => onClosed?.Invoke();
         dlg.ShowDialog(owner);

@@ -65,6 +65,26 @@ namespace PU.Tests.Dictionaries
         }
 
         [AvaloniaFact]
+        public void DictionAddAddsARowAfterAnotherWindowLeftAnId()
+        {
+            DictionariesDb.Create();
+            Options.InsID = DictionariesDb.AddInsurer("ООО Ромашка");
+            var w = new Diction("TerrUsl");
+            w.Show();
+            Edit<DictionEdit>(w, "addBtn", e => { e.radTextBox1 = "РКС"; e.radTextBox2 = "Районы Крайнего Севера"; }, "radButton1");
+
+            // the structure's «Изменить» leaves the department's ID in Transport.ID, the same ID as the РКС row
+            var dep = Open<PU.Views.DepartmentsFrm>();
+            Edit<PU.Views.DepartmentsEdit>(dep, "AddBtn", e => { e.Code = "01"; e.Name = "Бухгалтерия"; }, "SaveBtn");
+            dep.vm.SelectedNodes = dep.vm.Nodes.Single();
+            Edit<PU.Views.DepartmentsEdit>(dep, "EditBtn", e => { }, "SaveBtn");
+            Assert.Equal(new pu6Entities().TerrUsl.Single().ID, Transport.ID);
+
+            Edit<DictionEdit>(w, "addBtn", e => { e.radTextBox1 = "МКС"; e.radTextBox2 = "Местности, приравненные к РКС"; }, "radButton1");
+            Assert.Equal(new[] { "МКС", "РКС" }, new pu6Entities().TerrUsl.Select(x => x.Code).OrderBy(x => x).ToArray());
+        }
+
+        [AvaloniaFact]
         public void Diction2()
         {
             DictionariesDb.Create();
