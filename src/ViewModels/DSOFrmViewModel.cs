@@ -89,10 +89,10 @@ namespace PU.ViewModels
                             }
                             this.datefrom = Dsol.DateFrom;
                             this.dateto = Dsol.DateTo;
-                            // Hours and Minutes are nullable. A null here throws after the dates
-                            // are already loaded, and the lines below are skipped.
-                            this.hours = Dsol.Hours.Value;
-                            this.minutes= Dsol.Minutes.Value;
+                            // Hours and Minutes are nullable. A null shows as an empty field and
+                            // saves back as null.
+                            this.hours = Dsol.Hours;
+                            this.minutes= Dsol.Minutes;
                             // These two lines override the if/else above. Any PP other than 1,
                             // including 0 or 3, shows as the second option.
                             this.ISCHECKED1 = Dsol.PP == 1 ? true : false;
@@ -113,6 +113,11 @@ namespace PU.ViewModels
         {
             try
             {
+                if (!this.datefrom.HasValue || !this.dateto.HasValue)
+                {
+                    _dialogService.ShowDialog_MessageBox(_mainWindow, "Внимание", "Необходимо заполнить даты начала и окончания периода", "Ok");
+                    return;
+                }
                 switch (this.action)
                 {
                     case "add":
@@ -121,8 +126,8 @@ namespace PU.ViewModels
                             {
                                 DateFrom = this.datefrom.Value,
                                 DateTo = this.dateto.Value,
-                                Hours = (short)this.hours,
-                                Minutes = (byte)this.minutes,
+                                Hours = (short?)this.hours,
+                                Minutes = (byte?)this.minutes,
                                 PP = (byte)(this.ISCHECKED1 ? 1 : 2)
                             };
                             DSO_Stat.Static_FormsSZV_DSO_Staff.FormsSZV_DSO_Dsol.Add(dsol);
@@ -130,13 +135,12 @@ namespace PU.ViewModels
                         }
                     case "edit":
                         {
-                            // Fields are written one at a time. If dateto is null, DateFrom has
-                            // already changed before the exception, so the entry is left half
-                            // updated.
+                            // Fields are written one at a time. Both dates were checked above, so
+                            // the entry is not left half updated.
                             this.Dsol.DateFrom = this.datefrom.Value;
                             this.Dsol.DateTo = this.dateto.Value;
-                            this.Dsol.Hours = (short)this.hours;
-                            this.Dsol.Minutes = (byte)this.minutes;
+                            this.Dsol.Hours = (short?)this.hours;
+                            this.Dsol.Minutes = (byte?)this.minutes;
                             // Only 1 or 2 is ever written. Anything other than the first option
                             // saves as 2.
                             this.Dsol.PP = (byte)(this.ISCHECKED1 ? 1 : 2);
@@ -156,15 +160,15 @@ namespace PU.ViewModels
         /// <summary>
         /// No range limits are applied here. Values are narrowed only when saving.
         /// </summary>
-        private int _minutes;
-        public int minutes
+        private int? _minutes = 0;
+        public int? minutes
         {
             get { return _minutes; }
             set { _minutes = value; OnPropertyChanged(nameof(minutes)); }
 
         }
-        private int _hours;
-        public int hours
+        private int? _hours = 0;
+        public int? hours
         {
             get { return _hours; }
             set { _hours = value; OnPropertyChanged(nameof(hours)); }
@@ -310,6 +314,11 @@ namespace PU.ViewModels
         {
             try
             {
+                if (!this.datefrom.HasValue || !this.dateto.HasValue)
+                {
+                    _dialogService.ShowDialog_MessageBox(_mainWindow, "Внимание", "Необходимо заполнить даты начала и окончания периода", "Ok");
+                    return;
+                }
                 switch (this.action)
                 {
                     case "add":
@@ -334,8 +343,8 @@ namespace PU.ViewModels
 
                     case "edit":
                         {
-                            // The dates are written before PP. A null dateto leaves DateFrom
-                            // changed and PP untouched.
+                            // The dates are written before PP. Both were checked above, so the
+                            // entry is not left half updated.
                             this.Dsoy.DateFrom = this.datefrom.Value;
                             this.Dsoy.DateTo = this.dateto.Value;
 
