@@ -152,6 +152,7 @@ namespace PU.ViewModels
 		}
 		public void EditBtn_Table1_CLick()
 		{
+			if (IndexTable1 < 0 || IndexTable1 >= Static_FormsSZV_DSO_Staff.FormsSZV_DSO_Dsol.Count) return;
 			FormsOptions.Action = "edit";
 			FormsOptions.RowIndex = IndexTable1;
 			_dialogService.ShowDialog_DSOLFrm(_mainWindow, updatetable1);
@@ -174,6 +175,7 @@ namespace PU.ViewModels
 		}
 		public void EditBtn_Table2_CLick()
 		{
+			if (IndexTable2 < 0 || IndexTable2 >= Static_FormsSZV_DSO_Staff.FormsSZV_DSO_Dsoy.Count) return;
 			FormsOptions.Action = "edit";
 			FormsOptions.RowIndex = IndexTable2;
 			_dialogService.ShowDialog_DSOYFrm(_mainWindow, updatetable2);
@@ -379,9 +381,9 @@ namespace PU.ViewModels
 					LastName = staff.LastName;
 					FirstName = staff.FirstName;
 					MiddleName = staff.MiddleName;
-					// If InsuranceNumber is set but ControlNumber is null, .Value throws. The
-					// catch then skips the remaining lines, including DSO_Staff.StaffID.
-					SNILS = !string.IsNullOrEmpty(staff.InsuranceNumber) ? Utils.ParseSNILS(staff.InsuranceNumber, (short)staff.ControlNumber.Value) : "";
+					// A null ControlNumber is left to ParseSNILS, which works the control number out
+					// from the insurance number.
+					SNILS = !string.IsNullOrEmpty(staff.InsuranceNumber) ? Utils.ParseSNILS(staff.InsuranceNumber, staff.ControlNumber) : "";
 					DATEBIRTH = staff.DateBirth.HasValue ? staff.DateBirth.Value.ToString("dd.MM.yyyy") : "";
 					// This is the value that links the saved entry to the employee.
 					DSO_Staff.StaffID = staff.ID;
