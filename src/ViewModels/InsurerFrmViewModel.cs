@@ -422,12 +422,9 @@ namespace PU.ViewModels
                     return;
                 }
 
-                // This replaces the global Options.InsID with the highlighted row's ID before the
-                // dialog opens, and later reselection in this form uses that ID.
-                Options.InsID = SelectedFile.ID;
-                FormsOptions.Action = "add";
-
-                _dialogService.ShowDialog_StaffEdit(_mainWindow, () =>
+                // The new employee goes to the highlighted insurer; the current insurer
+                // (Options.InsID) changes only through «Выбрать».
+                _dialogService.ShowDialog_StaffEdit(_mainWindow, "add", SelectedFile.ID, null, _ =>
                 {
                     LoadStaff();
                 });
@@ -531,7 +528,7 @@ namespace PU.ViewModels
                 _dialogService.ShowDialog_MessageBox(_mainWindow, "Ошибка!", "Необходимо выбрать страхователя!", "Ok");
                 return;
             }
-            // Like AddStaff_Click, the highlighted insurer becomes the current one; the print window
+            // The highlighted insurer becomes the current one; the print window
             // gets the ticked rows and the rows the staff search leaves visible.
             Options.InsID = SelectedFile.ID;
             _dialogService.ShowDialog_StaffPrint(_mainWindow, null, SelectedStaff?.ID ?? 0,

@@ -11,9 +11,10 @@ using ReactiveUI;
 namespace PU.ViewModels
 {
     /// <summary>
-    /// Backs StaffEdit: adds or edits one employee (Staff) of the current insurer. Like the other
-    /// edit windows it reads its task from the static FormsOptions: Action "add" (the employee goes
-    /// to Options.InsID) or "edit" (FormsOptions.FormsInsID holds the employee's ID).
+    /// Backs StaffEdit: adds or edits one employee (Staff) of an insurer. Like the other edit
+    /// windows it reads its task from the static FormsOptions: Action "add" (the employee goes to
+    /// Options.InsID unless the opener names another insurer) or "edit" (FormsOptions.FormsInsID
+    /// holds the employee's ID).
     /// </summary>
     public class StaffEditViewModel : ViewModelBase
     {

@@ -197,6 +197,27 @@ namespace PU.Tests.Dictionaries
         }
 
         [AvaloniaFact]
+        public void StaffAddedForHighlightedInsurerKeepsTheCurrentInsurer()
+        {
+            DictionariesDb.Create();
+            long a = Options.InsID = DictionariesDb.AddInsurer("ООО Альфа");
+            long b = DictionariesDb.AddInsurer("ООО Бета");
+            var frm = new InsurerFrm();
+            frm.Show();
+            Dispatcher.UIThread.RunJobs();
+            frm.vm.SelectedFile = frm.vm.Files.Single(x => x.ID == b);
+            DictionariesDb.Run(frm.vm.AddStaffCmd);
+            var edit = (StaffEditViewModel)DictionariesDb.Dialog<StaffEdit>(frm).DataContext;
+            edit.LastName = "Бетов";
+            edit.FirstName = "Борис";
+            DictionariesDb.Run(edit.SaveBtn);
+
+            Assert.Equal(b, new pu6Entities().Staff.Single().InsurerID);
+            Assert.Equal("Бетов", frm.vm.Staff.Single().LastName);
+            Assert.Equal(a, Options.InsID);                        // only «Выбрать» changes the current insurer
+        }
+
+        [AvaloniaFact]
         public void StaffEditorNamesEachBrokenRule()
         {
             DictionariesDb.Create();
