@@ -528,10 +528,11 @@ namespace PU.ViewModels
                 _dialogService.ShowDialog_MessageBox(_mainWindow, "Ошибка!", "Необходимо выбрать страхователя!", "Ok");
                 return;
             }
-            // The highlighted insurer becomes the current one; the print window
-            // gets the ticked rows and the rows the staff search leaves visible.
+            // The print window reads the highlighted insurer from Options.InsID, which gets the current
+            // one back when it closes; it gets the ticked rows and the rows the staff search leaves visible.
+            long insId = Options.InsID;
             Options.InsID = SelectedFile.ID;
-            _dialogService.ShowDialog_StaffPrint(_mainWindow, null, SelectedStaff?.ID ?? 0,
+            _dialogService.ShowDialog_StaffPrint(_mainWindow, () => Options.InsID = insId, SelectedStaff?.ID ?? 0,
                 Staff.Where(s => s.checkGrid).Select(s => s.ID).ToList(),
                 StaffView.Cast<StaffGridViewModel>().Select(s => s.ID).ToList(), "staff", "InsurerFrm");
         }

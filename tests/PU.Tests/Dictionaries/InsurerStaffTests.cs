@@ -218,6 +218,29 @@ namespace PU.Tests.Dictionaries
         }
 
         [AvaloniaFact]
+        public void StaffPrintedForHighlightedInsurerKeepsTheCurrentInsurer()
+        {
+            DictionariesDb.Create();
+            long a = Options.InsID = DictionariesDb.AddInsurer("ООО Альфа");
+            long b = DictionariesDb.AddInsurer("ООО Бета");
+            using (var db = new pu6Entities())
+            {
+                db.Staff.Add(new Staff { InsurerID = b, LastName = "Бетов", FirstName = "Борис" });
+                db.SaveChanges();
+            }
+            var frm = new InsurerFrm();
+            frm.Show();
+            Dispatcher.UIThread.RunJobs();
+            frm.vm.SelectedFile = frm.vm.Files.Single(x => x.ID == b);
+            DictionariesDb.Run(frm.vm.PrintStaffCmd);
+            var w = DictionariesDb.Dialog<StaffPrint>(frm);
+            Assert.Equal(new[] { "Бетов Борис" }, w.vm.GetStaffList().Select(x => x.FIO));
+            w.Close();
+            Dispatcher.UIThread.RunJobs();
+            Assert.Equal(a, Options.InsID);
+        }
+
+        [AvaloniaFact]
         public void StaffEditorNamesEachBrokenRule()
         {
             DictionariesDb.Create();
