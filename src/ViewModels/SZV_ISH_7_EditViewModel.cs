@@ -114,8 +114,10 @@ namespace PU.ViewModels
                     break;
                 case "edit":
                     ish7 = ODV_Stat.ISH2017.FormsSZV_ISH_7_2017.ToList()[ODV_Stat.INDEX];
-                    list = db.SpecOcenkaUslTruda.Where(x => x.ID == ish7.SpecOcenkaUslTrudaID).FirstOrDefault();
-                    btnName = list.Code + " " + list.Name;
+                    // A stored ID that is not in the table gives the same empty entity as "add",
+                    // and the button keeps its prompt.
+                    list = db.SpecOcenkaUslTruda.Where(x => x.ID == ish7.SpecOcenkaUslTrudaID).FirstOrDefault() ?? new SpecOcenkaUslTruda();
+                    if (list.ID != 0) btnName = list.Code + " " + list.Name;
 
                     // Month is stored 1-based and the dropdown is 0-based, so month 3 becomes
                     // index 2. Month must have a value on an edited row. An imported row holds

@@ -113,13 +113,13 @@ namespace PU.ViewModels
                 case "add":
                     korr5 = new FormsSZV_KORR_5_2017();
                     // Preselects the entry with ID 1. If the table has no such row, SpecOcenka
-                    // stays null and saving fails at SpecOcenka.ID.
+                    // stays null and saving asks for a code.
                     SpecOcenka = SpecOcenka_Ind.Where(x => x.ID == 1).FirstOrDefault();
                     break;
                 case "edit":
                     korr5 = Classes.ODV_Stat.KORR2017.FormsSZV_KORR_5_2017.ToList()[Classes.ODV_Stat.INDEX];
                     // The entry is matched by ID. A stored ID that is not in the table leaves
-                    // SpecOcenka null, with the same effect on save.
+                    // SpecOcenka null, with the same message on save.
                     SpecOcenka = SpecOcenka_Ind.Where(x => x.ID == korr5.SpecOcenkaUslTrudaID).FirstOrDefault();
                     // A null Month keeps the default index.
                     MonthesDDL_Ind = korr5.Month ?? _MonthesDDL_Ind;
@@ -133,10 +133,13 @@ namespace PU.ViewModels
 
         private void saveBtn_click()
         {
+            // Without a selected entry nothing is changed and the dialog stays open, as in the
+            // SZV_ISH_7 dialog.
+            if (SpecOcenka == null) { _dialogService.ShowDialog_MessageBox(_mainWindow, "Внимание", "Код - не определен", "Ok"); return; }
             // Uses the same conversion as the KORR_4 dialog, so values outside 0..255 throw
             // OverflowException.
             korr5.Month = byte.Parse(MonthesDDL_Ind.ToString());
-            // Requires a selected entry. Only its ID is stored, not the code text.
+            // Only the selected entry's ID is stored, not the code text.
             korr5.SpecOcenkaUslTrudaID = SpecOcenka.ID;
             korr5.s_0 = s_0;
             korr5.s_1 = s_1;

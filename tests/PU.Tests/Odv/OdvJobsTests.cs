@@ -234,6 +234,32 @@ namespace PU.Tests.Odv
             OdvDb.Run(edit2.vm.saveBtn);
             var dt = new pu6Entities().FormsSZV_ISH_7_2017.Single();
             Assert.Equal(((byte?)3, (decimal?)700m), (dt.Month, dt.s_1_0));
+
+            // A row stored without its code opens with its month and sum; saving asks for a code,
+            // and once one is picked the row keeps them.
+            using (var db = new pu6Entities())
+            {
+                db.FormsSZV_ISH_7_2017.Single().SpecOcenkaUslTrudaID = null;
+                db.SaveChanges();
+            }
+            var edit3 = new SZV_ISH_Edit();
+            edit3.Show();
+            edit3.vm.Razd7_Ind = 0;
+            OdvDb.Run(edit3.vm.editBtn_7);
+            var noCodeWin = OdvDb.Dialog<SZV_ISH_7_Edit>(edit3);
+            var noCode = (SZV_ISH_7_EditViewModel)noCodeWin.DataContext;
+            Assert.Equal((2, 700m, "Код - не определен... Нажмите для выбора"), (noCode.MonthesDDL_Ind, noCode.s_0_0, noCode.btnName));
+            OdvDb.Run(noCode.saveBtn);
+            var box = OdvDb.Dialog<PU.Views.MessageBox.MessageBoxFrm>(noCodeWin);
+            Assert.Contains("Код - не определен", ((MessageBoxViewModel)box.DataContext).TextMain);
+            box.Close();
+            Assert.True(noCodeWin.IsVisible);
+            Zp_EDit_ID.Diction = new pu6Entities().SpecOcenkaUslTruda.Single().ID;
+            noCode.AfterButton();
+            OdvDb.Run(noCode.saveBtn);
+            OdvDb.Run(edit3.vm.saveBtn);
+            dt = new pu6Entities().FormsSZV_ISH_7_2017.Include(x => x.SpecOcenkaUslTruda).Single();
+            Assert.Equal(((byte?)3, (decimal?)700m, "1"), (dt.Month, dt.s_1_0, dt.SpecOcenkaUslTruda.Code));
         }
 
         [AvaloniaFact]
@@ -259,9 +285,25 @@ namespace PU.Tests.Odv
             r4.SumFeePFR = 25000;
             r4.SumPaySTRAH = 4000;
             OdvDb.Run(r4.saveBtn);
+            // The working-condition code was entered anew (ID 2), so a new section 5 row opens with
+            // no code chosen: saving asks for one and keeps the dialog open, then the chosen code is saved.
+            using (var db = new pu6Entities())
+            {
+                db.SpecOcenkaUslTruda.Remove(db.SpecOcenkaUslTruda.Single());
+                db.SpecOcenkaUslTruda.Add(new SpecOcenkaUslTruda { Code = "1", Name = "Опасный класс" });
+                db.SaveChanges();
+            }
             OdvDb.Run(edit.vm.addBtn_5);
-            var r5 = (SZV_KORR_5_EditViewModel)OdvDb.Dialog<SZV_KORR_5_Edit>(edit).DataContext;
+            var r5Win = OdvDb.Dialog<SZV_KORR_5_Edit>(edit);
+            var r5 = (SZV_KORR_5_EditViewModel)r5Win.DataContext;
             (r5.MonthesDDL_Ind, r5.s_0) = (2, 700);
+            OdvDb.Run(r5.saveBtn);
+            var box = OdvDb.Dialog<PU.Views.MessageBox.MessageBoxFrm>(r5Win);
+            Assert.Equal("Код - не определен", ((MessageBoxViewModel)box.DataContext).TextMain);
+            box.Close();
+            Assert.True(r5Win.IsVisible);
+            Assert.Empty(edit.vm.Razd5Grid);
+            r5.SpecOcenka = r5.SpecOcenka_Ind.Single();
             OdvDb.Run(r5.saveBtn);
             OdvDb.Run(edit.vm.saveBtn);
 
