@@ -348,6 +348,9 @@ namespace PU.ViewModels
             }
             
             Directory.CreateDirectory(tempDir);
+            // Pages of an earlier file of the same name are not pages of this one.
+            foreach (var oldPage in Directory.GetFiles(tempDir, "*.png"))
+                File.Delete(oldPage);
             return tempDir;
         }
 
@@ -483,9 +486,9 @@ namespace PU.ViewModels
                         await _dialogService.ShowDialog_MessageBoxAsync(_mainWindow, "Сохранение!", "Файл успешно сохранен", "Ok");
                     }
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
-
+                    await _dialogService.ShowDialog_MessageBoxAsync(_mainWindow, "Ошибка!", "Файл не сохранен: " + ex.Message, "Ok");
                 }
             }
         }
