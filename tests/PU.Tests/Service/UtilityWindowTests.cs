@@ -263,6 +263,77 @@ namespace PU.Tests.Service
             Assert.Equal(0, vm.CurrentPage);
         }
 
+        // A report of the same file name as an earlier one (the earlier viewer not closed, e.g. the
+        // program was ended with it open) shows its own pages only, not the earlier file's extra ones.
+        [AvaloniaFact]
+        public void PdfViewer_SameNameFewerPagesShowsOwnPages()
+        {
+            ServiceEnv.NewInstall(withDatabase: false);
+            string pdf = Path.Combine(ServiceEnv.Dir, "report.pdf");
+            File.WriteAllBytes(pdf, ServiceEnv.TwoPagePdf());
+            new PU.Views.Viewers.PDFViewer(pdf).Show(ServiceEnv.Owner());
+            string onePage = System.Text.Encoding.ASCII.GetString(ServiceEnv.TwoPagePdf())
+                .Replace("[3 0 R 4 0 R] /Count 2", "[3 0 R]       /Count 1");   // same length: the offsets hold
+            File.WriteAllText(pdf, onePage, System.Text.Encoding.ASCII);
+            var win = new PU.Views.Viewers.PDFViewer(pdf);
+            win.Show(ServiceEnv.Owner());
+            var vm = (PDFViewerViewModel)win.DataContext;
+            Assert.Equal(1, vm.TotalPages);
+            Assert.Equal(1, vm.maxint);
+        }
+
+        // The folder picker of the viewer's «Сохранить как...»: it answers with Folder. (Avalonia's
+        // storage interfaces are not for user code, so they are proxied and set on the window.)
+        public class PickFolder : System.Reflection.DispatchProxy
+        {
+            public static string Folder;
+            protected override object Invoke(System.Reflection.MethodInfo method, object[] args) => method.Name switch
+            {
+                "get_CanPickFolder" => true,
+                "OpenFolderPickerAsync" => System.Threading.Tasks.Task.FromResult<System.Collections.Generic.IReadOnlyList<Avalonia.Platform.Storage.IStorageFolder>>(
+                    new[] { Create<Avalonia.Platform.Storage.IStorageFolder, PickFolder>() }),
+                "get_Path" => new Uri(Folder + "/"),
+                "get_Name" => Path.GetFileName(Folder),
+                _ => null,
+            };
+        }
+
+        // «Сохранить как...» into a folder where the copy can't be written tells the user so. (A
+        // chmod 555 folder stops only a non-root user; here the folder already holds a subfolder
+        // of the report's name.) A writable folder still gets the file and the success message.
+        [AvaloniaFact]
+        public void PdfViewer_SaveAsFailureIsShown()
+        {
+            ServiceEnv.NewInstall(withDatabase: false);
+            string pdf = Path.Combine(ServiceEnv.Dir, "two.pdf");
+            File.WriteAllBytes(pdf, ServiceEnv.TwoPagePdf());
+            var win = new PU.Views.Viewers.PDFViewer(pdf);
+            win.Show(ServiceEnv.Owner());
+            typeof(TopLevel).GetField("_storageProvider", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .SetValue(win, System.Reflection.DispatchProxy.Create<Avalonia.Platform.Storage.IStorageProvider, PickFolder>());
+            var vm = (PDFViewerViewModel)win.DataContext;
+
+            PickFolder.Folder = Path.Combine(ServiceEnv.Dir, "out");
+            Directory.CreateDirectory(Path.Combine(PickFolder.Folder, "two.pdf"));
+            var failed = vm.SaveAsBtn_Click();
+            ServiceEnv.Until(() => ServiceEnv.Opened<PU.Views.MessageBox.MessageBoxFrm>(win) != null, 5);
+            var box = ServiceEnv.Opened<PU.Views.MessageBox.MessageBoxFrm>(win);
+            Assert.Equal("Ошибка!", ((MessageBoxViewModel)box.DataContext).TextHeader);
+            Assert.StartsWith("Файл не сохранен: ", ((MessageBoxViewModel)box.DataContext).TextMain);
+            box.Close();
+            ServiceEnv.Until(() => failed.IsCompleted);
+
+            PickFolder.Folder = Path.Combine(ServiceEnv.Dir, "ok");
+            Directory.CreateDirectory(PickFolder.Folder);
+            var saved = vm.SaveAsBtn_Click();
+            ServiceEnv.Until(() => ServiceEnv.Opened<PU.Views.MessageBox.MessageBoxFrm>(win) != null);
+            box = ServiceEnv.Opened<PU.Views.MessageBox.MessageBoxFrm>(win);
+            Assert.Equal("Файл успешно сохранен", ((MessageBoxViewModel)box.DataContext).TextMain);
+            box.Close();
+            ServiceEnv.Until(() => saved.IsCompleted);
+            Assert.Equal(File.ReadAllBytes(pdf), File.ReadAllBytes(Path.Combine(PickFolder.Folder, "two.pdf")));
+        }
+
         // B8-B10: about box from the assembly, change history and FAQ texts.
         [AvaloniaFact]
         public void HelpWindows_ShowTheirTexts()
