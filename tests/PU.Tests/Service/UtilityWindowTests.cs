@@ -309,6 +309,11 @@ namespace PU.Tests.Service
             File.WriteAllBytes(pdf, ServiceEnv.TwoPagePdf());
             var win = new PU.Views.Viewers.PDFViewer(pdf);
             win.Show(ServiceEnv.Owner());
+            // SystemDialog's static constructor binds the dialog service once per process; each
+            // headless test has its own service locator, so it is bound again here.
+            var locator = typeof(AvaloniaLocator).GetProperty("CurrentMutable").GetValue(null);
+            var bind = locator.GetType().GetMethod("Bind").MakeGenericMethod(typeof(Avalonia.Controls.Platform.ISystemDialogImpl)).Invoke(locator, null);
+            bind.GetType().GetMethod("ToSingleton").MakeGenericMethod(typeof(SystemDialog).Assembly.GetType("Avalonia.Controls.Platform.SystemDialogImpl")).Invoke(bind, null);
             typeof(TopLevel).GetField("_storageProvider", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
                 .SetValue(win, System.Reflection.DispatchProxy.Create<Avalonia.Platform.Storage.IStorageProvider, PickFolder>());
             var vm = (PDFViewerViewModel)win.DataContext;
