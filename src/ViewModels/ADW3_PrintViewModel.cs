@@ -196,7 +196,7 @@ namespace PU.ViewModels
 
                         // Unlike the birth date, the day here is not padded (day 5 prints "5"),
                         // and the month name follows the current culture rather than ru-RU. If no
-                        // form has a date, these labels keep their earlier text.
+                        // form has a date, these labels are emptied.
                         if (ad3.Doc_Date != null)
                         {
                             (report.FindControl("date_vyd_d", true) as XRLabel).Text = ad3.Doc_Date.Value.Day.ToString("d");
@@ -214,6 +214,12 @@ namespace PU.ViewModels
                             (report.FindControl("date_vyd_d", true) as XRLabel).Text = ADW_1.Doc_Date.Value.Day.ToString("d");
                             (report.FindControl("date_vyd_m", true) as XRLabel).Text = ADW_1.Doc_Date.Value.ToString("MMMM");
                             (report.FindControl("date_vyd_y", true) as XRLabel).Text = ADW_1.Doc_Date.Value.Year.ToString();
+                        }
+                        else
+                        {
+                            (report.FindControl("date_vyd_d", true) as XRLabel).Text = "";
+                            (report.FindControl("date_vyd_m", true) as XRLabel).Text = "";
+                            (report.FindControl("date_vyd_y", true) as XRLabel).Text = "";
                         }
 
                         ((report.FindControl("kem_vyd", true) as XRLabel)).Text = (!string.IsNullOrWhiteSpace(ad3?.Doc_Kem_Vyd) ? ad3?.Doc_Kem_Vyd : (!string.IsNullOrWhiteSpace(ADW_2?.Doc_Kem_Vyd) ? ADW_2?.Doc_Kem_Vyd : (!string.IsNullOrWhiteSpace(ADW_1?.Doc_Kem_Vyd) ? ADW_1?.Doc_Kem_Vyd : "")));
@@ -237,17 +243,29 @@ namespace PU.ViewModels
                             (report.FindControl("akt_date_m", true) as XRLabel).Text = ADW_1.Akt_Date.Value.ToString("MMMM");
                             (report.FindControl("akt_date_y", true) as XRLabel).Text = ADW_1.Akt_Date.Value.Year.ToString();
                         }
+                        else
+                        {
+                            (report.FindControl("akt_date_d", true) as XRLabel).Text = "";
+                            (report.FindControl("akt_date_m", true) as XRLabel).Text = "";
+                            (report.FindControl("akt_date_y", true) as XRLabel).Text = "";
+                        }
 
                         ((report.FindControl("akt_org", true) as XRLabel)).Text = (!string.IsNullOrWhiteSpace(ad3?.Akt_Org) ? ad3?.Akt_Org : (!string.IsNullOrWhiteSpace(ADW_2?.Akt_Org) ? ADW_2?.Akt_Org : (!string.IsNullOrWhiteSpace(ADW_1?.Akt_Org) ? ADW_1?.Akt_Org : "")));
                         ((report.FindControl("INN", true) as XRLabel)).Text = (ADW_2 != null && !string.IsNullOrWhiteSpace(ADW_2.INN) ? ADW_2.INN : staff != null && !string.IsNullOrWhiteSpace(staff.INN) ? staff.INN : string.Empty);
 
-                        // There is no fallback to the older forms here; a null DateFilling leaves
-                        // these labels with their earlier text.
+                        // There is no fallback to the older forms here; a null DateFilling empties
+                        // these labels.
                         if (ad3.DateFilling != null)
                         {
                             (report.FindControl("dateFilling_d", true) as XRLabel).Text = ad3.DateFilling.Value.Day.ToString("d");
                             (report.FindControl("dateFilling_m", true) as XRLabel).Text = ad3.DateFilling.Value.ToString("MMMM");
                             (report.FindControl("dateFilling_y", true) as XRLabel).Text = ad3.DateFilling.Value.Year.ToString();
+                        }
+                        else
+                        {
+                            (report.FindControl("dateFilling_d", true) as XRLabel).Text = "";
+                            (report.FindControl("dateFilling_m", true) as XRLabel).Text = "";
+                            (report.FindControl("dateFilling_y", true) as XRLabel).Text = "";
                         }
 
                         (report.FindControl("label14", true) as XRLabel).Text = !string.IsNullOrEmpty(staff.InsuranceNumber) ? Utils.ParseSNILS(staff.InsuranceNumber, (short?)(staff.ControlNumber ?? 100)) : string.Empty;

@@ -788,12 +788,13 @@ namespace PU.ViewModels
         /// </summary>
         private void CreateXML_Click()
         {
-            // Without a selection, currentStaffId keeps its previous value, which is 0 until
-            // something has been selected.
+            // Without a selection, currentStaffId is 0, so "current record" finds no employee.
             if (SelectedFile_Staff != null)
             {
                 currentStaffId = SelectedFile_Staff.ID;
             }
+            else
+                currentStaffId = 0;
             List<Int64> idList = new List<long>();
             // получаем checkGrid == true и формируем ids
             if (ADW_Insurer_Staff.Any(x => x.checkGrid))
@@ -832,9 +833,9 @@ namespace PU.ViewModels
         /// </summary>
         public void Add_Btn_A_Click()
         {
-            // Forms can only be added while the staff list has rows. The employee id is passed to
+            // Forms can only be added while an employee is selected. The employee id is passed to
             // the edit dialog through Transport.ID.
-            if (ADW_Insurer_Staff.Count > 0)
+            if (ADW_Insurer_Staff.Count > 0 && SelectedFile_Staff != null)
             {
                 Classes.FormsOptions.Action = "add";
                 Classes.Transport.ID = SelectedFile_Staff.ID;
@@ -1083,8 +1084,8 @@ namespace PU.ViewModels
         {
             get => _SelectedFile_Staff;
             // Selecting an employee reloads the form list and picks its first form. When the value
-            // is null, adw3Grid_upd leaves the old forms in place. Scrolling is posted to the
-            // dispatcher so it runs after the grid has applied the new selection.
+            // is null, adw3Grid_upd empties the list. Scrolling is posted to the dispatcher so it
+            // runs after the grid has applied the new selection.
             set
             {
                 _SelectedFile_Staff = value;
@@ -1181,14 +1182,14 @@ namespace PU.ViewModels
             }
         }
         /// <summary>
-        /// Rebuilds the form rows of the selected employee. With no selection, the list is neither
-        /// cleared nor reloaded. With employee id 0 it is cleared and stays empty.
+        /// Rebuilds the form rows of the selected employee. With no selection, or with employee id
+        /// 0, the list is cleared and stays empty.
         /// </summary>
         public void adw3Grid_upd()
         {
+            ADW_Insurer.Clear();
             if (SelectedFile_Staff != null)
             {
-                ADW_Insurer.Clear();
                 Int64 staffID = 0;
                 staffID = Convert.ToInt64(SelectedFile_Staff.ID);
                 var context = new pu6Entities();

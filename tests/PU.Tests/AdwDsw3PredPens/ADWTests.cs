@@ -73,7 +73,8 @@ namespace PU.Tests.AdwDsw3PredPens
         }
 
         /// <summary>
-        /// АДВ-3: a birth date kept in parts prints its month by name.
+        /// АДВ-3: a birth date kept in parts prints its month by name, and a later form without
+        /// dates prints none of an earlier form's dates.
         /// </summary>
         [AvaloniaFact]
         public void Adw3PrintNamesTheMonthOfABirthDateInParts()
@@ -95,6 +96,36 @@ namespace PU.Tests.AdwDsw3PredPens
             AdwDsw3PredPensDb.Run(list.vm.Print);
             Assert.True(AdwDsw3PredPensDb.WaitFile(pdf));
             Assert.Contains("март", AdwDsw3PredPensDb.PdfText(pdf));
+
+            // Two forms in one print: the second person's form has no document, act or filling
+            // date, so its page shows none of the first one's dates.
+            Staff other = AdwDsw3PredPensDb.AddStaff("Сидоров", "Семён", "112-233-446");
+            FormsADW_3 first;
+            using (var db = new pu6Entities())
+            {
+                first = db.FormsADW_3.Single();
+                first.Doc_Date = new DateTime(2011, 6, 15);
+                first.Akt_Date = new DateTime(2012, 7, 16);
+                first.DateFilling = new DateTime(2024, 8, 17);
+                var second = new FormsADW_3 { StaffID = other.ID, Num = 1, LastName = "Сидоров", FirstName = "Семён" };
+                db.FormsADW_3.Add(second);
+                db.SaveChanges();
+                Transport.ID = second.ID;
+            }
+            var print = new ADW3_PrintViewModel();
+            print.ADW3_List.Add(first);
+            File.Delete(pdf);
+            print.createReport(list);
+            Assert.True(AdwDsw3PredPensDb.WaitFile(pdf));
+            using (var doc = UglyToad.PdfPig.PdfDocument.Open(pdf))
+            {
+                Assert.Contains("2011", doc.GetPage(1).Text);
+                string page2 = doc.GetPage(2).Text;
+                Assert.Contains("Сидоров", page2);
+                Assert.DoesNotContain("2011", page2);
+                Assert.DoesNotContain("2012", page2);
+                Assert.DoesNotContain("2024", page2);
+            }
         }
 
         /// <summary>
@@ -134,7 +165,8 @@ namespace PU.Tests.AdwDsw3PredPens
 
         /// <summary>
         /// АДВ-3: an application typed in is listed, changed again under the same employee, written
-        /// to XML and printed.
+        /// to XML and printed; after another insurer is chosen nothing of that employee is listed,
+        /// added to or written.
         /// </summary>
         [AvaloniaFact]
         public void Adw3ApplicationTypedInIsListedEditedWrittenToXmlAndPrinted()
@@ -172,6 +204,35 @@ namespace PU.Tests.AdwDsw3PredPens
             File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Temp", "Reports", "ADW3.pdf"));
             AdwDsw3PredPensDb.Run(list.vm.Print);
             Assert.True(AdwDsw3PredPensDb.WaitFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Temp", "Reports", "ADW3.pdf")));
+
+            // Another insurer chosen, with an employee of its own and none selected: the previous
+            // employee's form goes from the list, adding a form does nothing, and "current
+            // record" writes no file for the previous employee.
+            using (var db = new pu6Entities())
+            {
+                var ins = new Insurer { Name = "ООО Василёк", NameShort = "ООО Василёк", RegNum = "087007654321", INN = "7707654321", KPP = "770701001", TypePayer = 0 };
+                db.Insurer.Add(ins);
+                db.SaveChanges();
+                Options.InsID = ins.ID;
+            }
+            AdwDsw3PredPensDb.AddStaff("Иванов", "Иван", "112-233-447");
+            list.vm.After_SplitInsur_Click();
+            Avalonia.Threading.Dispatcher.UIThread.RunJobs();
+            Assert.Single(list.vm.ADW_Insurer_Staff);
+            Assert.Null(list.vm.SelectedFile_Staff);
+            Assert.Empty(list.vm.ADW_Insurer);
+
+            int editors = list.OwnedWindows.OfType<FormsADW3_Edit>().Count();
+            AdwDsw3PredPensDb.Run(list.vm.Add_Btn_A);
+            Assert.Equal(editors, list.OwnedWindows.OfType<FormsADW3_Edit>().Count());
+
+            int files = XmlFiles("АДВ-3").Length;
+            AdwDsw3PredPensDb.Run(list.vm.CreateXML);
+            pack = (CreateXmlPack_ADW3ViewModel)AdwDsw3PredPensDb.Dialog<CreateXmlPack_ADW3>(list).DataContext;
+            pack.pathBrowser = AdwDsw3PredPensDb.Dir;
+            pack.switchStaffListDDL_Ind = 1;
+            AdwDsw3PredPensDb.Run(pack.startBtn);
+            Assert.Equal(files, XmlFiles("АДВ-3").Length);
         }
         /// <summary>
         /// An application needs surname and name, and an edit may not give a second application
