@@ -165,13 +165,15 @@ namespace PU.ViewModels
         }
 
         /// <summary>
-        /// Builds an XML package. The current employee ID is kept from the last call when no
-        /// employee is selected now.
+        /// Builds an XML package. With no employee selected the current employee ID is 0, so
+        /// "current record" finds no employee.
         /// </summary>
         void CreateXML_Click()
         {
             if (SelectedFile_Staff != null)
                 currentStaffId = SelectedFile_Staff.ID;
+            else
+                currentStaffId = 0;
 
             List<long> staffList = new List<long>();
             // The list of checked employees is built only when at least one row is checked.
@@ -207,11 +209,11 @@ namespace PU.ViewModels
         }
         /// <summary>
         /// Opens the form editor for a new form of the selected employee, with the number after the
-        /// highest existing one.
+        /// highest existing one. Nothing opens while no employee is selected.
         /// </summary>
         public void Add_Btn_A_Click()
         {
-            if (ADW_Insurer_Staff.Count > 0)
+            if (ADW_Insurer_Staff.Count > 0 && SelectedFile_Staff != null)
             {
                 // These shared values are set before the dialog is shown, so they are in place
                 // when it opens.
@@ -444,8 +446,7 @@ namespace PU.ViewModels
             {
                 _SelectedFile_Staff = value;
                 OnPropertyChanged("SelectedFile_Staff");
-                // When the value is null the forms list is left as it was, because adw2Grid_upd
-                // does nothing without a selected employee.
+                // When the value is null adw2Grid_upd empties the forms list.
                 adw2Grid_upd();
                 /// переход к выбранной строке может привести к ошибке если ни  одной строки еще не отображает
                 if (ADW_Insurer.Count() > 0)
@@ -546,9 +547,9 @@ namespace PU.ViewModels
         //Заполняем например список  ADW_Insurer    (класс FormsADW_2s)
         public void adw2Grid_upd()
         {
+            ADW_Insurer.Clear();
             if (SelectedFile_Staff != null)
             {
-                ADW_Insurer.Clear();
                 PU.Models.pu6Entities DB = new Models.pu6Entities();
                 FormsADW_2s formsADW_2s;
                 long staffID = 0;

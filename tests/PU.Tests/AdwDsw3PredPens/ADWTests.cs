@@ -129,7 +129,8 @@ namespace PU.Tests.AdwDsw3PredPens
         }
 
         /// <summary>
-        /// АДВ-2: an application typed in for an employee is listed, written to XML and printed.
+        /// АДВ-2: an application typed in for an employee is listed, written to XML and printed;
+        /// after another insurer is chosen nothing of that employee is listed, added to or written.
         /// </summary>
         [AvaloniaFact]
         public void Adw2ApplicationTypedInIsListedWrittenToXmlAndPrinted()
@@ -161,6 +162,28 @@ namespace PU.Tests.AdwDsw3PredPens
             File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Temp", "Reports", "ADW2.pdf"));
             AdwDsw3PredPensDb.Run(list.vm.Print);
             Assert.True(AdwDsw3PredPensDb.WaitFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Temp", "Reports", "ADW2.pdf")));
+
+            using (var db = new pu6Entities())
+            {
+                var ins = new Insurer { Name = "ООО Василёк", NameShort = "ООО Василёк", RegNum = "087007654321", INN = "7707654321", KPP = "770701001", TypePayer = 0 };
+                db.Insurer.Add(ins);
+                db.SaveChanges();
+                Options.InsID = ins.ID;
+            }
+            AdwDsw3PredPensDb.AddStaff("Иванов", "Иван", "112-233-447");
+            list.vm.After_SplitInsur_Click();
+            Avalonia.Threading.Dispatcher.UIThread.RunJobs();
+            Assert.Null(list.vm.SelectedFile_Staff);
+            Assert.Empty(list.vm.ADW_Insurer);
+            int editors = list.OwnedWindows.OfType<FormsADW2_Edit>().Count();
+            AdwDsw3PredPensDb.Run(list.vm.Add_Btn_A);
+            Assert.Equal(editors, list.OwnedWindows.OfType<FormsADW2_Edit>().Count());
+            AdwDsw3PredPensDb.Run(list.vm.CreateXML);
+            pack = (CreateXmlPack_ADW2ViewModel)AdwDsw3PredPensDb.Dialog<CreateXmlPack_ADW2>(list).DataContext;
+            pack.pathBrowser = AdwDsw3PredPensDb.Dir;
+            pack.switchStaffListDDL_Ind = 1;
+            AdwDsw3PredPensDb.Run(pack.startBtn);
+            Assert.Single(XmlFiles("АДВ-2"));
         }
 
         /// <summary>
