@@ -18,6 +18,21 @@ namespace PU.Tests.AdwDsw3PredPens
     {
         private static string[] XmlFiles(string marker) => Directory.GetFiles(AdwDsw3PredPensDb.Dir, "*.XML").Where(x => x.Contains(marker)).ToArray();
 
+        // «Сменить»: another insurer with an employee of its own becomes current, and the list reloads.
+        private static void ChooseAnotherInsurerWithAnEmployee(Action reload)
+        {
+            using (var db = new pu6Entities())
+            {
+                var ins = new Insurer { Name = "ООО Василёк", NameShort = "ООО Василёк", RegNum = "087007654321", INN = "7707654321", KPP = "770701001", TypePayer = 0 };
+                db.Insurer.Add(ins);
+                db.SaveChanges();
+                Options.InsID = ins.ID;
+            }
+            AdwDsw3PredPensDb.AddStaff("Иванов", "Иван", "112-233-447");
+            reload();
+            Avalonia.Threading.Dispatcher.UIThread.RunJobs();
+        }
+
         /// <summary>
         /// АДВ-1: a questionnaire on file is listed, written to XML and printed from the list.
         /// </summary>
@@ -163,16 +178,7 @@ namespace PU.Tests.AdwDsw3PredPens
             AdwDsw3PredPensDb.Run(list.vm.Print);
             Assert.True(AdwDsw3PredPensDb.WaitFile(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Temp", "Reports", "ADW2.pdf")));
 
-            using (var db = new pu6Entities())
-            {
-                var ins = new Insurer { Name = "ООО Василёк", NameShort = "ООО Василёк", RegNum = "087007654321", INN = "7707654321", KPP = "770701001", TypePayer = 0 };
-                db.Insurer.Add(ins);
-                db.SaveChanges();
-                Options.InsID = ins.ID;
-            }
-            AdwDsw3PredPensDb.AddStaff("Иванов", "Иван", "112-233-447");
-            list.vm.After_SplitInsur_Click();
-            Avalonia.Threading.Dispatcher.UIThread.RunJobs();
+            ChooseAnotherInsurerWithAnEmployee(list.vm.After_SplitInsur_Click);
             Assert.Null(list.vm.SelectedFile_Staff);
             Assert.Empty(list.vm.ADW_Insurer);
             int editors = list.OwnedWindows.OfType<FormsADW2_Edit>().Count();
@@ -231,16 +237,7 @@ namespace PU.Tests.AdwDsw3PredPens
             // Another insurer chosen, with an employee of its own and none selected: the previous
             // employee's form goes from the list, adding a form does nothing, and "current
             // record" writes no file for the previous employee.
-            using (var db = new pu6Entities())
-            {
-                var ins = new Insurer { Name = "ООО Василёк", NameShort = "ООО Василёк", RegNum = "087007654321", INN = "7707654321", KPP = "770701001", TypePayer = 0 };
-                db.Insurer.Add(ins);
-                db.SaveChanges();
-                Options.InsID = ins.ID;
-            }
-            AdwDsw3PredPensDb.AddStaff("Иванов", "Иван", "112-233-447");
-            list.vm.After_SplitInsur_Click();
-            Avalonia.Threading.Dispatcher.UIThread.RunJobs();
+            ChooseAnotherInsurerWithAnEmployee(list.vm.After_SplitInsur_Click);
             Assert.Single(list.vm.ADW_Insurer_Staff);
             Assert.Null(list.vm.SelectedFile_Staff);
             Assert.Empty(list.vm.ADW_Insurer);
